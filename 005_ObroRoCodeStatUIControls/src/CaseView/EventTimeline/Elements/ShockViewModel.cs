@@ -1,0 +1,30 @@
+using ObroRo.CodeStatDataModel.Abstract;
+using ObroRo.CodeStatDataModel.Entities.Abstract;
+using ObroRo.Common.Presentation.Fields;
+using ObroRo.Interop.CalibrateLib;
+using ObroRo.Interop.LifeNetExportersLib;
+using ObroRo.Interop.LifenetInterfaceDefs;
+using CalibrateCoreChannelType = ObroRo.Interop.CalibrateLib.E_CHANNEL_TYPE;
+using MyResources = ObroRo.CodeStat.UI.Controls.CaseView.Resources.LocalizableCaseViewStrings;
+using LifeNetExportersCoreChannelType = ObroRo.Interop.LifeNetExportersLib.E_CHANNEL_TYPE;
+
+namespace ObroRo.CodeStat.UI.Controls.CaseView.EventTimeline.Elements
+{
+    /// <summary>
+    /// ViewModel for shock events.
+    /// </summary>
+    public class ShockViewModel : TimelineElementViewModel
+    {
+        /// <summary>
+        /// Default constructor.
+        /// </summary>
+        /// <param name="associatedEvent">Defibrillation event</param>
+        public ShockViewModel(ICaseEventEntity associatedEvent)
+            : base(associatedEvent)
+        {
+
+        }
+
+
+    }
+}

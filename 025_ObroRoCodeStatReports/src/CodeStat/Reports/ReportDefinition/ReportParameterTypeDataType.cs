@@ -1,0 +1,27 @@
+namespace CodeStat.Reports.ReportDefinition
+{
+    using System.Xml.Serialization;
+
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://schemas.microsoft.com/sqlserver/reporting/2008/01/reportdefinition")]
+    public enum ReportParameterTypeDataType
+    {
+
+        /// <remarks/>
+        Boolean,
+
+        /// <remarks/>
+        DateTime,
+
+        /// <remarks/>
+        Integer,
+
+        /// <remarks/>
+        Float,
+
+        /// <remarks/>
+        String,
+    }
+}

@@ -1,0 +1,7 @@
+namespace ObroRo.ZalleNo.CaseAccess.Abstract
+{
+    public interface IEventVitalXmlTemplate
+    {
+        string TypeName { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using ObroRo.ZalleNo.CaseAccess.Events;
+
+namespace ObroRo.ZalleNo.CaseAccess.Abstract
+{
+    public interface IEventXmlTemplate
+    {
+        string TypeName { get; }
+
+        EventXmlCategory Category { get; }
+    }
+}

@@ -1,0 +1,123 @@
+using System.Data;
+using ObroRo.CodeStatDataModel.Entities.Enumerations;
+using ObroRo.CodeStatDataModel.Utils;
+using ObroRo.Interop.LifenetInterfaceDefs;
+using ObroRo.ReportsDataModel.Entities.Abstract;
+
+namespace ObroRo.ReportsDataModel.Entities
+{
+	/// <summary>
+	/// The finder for multiple admittion states
+	/// </summary>
+	internal class AdmitionFinder
+	{
+		/// <summary>
+		/// try to find the state
+		/// </summary>
+		/// <param name="caseStorageType">The type of case</param>
+		/// <param name="dataRecord">The data record of the current item</param>
+		/// <returns>false if effort ceased else true</returns>
+		public bool Find(CaseStorageType caseStorageType, IDataRecord dataRecord)
+		{
+			// UNKNOWN is supplied as the fallback for each column. Counters accumulate across
+			// calls on one instance and are never reset.
+			var outcomeSurvivedToED = DataFieldHelper.GetNullableDataField(dataRecord["SurvivedToED"], OutcomeSurvivedToED.UNKNOWN);
+			var outcomeSurvivedToAdmission = DataFieldHelper.GetNullableDataField(dataRecord["SurvivedToAdmission"], OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_UNKNOWN);
+
+			// These combinations apply to incidents only. The first three count and return true.
+			// The efforts-ceased case does not return, so that record is counted again in the
+			// checks below.
+			if (caseStorageType == CaseStorageType.CaseStorageType_Incident)
+			{
+				if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_YES &&
+				    (outcomeSurvivedToED == OutcomeSurvivedToED.UNKNOWN || outcomeSurvivedToED == OutcomeSurvivedToED.ADMITTED_TO_HOSPITAL))
+				{
+					AdmittedAdmittedCount++;
+					return true;
+				}
+				if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_NO &&
+				    outcomeSurvivedToED == OutcomeSurvivedToED.REFUSED_MEDICAL_TRANSPORT)
+				{
+					AdmittedNotTransportedCount++;
+					return true;
+				}
+				if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_YES_TRANSPORTED_TO_ICU &&
+				    outcomeSurvivedToED == OutcomeSurvivedToED.ADMITTED_TO_HOSPITAL)
+				{
+					AdmittedTransportedToICUCount++;
+					return true;
+				}
+				if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_NO &&
+				    (outcomeSurvivedToED == OutcomeSurvivedToED.ADMITTED_TO_HOSPITAL ||
+				     outcomeSurvivedToED == OutcomeSurvivedToED.EXPIRED_IN_FIELD))
+				{
+					// This falls through. ADMITTED_TO_HOSPITAL then also adds to
+					// EffortsCeasedExpiredInEDCount, and EXPIRED_IN_FIELD adds to
+					// EffortsCeasedExpiredInFieldCount; both end by returning false.
+					EffortsCeasedCount++;
+				}
+			}
+
+			// YES with any ED value returns true. ED values not matched above are not counted
+			// anywhere.
+			if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_YES)
+			{
+				return true;
+			}
+			if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_NO)
+			{
+				if (outcomeSurvivedToED == OutcomeSurvivedToED.ADMITTED_TO_HOSPITAL)
+				{
+					EffortsCeasedExpiredInEDCount++;
+					return false;
+				}
+				if (outcomeSurvivedToED == OutcomeSurvivedToED.EXPIRED_IN_FIELD)
+				{
+					EffortsCeasedExpiredInFieldCount++;
+					return false;
+				}
+				// Outside incidents, a refused transport is counted here and returns false. For
+				// incidents it was already counted above and returned true.
+				if (outcomeSurvivedToED == OutcomeSurvivedToED.REFUSED_MEDICAL_TRANSPORT)
+				{
+					AdmittedNotTransportedCount++;
+					return false;
+				}
+				return false;
+			}
+			// UNKNOWN and every other admission value return false without counting. This includes
+			// YES_TRANSPORTED_TO_ICU outside the incident ICU combination.
+			return false;
+		}
+
+		/// <summary>
+		/// Gets the number of efforts ceased cases
+		/// </summary>
+		public uint EffortsCeasedCount { get; private set; }
+
+		/// <summary>
+		/// Gets the number of admitted transported to icu cases
+		/// </summary>
+		public uint AdmittedTransportedToICUCount { get; private set; }
+
+		/// <summary>
+		/// Gets the number of admitted not transported cases
+		/// </summary>
+		public uint AdmittedNotTransportedCount { get; private set; }
+
+		/// <summary>
+		/// Gets the number of admitted cases
+		/// </summary>
+		public uint AdmittedAdmittedCount { get; private set; }
+
+		/// <summary>
+		/// Gets the number of efforts ceased expired in ED cases
+		/// </summary>
+		public uint EffortsCeasedExpiredInEDCount { get; private set; }
+
+		/// <summary>
+		/// Gets the number of efforts ceased expired in field cases
+		/// </summary>
+		public uint EffortsCeasedExpiredInFieldCount { get; private set; }
+	}
+}

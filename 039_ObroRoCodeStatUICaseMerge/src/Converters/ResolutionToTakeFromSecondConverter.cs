@@ -1,0 +1,39 @@
+using System;
+using System.Windows.Data;
+using ObroRo.CodeStat.CaseMerge.Actions;
+
+namespace ObroRo.CodeStat.UI.CaseMerge.Converters
+{
+    [ValueConversion(typeof(Resolution), typeof(Boolean))]
+    public class ResolutionToTakeFromSecondConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            // The unboxing cast throws if the bound value is null or is not a Resolution.
+            var sourceValue = (Resolution)value;
+
+            // Starts as null, so Unresolved or any value other than the two below yields null.
+            bool? result = null;
+            switch (sourceValue)
+            {
+                case Resolution.FirstInSecond:
+                    result = false;
+                    break;
+                case Resolution.SecondInFirst:
+                    result = true;
+                    break;
+            }
+            return result;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            var sourceValue = (bool?)value;
+            // A null check state maps back to Unresolved rather than to either side.
+            if (!sourceValue.HasValue) return Resolution.Unresolved;
+
+            // True maps to SecondInFirst and false to FirstInSecond, the reverse of Convert.
+            return sourceValue.Value ? Resolution.SecondInFirst : Resolution.FirstInSecond;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace ObroRo.SDK.Types
+{
+	/// <summary>
+	///     The doc namespace.
+	/// </summary>
+	internal class NamespaceDoc
+	{
+	}
+}
