@@ -1,4 +1,3 @@
-using ObroRo.LifeNetSettings.InteropInterfaces.Abstract;
 using ObroRo.LifeNetSettings.ConfigurationBag.Abstract;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DataEntry;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DataEntry.Abstract;
@@ -108,7 +107,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific
                             // on the registry path alone. The configuration manager is constructed
                             // only on this first access.
                             var sdkConfiguration = IsWellKnownBranch(SettingLocation.Sdk)
-                                ? new Configuration.ConfigurationManager().GetConfiguration(ObroRo.LifeNetSettings.Abstract.ApplicationContext.CodeStat).FeatureSpecificSettings.ImportingSettings
+                                ? new ConfigurationManager().GetConfiguration(ObroRo.LifeNetSettings.Abstract.ApplicationContext.CodeStat).FeatureSpecificSettings.ImportingSettings
                                 : null;
                             // sdkConfiguration may be null here, and it is null for every branch
                             // except Sdk.
@@ -416,7 +415,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific
                                 RootKeys.LocalMachine,
                                 RegistryBranchProvider.ComposePath(GetCaseViewOrDefaultRegistryBranch(), RegKeys.CPRAnalysis),
                                 FeatureInfo.TrueCPRPhysioOnlyViewEnabled,
-                                FeatureInfo.FeatureKeyInfo.IsEnabled(Common.FeatureKey.Abstract.TraitTypeEnum.RespirationRate));
+                                FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.DisplayRecoilData));
 
                             AddSettingToBag(_cprAnalysisSettings);
                         }

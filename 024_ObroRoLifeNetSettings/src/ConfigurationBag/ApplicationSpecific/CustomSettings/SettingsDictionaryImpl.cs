@@ -141,7 +141,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.ApplicationSpecific.CustomSett
 
 		private void DoAction(Action<SettingsBag> action)
 		{
-			foreach (var storage in _childStorages)
+			foreach (SettingsBag storage in _childStorages)
 			{
 				action(storage);
 			}

@@ -4,7 +4,6 @@ using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas.Abstr
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemasConfig.Abstract;
 using ObroRo.LifeNetSettings.Const;
 using ObroRo.LifeNetSettings.Storage;
-using ObroRo.LifeNetSettings.Storage.XmlKeyValueElements;
 
 
 namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemasConfig

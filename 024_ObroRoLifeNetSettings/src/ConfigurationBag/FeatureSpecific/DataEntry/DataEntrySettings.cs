@@ -1,7 +1,6 @@
 using ObroRo.LifeNetSettings.ConfigurationBag.Common;
 using ObroRo.LifeNetSettings.ConfigurationBag.Common.Abstract;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DataEntry.Abstract;
-using ObroRo.LifeNetSettings.ConfigurationBag.SettingsElementTypes;
 using ObroRo.LifeNetSettings.Const;
 using ObroRo.LifeNetSettings.Storage;
 

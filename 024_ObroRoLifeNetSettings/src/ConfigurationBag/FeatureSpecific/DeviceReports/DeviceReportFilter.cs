@@ -2,7 +2,6 @@ using System;
 
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DeviceReports.Abstract;
-using ObroRo.LifeNetSettings.Storage.XmlKeyValueElements;
 
 namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DeviceReports
 {

@@ -19,7 +19,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DeviceReports
         internal DeviceReportFilters(SettingsBag owner, RootKeys rootKey, string location) : base(owner, rootKey, location)
         {
             
-            // The enum name of each type becomes the setting name, and its FilterID becomes the
+            // The enum name of each type becomes the setting name, and its Filter_ID becomes the
             // default value. DeviceReportFilter parses that name back into a FilterType.
             foreach(var reportFilterDef in ReportFiltersDefaults)
             {
@@ -89,8 +89,8 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DeviceReports
             {
                 #region Filter definitions
 
-                new DeviceReportFilterDef() { Type= FilterType.TwelveLeadFilter, FilterId = FilterID.FLTRID_12_LEAD},
-                new DeviceReportFilterDef() { Type= FilterType.CodeSummaryFilter, FilterId = FilterID.FLTRID_CODE_SUMMARY},
+                new DeviceReportFilterDef() { Type= FilterType.TwelveLeadFilter, FilterId = Filter_ID.FILTER_12_LEAD_DIAGNOSTIC},
+                new DeviceReportFilterDef() { Type= FilterType.CodeSummaryFilter, FilterId = Filter_ID.FILTER_12_LEAD_DEVICE_SETTINGS},
                                 
                 #endregion Filter definitions    
 
@@ -98,7 +98,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DeviceReports
         
         private struct DeviceReportFilterDef
         {
-            public FilterID FilterId;
+            public Filter_ID FilterId;
             public FilterType Type;
         }
 

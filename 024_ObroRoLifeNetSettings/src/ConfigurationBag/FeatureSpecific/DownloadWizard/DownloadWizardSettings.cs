@@ -4,7 +4,6 @@ using System.Linq;
 
 using ObroRo.LifeNetSettings.ConfigurationBag.Common;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DownloadWizard.Abstract;
-using ObroRo.LifeNetSettings.ConfigurationBag.SettingsElementTypes;
 using ObroRo.LifeNetSettings.Const;
 using ObroRo.LifeNetSettings.Resources;
 using ObroRo.LifeNetSettings.Storage;

@@ -1,7 +1,6 @@
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.GeneralSettings.Abstract;
 using ObroRo.LifeNetSettings.Const;
 using ObroRo.LifeNetSettings.Storage;
-using ObroRo.LifeNetSettings.Storage.XmlKeyValueElements;
 
 namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.GeneralSettings
 {

@@ -37,37 +37,6 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.CPRAnalysis.Ab
     }
 
     /// <summary>
-    /// The stored number is the position from 0 to 3, not a time. A stored 2 is
-    /// RefractoryPeriod1Sec5.
-    /// </summary>
-    public enum VDACRefractoryPeriodValues
-    {
-        RefractoryPeriod0Sec5 = 0,
-        RefractoryPeriod1Sec = 1,
-        RefractoryPeriod1Sec5 = 2,
-        RefractoryPeriod2Sec = 3,
-    }
-
-    /// <summary>
-    /// The stored number is the position from 0 to 10. The threshold itself is carried only by the
-    /// member name.
-    /// </summary>
-    public enum VDACThresholdValues
-    {
-        Co2Threshold0MmHg5  = 0,
-        Co2Threshold1MmHg5  = 1,
-        Co2Threshold2MmHg5  = 2,
-        Co2Threshold3MmHg5  = 3,
-        Co2Threshold4MmHg5  = 4,
-        Co2Threshold5MmHg5  = 5,
-        Co2Threshold6MmHg5  = 6,
-        Co2Threshold7MmHg5  = 7,
-        Co2Threshold8MmHg5  = 8,
-        Co2Threshold9MmHg5  = 9,
-        Co2Threshold10MmHg5 = 10,
-    }
-
-    /// <summary>
     /// Not marked ComVisible, and reached only through the hidden VDACSettings property.
     /// </summary>
     public interface IVDACSettings : ISettingsBag

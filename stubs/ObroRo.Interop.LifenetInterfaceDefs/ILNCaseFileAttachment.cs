@@ -1,0 +1,10 @@
+// Stands in for the interface ILNCaseFileAttachment of ObroRo.Interop.LifenetInterfaceDefs, the type library of the
+// suite's native COM components (not available here).
+namespace ObroRo.Interop.LifenetInterfaceDefs
+{
+    public interface ILNCaseFileAttachment
+    {
+        void Write(string fileName);
+        string Note { get; set; }
+    }
+}

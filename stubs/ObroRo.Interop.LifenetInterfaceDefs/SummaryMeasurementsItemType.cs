@@ -1,0 +1,8 @@
+// Stands in for the enum SummaryMeasurementsItemType of ObroRo.Interop.LifenetInterfaceDefs, the type library of the
+// suite's native COM components (not available here).
+namespace ObroRo.Interop.LifenetInterfaceDefs
+{
+    public enum SummaryMeasurementsItemType
+    {
+    }
+}
