@@ -79,6 +79,20 @@ namespace ObroRo.CSS.Renderer.DeviceContextRenderer
         {
         }
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DeviceContextGraphics"/> class over a GDI+
+        /// Graphics, such as one made from a bitmap.
+        /// </summary>
+        /// <param name="graphics">
+        /// The graphics to draw on. Its transform is taken as Text mode, as a fresh Graphics has it.
+        /// </param>
+        public DeviceContextGraphics(Graphics graphics)
+        {
+            _graphics = graphics;
+            Disposed = false;
+            MapMode = MappingModes.Text;
+        }
+
         public void Clear(Color color)
         {
             _graphics.Clear(color);

@@ -118,7 +118,7 @@ namespace ObroRo.CSS.Renderer.LNGdiObjectsFactory
 
 		public Region CreateRegion(float x, float y, float width, float height)
 		{
-			var region = new Region(new RectangleF(x, y, width, height));
+			var region = new Region(new System.Drawing.RectangleF(x, y, width, height));
 			_disposableObjects.Push(region);
 			return region;
 		}

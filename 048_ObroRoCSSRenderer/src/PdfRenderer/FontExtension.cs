@@ -11,7 +11,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
 			// Unicode encoding with an always-embedded font keeps non-Latin text readable in the
 			// PDF.
 			var options = new XPdfFontOptions(PdfFontEncoding.Unicode, PdfFontEmbedding.Always);
-			return new XFont(font.Name, font.Size, font.Style, options);
+			return new XFont(font.Name, font.Size, (XFontStyleEx)font.Style, options);
 		}
 	}
 }

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using PdfSharp.Drawing;
+using PdfSharp.Fonts;
 using PdfSharp.Pdf;
 using ComGraphicsUnit = ObroRo.CSS.Renderer.ComTypes.ComGraphicsUnit;
 using RectangleF = ObroRo.CSS.Renderer.ComTypes.RectangleF;
@@ -31,6 +32,23 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         private XGraphics _graphics;
 
         /// <summary>
+        /// The GDI+ graphics behind the PDF drawing, on a 1x1 bitmap with points for units: it measures
+        /// wrapped text and keeps the clip that RectVisible tests. Older PDFsharp kept one inside each
+        /// XGraphics; PDFsharp 6 has none. Its transform stays the identity, so its clip holds logical
+        /// units, and each new page starts it without a clip.
+        /// </summary>
+        private readonly System.Drawing.Graphics _gdiGraphics = System.Drawing.Graphics.FromImage(new Bitmap(1, 1));
+
+        /// <summary>
+        /// PDFsharp 6 reads its fonts through a resolver; this one finds the fonts installed on the
+        /// machine.
+        /// </summary>
+        static PdfGraphics()
+        {
+            GlobalFontSettings.FontResolver = new InstalledFontResolver();
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="PdfGraphics"/> class.
         /// created by this constructor
         /// PdfDocument Add page add the page to the doc
@@ -52,6 +70,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             //Setting Page size
             page.Size = pageSize.ToPdfSharpPageSize();
             _graphics = XGraphics.FromPdfPage(page);
+            _gdiGraphics.PageUnit = GraphicsUnit.Point;
             SetSmoothingMode(SmoothingMode.AntiAlias);
             // The property is assigned directly instead of calling SetMapMode, so the transform
             // stays as XGraphics created it until a mapping mode is set.
@@ -68,11 +87,11 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         {
             // Clearing happens only when both axes have unit scale. Under a scaled or mirrored
             // mapping mode the call draws nothing.
-            if (1 == _graphics.Transform.Elements[ScaleXIndex])
+            if (1 == _graphics.Transform.GetElements()[ScaleXIndex])
             {
-                if (1 == _graphics.Transform.Elements[ScaleYIndex])
+                if (1 == _graphics.Transform.GetElements()[ScaleYIndex])
                 {
-                    _graphics.Clear(color);
+                    _graphics.DrawRectangle(new XSolidBrush(color.ToXColor()), 0, 0, _graphics.PageSize.Width, _graphics.PageSize.Height);
                 }
             }
         }
@@ -87,8 +106,8 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
            // by the matrix scale. For example, device X 150 with viewport X 50 and scale 2 gives
            // logical X 50. WindowOrigin is not part of this conversion, and Math.Round sends
            // halves to the even neighbour.
-           point.X = (int)Math.Round((point.X - ViewportOrigin.X) / _graphics.Transform.Elements[ScaleXIndex]);
-           point.Y = (int)Math.Round((point.Y - ViewportOrigin.Y) / _graphics.Transform.Elements[ScaleYIndex]);
+           point.X = (int)Math.Round((point.X - ViewportOrigin.X) / _graphics.Transform.GetElements()[ScaleXIndex]);
+           point.Y = (int)Math.Round((point.Y - ViewportOrigin.Y) / _graphics.Transform.GetElements()[ScaleYIndex]);
         }
 
         /// <summary>
@@ -114,6 +133,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
                 {
                     // Free other state (managed objects).
                     _graphics.Dispose();
+                    _gdiGraphics.Dispose();
                 }
                 Disposed = true;
             }
@@ -137,7 +157,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             // With a negative Y scale (Himetric, Lometric or a mirrored anisotropic window), the
             // logical box runs from y down to y - height. XGraphics draws from y upward, so it is
             // passed y - height. For example, y 1000 and height 200 pass 800, covering 800..1000.
-            _graphics.DrawArc(pen, x, (_graphics.Transform.Elements[ScaleYIndex] < 0) ? y - height : y, width, height, startAngle, sweepAngle);
+            _graphics.DrawArc(pen.ToXPen(), x, (_graphics.Transform.GetElements()[ScaleYIndex] < 0) ? y - height : y, width, height, startAngle, sweepAngle);
         }
 
         /// <summary>
@@ -151,7 +171,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         public override void DrawEllipse4F(Pen pen, float x, float y, float width, float height)
         {
             // This uses the same flipped-axis shift of the bounding box as DrawArc6F.
-            _graphics.DrawEllipse(pen, x, (_graphics.Transform.Elements[ScaleYIndex] < 0) ? y - height : y, width, height);
+            _graphics.DrawEllipse(pen.ToXPen(), x, (_graphics.Transform.GetElements()[ScaleYIndex] < 0) ? y - height : y, width, height);
         }
 
         /* 
@@ -173,7 +193,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         /// <param name="point">The upper-left corner of the drawn image.</param>
         public void DrawImage(System.Drawing.Image image, Point point)
         {
-            _graphics.DrawImage(image, point);
+            _graphics.DrawImage(image.ToXImage(), point.ToXPoint());
         }
 
         /// <summary>
@@ -209,7 +229,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         {
             // The int casts truncate the source rectangle toward zero, so srcX 10.9 becomes 10 and
             // srcWidth 4.5 becomes 4.
-            _graphics.DrawImage(image, destRect, new System.Drawing.Rectangle((int)srcX, (int)srcY, (int)srcWidth, (int)srcHeight), srcUnit.ToXGraphicsUnit());
+            _graphics.DrawImage(image.ToXImage(), destRect.ToXRect(), new System.Drawing.Rectangle((int)srcX, (int)srcY, (int)srcWidth, (int)srcHeight).ToXRect(), srcUnit.ToXGraphicsUnit());
         }
 
         /// <summary>
@@ -230,7 +250,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
                      ComGraphicsUnit srcUnit)
         {
             // This overload keeps fractional source and destination coordinates.
-            _graphics.DrawImage(image, destRect.ToRectangleF(), new RectangleF(srcX, srcY, srcWidth, srcHeight).ToRectangleF(), srcUnit.ToXGraphicsUnit());
+            _graphics.DrawImage(image.ToXImage(), destRect.ToRectangleF().ToXRect(), new RectangleF(srcX, srcY, srcWidth, srcHeight).ToRectangleF().ToXRect(), srcUnit.ToXGraphicsUnit());
         }
 
         /// <summary>
@@ -241,7 +261,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         /// <param name="pt2">The second specified point.</param>
         public void DrawLine2Pt(Pen pen, Point pt1, Point pt2)
         {
-            _graphics.DrawLine(pen, pt1, pt2);
+            _graphics.DrawLine(pen.ToXPen(), pt1.ToXPoint(), pt2.ToXPoint());
         }
 
         /// <summary>
@@ -252,7 +272,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         /// <param name="pt2">The PointF structure that represents the second point to connect.</param>
         public void DrawLine2Ptf(Pen pen, PointF pt1, PointF pt2)
         {
-            _graphics.DrawLine(pen, pt1, pt2);
+            _graphics.DrawLine(pen.ToXPen(), pt1.ToXPoint(), pt2.ToXPoint());
         }
 
         /// <summary>
@@ -265,7 +285,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         /// <param name="y2">The y-coordinate of the second point.</param>
         public void DrawLine4F(Pen pen, float x1, float y1, float x2, float y2)
         {
-            _graphics.DrawLine(pen, x1, y1, x2, y2);
+            _graphics.DrawLine(pen.ToXPen(), x1, y1, x2, y2);
         }
 
         /// <summary>
@@ -278,7 +298,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         /// <param name="y2">The y-coordinate of the second point.</param>
         public override void DrawLine4I(System.Drawing.Pen pen, int x1, int y1, int x2, int y2)
         {
-            _graphics.DrawLine(pen, x1, y1, x2, y2);
+            _graphics.DrawLine(pen.ToXPen(), x1, y1, x2, y2);
         }
 
         /// <summary>
@@ -289,7 +309,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         /// <param name="points">Array of System.Drawing.Point structures that represent the points to connect.</param>
         protected override void DrawLines(System.Drawing.Pen pen, Point[] points)
         {
-            _graphics.DrawLines(pen, points);
+            _graphics.DrawLines(pen.ToXPen(), points.ToXPoints());
         }
 
         /// <summary>
@@ -300,7 +320,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         /// <param name="points">Array of System.Drawing.PointF structures that represent the points to connect.</param>
         protected override void DrawLines(System.Drawing.Pen pen, PointF[] points)
         {
-            _graphics.DrawLines(pen, points);
+            _graphics.DrawLines(pen.ToXPen(), points.ToXPoints());
         }
 
         /// <summary>
@@ -314,7 +334,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             // The path is rebuilt from its points, point types and fill mode, so curves, subpaths
             // and closures carry over. Each point is mapped by the matrix directly, so no
             // flipped-axis shift is needed here.
-            _graphics.DrawPath(pen, new XGraphicsPath(path.PathPoints, path.PathTypes, path.FillMode));
+            _graphics.DrawPath(pen.ToXPen(), path.ToXGraphicsPath());
         }
 
         /// <summary>
@@ -333,7 +353,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
                                float startAngle, float sweepAngle)
         {
             // This uses the same flipped-axis shift of the bounding box as DrawArc6F.
-            _graphics.DrawPie(pen, x, (_graphics.Transform.Elements[ScaleYIndex] < 0) ? y - height : y, width, height, startAngle, sweepAngle);
+            _graphics.DrawPie(pen.ToXPen(), x, (_graphics.Transform.GetElements()[ScaleYIndex] < 0) ? y - height : y, width, height, startAngle, sweepAngle);
         }
 
         /// <summary>
@@ -347,7 +367,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         public override void DrawRectangle4F(Pen pen, float x, float y, float width, float height)
         {
             // This uses the same flipped-axis shift of the bounding box as DrawArc6F.
-            _graphics.DrawRectangle(pen, x, (_graphics.Transform.Elements[ScaleYIndex] < 0) ? y - height : y, width, height);
+            _graphics.DrawRectangle(pen.ToXPen(), x, (_graphics.Transform.GetElements()[ScaleYIndex] < 0) ? y - height : y, width, height);
         }
 
         /// <summary>
@@ -360,9 +380,9 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         {
             // no support to reverse e.g. pen width won't dealed in reverse mode
             // as a workaround stated above this may behave as expected 
-            _graphics.DrawRectangle(pen,
+            _graphics.DrawRectangle(pen.ToXPen(),
                                     rect.Left,
-                                    (_graphics.Transform.Elements[ScaleYIndex] < 0) ? rect.Bottom : rect.Top,
+                                    (_graphics.Transform.GetElements()[ScaleYIndex] < 0) ? rect.Bottom : rect.Top,
                                     Math.Abs(rect.Right - rect.Left),
                                     Math.Abs(rect.Bottom - rect.Top)
                                    );
@@ -388,13 +408,13 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
 
             if (format != null)
             {
-                // Only alignment, line alignment and format flags are carried to the PDF text.
-                // Trimming, tab stops and other StringFormat settings are not copied.
+                // Only alignment and line alignment are carried to the PDF text (their values are
+                // the same in both libraries). Format flags, trimming, tab stops and other
+                // StringFormat settings are not copied.
                 xStringFormat = new XStringFormat
                                     {
-                                        Alignment = format.Alignment,
-                                        LineAlignment = format.LineAlignment,
-                                        FormatFlags = format.FormatFlags
+                                        Alignment = (XStringAlignment)format.Alignment,
+                                        LineAlignment = (XLineAlignment)format.LineAlignment
                                     };
             }
 
@@ -454,13 +474,14 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
                             xStringFormat);
 
                         yCount += sizeStrLayoutMeasureCharCount.Height;
-                        updatedCurPosTop -= sizeStrLayoutMeasureCharCount.Height;
+                        // considering reflect for layout, as for the next source line below
+                        updatedCurPosTop += (_graphics.Transform.GetElements()[ScaleYIndex] < 0) ? -sizeStrLayoutMeasureCharCount.Height : sizeStrLayoutMeasureCharCount.Height;
                         // The next piece continues from the first character that did not fit.
                         xCount += copyTheTextAfterCount;
                         tempString = strLine.Substring(xCount, strLine.Length - xCount);
                     }
                     // considering reflect for layout
-                    curPosTop += (_graphics.Transform.Elements[ScaleYIndex] < 0) ? -yCount : yCount;
+                    curPosTop += (_graphics.Transform.GetElements()[ScaleYIndex] < 0) ? -yCount : yCount;
                 }
                 else
                 {
@@ -476,7 +497,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
                         xStringFormat);
 
                     // considering reflect for layout
-                    curPosTop += (_graphics.Transform.Elements[ScaleYIndex] < 0) ? -strLineLayout.Height : strLineLayout.Height;
+                    curPosTop += (_graphics.Transform.GetElements()[ScaleYIndex] < 0) ? -strLineLayout.Height : strLineLayout.Height;
                 }
             }
         }
@@ -488,7 +509,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         {
             // Under a negative Y scale, text would come out upside down. The axis is flipped back
             // for this one call and then flipped again, so the matrix is unchanged afterwards.
-            if (_graphics.Transform.Elements[ScaleYIndex] < 0)
+            if (_graphics.Transform.GetElements()[ScaleYIndex] < 0)
             {
                 // no mirror support e.g. text alignment 
                 _graphics.ScaleTransform(1, -1);
@@ -497,7 +518,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
                 // is negated.
                 _graphics.DrawString(strToPrint,
                                      xFontWithUnicodeSupport,
-                                     brush,
+                                     brush.ToXBrush(),
                                      left,
                                      -top,
                                     xStringFormat);
@@ -508,7 +529,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             {
                 _graphics.DrawString(strToPrint,
                                      xFontWithUnicodeSupport,
-                                     brush,
+                                     brush.ToXBrush(),
                                      left,
                                      top,
                                      xStringFormat);
@@ -522,14 +543,14 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         private void DrawStringRect(string strToPrint, XFont xFontWithUnicodeSupport, Brush brush, float left, float top,
             float width, float height, XStringFormat xStringFormat)
         {
-            if (_graphics.Transform.Elements[ScaleYIndex] < 0)
+            if (_graphics.Transform.GetElements()[ScaleYIndex] < 0)
             {
                 // no mirror support e.g. text alignment 
                 _graphics.ScaleTransform(1, -1);
 
                 _graphics.DrawString(strToPrint,
                                      xFontWithUnicodeSupport,
-                                     brush,
+                                     brush.ToXBrush(),
                                      new XRect(left,
                                                -top,
                                                width,
@@ -542,7 +563,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             {
                 _graphics.DrawString(strToPrint,
                      xFontWithUnicodeSupport,
-                     brush,
+                     brush.ToXBrush(),
                      new XRect(left,
                                top,
                                width,
@@ -588,7 +609,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         {
             // The brush overload of DrawPath fills the path. The path's own fill mode decides
             // which overlapping areas count as inside.
-            _graphics.DrawPath(brush, new XGraphicsPath(path.PathPoints, path.PathTypes, path.FillMode));
+            _graphics.DrawPath(brush.ToXBrush(), path.ToXGraphicsPath());
         }
 
         /// <summary>
@@ -600,9 +621,9 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         {
             // With a negative Y scale the rectangle starts at rect.Bottom, the lower logical
             // value. Math.Abs keeps width and height positive whichever edge is larger.
-            _graphics.DrawRectangle(brush,
+            _graphics.DrawRectangle(brush.ToXBrush(),
                                     rect.Left,
-                                    (_graphics.Transform.Elements[ScaleYIndex] < 0) ? rect.Bottom : rect.Top,
+                                    (_graphics.Transform.GetElements()[ScaleYIndex] < 0) ? rect.Bottom : rect.Top,
                                     Math.Abs(rect.Right - rect.Left),
                                     Math.Abs(rect.Bottom - rect.Top)
                                    );
@@ -616,7 +637,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         public void FillRectangle(Brush brush, System.Drawing.Rectangle rect)
         {
             // The rectangle is passed as given, with no flipped-axis adjustment, unlike FillRect.
-            _graphics.DrawRectangle(brush, rect);
+            _graphics.DrawRectangle(brush.ToXBrush(), rect.ToXRect());
         }
 
         /// <summary>
@@ -626,7 +647,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         /// <param name="rect">The rectangle to be filled</param>
         public void FillRectangleF(Brush brush, RectangleF rect)
         {
-            _graphics.DrawRectangle(brush, rect.ToRectangleF());
+            _graphics.DrawRectangle(brush.ToXBrush(), rect.ToRectangleF().ToXRect());
         }
 
         /// <summary>
@@ -636,7 +657,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         /// <param name="rect">The <see cref="RectangleF"/> structures to fill.</param>
         public void FillRectangleF(Brush brush, System.Drawing.RectangleF rect)
         {
-            _graphics.DrawRectangle(brush, rect);
+            _graphics.DrawRectangle(brush.ToXBrush(), rect.ToXRect());
         }
 
         /// <summary>
@@ -648,8 +669,8 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
           // Device equals logical times scale plus viewport origin, then rounded. For example,
           // logical Y 100 with Y scale -0.2835 and viewport Y 792 gives 763.65, which rounds to
           // 764. Only the matrix scale is used, not its translation or WindowOrigin.
-          point.X = (int)Math.Round(point.X * _graphics.Transform.Elements[ScaleXIndex] + ViewportOrigin.X);
-          point.Y = (int)Math.Round(point.Y * _graphics.Transform.Elements[ScaleYIndex] + ViewportOrigin.Y);
+          point.X = (int)Math.Round(point.X * _graphics.Transform.GetElements()[ScaleXIndex] + ViewportOrigin.X);
+          point.Y = (int)Math.Round(point.Y * _graphics.Transform.GetElements()[ScaleYIndex] + ViewportOrigin.Y);
         }
 
         /// <summary>
@@ -661,8 +682,8 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         public void LogicPtsToDevicePtsPtf(ref System.Drawing.PointF point)
         {
             // This is the same mapping as the Point overload, without rounding.
-            point.X = (float)(point.X * _graphics.Transform.Elements[ScaleXIndex]) + ViewportOrigin.X;
-            point.Y = (float)(point.Y * _graphics.Transform.Elements[ScaleYIndex]) + ViewportOrigin.Y;
+            point.X = (float)(point.X * _graphics.Transform.GetElements()[ScaleXIndex]) + ViewportOrigin.X;
+            point.Y = (float)(point.Y * _graphics.Transform.GetElements()[ScaleYIndex]) + ViewportOrigin.Y;
         }
 
         /// <summary>
@@ -678,7 +699,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         public override System.Drawing.SizeF MeasureString(string text, System.Drawing.Font font)
         {
             // Null text measures as an empty size instead of reaching XGraphics.
-            return text == null ? new System.Drawing.SizeF() : _graphics.MeasureString(text, font).ToSizeF();
+            return text == null ? new System.Drawing.SizeF() : _graphics.MeasureString(text, font.ToXFontWithUnicodeSupport()).ToSizeF();
         }
 
         /// <summary>
@@ -702,7 +723,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             // The text is measured with top-left layout, and the origin's X and Y are added to
             // width and height. The result is therefore the far corner of the text, not its bare
             // size.
-            return _graphics.MeasureString(text, font,XStringFormats.TopLeft).ToSizeF() + new System.Drawing.SizeF(origin);
+            return _graphics.MeasureString(text, font.ToXFontWithUnicodeSupport(),XStringFormats.TopLeft).ToSizeF() + new System.Drawing.SizeF(origin);
         }
 
         /// <summary>
@@ -714,7 +735,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         {
             // The test uses the clip of the GDI+ Graphics behind the XGraphics, which SetClip
             // assigns together with the PDF clip.
-            return _graphics.Graphics.Clip.IsVisible(rect.ToRectangle());
+            return _gdiGraphics.Clip.IsVisible(rect.ToRectangle());
         }
 
         /// <summary>
@@ -737,6 +758,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             // graphicsState must be the PdfGraphicsState returned by this class's Save; any other
             // type fails the cast. The matrix and clip return to their state at that Save.
             _graphics.Restore(((PdfGraphicsState)graphicsState).PortDocFormatGraphicsState);
+            _gdiGraphics.Restore(((PdfGraphicsState)graphicsState).GdiGraphicsState);
         }
 
         /// <summary>
@@ -772,7 +794,8 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             {
                 // Saving the Xgraphics State using Save 
                 // graphics state can be restored from this savedATSG state to base state
-                PortDocFormatGraphicsState = _graphics.Save()
+                PortDocFormatGraphicsState = _graphics.Save(),
+                GdiGraphicsState = _gdiGraphics.Save()
             };
         }
 
@@ -821,12 +844,12 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             transFormedPoint.Bottom -= ViewportOrigin.Y;
 
             // geometric attributes should be scaled with current transformation
-            transFormedPoint.Left /= (float)_graphics.Transform.Elements[ScaleXIndex];
+            transFormedPoint.Left /= (float)_graphics.Transform.GetElements()[ScaleXIndex];
             // With a negative Y scale, Top and Bottom swap order after this division. That is why
             // the rectangle below starts at Bottom and uses Math.Abs for its size.
-            transFormedPoint.Top /= (float)_graphics.Transform.Elements[ScaleYIndex];
-            transFormedPoint.Right /= (float)_graphics.Transform.Elements[ScaleXIndex];
-            transFormedPoint.Bottom /= (float)_graphics.Transform.Elements[ScaleYIndex];
+            transFormedPoint.Top /= (float)_graphics.Transform.GetElements()[ScaleYIndex];
+            transFormedPoint.Right /= (float)_graphics.Transform.GetElements()[ScaleXIndex];
+            transFormedPoint.Bottom /= (float)_graphics.Transform.GetElements()[ScaleYIndex];
 
             transFormedPoint.Left += WindowOrigin.X;
             transFormedPoint.Top += WindowOrigin.Y;
@@ -842,16 +865,16 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             // no support to reverse cliprect coordinates
             // as a workaround stated above this may behave as expected 
             var clipRect = new System.Drawing.RectangleF(transFormedPoint.Left,
-                                       (_graphics.Transform.Elements[ScaleYIndex] < 0) 
+                                       (_graphics.Transform.GetElements()[ScaleYIndex] < 0) 
                                        ? transFormedPoint.Bottom : transFormedPoint.Top,
                                        Math.Abs(transFormedPoint.Right - transFormedPoint.Left),
                                        Math.Abs(transFormedPoint.Bottom - transFormedPoint.Top));
             //Performing the Assignment as pdfsharp XGraphics Clip will not update the private member clip
-            _graphics.Graphics.Clip = new System.Drawing.Region(clipRect);
+            _gdiGraphics.Clip = new System.Drawing.Region(clipRect);
             // The GDI+ clip is assigned directly so RectVisible sees this rectangle, then the same
             // rectangle is intersected on the XGraphics. IntersectClip can only shrink the current
             // PDF clip until a Restore.
-            _graphics.IntersectClip(clipRect);
+            _graphics.IntersectClip(clipRect.ToXRect());
         }
 
         /// <summary>
@@ -878,14 +901,14 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
                     // The scale is recorded only when the mode is already current, so a scale from
                     // ScaleTransform survives the reset. Switching in from another mode records
                     // nothing and leaves unit scale.
-                    ScaleXIsoAnisotropic = (float)_graphics.Transform.Elements[ScaleXIndex];
-                    ScaleYIsoAnisotropic = (float)_graphics.Transform.Elements[ScaleYIndex];
+                    ScaleXIsoAnisotropic = (float)_graphics.Transform.GetElements()[ScaleXIndex];
+                    ScaleYIsoAnisotropic = (float)_graphics.Transform.GetElements()[ScaleYIndex];
                 }
 
             }
 
             // step 1 : set (-1,-1)  multiply by inverse transformation
-            _graphics.ScaleTransform(1f / (float)_graphics.Transform.Elements[ScaleXIndex], 1f / (float)_graphics.Transform.Elements[ScaleYIndex]);
+            _graphics.ScaleTransform(1f / (float)_graphics.Transform.GetElements()[ScaleXIndex], 1f / (float)_graphics.Transform.GetElements()[ScaleYIndex]);
             // step 2 : (0,0)
             _graphics.TranslateTransform(-_graphics.Transform.OffsetX, -_graphics.Transform.OffsetY);
             // step 3 : move cursor to the specified point
@@ -943,7 +966,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             // [1] for clipping 
             //  if you done any rendering just restore the value from
             //  current clip rect
-            if (!_graphics.Graphics.Clip.IsInfinite(_graphics.Graphics))
+            if (!_gdiGraphics.Clip.IsInfinite(_gdiGraphics))
             {
                 // An infinite clip means none was set, so it is left alone. A finite clip is
                 // recomputed because the matrix it was converted with has just changed.
@@ -1030,7 +1053,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             set
             {
                 // Assigning value and setting the clip
-                CurrentClipRect = value.GetBounds(_graphics.Graphics);
+                CurrentClipRect = value.GetBounds(_gdiGraphics);
                 // Only the region's bounds are kept, so a non-rectangular region clips to its
                 // bounding rectangle.
                 SetClip();
@@ -1100,13 +1123,13 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         {
             get
             {
-                return new MatrixWrapper(_graphics.Transform);
+                return new MatrixWrapper(_graphics.Transform.ToMatrix());
             }
             set
             {
                 // This replaces the whole matrix. MapMode and the recorded iso/anisotropic scales
                 // are left as they were.
-                _graphics.Transform = value.GetMatrixFromIMatrix();
+                _graphics.SetTransform(value.GetMatrixFromIMatrix().ToXMatrix());
             }
         }
 
@@ -1120,8 +1143,9 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             set
             {
                 // The previous XGraphics is not disposed here. Dispose later releases only the one
-                // assigned last.
+                // assigned last. The new page starts without a clip.
                 _graphics = value;
+                _gdiGraphics.ResetClip();
             }
         }
 
@@ -1140,7 +1164,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         {
             // Measured by the GDI+ Graphics behind the XGraphics, wrapping at the given width, so
             // the height grows with the number of wrapped lines.
-            return _graphics.Graphics.MeasureString(text, font, width, stringFormat);
+            return _gdiGraphics.MeasureString(text, font, width, stringFormat);
         }
 
         /// <summary>
@@ -1156,7 +1180,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         public System.Drawing.SizeF MeasureStringHeight(string text, System.Drawing.Font font, int width)
         {
             // This is the same GDI+ measurement without a StringFormat.
-            return _graphics.Graphics.MeasureString(text, font, width);
+            return _gdiGraphics.MeasureString(text, font, width);
         }
 
 
@@ -1180,7 +1204,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
             int lines;
             // GDI+ fills charCount with how many characters fit in width by height. Only charCount
             // is passed back to the caller.
-            return _graphics.Graphics.MeasureString(text, font, new System.Drawing.SizeF(width, height), format,
+            return _gdiGraphics.MeasureString(text, font, new System.Drawing.SizeF(width, height), format,
                                                     out charCount, out lines);
         }
 

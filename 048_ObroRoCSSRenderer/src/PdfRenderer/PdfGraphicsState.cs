@@ -9,5 +9,10 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
 	public class PdfGraphicsState : AbstractGraphicsState
 	{
 		public XGraphicsState PortDocFormatGraphicsState { get; set; }
+
+		/// <summary>
+		/// The state of the GDI+ graphics that PdfGraphics keeps beside the XGraphics.
+		/// </summary>
+		public System.Drawing.Drawing2D.GraphicsState GdiGraphicsState { get; set; }
 	}
 }

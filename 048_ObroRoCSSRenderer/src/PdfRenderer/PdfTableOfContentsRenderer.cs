@@ -91,7 +91,7 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
 
                 //creo il bookmark "Sommario"
                 _document.Outlines.Add(_tableOfContentList[0].ReportName, _document.Pages[0], BookmarkTreeOpened,
-                                       PdfOutlineStyle.Bold, XColors.Black, PdfStringEncoding.Unicode);
+                                       PdfOutlineStyle.Bold, XColors.Black);
 
                 CreateTableOfContentsTitle();
 
@@ -144,13 +144,13 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         {
             if (_currentTableOfContentsPageNumber == _tableOfContentsStartPageNumber)
             {
-                if (_currentReportLineOfCurrentTableOfContentsPage > _firstPageNumberOfLines)
+                if (_currentReportLineOfCurrentTableOfContentsPage >= _firstPageNumberOfLines)
                 {
                     _currentTableOfContentsPdfPage = PrepareNewPageForTableOfContent();
                 }
 
             }
-            else if (_currentReportLineOfCurrentTableOfContentsPage > _furtherPagesNumberOfLines)
+            else if (_currentReportLineOfCurrentTableOfContentsPage >= _furtherPagesNumberOfLines)
             {
                 _currentTableOfContentsPdfPage = PrepareNewPageForTableOfContent();
             }
@@ -186,14 +186,14 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
 
             using (var stringFormat = new StringFormat())
             {
-                stringFormat.LineAlignment = StringAlignment.Center;
-                stringFormat.Alignment = StringAlignment.Center;
+                stringFormat.LineAlignment = System.Drawing.StringAlignment.Center;
+                stringFormat.Alignment = System.Drawing.StringAlignment.Center;
                 _pdfGraphics.DrawStringRect(_tableOfContentTitle, _titleFont, _blackBrush, destinationRect,
                                             stringFormat);
             }
 
             _document.Outlines.Add(_tableOfContentTitle, _currentTableOfContentsPdfPage, BookmarkTreeOpened,
-                                  PdfOutlineStyle.Bold, XColors.Black, PdfStringEncoding.Unicode);
+                                  PdfOutlineStyle.Bold, XColors.Black);
         }
 
         private void FillTableOfContent(DeviceReportInfo currentTableOfContentElement)
@@ -254,8 +254,8 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
                 reportNameYCoordinate + (int)reportNameSize.Height);
             using (var stringFormat = new StringFormat())
             {
-                stringFormat.LineAlignment = StringAlignment.Center;
-                stringFormat.Alignment = StringAlignment.Far;
+                stringFormat.LineAlignment = System.Drawing.StringAlignment.Center;
+                stringFormat.Alignment = System.Drawing.StringAlignment.Far;
                 _pdfGraphics.DrawStringRect(_currentReportPageNumber.ToString(), _contentFont, _blackBrush, destinationRect,
                                            stringFormat);
             }
@@ -318,14 +318,14 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
                 // Ordinary reports nest under the last section bookmark, so a section line must
                 // come before them in the list.
                 _reportSectionBookmark.Outlines.Add(tableOfContentElement.ReportName.Trim(), _document.Pages[bookmarkTargetPageNumber],
-                    BookmarkTreeOpened, PdfOutlineStyle.Regular, XColors.Black, PdfStringEncoding.Unicode);
+                    BookmarkTreeOpened, PdfOutlineStyle.Regular, XColors.Black);
             }
             else
             {
                 _reportSectionBookmark = _document.Outlines.Add(tableOfContentElement.ReportName.Trim(),
                                                                 _document.Pages[bookmarkTargetPageNumber],
                                                                 BookmarkTreeOpened, PdfOutlineStyle.Regular,
-                                                                XColors.Black, PdfStringEncoding.Unicode);
+                                                                XColors.Black);
             }
         }
 
