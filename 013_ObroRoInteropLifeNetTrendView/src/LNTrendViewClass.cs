@@ -103,5 +103,163 @@ namespace ObroRo.Interop.LifeNetTrendView
 
 		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void SetColorScheme([In()] [MarshalAs(UnmanagedType.IUnknown)] object colorScheme);
+	
+
+		[DispId(-500)]
+		public virtual extern bool AutoSize
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(-500)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(-500)]
+			set;
+		}
+
+		[ComAliasName("stdole.OLE_COLOR")]
+		[DispId(-501)]
+		public virtual extern uint BackColor
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(-501)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(-501)]
+			set;
+		}
+
+		[ComAliasName("stdole.OLE_COLOR")]
+		[DispId(-513)]
+		public virtual extern uint ForeColor
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(-513)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(-513)]
+			set;
+		}
+
+		[ComAliasName("stdole.OLE_COLOR")]
+		[DispId(2)]
+		public virtual extern uint GridColor
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(2)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(2)]
+			set;
+		}
+
+		[DispId(3)]
+		public virtual extern Duration Duration
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(3)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(3)]
+			set;
+		}
+
+		[DispId(6)]
+		public virtual extern double DateTimeAdjustment
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(6)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(6)]
+			set;
+		}
+
+		[DispId(7)]
+		public virtual extern ETCO2_UNITS CO2Units
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(7)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(7)]
+			set;
+		}
+
+		[DispId(8)]
+		public virtual extern BP_UNITS BPUnits
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(8)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(8)]
+			set;
+		}
+
+		[DispId(9)]
+		public virtual extern TREND_STYLE TrendStyle
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(9)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(9)]
+			set;
+		}
+
+		[DispId(10)]
+		public virtual extern int ShowName
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(10)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(10)]
+			set;
+		}
+
+		[DispId(11)]
+		public virtual extern bool DisplayLocation
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(11)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(11)]
+			set;
+		}
+
+		[DispId(12)]
+		public virtual extern bool ShowWatermark
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(12)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(12)]
+			set;
+		}
+
+		[DispId(13)]
+		public virtual extern int ContainerWindow
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(13)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(13)]
+			set;
+		}
+
+		[DispId(14)]
+		public virtual extern TEMPERATURE_UNITS TemperatureUnits
+		{
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(14)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
+			[DispId(14)]
+			set;
+		}
 	}
 }

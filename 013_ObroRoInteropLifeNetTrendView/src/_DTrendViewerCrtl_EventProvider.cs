@@ -276,6 +276,21 @@ namespace ObroRo.Interop.LifeNetTrendView
 			m_wkConnectionPointContainer = new WeakReference((IConnectionPointContainer)container);
 		}
 
+		private void Finalize()
+		{
+			lock (this)
+			{
+				if (m_ConnectionPoint != null)
+				{
+					foreach (_DTrendViewerCrtl_SinkHelper sinkHelper in m_aEventSinkHelpers)
+					{
+						m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+					}
+					Marshal.ReleaseComObject(m_ConnectionPoint);
+				}
+			}
+		}
+
 		public void Dispose()
 		{
 			Finalize();

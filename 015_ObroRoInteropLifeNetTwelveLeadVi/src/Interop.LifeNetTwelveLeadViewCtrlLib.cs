@@ -228,6 +228,165 @@ namespace ObroRo.Interop.LifeNetTwelveLeadViewCtrl
         void SetPrintTraceColor(
             [In]ObroRo.Interop.LifenetInterfaceDefs.Lead_Type Type, 
             [In, ComAliasName("stdole.OLE_COLOR")] uint newVal);
+
+        [DispId(-500)]
+        bool AutoSize
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(-500)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(-500)]
+            set;
+        }
+
+        [DispId(-513)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint ForeColor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(-513)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(-513)]
+            set;
+        }
+
+        [DispId(-501)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint BackColor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(-501)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(-501)]
+            set;
+        }
+
+        [DispId(100)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint GridColor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(100)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(100)]
+            set;
+        }
+
+        [DispId(101)]
+        ObroRo.Interop.LifenetInterfaceDefs.TwelveLeadType Type
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(101)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(101)]
+            set;
+        }
+
+        [DispId(102)]
+        ObroRo.Interop.LifenetInterfaceDefs.TwelveLeadFormat Format
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(102)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(102)]
+            set;
+        }
+
+        [DispId(103)]
+        bool ShowName
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(103)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(103)]
+            set;
+        }
+
+        [DispId(104)]
+        bool ShowInterpretations
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(104)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(104)]
+            set;
+        }
+
+        [DispId(105)]
+        bool ShowJustifications
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(105)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(105)]
+            set;
+        }
+
+        [DispId(106)]
+        double DateTimeAdjustment
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(106)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(106)]
+            set;
+        }
+
+        [DispId(107)]
+        float ZoomFactor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(107)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(107)]
+            set;
+        }
+
+        [DispId(108)]
+        ObroRo.Interop.LifenetInterfaceDefs.SweepSpeed SweepSpeed
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(108)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(108)]
+            set;
+        }
+
+        [DispId(109)]
+        bool FineGrid
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(109)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(109)]
+            set;
+        }
+
+        [DispId(121)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint PrintForeColor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(121)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(121)]
+            set;
+        }
+
+        [DispId(122)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint PrintBackColor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(122)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(122)]
+            set;
+        }
+
+        [DispId(123)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        uint PrintGridColor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(123)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(123)]
+            set;
+        }
+
+        [DispId(221)]
+        bool ShowWatermark
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(221)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(221)]
+            set;
+        }
     }
     internal sealed partial class _DTwelveLeadViewEvents_EventProvider : _DTwelveLeadViewEvents_Event, IDisposable
     {
@@ -460,6 +619,26 @@ namespace ObroRo.Interop.LifeNetTwelveLeadViewCtrl
             m_wkConnectionPointContainer = new System.WeakReference((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container);
         }
 
+        event _DTwelveLeadViewEvents_LButtonUpEventHandler _DTwelveLeadViewEvents_Event.LButtonUp { add { add_LButtonUp(value); } remove { remove_LButtonUp(value); } }
+        event _DTwelveLeadViewEvents_RButtonUpEventHandler _DTwelveLeadViewEvents_Event.RButtonUp { add { add_RButtonUp(value); } remove { remove_RButtonUp(value); } }
+        event _DTwelveLeadViewEvents_CalibrationRequestEventHandler _DTwelveLeadViewEvents_Event.CalibrationRequest { add { add_CalibrationRequest(value); } remove { remove_CalibrationRequest(value); } }
+        event _DTwelveLeadViewEvents_KeyDownEventHandler _DTwelveLeadViewEvents_Event.KeyDown { add { add_KeyDown(value); } remove { remove_KeyDown(value); } }
+
+        private void Finalize()
+        {
+            lock (this)
+            {
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (_DTwelveLeadViewEvents_SinkHelper eventSink in m_aEventSinkHelpers)
+                    {
+                        m_ConnectionPoint.Unadvise(eventSink.m_dwCookie);
+                    }
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                }
+            }
+        }
+
         public void Dispose()
         {
             Finalize();
@@ -638,5 +817,205 @@ namespace ObroRo.Interop.LifeNetTwelveLeadViewCtrl
         [
         MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public virtual extern void SetColorScheme([In, MarshalAs(UnmanagedType.IUnknown)] object colorScheme);
+
+        [DispId(-500)]
+        public virtual extern bool AutoSize
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(-500)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(-500)]
+            set;
+        }
+
+        [DispId(-513)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        public virtual extern uint ForeColor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(-513)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(-513)]
+            set;
+        }
+
+        [DispId(-501)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        public virtual extern uint BackColor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(-501)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(-501)]
+            set;
+        }
+
+        [DispId(100)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        public virtual extern uint GridColor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(100)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(100)]
+            set;
+        }
+
+        [DispId(101)]
+        public virtual extern ObroRo.Interop.LifenetInterfaceDefs.TwelveLeadType Type
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(101)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(101)]
+            set;
+        }
+
+        [DispId(102)]
+        public virtual extern ObroRo.Interop.LifenetInterfaceDefs.TwelveLeadFormat Format
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(102)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(102)]
+            set;
+        }
+
+        [DispId(103)]
+        public virtual extern bool ShowName
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(103)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(103)]
+            set;
+        }
+
+        [DispId(104)]
+        public virtual extern bool ShowInterpretations
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(104)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(104)]
+            set;
+        }
+
+        [DispId(105)]
+        public virtual extern bool ShowJustifications
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(105)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(105)]
+            set;
+        }
+
+        [DispId(106)]
+        public virtual extern double DateTimeAdjustment
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(106)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(106)]
+            set;
+        }
+
+        [DispId(107)]
+        public virtual extern float ZoomFactor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(107)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(107)]
+            set;
+        }
+
+        [DispId(108)]
+        public virtual extern ObroRo.Interop.LifenetInterfaceDefs.SweepSpeed SweepSpeed
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(108)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(108)]
+            set;
+        }
+
+        [DispId(109)]
+        public virtual extern bool FineGrid
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(109)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(109)]
+            set;
+        }
+
+        [DispId(121)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        public virtual extern uint PrintForeColor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(121)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(121)]
+            set;
+        }
+
+        [DispId(122)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        public virtual extern uint PrintBackColor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(122)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(122)]
+            set;
+        }
+
+        [DispId(123)]
+        [ComAliasName("stdole.OLE_COLOR")]
+        public virtual extern uint PrintGridColor
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(123)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(123)]
+            set;
+        }
+
+        [DispId(221)]
+        public virtual extern bool ShowWatermark
+        {
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(221)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime), DispId(221)]
+            set;
+        }
+
+        public virtual extern event _DTwelveLeadViewEvents_LButtonUpEventHandler LButtonUp;
+
+        public virtual extern event _DTwelveLeadViewEvents_RButtonUpEventHandler RButtonUp;
+
+        public virtual extern event _DTwelveLeadViewEvents_CalibrationRequestEventHandler CalibrationRequest;
+
+        public virtual extern event _DTwelveLeadViewEvents_KeyDownEventHandler KeyDown;
+    }
+
+    /// <summary>
+    /// Coclass interface: it carries the Guid of ITwelveLeadViewCtrl, and creating it creates
+    /// TwelveLeadViewCtrlClass.
+    /// </summary>
+    [
+    ComImport(),
+    Guid("B173D81F-E8B5-4748-9E81-F850A01AB77F"),
+    CoClass(typeof(TwelveLeadViewCtrlClass))
+    ]
+    public interface TwelveLeadViewCtrl : ITwelveLeadViewCtrl, _DTwelveLeadViewEvents_Event
+    {
+    }
+
+    /// <summary>
+    /// Managed view of the _DTwelveLeadViewEvents events; the runtime serves it through
+    /// _DTwelveLeadViewEvents_EventProvider.
+    /// </summary>
+    [
+    ComEventInterface(typeof(_DTwelveLeadViewEvents), typeof(_DTwelveLeadViewEvents_EventProvider)),
+    TypeLibType(TypeLibTypeFlags.FHidden),
+    ComVisible(false)
+    ]
+    public interface _DTwelveLeadViewEvents_Event
+    {
+        event _DTwelveLeadViewEvents_LButtonUpEventHandler LButtonUp;
+
+        event _DTwelveLeadViewEvents_RButtonUpEventHandler RButtonUp;
+
+        event _DTwelveLeadViewEvents_CalibrationRequestEventHandler CalibrationRequest;
+
+        event _DTwelveLeadViewEvents_KeyDownEventHandler KeyDown;
     }
 }

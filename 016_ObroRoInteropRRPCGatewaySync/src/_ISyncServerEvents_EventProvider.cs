@@ -98,6 +98,21 @@ namespace ObroRo.Interop.RRPCGatewaySync
             m_wkConnectionPointContainer = new WeakReference((IConnectionPointContainer)container, false);
         }
 
+        private void Finalize()
+        {
+            lock (this)
+            {
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (_ISyncServerEvents_SinkHelper sinkHelper in m_aEventSinkHelpers)
+                    {
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                    }
+                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                }
+            }
+        }
+
         public void Dispose()
         {
             Finalize();

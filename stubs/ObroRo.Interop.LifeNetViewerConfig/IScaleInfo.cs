@@ -1,0 +1,13 @@
+// Stand-in for ObroRo.Interop.LifeNetViewerConfig (interop of the native waveform viewer configuration, not available here):
+// one vertical scale of a waveform channel.
+namespace ObroRo.Interop.LifeNetViewerConfig
+{
+    public interface IScaleInfo
+    {
+        /// <summary>Vertical scale factor; 1 is the standard gain.</summary>
+        float YScale { get; }
+        string GetLabel();
+        double GetLowerBound();
+        double GetUpperBound();
+    }
+}
