@@ -5,6 +5,7 @@ using ObroRo.ImportingService.Common.Converters;
 using ObroRo.ImportingService.Common.Resources;
 using LifeNetTrueCPRToDevObj;
 using ObroRo.CSS.ToolBox;
+using ObroRo.CSS.ToolBox.Data;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.LifeNetAudioToDevObj;
 using ObroRo.LifeNetWaveformXmlToDevObj;
@@ -32,20 +33,20 @@ namespace ObroRo.ImportingService.Common
       isSysalio = false;
       switch (dataType)
       {
-        case InputDataType.Lp12:
+        case InputDataType.Scp:
           return new LP12Converter();
 
-        case InputDataType.Lp500:
+        case InputDataType.ScpLP500:
           return new LP500Converter();
 
-        case InputDataType.CoffFile:
+        case InputDataType.Coff:
           return new CoffConverter();
 
-        case InputDataType.SYSALIO:
+        case InputDataType.Sysalio:
           isSysalio = true;
           return new SYSALIOConverter();
 
-        case InputDataType.DeviceEpisode:
+        case InputDataType.Pdo:
           return new DeviceEpisodeConverter();
 
         case InputDataType.TrueCPR:
@@ -54,22 +55,22 @@ namespace ObroRo.ImportingService.Common
         case InputDataType.TrueCPRZip:
           return new FileConverter<LifeNetTrueCPRToDevObj.ZipConverter>();
 
-        case InputDataType.ZippedWaveformXml:
+        case InputDataType.WaveformXml:
           return new FileConverter<ObroRo.LifeNetWaveformXmlToDevObj.Converter>();
 
-        case InputDataType.ZippedWaveform:
+        case InputDataType.WaveformZip:
           return new FileConverter<ObroRo.LifeNetWaveformXmlToDevObj.ZipConverter>();
 
         // These three types must match the list AudioConverter accepts, or its constructor throws
         // ArgumentOutOfRangeException.
-        case InputDataType.LAOSystemV2:
-        case InputDataType.WavMp3:
-        case InputDataType.Wav:
+        case InputDataType.AudioLao:
+        case InputDataType.AudioMp3:
+        case InputDataType.AudioWav:
           return new AudioConverter(dataType);
 
         // Only this converter receives the time zone; the other types ignore it, so their dates
         // are not localized.
-        case InputDataType.LpCr2File:
+        case InputDataType.LpCr2Xml:
           return new LpCr2Converter(timeZone);
 
         // Any type without a converter, including unrecognized input, ends here with a localized

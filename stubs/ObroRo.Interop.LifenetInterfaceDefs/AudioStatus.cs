@@ -4,11 +4,8 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
 {
     public enum AudioStatus
     {
-        AudioPresent = 0,
+        AudioStatus_NotAvailable = 0,
         AudioStatus_Available = 1,
-        AudioStatus_NotAvailable = 2,
-        AudioStream = 3,
-        Invalid = 4,
-        NoAudio = 5
+        Invalid = 2
     }
 }

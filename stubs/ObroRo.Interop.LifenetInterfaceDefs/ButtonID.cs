@@ -4,15 +4,10 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
 {
     public enum ButtonID
     {
-        AdultPeds = 0,
-        Language = 1,
-        Lid = 2,
-        OnOff = 3,
-        Shock = 4,
-        eBtnAdultPeds = 5,
-        eBtnLanguage = 6,
-        eBtnLid = 7,
-        eBtnOn = 8,
-        eBtnShock = 9
+        eBtnOn = 0,
+        eBtnShock = 1,
+        eBtnLid = 2,
+        eBtnAdultPeds = 3,
+        eBtnLanguage = 4
     }
 }

@@ -4,12 +4,8 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
 {
     public enum CPRReportViewMode
     {
-        Auto = 0,
-        COMPRESSIONS_FIRST = 1,
-        CPRREPORTVIEWMODE_NORMAL = 2,
-        Mode11 = 3,
-        PAUSE_FIRST = 4,
-        RealTimeTrendDataViewCompressionsFirst = 5,
-        RealTimeTrendDataViewPausesFirst = 6
+        COMPRESSIONS_FIRST = 0,
+        PAUSE_FIRST = 1,
+        Auto = 2
     }
 }

@@ -4,9 +4,7 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
 {
     public enum CPRViewPeriodShading
     {
-        CPRShadeAlternate = 0,
-        CPRShadeDefault = 1,
-        CPRViewShadingOpaque = 2,
-        CPR_QUIK_VIEW_PERIOD_SHADE = 3
+        CPRShadeDefault = 0,
+        CPRShadeAlternate = 1
     }
 }

@@ -4,10 +4,7 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
 {
     public enum CompressionRateScale
     {
-        CPR100 = 0,
-        FiftyTo150 = 1,
-        RateScale0to200cpm = 2,
-        RateScale50to150cpm = 3,
-        ZeroTo200 = 4
+        RateScale0to200cpm = 0,
+        RateScale50to150cpm = 1
     }
 }

@@ -4,15 +4,7 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
 {
     public enum DEPTH_UNITS
     {
-        DEPTH_INCHES = 0,
-        DEPTH_METRIC = 1,
-        DEPTH_MM = 2,
-        DEPTH_UNITS_CENTIMETERS = 3,
-        DEPTH_UNITS_CM = 4,
-        DEPTH_UNITS_IN = 5,
-        DU_CM = 6,
-        MILLIMETERS = 7,
-        depth_cm = 8,
-        depth_inches = 9
+        DEPTH_UNITS_CM = 0,
+        DEPTH_UNITS_IN = 1
     }
 }

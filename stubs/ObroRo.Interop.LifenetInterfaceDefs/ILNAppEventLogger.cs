@@ -7,7 +7,7 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
     public interface ILNAppEventLogger
     {
         void Open();
-        void Get(ref bool more, ref DateTime dateTime, ref string source, ref AppEventLoggerTypes type, ref string category, ref string message);
+        void Get(ref bool isEndOfEvents, ref DateTime time, ref string applicationName, ref AppEventLoggerTypes type, ref string category, ref string message);
         void OpenReportSource(string sourceName);
         void CloseReportSource();
         void Report(AppEventLoggerTypes type, string category, string message);

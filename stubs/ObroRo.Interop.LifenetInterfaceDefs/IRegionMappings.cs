@@ -8,5 +8,6 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
     {
         IRegionMapping Add(int startSample, int numberOfSamples, short leadId, short regionNumber, short sequence);
         int Count { get; }
+        IRegionMapping this[int index] { get; }
     }
 }

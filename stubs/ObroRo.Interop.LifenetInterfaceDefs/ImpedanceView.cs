@@ -4,12 +4,11 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
 {
     public enum ImpedanceView
     {
-        IMPEDANCE_VIEW_INFO = 0,
+        ImpedanceViewOFF = 0,
         ImpedanceViewC = 1,
-        ImpedanceViewOFF = 2,
-        ImpedanceViewV = 3,
+        ImpedanceViewV = 2,
+        Trends = 3,
         ImpedanceView_Waveform = 4,
-        Off = 5,
-        Trends = 6
+        IMPEDANCE_VIEW_INFO = 5
     }
 }

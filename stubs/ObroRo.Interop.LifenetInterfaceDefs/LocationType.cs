@@ -4,9 +4,8 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
 {
     public enum LocationType
     {
-        Mobile = 0,
-        NotSpecified = 1,
-        Stationary = 2,
-        UndefinedX = 3
+        NotSpecified = 0,
+        Stationary = 1,
+        Mobile = 2
     }
 }

@@ -4,10 +4,9 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
 {
     public enum MessageLevel
     {
-        Error = 0,
-        MSGLVL_INFORMATIVE = 1,
-        MSGLVL_OFF = 2,
-        MSGLVL_USERINFO = 3,
-        MSGLVL_WARNING = 4
+        MSGLVL_OFF = 0,
+        MSGLVL_USERINFO = 1,
+        MSGLVL_INFORMATIVE = 2,
+        MSGLVL_WARNING = 3
     }
 }

@@ -4,14 +4,9 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
 {
     public enum SweepSpeed
     {
-        SS_Error = 0,
-        SWEEP_25mmPerSec = 1,
-        SWEEP_50mmPerSec = 2,
-        SWEEP_SPEED_DEFAULT = 3,
-        SWEEP_SPEED_UNKNOWN = 4,
-        Speed25mmPerSec = 5,
-        Speed50mmPerSec = 6,
-        SweepSpeed180000 = 7,
-        SweepSpeed3000 = 8
+        SWEEP_SPEED_UNKNOWN = 0,
+        SweepSpeed3000 = 3000,
+        SWEEP_25mmPerSec = 0x15F90,
+        SWEEP_50mmPerSec = 0x2BF20
     }
 }

@@ -4,12 +4,7 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
 {
     public enum TEMPERATURE_UNITS
     {
-        CELSIUS = 0,
-        TEMPERATURE_UNITS_DEGC = 1,
-        TEMPERATURE_UNITS_DEGF = 2,
-        TEMP_UNITS_C = 3,
-        TEMP_UNITS_F = 4,
-        temp_C = 5,
-        temp_F = 6
+        TEMPERATURE_UNITS_DEGC = 0,
+        TEMPERATURE_UNITS_DEGF = 1
     }
 }

@@ -4,11 +4,8 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
 {
     public enum TwelveLeadType
     {
-        CABRERA = 0,
+        Standard = 0,
         Cabrera = 1,
-        STANDARD = 2,
-        Standard = 3,
-        TYPE_STANDARD = 4,
-        TwelveLeadTypeNone = 5
+        TwelveLeadTypeNone = 2
     }
 }

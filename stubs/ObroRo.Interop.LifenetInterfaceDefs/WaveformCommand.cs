@@ -5,10 +5,7 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
     public enum WaveformCommand
     {
         Hide = 0,
-        ScaleByCustomParameters = 1,
-        ScaleByEnum = 2,
-        SetAutoScaling = 3,
-        SetCustomScaling = 4,
-        ToggleVisibility = 5
+        ScaleByEnum = 1,
+        ScaleByCustomParameters = 2
     }
 }

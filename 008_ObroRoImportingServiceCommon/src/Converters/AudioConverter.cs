@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using ObroRo.LifeNetAudioToDevObj;
 using ObroRo.CSS.ToolBox;
+using ObroRo.CSS.ToolBox.Data;
 using ObroRo.ConverterBase;
 using ObroRo.Interop.LifenetInterfaceDefs;
 
@@ -19,9 +20,9 @@ namespace ObroRo.ImportingService.Common.Converters
     {
       switch (audioFormat)
       {
-        case InputDataType.LAOSystemV2:
-        case InputDataType.WavMp3:
-        case InputDataType.Wav:
+        case InputDataType.AudioLao:
+        case InputDataType.AudioMp3:
+        case InputDataType.AudioWav:
           _audioFormat = audioFormat;
           break;
 
@@ -59,11 +60,11 @@ namespace ObroRo.ImportingService.Common.Converters
     {
       switch (_audioFormat)
       {
-        case InputDataType.LAOSystemV2:
+        case InputDataType.AudioLao:
           return new LaoConverter();
 
-        case InputDataType.WavMp3:
-        case InputDataType.Wav:
+        case InputDataType.AudioMp3:
+        case InputDataType.AudioWav:
           return new WavMp3Converter();
 
         default:

@@ -112,7 +112,7 @@ namespace ObroRo.CSS.ToolBox
         /// <param name="handler"></param>
         /// <param name="sender"></param>
         /// <param name="eventArgs"></param>
-        public static void InvokeEventHandlerWithDispatcher<TEventArgs>(System.Windows.Threading.Dispatcher dispatcher,
+        public static void InvokeEventHandlerWithDispatcher<TEventArgs>(this System.Windows.Threading.Dispatcher dispatcher,
             EventHandler<TEventArgs> handler, object sender, TEventArgs eventArgs) where TEventArgs : EventArgs
         {
             // A null handler means no subscribers, so nothing runs.

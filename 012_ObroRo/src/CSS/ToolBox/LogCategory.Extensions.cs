@@ -36,6 +36,38 @@ namespace ObroRo.CSS.ToolBox
                     return LocalizableStrings.LogCategoryDiagnostic;
                 case LogCategory.Audit:
                     return LocalizableStrings.LogCategoryAudit;
+                case LogCategory.CodeStatDataAccess:
+                    return LocalizableStrings.LogCategoryCodeStatDataAccess;
+                case LogCategory.Controller:
+                    return LocalizableStrings.LogCategoryController;
+                case LogCategory.DataFlowAndValidation:
+                    return LocalizableStrings.LogCategoryDataFlowAndValidation;
+                case LogCategory.Debug:
+                    return LocalizableStrings.LogCategoryDebug;
+                case LogCategory.Error:
+                    return LocalizableStrings.LogCategoryError;
+                case LogCategory.General:
+                    return LocalizableStrings.LogCategoryGeneral;
+                case LogCategory.Info:
+                    return LocalizableStrings.LogCategoryInfo;
+                case LogCategory.None:
+                    return LocalizableStrings.LogCategoryNone;
+                case LogCategory.NotApplicable:
+                    return LocalizableStrings.LogCategoryNotApplicable;
+                case LogCategory.Other:
+                    return LocalizableStrings.LogCategoryOther;
+                case LogCategory.ProgramLog:
+                    return LocalizableStrings.LogCategoryProgramLog;
+                case LogCategory.Sdk:
+                    return LocalizableStrings.LogCategorySdk;
+                case LogCategory.Upload:
+                    return LocalizableStrings.LogCategoryUpload;
+                case LogCategory.UserError:
+                    return LocalizableStrings.LogCategoryUserError;
+                case LogCategory.UserInterface:
+                    return LocalizableStrings.LogCategoryUserInterface;
+                case LogCategory.UserRelevant:
+                    return LocalizableStrings.LogCategoryUserRelevant;
                 default:
                     // Any other value, including an undefined cast integer, throws instead of
                     // returning text.

@@ -38,7 +38,7 @@ namespace ObroRo.CSS.ToolBox
         /// <param name="format">The format.</param>
         /// <param name="args">The args.</param>
         /// <returns></returns>
-        public static string FormatEx(string format, params object[] args)
+        public static string FormatEx(this string format, params object[] args)
         {
             // Each argument rewrites its own placeholders. FormatEx("{0}{', '1}", "Smith", "John")
             // gives "Smith, John". With "" or null as the second argument it gives "Smith", and

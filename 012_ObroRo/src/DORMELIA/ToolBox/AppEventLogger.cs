@@ -6,14 +6,14 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Linq;
 
-using ObroRo.DORMELIA.ToolBox.ComHelpers;
-using ObroRo.DORMELIA.ToolBox.Exceptions;
-using ObroRo.DORMELIA.ToolBox.ServiceLocator;
-using ObroRo.DORMELIA.ToolBox.ServiceLocator.Abstract;
+using ObroRo.CSS.ToolBox.ComHelpers;
+using ObroRo.CSS.ToolBox.Exceptions;
+using ObroRo.CSS.ToolBox.ServiceLocator;
+using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.Interop.LifenetInterfaceDefs;
-using ObroRo.DORMELIA.ToolBox.Resources;
+using ObroRo.CSS.ToolBox.Resources;
 
-namespace ObroRo.DORMELIA.ToolBox
+namespace ObroRo.CSS.ToolBox
 {
     /// <summary>
     /// Represents default implementation of application event logger.
@@ -71,8 +71,12 @@ namespace ObroRo.DORMELIA.ToolBox
                 {
                     _logger.CloseReportSource();
                     // Any call made after this reaches a released COM object. LogMessage catches
-                    // that failure and writes to Trace instead.
-                    Marshal.ReleaseComObject(_logger);
+                    // that failure and writes to Trace instead. A managed logger (a stand-in for
+                    // the COM class) has no wrapper to release.
+                    if(Marshal.IsComObject(_logger))
+                    {
+                        Marshal.ReleaseComObject(_logger);
+                    }
                 }
 
                 _isDisposed = true;
@@ -161,7 +165,7 @@ namespace ObroRo.DORMELIA.ToolBox
         /// <param name="category">Log category for this item.</param>
         public void LogInfo(string message, LogCategory category = LogCategory.Application)
         {
-            LogMessage(AppEventLoggerTypes.AEL_INFORMATION, category, message);
+            LogMessage(AppEventLoggerTypes.ET_INFORMATION, category, message);
         }
 
         /// <summary>
@@ -170,7 +174,7 @@ namespace ObroRo.DORMELIA.ToolBox
         /// <param name="message">Contains diagnostic information message.</param>
         public void LogTrace(string message)
         {
-            LogMessage(AppEventLoggerTypes.AEL_TRACE, LogCategory.Diagnostic, message);
+            LogMessage(AppEventLoggerTypes.ET_DIAGNOSTIC, LogCategory.Diagnostic, message);
         }
 
         /// <summary>
@@ -200,7 +204,7 @@ namespace ObroRo.DORMELIA.ToolBox
         /// <param name="category">Log category for this item.</param>
         public void LogWarning(string message, LogCategory category = LogCategory.Application)
         {
-            LogMessage(AppEventLoggerTypes.AEL_WARNING, category, message);
+            LogMessage(AppEventLoggerTypes.ET_WARNING, category, message);
         }
 
         /// <summary>
@@ -233,7 +237,7 @@ namespace ObroRo.DORMELIA.ToolBox
         /// <param name="category">Log category for this item.</param>
         public void LogError(string message, LogCategory category = LogCategory.Application)
         {
-            LogMessage(AppEventLoggerTypes.AEL_ERROR, category, message);
+            LogMessage(AppEventLoggerTypes.ET_ERROR, category, message);
         }
 
         /// <summary>
@@ -244,7 +248,7 @@ namespace ObroRo.DORMELIA.ToolBox
         {
             // A call with only a message binds to this overload rather than the one with an
             // optional category, and logs under the same category.
-            LogMessage(AppEventLoggerTypes.AEL_ERROR, LogCategory.Application, message);
+            LogMessage(AppEventLoggerTypes.ET_ERROR, LogCategory.Application, message);
         }
 
         /// <summary>
@@ -302,7 +306,7 @@ namespace ObroRo.DORMELIA.ToolBox
             String productVersion = ApplicationWideServices.Lookup<IProductInfoService>().ProductVersion.ToString();
             String message = string.Format(LocalizableStrings.EventLogMessageApplicationStartedFormatString,
                                             ApplicationName, productVersion);
-            LogMessage(AppEventLoggerTypes.AEL_INFORMATION, LogCategory.Audit, message);
+            LogMessage(AppEventLoggerTypes.ET_INFORMATION, LogCategory.Audit, message);
         }
 
         /// <summary>
@@ -313,7 +317,7 @@ namespace ObroRo.DORMELIA.ToolBox
             String productVersion = ApplicationWideServices.Lookup<IProductInfoService>().ProductVersion.ToString();
             String message = string.Format(LocalizableStrings.EventLogMessageApplicationExitedFormatString,
                                            ApplicationName, productVersion);
-            LogMessage(AppEventLoggerTypes.AEL_INFORMATION, LogCategory.Audit, message);
+            LogMessage(AppEventLoggerTypes.ET_INFORMATION, LogCategory.Audit, message);
         }
 
         /// <summary>

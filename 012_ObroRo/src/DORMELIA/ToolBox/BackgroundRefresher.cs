@@ -2,9 +2,9 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading;
 using System.Windows.Threading;
-using ObroRo.DORMELIA.ToolBox.DebugUtils;
+using ObroRo.CSS.ToolBox.DebugUtils;
 
-namespace ObroRo.DORMELIA.ToolBox
+namespace ObroRo.CSS.ToolBox
 {
 	/// <summary>
 	/// Helper object for processing tasks in a background thread. The object creates and run a single (worker) thread maintaining a task (work item queue).

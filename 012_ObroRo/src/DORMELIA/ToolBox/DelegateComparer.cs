@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace ObroRo.DORMELIA.ToolBox
+namespace ObroRo.CSS.ToolBox
 {
 	/// <summary>
 	/// Equality comparer built from two delegates. The delegates must agree: items they call equal

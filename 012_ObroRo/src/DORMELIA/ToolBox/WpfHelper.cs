@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Threading;
 
-namespace ObroRo.DORMELIA.ToolBox
+namespace ObroRo.CSS.ToolBox
 {
     public static class WpfHelper
     {

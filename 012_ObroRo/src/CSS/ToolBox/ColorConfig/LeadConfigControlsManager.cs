@@ -303,7 +303,7 @@ namespace ObroRo.CSS.ToolBox.ColorConfig
                 TextColor = textColor,
                 Caption = caption,
                 WidthIsVisible = false,
-                LeadType = leadType
+                LeadType = (Lead_Type)leadType
             };
             indicatorControl.OnSettingChange += OnChildSettingChange;
             indicatorControl.OnColorDialogOpen += OnColorDialogOpen;

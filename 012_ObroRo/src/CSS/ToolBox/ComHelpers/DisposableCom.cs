@@ -35,8 +35,12 @@ namespace ObroRo.CSS.ToolBox.ComHelpers
             {
                 // FinalReleaseComObject drops the runtime wrapper's count to zero, so every
                 // managed holder of this same wrapper loses the object. Only the first Dispose
-                // releases it.
-                Marshal.FinalReleaseComObject(_comReference);
+                // releases it. A managed object (a stand-in for the COM class) has no wrapper to
+                // release.
+                if (Marshal.IsComObject(_comReference))
+                {
+                    Marshal.FinalReleaseComObject(_comReference);
+                }
 
                 _isDisposed = true;
             }

@@ -93,7 +93,7 @@ namespace ObroRo.CSS.ToolBox.FileCache
         /// This is weak so the running thread cannot keep the public manager alive. Collection is
         /// noticed only on the next event or wait timeout.
         /// </summary>
-        private readonly WeakReference<FileCacheManager> _parentManager;
+        private readonly System.WeakReference<FileCacheManager> _parentManager;
         private readonly BlockingCollection<CacheEvent> _cacheEventsQueue;
         private readonly Thread _cleanerThread;
         private readonly object _syncRoot;
@@ -113,7 +113,7 @@ namespace ObroRo.CSS.ToolBox.FileCache
                 throw new ArgumentNullException(nameof(settings));
             }
 
-            _parentManager = new WeakReference<FileCacheManager>(parentManager);
+            _parentManager = new System.WeakReference<FileCacheManager>(parentManager);
             _syncRoot = new object();
 
             _settings = settings;

@@ -80,7 +80,7 @@ namespace ObroRo.CSS.ToolBox.Localization
             return (localizer == null) ? value.ToString() : localizer.ToLocalizedString(value);
         }
 
-        public static string CultureToLocalizedLanguageName(string culture)
+        public static string CultureToLocalizedLanguageName(this string culture)
         {
             // Handle special cases
             switch (culture)

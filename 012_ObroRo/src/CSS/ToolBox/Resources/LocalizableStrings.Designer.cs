@@ -143,6 +143,134 @@ namespace ObroRo.CSS.ToolBox.Resources
             }
         }
 
+        public static string LogCategoryCodeStatDataAccess
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryCodeStatDataAccess", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryController
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryController", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryDataFlowAndValidation
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryDataFlowAndValidation", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryDebug
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryDebug", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryError
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryError", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryGeneral
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryGeneral", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryInfo
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryInfo", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryNone
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryNone", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryNotApplicable
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryNotApplicable", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryOther
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryOther", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryProgramLog
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryProgramLog", resourceCulture);
+            }
+        }
+
+        public static string LogCategorySdk
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategorySdk", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryUpload
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryUpload", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryUserError
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryUserError", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryUserInterface
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryUserInterface", resourceCulture);
+            }
+        }
+
+        public static string LogCategoryUserRelevant
+        {
+            get
+            {
+                return ResourceManager.GetString("LogCategoryUserRelevant", resourceCulture);
+            }
+        }
+
         public static string MaterialNumberCodeStat
         {
             get

@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 
-namespace ObroRo.DORMELIA.ToolBox.Collections
+namespace ObroRo.CSS.ToolBox.Collections
 {
     public static class DictionaryExtensions
     {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 
-namespace ObroRo.DORMELIA.ToolBox.Collections
+namespace ObroRo.CSS.ToolBox.Collections
 {
 	/// <summary>
 	/// Values indexed by a key that keyExtractor takes from each value. The key is computed at Add,

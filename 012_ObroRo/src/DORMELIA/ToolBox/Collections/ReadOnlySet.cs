@@ -2,9 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ObroRo.DORMELIA.ToolBox.Resources;
+using ObroRo.CSS.ToolBox.Resources;
 
-namespace ObroRo.DORMELIA.ToolBox.Collections
+namespace ObroRo.CSS.ToolBox.Collections
 {
 	/// <summary>
 	/// Read-only view that exposes a set of TWrappedSetItem as a set of the base type TItem. Every

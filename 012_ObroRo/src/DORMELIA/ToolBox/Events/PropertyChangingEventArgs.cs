@@ -1,6 +1,6 @@
 using System;
 
-namespace ObroRo.DORMELIA.ToolBox.Events
+namespace ObroRo.CSS.ToolBox.Events
 {
 	/// <summary>
 	/// Holds both values of a property change. Only Cancel can change after construction, which

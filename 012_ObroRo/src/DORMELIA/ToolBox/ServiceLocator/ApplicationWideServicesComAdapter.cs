@@ -1,8 +1,8 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
-using ObroRo.DORMELIA.ToolBox.ServiceLocator.Abstract;
+using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 
-namespace ObroRo.DORMELIA.ToolBox.ServiceLocator
+namespace ObroRo.CSS.ToolBox.ServiceLocator
 {
 	/// <summary>
 	/// COM-creatable entry point that gives COM callers the services registered in

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ObroRo.DORMELIA.ToolBox.Resources;
+using ObroRo.CSS.ToolBox.Resources;
 
-namespace ObroRo.DORMELIA.ToolBox.SignalProcessing
+namespace ObroRo.CSS.ToolBox.SignalProcessing
 {
     /// <summary>Cross-fading between two waveforms overlapping by a given number of samples.</summary>
     /// <remarks>Implementation hints and patterns: http://www.iplab.ri.umk.pl/uploads/1/5/5/2/15520924/final_edited.pdf, sec. 6.2.</remarks>

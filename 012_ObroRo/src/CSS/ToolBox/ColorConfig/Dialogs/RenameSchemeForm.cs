@@ -3,10 +3,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
 
-using ObroRo.CSS.ToolBox.Helpers;
 using ObroRo.CSS.ToolBox.Resources;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas.Abstract;
-using ObroRo.Medical.GraphicsAssets.GUI.Buttons.BasicButtonControl;
 
 namespace ObroRo.CSS.ToolBox.ColorConfig.Dialogs
 {

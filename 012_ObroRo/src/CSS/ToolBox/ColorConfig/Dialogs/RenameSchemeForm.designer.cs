@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 using ObroRo.CSS.ToolBox.Resources;
-using ObroRo.Medical.GraphicsAssets.GUI.Buttons.BasicButtonControl;
 
 namespace ObroRo.CSS.ToolBox.ColorConfig.Dialogs
 {

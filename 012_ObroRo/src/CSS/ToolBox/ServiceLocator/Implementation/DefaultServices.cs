@@ -19,7 +19,7 @@ namespace ObroRo.CSS.ToolBox.ServiceLocator.Implementation
                 , string.Empty
                 , LocalizableStrings.TrademarksString
                 , string.Empty
-                , ApplicationContext.None)
+                , ApplicationContext.Unknown)
         {
         }
 

@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 namespace ObroRo.CSS.ToolBox.ServiceLocator.Implementation
 {
   using LifeNetSettings.Abstract;
+  using Abstract;
 
   [ProgId("RS10v1ToolBox.StandardServiceComRegistrator")]
   [Guid("6EE9F6A9-9F85-4CA7-994F-BA22DE5358F5")]
@@ -24,24 +25,24 @@ namespace ObroRo.CSS.ToolBox.ServiceLocator.Implementation
       // branch, with "unknown" strings and an empty material number.
       switch (applicationContext)
       {
-        case ApplicationContext.RS01:
-        case ApplicationContext.Monarch:
+        case ApplicationContext.DTExpress:
+        case ApplicationContext.DevComm:
           
           var dtExpressStandardServices = new StandardDtExpressServices(applicationName, applicationDescription, applicationContext);
           dtExpressStandardServices.RegisterAll();
           break;
 
-        case ApplicationContext.XL:
-        case ApplicationContext.XLTraining:
-        case ApplicationContext.LifeRetrieve:
-        case ApplicationContext.LifeRetrieveTraining:
+        case ApplicationContext.CodeStat:
+        case ApplicationContext.CaseViewApp:
+        case ApplicationContext.ImportingService:
+        case ApplicationContext.DatabaseUtilities:
 
           var codeStatSpecificStandardServices = new StandardCodeStatServices(applicationName, applicationDescription, applicationContext);
           codeStatSpecificStandardServices.RegisterAll();
           break;
 
         // The SDK services constructor takes no context.
-        case ApplicationContext.SdkRclServer:
+        case ApplicationContext.Sdk:
 
           var sdkStandardServices = new StandardSdkServices(applicationName, applicationDescription);
           sdkStandardServices.RegisterAll();

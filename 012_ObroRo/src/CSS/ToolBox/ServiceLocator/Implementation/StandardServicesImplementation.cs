@@ -55,4 +55,29 @@ namespace ObroRo.CSS.ToolBox.ServiceLocator.Implementation
     {
     }
   }
+
+  /// <summary>
+  /// This class is intended to register standard set of application-wide services.
+  /// </summary>
+  [Guid("862D27BD-BE77-4E96-9F17-AADDB1D9A0BC")]
+  [ClassInterface(ClassInterfaceType.None)]
+  [ComVisible(true)]
+  [ComDefaultInterface(typeof(IServiceRegistrator))]
+  [ProgId("RS10v1ToolBox.StandardSdkServices")]
+  public class StandardSdkServices : StandardServicesImplementation
+  {
+    public StandardSdkServices(
+      string applicationName,
+      string applicationDescription)
+
+      : base(applicationName,
+             Resources.LocalizableStrings.PartNumberSdk,
+             Resources.LocalizableStrings.MaterialNumberSdk,
+             Resources.LocalizableStrings.CopyrightStringCodeStatSdk,
+             Resources.LocalizableStrings.TrademarksString,
+             applicationDescription,
+             LifeNetSettings.Abstract.ApplicationContext.Sdk)
+    {
+    }
+  }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Interop;
 
-namespace ObroRo.DORMELIA.ToolBox.ServiceLocator.Implementation
+namespace ObroRo.CSS.ToolBox.ServiceLocator.Implementation
 {
     internal sealed class HiddenWindow : Window, IDisposable
     {

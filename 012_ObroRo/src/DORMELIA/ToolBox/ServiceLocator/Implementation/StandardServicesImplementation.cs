@@ -9,20 +9,20 @@ using System.Windows.Interop;
 
 using Microsoft.Win32;
 
-using ObroRo.DORMELIA.ToolBox;
-using ObroRo.DORMELIA.ToolBox.DebugUtils;
-using ObroRo.DORMELIA.ToolBox.PrintingSupport;
-using ObroRo.DORMELIA.ToolBox.Resources;
-using ObroRo.DORMELIA.ToolBox.ServiceLocator.Abstract;
-using ObroRo.DORMELIA.ToolBox.TempFilesManagement;
+using ObroRo.CSS.ToolBox;
+using ObroRo.CSS.ToolBox.DebugUtils;
+using ObroRo.CSS.ToolBox.PrintingSupport;
+using ObroRo.CSS.ToolBox.Resources;
+using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
+using ObroRo.CSS.ToolBox.TempFilesManagement;
 using ObroRo.Interop.LifeNetAboutBox;
 using ObroRo.LifeNetSettings.Abstract;
-using ObroRo.LifeNetSettings.Abstract.ApplicationComponents;
 using ObroRo.LifeNetSettings.ConfigurationBag.Abstract;
 using ObroRo.LifeNetSettings.ConfigurationBag.Components.Abstract;
+using ApplicationId = ObroRo.LifeNetSettings.ConfigurationBag.Components.Abstract.ApplicationId;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.FeatureInfo.Abstract;
 
-namespace ObroRo.DORMELIA.ToolBox.ServiceLocator.Implementation
+namespace ObroRo.CSS.ToolBox.ServiceLocator.Implementation
 {
     /// <summary>
     /// Represents default implementation of standard LifeNet UI services helper.
@@ -114,7 +114,7 @@ namespace ObroRo.DORMELIA.ToolBox.ServiceLocator.Implementation
             // ReSharper disable once RedundantDelegateCreation (Resharper bug workaround)
             DebugHelper.LogExceptions(new Action(() =>
             {
-                string str = System.Configuration.ConfigurationManager.AppSettings["ObroRo.DORMELIA.ToolBox.ServiceLocator.Implementation.SuppressInitCommonControls"];
+                string str = System.Configuration.ConfigurationManager.AppSettings["ObroRo.CSS.ToolBox.ServiceLocator.Implementation.SuppressInitCommonControls"];
                 bool.TryParse(str, out value);
             }));
 
@@ -425,7 +425,7 @@ namespace ObroRo.DORMELIA.ToolBox.ServiceLocator.Implementation
                 // The first access loads the product configuration through the Configuration
                 // getter.
                 IConfigurationService configurationService = ApplicationWideServices.Lookup<IConfigurationService>();
-                IFeatureInfo featureInfo = configurationService.Configuration.FeatureSpecificSettings.FeatureInfo;
+                IFeature featureInfo = configurationService.Configuration.FeatureSpecificSettings.FeatureInfo;
                 return featureInfo.ProductName;
             }
         }
@@ -447,7 +447,7 @@ namespace ObroRo.DORMELIA.ToolBox.ServiceLocator.Implementation
             get
             {
                 IConfigurationService configurationService = ApplicationWideServices.Lookup<IConfigurationService>();
-                IFeatureInfo featureInfo = configurationService.Configuration.FeatureSpecificSettings.FeatureInfo;
+                IFeature featureInfo = configurationService.Configuration.FeatureSpecificSettings.FeatureInfo;
                 IVersion version = featureInfo.Version;
 
                 // The four-argument Version constructor throws if any component is negative.
@@ -541,7 +541,7 @@ namespace ObroRo.DORMELIA.ToolBox.ServiceLocator.Implementation
             String args;
             switch(appId)
             {
-                case ApplicationId.TetraBrowser:
+                case ApplicationId.CodeStatReviewer:
                     // The argument carries the application context's enum member name, for example
                     // "/AppContext:" followed by that name.
                     args = String.Format(CultureInfo.InvariantCulture, "/AppContext:{0}", Enum.GetName(typeof(ApplicationContext), _applicationContext));

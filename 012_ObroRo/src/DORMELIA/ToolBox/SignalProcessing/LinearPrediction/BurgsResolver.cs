@@ -1,9 +1,9 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using ObroRo.DORMELIA.ToolBox.Resources;
+using ObroRo.CSS.ToolBox.Resources;
 
-namespace ObroRo.DORMELIA.ToolBox.SignalProcessing.LinearPrediction
+namespace ObroRo.CSS.ToolBox.SignalProcessing.LinearPrediction
 {
     /// <summary>Coefficients resolver based on Burg's algorithm</summary>
 	public class BurgsResolver : ICoefficientsResolver
