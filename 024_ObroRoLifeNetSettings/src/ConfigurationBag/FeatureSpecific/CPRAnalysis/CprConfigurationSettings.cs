@@ -94,9 +94,9 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.CPRAnalysis
 			/// <summary>
 			/// This default feeds the DefaultCPRViewMode setting, not ReportViewMode.
 			/// </summary>
-			public const CPRReportType DefaultCprReportType = CPRReportType.CPRREPORTTYPE_CPR;
+			public const CPRReportType DefaultCprReportType = CPRReportType.ByMinute;
 			public const bool AddAnnotationsToCPRByPeriodComments = true;
-			public const CPRReportViewMode ReportViewMode = CPRReportViewMode.CPRREPORTVIEWMODE_NORMAL;
+			public const CPRReportViewMode ReportViewMode = CPRReportViewMode.COMPRESSIONS_FIRST;
 			
 			public const bool SummaryCprNeededVisible = false;
 			public const bool SummaryCprDoneVisible = false;
@@ -165,7 +165,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.CPRAnalysis
 			public const int VentilationRateMax = 10;
 			public const int VentilationsMinuteMax = 10;
 			
-			public const DisplayTimeMode QuickViewDisplayTime = DisplayTimeMode.DISPLAYTIMEMODE_CURRENT;
+			public const DisplayTimeMode QuickViewDisplayTime = DisplayTimeMode.DisplayTimeActualTime;
 			/// <summary>
 			/// This is the default for MaxCommentLinesCount, which is registered in InitSettings
 			/// after the ventilation settings.

@@ -196,7 +196,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DeviceReports
             public const bool ShowWatermark = true;
             public const bool Justification = true;
             public const bool Interpretation = true;
-            public const SweepSpeed SweepSpeedEnum = SweepSpeed.SWEEP_SPEED_DEFAULT;
+            public const SweepSpeed SweepSpeedEnum = SweepSpeed.SWEEP_25mmPerSec;
             public const bool ArtifactFilterEnabled = false;
         }
 

@@ -51,12 +51,12 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DeviceReports
         }
 
         /// <summary>
-        /// Defaults: TWELVE_LEAD_3_OR_10 format, standard type, and fine grid on.
+        /// Defaults: TwelveLeadFormat3Channel format, standard type, and fine grid on.
         /// </summary>
         private static class TwelveLeadViewerConfigDefaults
         {
-            public const TwelveLeadFormat TwelveLeadChannelsEnum = TwelveLeadFormat.TWELVE_LEAD_3_OR_10;
-            public const TwelveLeadType TwelveLeadTypeEnum = TwelveLeadType.TYPE_STANDARD;
+            public const TwelveLeadFormat TwelveLeadChannelsEnum = TwelveLeadFormat.TwelveLeadFormat3Channel;
+            public const TwelveLeadType TwelveLeadTypeEnum = TwelveLeadType.Standard;
             public const bool FineGrid = true;
         }
     }

@@ -15,9 +15,9 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.Measurement
     {
         private static class MeasurementSettingsDefaults
         {
-            public const TEMPERATURE_UNITS TemperatureUnits = TEMPERATURE_UNITS.CELSIUS;
-            public const BP_UNITS BPUnits = BP_UNITS.MM_HG;
-            public const ETCO2_UNITS EtC02Units = ETCO2_UNITS.MM_HG;
+            public const TEMPERATURE_UNITS TemperatureUnits = TEMPERATURE_UNITS.TEMPERATURE_UNITS_DEGC;
+            public const BP_UNITS BPUnits = BP_UNITS.BP_UNITS_MMHG;
+            public const ETCO2_UNITS EtC02Units = ETCO2_UNITS.ETCO2_UNITS_MMHG;
             /// <summary>
             /// This is static readonly rather than const because the value comes from a helper
             /// call. It is computed once per AppDomain during type initialisation.
