@@ -135,6 +135,98 @@ namespace ObroRo.Interop.LifeNetContViewCtrl
         public virtual extern void SetConfiguration([In, MarshalAs(UnmanagedType.IUnknown)] object Configuration);
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         public virtual extern void SetColorScheme([In, MarshalAs(UnmanagedType.IUnknown)] object colorScheme);
+
+        [ComAliasName("stdole.OLE_COLOR")]
+        [DispId(-501)]
+        public virtual extern uint BackColor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(-501)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(-501)] set; }
+
+        [ComAliasName("stdole.OLE_COLOR")]
+        [DispId(-513)]
+        public virtual extern uint ForeColor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(-513)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(-513)] set; }
+
+        [DispId(1)]
+        public virtual extern short NumberOfGrids { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1)] set; }
+
+        [DispId(2)]
+        public virtual extern Interop.LifenetInterfaceDefs.Gain Gain { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(2)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(2)] set; }
+
+        [DispId(3)]
+        public virtual extern Interop.LifenetInterfaceDefs.SweepSpeed SweepSpeed { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(3)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(3)] set; }
+
+        [DispId(8)]
+        public virtual extern DateTime EndDate { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(8)] get; }
+
+        [DispId(9)]
+        public virtual extern DateTime StartDate { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(9)] get; }
+
+        [DispId(13)]
+        public virtual extern bool CanPlay { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(13)] get; }
+
+        [DispId(17)]
+        public virtual extern ViewMode ViewMode { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(17)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(17)] set; }
+
+        [DispId(19)]
+        public virtual extern bool Pause { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(19)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(19)] set; }
+
+        [DispId(20)]
+        public virtual extern int Volume { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(20)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(20)] set; }
+
+        [ComAliasName("stdole.OLE_COLOR")]
+        [DispId(23)]
+        public virtual extern uint GridColor { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(23)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(23)] set; }
+
+        [DispId(24)]
+        public virtual extern Interop.LifenetInterfaceDefs.ETCO2_UNITS EtCO2Units { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(24)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(24)] set; }
+
+        [DispId(25)]
+        public virtual extern Interop.LifenetInterfaceDefs.BP_UNITS BPUnits { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(25)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(25)] set; }
+
+        [DispId(27)]
+        public virtual extern bool ShowCPR { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(27)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(27)] set; }
+
+        [DispId(31)]
+        public virtual extern Interop.LifenetInterfaceDefs.ImpedanceView ImpedanceView { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(31)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(31)] set; }
+
+        [DispId(32)]
+        public virtual extern CPREventsMode CPREventsMode { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(32)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(32)] set; }
+
+        [DispId(34)]
+        public virtual extern AnimationState AnimationState { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(34)] get; }
+
+        [DispId(37)]
+        public virtual extern bool ShowWatermark { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(37)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(37)] set; }
+
+        [DispId(49)]
+        public virtual extern Interop.LifenetInterfaceDefs.TEMPERATURE_UNITS TemperatureUnits { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(49)] get; [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(49)] set; }
+
+        [DispId(53)]
+        public virtual extern DateTime PausePosition { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(53)] get; }
+
+        [DispId(58)]
+        public virtual extern DateTime Position { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(58)] get; }
+
+        [DispId(61)]
+        public virtual extern DateTime ViewportStartPosition { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(61)] get; }
+
+        [DispId(62)]
+        public virtual extern double ViewportWidthInDays { [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(62)] get; }
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern bool get_HighlightAnnotation([In] int annotationEventType);
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        public virtual extern void set_HighlightAnnotation([In] int annotationEventType, [In] bool pVal);
+
+        public virtual extern event _DContViewerCtl_NewPositionEventHandler NewPosition;
+        public virtual extern event _DContViewerCtl_CalibrationRequestEventHandler CalibrationRequest;
+        public virtual extern event _DContViewerCtl_OnRButtonClickEventHandler OnRButtonClick;
+        public virtual extern event _DContViewerCtl_AnimationStateChangedEventHandler AnimationStateChanged;
+        public virtual extern event _DContViewerCtl_OnLButtonClickEventHandler OnLButtonClick;
+        public virtual extern event _DContViewerCtl_RButtonUpEventHandler RButtonUp;
+        public virtual extern event _DContViewerCtl_CursorUpdatingRequestedEventHandler CursorUpdatingRequested;
+        public virtual extern event _DContViewerCtl_PausePositionChangedEventHandler PausePositionChanged;
+        public virtual extern event _DContViewerCtl_ViewportChangedEventHandler ViewportChanged;
+        public virtual extern event _DContViewerCtl_OnLButtonDownEventHandler OnLButtonDown;
+        public virtual extern event _DContViewerCtl_OnLButtonUpEventHandler OnLButtonUp;
     }
 
     [Guid("4B6C47E3-5545-4CF8-BA2B-351E8E709A4D")]

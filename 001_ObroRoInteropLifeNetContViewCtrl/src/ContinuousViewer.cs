@@ -154,6 +154,89 @@ namespace ObroRo.Interop.LifeNetContViewCtrl
 
 		[DispId(0x41)]
 		void ResetCalibration();
+
+		[ComAliasName("stdole.OLE_COLOR")]
+		[DispId(-501)]
+		uint BackColor { [DispId(-501)] get; [DispId(-501)] set; }
+
+		[ComAliasName("stdole.OLE_COLOR")]
+		[DispId(-513)]
+		uint ForeColor { [DispId(-513)] get; [DispId(-513)] set; }
+
+		[DispId(1)]
+		short NumberOfGrids { [DispId(1)] get; [DispId(1)] set; }
+
+		[DispId(2)]
+		ObroRo.Interop.LifenetInterfaceDefs.Gain Gain { [DispId(2)] get; [DispId(2)] set; }
+
+		[DispId(3)]
+		ObroRo.Interop.LifenetInterfaceDefs.SweepSpeed SweepSpeed { [DispId(3)] get; [DispId(3)] set; }
+
+		[DispId(8)]
+		DateTime EndDate { [DispId(8)] get; }
+
+		[DispId(9)]
+		DateTime StartDate { [DispId(9)] get; }
+
+		[DispId(13)]
+		bool CanPlay { [DispId(13)] get; }
+
+		[DispId(17)]
+		ViewMode ViewMode { [DispId(17)] get; [DispId(17)] set; }
+
+		[DispId(19)]
+		bool Pause { [DispId(19)] get; [DispId(19)] set; }
+
+		[DispId(20)]
+		int Volume { [DispId(20)] get; [DispId(20)] set; }
+
+		[ComAliasName("stdole.OLE_COLOR")]
+		[DispId(23)]
+		uint GridColor { [DispId(23)] get; [DispId(23)] set; }
+
+		[DispId(24)]
+		ObroRo.Interop.LifenetInterfaceDefs.ETCO2_UNITS EtCO2Units { [DispId(24)] get; [DispId(24)] set; }
+
+		[DispId(25)]
+		ObroRo.Interop.LifenetInterfaceDefs.BP_UNITS BPUnits { [DispId(25)] get; [DispId(25)] set; }
+
+		[DispId(27)]
+		bool ShowCPR { [DispId(27)] get; [DispId(27)] set; }
+
+		[DispId(31)]
+		ObroRo.Interop.LifenetInterfaceDefs.ImpedanceView ImpedanceView { [DispId(31)] get; [DispId(31)] set; }
+
+		[DispId(32)]
+		CPREventsMode CPREventsMode { [DispId(32)] get; [DispId(32)] set; }
+
+		[DispId(34)]
+		AnimationState AnimationState { [DispId(34)] get; }
+
+		[DispId(37)]
+		bool ShowWatermark { [DispId(37)] get; [DispId(37)] set; }
+
+		[DispId(49)]
+		ObroRo.Interop.LifenetInterfaceDefs.TEMPERATURE_UNITS TemperatureUnits { [DispId(49)] get; [DispId(49)] set; }
+
+		[DispId(53)]
+		DateTime PausePosition { [DispId(53)] get; }
+
+		[DispId(58)]
+		DateTime Position { [DispId(58)] get; }
+
+		[DispId(61)]
+		DateTime ViewportStartPosition { [DispId(61)] get; }
+
+		[DispId(62)]
+		double ViewportWidthInDays { [DispId(62)] get; }
+
+		/// <summary>
+		/// HighlightAnnotation is a property indexed by the annotation event type; C# declares it as
+		/// its accessor pair.
+		/// </summary>
+		bool get_HighlightAnnotation([In] int annotationEventType);
+
+		void set_HighlightAnnotation([In] int annotationEventType, [In] bool pVal);
 	}
 
 	/// <summary>
@@ -206,6 +289,45 @@ namespace ObroRo.Interop.LifeNetContViewCtrl
 		[PreserveSig]
 		[DispId(13)]
 		void OnLButtonUp();
+	}
+
+	/// <summary>
+	/// Coclass interface: it carries the Guid of IContViewerCtl, and creating it creates
+	/// ContViewerCtrlClass.
+	/// </summary>
+	[ComImport, Guid("67762DCD-ECEE-447F-9E7C-FD29F855784E"), CoClass(typeof(ContViewerCtrlClass))]
+	public interface ContViewerCtrl : IContViewerCtl, _DContViewerCtl_Event
+	{
+	}
+
+	/// <summary>
+	/// Managed view of the _DContViewerCtl events; the runtime serves it through
+	/// _DContViewerCtl_EventProvider.
+	/// </summary>
+	[ComEventInterface(typeof(_DContViewerCtl), typeof(_DContViewerCtl_EventProvider)), TypeLibType(TypeLibTypeFlags.FHidden), ComVisible(false)]
+	public interface _DContViewerCtl_Event
+	{
+		event _DContViewerCtl_NewPositionEventHandler NewPosition;
+
+		event _DContViewerCtl_CalibrationRequestEventHandler CalibrationRequest;
+
+		event _DContViewerCtl_OnRButtonClickEventHandler OnRButtonClick;
+
+		event _DContViewerCtl_AnimationStateChangedEventHandler AnimationStateChanged;
+
+		event _DContViewerCtl_OnLButtonClickEventHandler OnLButtonClick;
+
+		event _DContViewerCtl_RButtonUpEventHandler RButtonUp;
+
+		event _DContViewerCtl_CursorUpdatingRequestedEventHandler CursorUpdatingRequested;
+
+		event _DContViewerCtl_PausePositionChangedEventHandler PausePositionChanged;
+
+		event _DContViewerCtl_ViewportChangedEventHandler ViewportChanged;
+
+		event _DContViewerCtl_OnLButtonDownEventHandler OnLButtonDown;
+
+		event _DContViewerCtl_OnLButtonUpEventHandler OnLButtonUp;
 	}
 
 	[ComImport, Guid("A3239772-6EF5-471F-8C94-5AE5A8E37A33"), TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]

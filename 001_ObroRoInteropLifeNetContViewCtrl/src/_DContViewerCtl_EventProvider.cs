@@ -833,6 +833,21 @@ namespace ObroRo.Interop.LifeNetContViewCtrl
 			this.m_wkConnectionPointContainer = new WeakReference((IConnectionPointContainer)connectionPointContainer, false);
 		}
 
+		private void Finalize()
+		{
+			lock (this)
+			{
+				if (this.m_ConnectionPoint != null)
+				{
+					foreach (_DContViewerCtl_SinkHelper sinkHelper in this.m_aEventSinkHelpers)
+					{
+						this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+					}
+					Marshal.ReleaseComObject(this.m_ConnectionPoint);
+				}
+			}
+		}
+
 		/// <summary>
 		/// SuppressFinalize keeps the finalizer from running again after the explicit Finalize
 		/// call.

@@ -18,7 +18,7 @@ namespace ObroRo.Common.Presentation
          DoubleBuffered = true;
       }
 
-      protected override void OnClientSizeChanged(EventArgs e)
+      protected override void OnClientSizeChanged(System.EventArgs e)
       {
          base.OnClientSizeChanged(e);
          CenterContent();
@@ -40,7 +40,7 @@ namespace ObroRo.Common.Presentation
          CenterContent();
       }
 
-      private void ChildControlSizeChanged(object sender, EventArgs e)
+      private void ChildControlSizeChanged(object sender, System.EventArgs e)
       {
          CenterContent();
       }

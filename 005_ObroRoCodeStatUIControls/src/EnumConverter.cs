@@ -14,9 +14,9 @@ namespace ObroRo.CodeStat.UI.Controls
         {
             switch (units)
             {
-                case BP_UNITS.BP_MMHG:
+                case BP_UNITS.BP_UNITS_MMHG:
                     return Units.UNITS_MMHG;
-                case BP_UNITS.BP_KPA:
+                case BP_UNITS.BP_UNITS_KPA:
                     return Units.UNITS_KPA;
                 default:
                     throw new ArgumentOutOfRangeException("units");
@@ -27,13 +27,13 @@ namespace ObroRo.CodeStat.UI.Controls
         {
             switch (units)
             {
-                case ETCO2_UNITS.ETCO2_IN_MMHG:
+                case ETCO2_UNITS.ETCO2_UNITS_MMHG:
                     return Units.UNITS_MMHG;
-                case ETCO2_UNITS.ETCO2_IN_KPA:
+                case ETCO2_UNITS.ETCO2_UNITS_KPA:
                     return Units.UNITS_KPA;
                 // Only EtCO2 can map to a percentage. Blood pressure maps only to mmHg or kPa, and
                 // depth only to mm or inches.
-                case ETCO2_UNITS.ETCO2_IN_PERCENT:
+                case ETCO2_UNITS.ETCO2_UNITS_PERCENT:
                     return Units.UNITS_PERCENT;
                 default:
                     throw new ArgumentOutOfRangeException("units");
@@ -44,9 +44,9 @@ namespace ObroRo.CodeStat.UI.Controls
         {
             switch (units)
             {
-                case DEPTH_UNITS.DEPTH_MM:
+                case DEPTH_UNITS.DEPTH_UNITS_CM:
                     return Units.UNITS_MM;
-                case DEPTH_UNITS.DEPTH_INCHES:
+                case DEPTH_UNITS.DEPTH_UNITS_IN:
                     return Units.UNITS_IN;
                 default:
                     throw new ArgumentOutOfRangeException("units");

@@ -120,7 +120,7 @@ namespace ObroRo.LifeNetWaveformXmlToDevObj
                 // Each conversion gets a new report GUID, so converting the same file twice yields
                 // distinct reports.
                 report.Value.ReportGUID = Guid.NewGuid().ToString("D");
-                report.Value.ReportType = ReportType.ContinuousMonitoring;
+                report.Value.ReportType = ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE;
                 report.Value.PatientRecordID = pr.DevicePatientRecordId;
                 report.Value.DisplayedPatientRecordID = pr.DevicePatientRecordId;
                 report.Value.PowerOnDateTime = pr.WaveformInformation.Sample0DateTime;
@@ -163,7 +163,7 @@ namespace ObroRo.LifeNetWaveformXmlToDevObj
 
         private void XmlSchemaValidationHandler(object sender, ValidationEventArgs e)
         {
-            PostMessage(MessageLevel.Error, string.Format(CultureInfo.InvariantCulture, NonLocalizableStrings.XmlSchemaValidationFailed, e.Message));
+            PostMessage(MessageLevel.MSGLVL_WARNING, string.Format(CultureInfo.InvariantCulture, NonLocalizableStrings.XmlSchemaValidationFailed, e.Message));
         }
     }
 }

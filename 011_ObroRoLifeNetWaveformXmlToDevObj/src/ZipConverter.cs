@@ -55,7 +55,7 @@ namespace ObroRo.LifeNetWaveformXmlToDevObj
 
                     // Only the first continuous-monitoring episode in the report output receives
                     // the CO2 waveform.
-                    IDeviceEpisode continuousEpisode = reportConverter.Value.Cast<IDeviceEpisode>().FirstOrDefault((x) => x.Report().ReportType == ReportType.ContinuousMonitoring);
+                    IDeviceEpisode continuousEpisode = reportConverter.Value.Cast<IDeviceEpisode>().FirstOrDefault((x) => x.Report().ReportType == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE);
                     if (continuousEpisode == null)
                     {
                         throw new ConverterException(string.Format(CultureInfo.InvariantCulture, NonLocalizableStrings.ContinuousReportIsMissing, zippedData.FileName));

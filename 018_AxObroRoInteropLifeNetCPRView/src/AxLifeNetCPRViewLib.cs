@@ -427,6 +427,10 @@ namespace AxObroRo.Interop.LifeNetCPRView
 			this.lParam = lParam;
 		}
 	}
+
+	public delegate void _ICPRViewContainerEvents_OnNavigateEventHandler(object sender, _ICPRViewContainerEvents_OnNavigateEvent e);
+	public delegate void _ICPRViewContainerEvents_OnRButtonClickEventHandler(object sender, _ICPRViewContainerEvents_OnRButtonClickEvent e);
+	public delegate void _ICPRViewContainerEvents_OnKeyDownEventHandler(object sender, _ICPRViewContainerEvents_OnKeyDownEvent e);
 	
 	[ClassInterface(ClassInterfaceType.None)]
 	public class AxCPRViewContainerIntervalsEventMulticaster : ObroRo.Interop.LifeNetCPRView._ICPRViewContainerEvents

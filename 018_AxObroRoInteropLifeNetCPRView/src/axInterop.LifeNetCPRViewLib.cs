@@ -592,6 +592,8 @@ namespace AxObroRo.Interop.LifeNetCPRView {
         }
     }
     
+    public delegate void _ICPRViewEvents_OnNavigateEventHandler(object sender, _ICPRViewEvents_OnNavigateEvent e);
+    
     /// <summary>
     ///This class implements the managed event multicaster signatures for the COM based ActiveX control.
     ///</summary>

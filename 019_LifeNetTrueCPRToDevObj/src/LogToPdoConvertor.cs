@@ -9,7 +9,7 @@ namespace LifeNetTrueCPRToDevObj
 {
     /// <summary>
     /// Builds two episodes from one parsed log: a session episode (TrueCPR) and a system episode
-    /// (TrueCPRS). An instance is single use, because Convert throws once either part has been
+    /// (REPORT_TYPE_TRUE_CPR_SYSTEM). An instance is single use, because Convert throws once either part has been
     /// seen.
     /// </summary>
     internal class LogToPdoConvertor
@@ -159,7 +159,7 @@ namespace LifeNetTrueCPRToDevObj
 
             InitializeEpisodeCommon(_deviceEpisodeSession);
             
-            _report.ReportType = ReportType.TrueCPR;
+            _report.ReportType = ReportType.REPORT_TYPE_TRUE_CPR;
 
             _regionMappings = _report.RegionMappings();
 
@@ -198,7 +198,7 @@ namespace LifeNetTrueCPRToDevObj
 
             InitializeEpisodeCommon(_deviceEpisodeSystem);
 
-            _report.ReportType = ReportType.TrueCPRS;
+            _report.ReportType = ReportType.REPORT_TYPE_TRUE_CPR_SYSTEM;
         }
 
         /// <summary>
@@ -393,10 +393,10 @@ namespace LifeNetTrueCPRToDevObj
             EventValue eventValueType;
             switch (eventType)
             {
-                case EventType.PowerOff:
+                case EventType.eSYSALIOPwrOff:
                     eventValueType = EventValue.PowerOffData;
                     break;
-                case EventType.PowerOn:
+                case EventType.eSYSALIOPwrOn:
                     eventValueType = EventValue.PowerOnData;
                     break;
                 case EventType.LogDataError:

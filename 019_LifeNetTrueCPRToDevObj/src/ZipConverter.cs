@@ -37,7 +37,7 @@ namespace LifeNetTrueCPRToDevObj
                     {
                         // Only session (TrueCPR) episodes get the associated device. System
                         // episodes are left as they are.
-                        if (deviceEpisode.Report().ReportType == ReportType.TrueCPR)
+                        if (deviceEpisode.Report().ReportType == ReportType.REPORT_TYPE_TRUE_CPR)
                         {
                             AddAssociatedDevice(deviceEpisode, deviceFile);
                         }

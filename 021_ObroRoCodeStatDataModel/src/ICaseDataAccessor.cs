@@ -5,26 +5,6 @@ namespace ObroRo.CodeStatDataModel
     using ObroRo.CodeStatDataModel.Utils.ReferenceManager;
     using ObroRo.Interop.LifenetInterfaceDefs;
 
-    #region Enumerations
-
-    /// <summary>
-    /// Defines how the certain object is fetched from the database: 
-    /// <list type="bullet">
-    /// <item>The basic mode only fetches the base record and leaves any references loaded as references to database. First time the reference is accessed it is automatically loaded from the database.
-    /// <b>This is mode is faster than the detailed.</b></item>
-    /// <item>
-    /// The detailed mode fetches all referenced objects so they're instantly available in the memory. 
-    /// <b>This requires more time and should be avoided unless full case is needed at once.</b></item></list></summary>
-    public enum EntityLoadMode
-    {
-        /// <summary>
-        /// Basic is the first member, so it is the value 0 and the default of any unset
-        /// EntityLoadMode field.
-        /// </summary>
-        Basic,
-        Detailed
-    }
-    #endregion
     /// <summary>
     /// Not marked ComVisible. COM clients cannot reach it, because
     /// IRepositorySession.CaseDataAccessor is hidden from COM.
@@ -36,8 +16,8 @@ namespace ObroRo.CodeStatDataModel
 
         /// <summary>
         /// persistentCaseId is the int database id, the same kind that
-        /// IEntityWithId.SetPersistentId takes; loadMode picks Basic or Detailed as described
-        /// above.
+        /// IEntityWithId.SetPersistentId takes; loadMode picks how the case is locked
+        /// (<see cref="EntityLoadMode"/>).
         /// </summary>
         ICaseEntity LoadCase(int persistentCaseId, EntityLoadMode loadMode);
 

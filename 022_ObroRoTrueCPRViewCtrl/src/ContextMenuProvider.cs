@@ -50,16 +50,16 @@ namespace ObroRo.TrueCPRViewCtrl
                 return _menuItems ??
                     (_menuItems = new Dictionary<TrueCPRChannel, ReadOnlyCollection<SelectableEnumLocalizer<WaveformMenuItem>>>
                     {
-                        {TrueCPRChannel.Recoil, RecoilItems},
+                        {TrueCPRChannel.RecoilIndication, RecoilItems},
                         {TrueCPRChannel.Depth, DepthItems},
                         {TrueCPRChannel.Rate, RatelItems},
                         {TrueCPRChannel.Force, ForceItems},
-                        {TrueCPRChannel.ChestHeightHMethod, ChestHeightHMethodItems},
-                        {TrueCPRChannel.ChestHeightXDimension, ChestHeightXDimensionItems},
-                        {TrueCPRChannel.ChestHeightPeaksHMethod, ChestHeightPeaksHMethodItems},
-                        {TrueCPRChannel.ChestHeightPeaksXDimension, ChestHeightPeaksXDimensionItems},
-                        {TrueCPRChannel.ChestHeightRatioHMethod, ChestHeightRatioHMethodItems},
-                        {TrueCPRChannel.ChestHeightRatioXDimension, ChestHeightRatioXDimensionItems},
+                        {TrueCPRChannel.ChestHeight_Hmethod, ChestHeightHMethodItems},
+                        {TrueCPRChannel.ChestHeight_Xdimension, ChestHeightXDimensionItems},
+                        {TrueCPRChannel.ChestHeightPeaks_Hmethod, ChestHeightPeaksHMethodItems},
+                        {TrueCPRChannel.ChestHeightPeaks_Xdimension, ChestHeightPeaksXDimensionItems},
+                        {TrueCPRChannel.ChestHeightPeaksAmpRatio_Hmethod, ChestHeightRatioHMethodItems},
+                        {TrueCPRChannel.ChestHeightPeaksAmpRatio_Xdimension, ChestHeightRatioXDimensionItems},
                     }); 
             }
         }
@@ -75,7 +75,7 @@ namespace ObroRo.TrueCPRViewCtrl
         static ContextMenuProvider()
         {
             // Recoil and Depth get only Hide.
-            RecoilItems = CreateItemsForWaveform(TrueCPRChannel.Recoil);
+            RecoilItems = CreateItemsForWaveform(TrueCPRChannel.RecoilIndication);
 
             DepthItems = CreateItemsForWaveform(TrueCPRChannel.Depth);
 
@@ -89,17 +89,17 @@ namespace ObroRo.TrueCPRViewCtrl
 
             ForceItems = CreateItemsForWaveform(TrueCPRChannel.Force, customScaling:true);
 
-            ChestHeightHMethodItems = CreateItemsForWaveform(TrueCPRChannel.ChestHeightHMethod, customScaling:true);
+            ChestHeightHMethodItems = CreateItemsForWaveform(TrueCPRChannel.ChestHeight_Hmethod, customScaling:true);
 
-            ChestHeightXDimensionItems = CreateItemsForWaveform(TrueCPRChannel.ChestHeightXDimension, customScaling:true);
+            ChestHeightXDimensionItems = CreateItemsForWaveform(TrueCPRChannel.ChestHeight_Xdimension, customScaling:true);
 
-            ChestHeightPeaksHMethodItems = CreateItemsForWaveform(TrueCPRChannel.ChestHeightPeaksHMethod, customScaling:true);
+            ChestHeightPeaksHMethodItems = CreateItemsForWaveform(TrueCPRChannel.ChestHeightPeaks_Hmethod, customScaling:true);
 
-            ChestHeightPeaksXDimensionItems = CreateItemsForWaveform(TrueCPRChannel.ChestHeightPeaksXDimension, customScaling:true);
+            ChestHeightPeaksXDimensionItems = CreateItemsForWaveform(TrueCPRChannel.ChestHeightPeaks_Xdimension, customScaling:true);
 
-            ChestHeightRatioHMethodItems = CreateItemsForWaveform(TrueCPRChannel.ChestHeightRatioHMethod, customScaling:true);
+            ChestHeightRatioHMethodItems = CreateItemsForWaveform(TrueCPRChannel.ChestHeightPeaksAmpRatio_Hmethod, customScaling:true);
 
-            ChestHeightRatioXDimensionItems = CreateItemsForWaveform(TrueCPRChannel.ChestHeightRatioXDimension, customScaling:true);
+            ChestHeightRatioXDimensionItems = CreateItemsForWaveform(TrueCPRChannel.ChestHeightPeaksAmpRatio_Xdimension, customScaling:true);
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace ObroRo.TrueCPRViewCtrl
 			SmallLabelFontSize = DefaultSmallLabelFontSize;
 			// The depth unit is read once here, so later unit changes do not reach this instance's
 			// labels.
-			_isDepthInCm = Settings.MeasurementUnits.Depth == DEPTH_UNITS.DU_CM;
+			_isDepthInCm = Settings.MeasurementUnits.Depth == DEPTH_UNITS.DEPTH_UNITS_CM;
 		}
 
 		internal int BoxSize
@@ -302,31 +302,31 @@ namespace ObroRo.TrueCPRViewCtrl
 			string format;
 			switch (waveform)
 			{
-				case TrueCPRChannel.TRUECPRCHANNEL_DEPTH:
+				case TrueCPRChannel.Depth:
 					format = Resources.DepthLeadLabelFormat;
 					break;
-				case TrueCPRChannel.TRUECPRCHANNEL_RATE:
+				case TrueCPRChannel.Rate:
 					return Resources.RateLeadLabel;
-				case TrueCPRChannel.TRUECPRCHANNEL_REC:
+				case TrueCPRChannel.RecoilIndication:
 					return Resources.RecoilIndicationGridLabel;
-				case TrueCPRChannel.TRUECPRCHANNEL_FORCE:
+				case TrueCPRChannel.Force:
 					return Resources.ForceLeadLabel;
-				case TrueCPRChannel.TRUECPRCHANNEL_CHH:
+				case TrueCPRChannel.ChestHeight_Hmethod:
 					format = Resources.ChestHeightHMethodLeadLabelFormat;
 					break;
-				case TrueCPRChannel.TRUECPRCHANNEL_CHX:
+				case TrueCPRChannel.ChestHeight_Xdimension:
 					format = Resources.ChestHeightXDimensionLeadLabelFormat;
 					break;
-				case TrueCPRChannel.TRUECPRCHANNEL_CHHP:
+				case TrueCPRChannel.ChestHeightPeaks_Hmethod:
 					format = Resources.ChestHeightPeaksHMethodLeadLabelFormat;
 					break;
-				case TrueCPRChannel.TRUECPRCHANNEL_CHXP:
+				case TrueCPRChannel.ChestHeightPeaks_Xdimension:
 					format = Resources.ChestHeightPeaksXDimensionLeadLabelFormat;
 					break;
-				case TrueCPRChannel.TRUECPRCHANNEL_CHHR:
+				case TrueCPRChannel.ChestHeightPeaksAmpRatio_Hmethod:
 					format = Resources.ChestHeightRatioHMethodLeadLabelFormat;
 					break;
-				case TrueCPRChannel.TRUECPRCHANNEL_CHXR:
+				case TrueCPRChannel.ChestHeightPeaksAmpRatio_Xdimension:
 					format = Resources.ChestHeightRatioXDimensionLeadLabelFormat;
 					break;
 				default:

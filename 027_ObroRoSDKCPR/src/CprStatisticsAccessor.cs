@@ -49,7 +49,7 @@ namespace ObroRo.SDK.CPR
 
       // The list is built only on Success. On any other result the out value is null, so callers
       // must test the returned code first.
-      intervalCprStatisticsList = (calculationResult == SdkCPRAlgorithmResult.Success)
+      intervalCprStatisticsList = (calculationResult == SdkCPRAlgorithmResult.Succeeded)
         ? new IntervalCprStatisticsList(cprStatisticsEntity)
         : null;
 
@@ -63,7 +63,7 @@ namespace ObroRo.SDK.CPR
       ICPRStatisticsEntity cprStatisticsEntity;
       var calculationResult = CalculateCprStatistics(report, false, out cprStatisticsEntity);
 
-      cprPeriodStatisticsList = (calculationResult == SdkCPRAlgorithmResult.Success)
+      cprPeriodStatisticsList = (calculationResult == SdkCPRAlgorithmResult.Succeeded)
         ? new CprPeriodStatisticsList(report, cprStatisticsEntity)
         : null;
 
@@ -165,7 +165,7 @@ namespace ObroRo.SDK.CPR
       using (IDeviceEpisodeReference devEpisodeRef = reportEntity.CreateDeviceEpisodeReference())
       {
         statistics.AttachPDO(devEpisodeRef.Value);
-        statistics.DepthMeasureUnits = DEPTH_UNITS.MILLIMETERS;
+        statistics.DepthMeasureUnits = DEPTH_UNITS.DEPTH_UNITS_CM;
         statistics.Calculate();
 
         return new TrueCprStatisticsProxy(statistics);

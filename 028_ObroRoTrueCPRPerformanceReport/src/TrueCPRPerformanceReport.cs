@@ -444,14 +444,14 @@ namespace ObroRo.TrueCPRPerformanceReport
         {
             float dialWidth = IsRecoilFeatuerOn ? _narrowDialWidth : _wideDialWidth;
             float left = IsRecoilFeatuerOn ? _printingRectangleHm.Left : (_printingRectangleHm.Left + _minGapWidth);
-            var units = DepthMeasureUnits == DEPTH_UNITS.DEPTH_METRIC ? Resources.Report_Units_Cm : Resources.Report_Units_Inches;
+            var units = DepthMeasureUnits == DEPTH_UNITS.DEPTH_UNITS_CM ? Resources.Report_Units_Cm : Resources.Report_Units_Inches;
             PrintLabelCenter(left, _currentElementTop, dialWidth, string.Format(Resources.Report_Label_CompressionDepth, units));
             // Dial range is 0–10 cm with marks every 1, or 0–4 in with marks every 0.5.
-            float maxDial = DepthMeasureUnits == DEPTH_UNITS.DEPTH_METRIC ? 10 : 4;
-            float markInterval = DepthMeasureUnits == DEPTH_UNITS.DEPTH_METRIC ? 1 : 0.5f;
+            float maxDial = DepthMeasureUnits == DEPTH_UNITS.DEPTH_UNITS_CM ? 10 : 4;
+            float markInterval = DepthMeasureUnits == DEPTH_UNITS.DEPTH_UNITS_CM ? 1 : 0.5f;
             // Settings appear to be in tenths of a millimetre: 0.01 gives cm, and 1/254 gives
             // inches. E.g. 500 becomes 5.0 cm or about 1.97 in.
-            double unitsConversion = DepthMeasureUnits == DEPTH_UNITS.DEPTH_METRIC ? 0.01 : 0.003937007874015748;
+            double unitsConversion = DepthMeasureUnits == DEPTH_UNITS.DEPTH_UNITS_CM ? 0.01 : 0.003937007874015748;
             var minDepthSetting = _configurationService.Configuration.FeatureSpecificSettings.CPRAnalysisSettings.TrueCprConfiguration.CompressionDepthMin;
             var maxDepthSetting = _configurationService.Configuration.FeatureSpecificSettings.CPRAnalysisSettings.TrueCprConfiguration.CompressionDepthMax;
             bool isDepthVisible = _configurationService.Configuration.FeatureSpecificSettings.CPRAnalysisSettings.TrueCprConfiguration.IsCompressionDepthGoalVisible;

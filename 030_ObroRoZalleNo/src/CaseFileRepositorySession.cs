@@ -246,12 +246,12 @@ namespace ObroRo.ZalleNo
         {
             switch (loadMode)
             {
-                case EntityLoadMode.Writable:
+                case EntityLoadMode.WritableWithLock:
                     if (!CaseEntity.EntityTreeManager.IsOpenAsWritable)
                         throw new InvalidOperationException(NonLocalizableStrings.CaseCannotBeLoadedWithReadWriteAccessLevelError);
-                    goto case EntityLoadMode.Shared;
-                case EntityLoadMode.Shared:
-                case EntityLoadMode.ReadOnly:
+                    goto case EntityLoadMode.TryWritableWithLock;
+                case EntityLoadMode.TryWritableWithLock:
+                case EntityLoadMode.ReadOnlyWithoutLock:
                     if (persistentCaseId != CaseEntity.Id.Persistent)
                         throw new EntityDoesNotExistException(NonLocalizableStrings.CaseDoesNotExist);
                     return CaseEntity;

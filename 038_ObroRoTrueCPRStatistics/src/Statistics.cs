@@ -678,7 +678,7 @@ namespace ObroRo.TrueCPRStatistics
 			_configurationService = ApplicationWideServices.Lookup<IConfigurationService>();
 
 			var featureKeyInfo = _configurationService.Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo;
-			_isRecoilFeatuerOn = featureKeyInfo.IsEnabled(TraitTypeEnum.TraitTypeCommenttrue);
+			_isRecoilFeatuerOn = featureKeyInfo.IsEnabled(TraitTypeEnum.DisplayRecoilData);
 			_isPhysioOnlyOn = _configurationService.Configuration.FeatureSpecificSettings.FeatureInfo.TrueCPRPhysioOnlyViewEnabled;
 
 
@@ -820,7 +820,7 @@ namespace ObroRo.TrueCPRStatistics
 			var report = _episode.Report();
 			// Only full reports recorded during arrest are analysed. Any other type leaves the
 			// compression list empty.
-			if (report.ReportType != ReportType.FULLREPORTDURINGARREST)
+			if (report.ReportType != ReportType.REPORT_TYPE_TRUE_CPR)
 			{
 				_areCompressionsDetected = true;
 				return;
@@ -1118,7 +1118,7 @@ namespace ObroRo.TrueCPRStatistics
 
         // A compression is closed only at a sample carrying this flag. The peak tracked since the
         // previous close becomes its depth.
-        bool hasCCGoodReleaseStatusFlag = (statuses[nSampleNumber] & CompressionLogStatuses.ChestCompressionMoreThan1000Shift) != 0;
+        bool hasCCGoodReleaseStatusFlag = (statuses[nSampleNumber] & CompressionLogStatuses.CompressionEnd) != 0;
         if (!hasCCGoodReleaseStatusFlag)
           continue;
 
@@ -1136,7 +1136,7 @@ namespace ObroRo.TrueCPRStatistics
           ChestHeightXDimension = chestHeightXDimensionData != null ? FindCompressiontPeak(chestHeightXDimensionData, maxDepthSampleNumber, _sampleRate) : (short)0,
           ChestHeightHMethod    = chestHeightHMethodData != null ? FindCompressiontPeak(chestHeightHMethodData, maxDepthSampleNumber, _sampleRate) : (short)0,
           Force                 = FindCompressiontPeak(forceData, maxDepthSampleNumber, _sampleRate),
-          GoodRecoil = (statuses[nSampleNumber] & CompressionLogStatuses.ChestCompressionMoreThan1620Shift) != 0,
+          GoodRecoil = (statuses[nSampleNumber] & CompressionLogStatuses.GoodRecoil) != 0,
           IsFirstAfterThreeSecondsPause = (maxDepthSampleNumber - peakSampleNumber) > compressionEndThreshold,
           IsFirstAfterCompressionPause = (maxDepthSampleNumber - peakSampleNumber) > pauseThreshold,
           SampleNumber = maxDepthSampleNumber,

@@ -70,6 +70,65 @@ namespace ObroRo.Interop.LifeNetCPRView
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(81)]
         public virtual extern void ResumeLayout();
+        
+        [ComAliasName("stdole.OLE_COLOR")]
+        [DispId(-501)]
+        public virtual extern uint BackColor { [MethodImpl(MethodImplOptions.InternalCall), DispId(-501)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(-501)] set; }
+        
+        [DispId(1)]
+        public virtual extern bool StatisticsTableCommentsVisible { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] set; }
+        
+        [DispId(3)]
+        public virtual extern System.DateTime CustomInitialRhythmDate { [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] set; }
+        
+        [DispId(4)]
+        public virtual extern string InitialRhythmLabel { [MethodImpl(MethodImplOptions.InternalCall), DispId(4)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(4)] set; }
+        
+        [DispId(5)]
+        public virtual extern System.DateTime ReportDate { [MethodImpl(MethodImplOptions.InternalCall), DispId(5)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(5)] set; }
+        
+        [DispId(12)]
+        public virtual extern bool PowerOnSuppressed { [MethodImpl(MethodImplOptions.InternalCall), DispId(12)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(12)] set; }
+        
+        [DispId(21)]
+        public virtual extern bool DialBoxVisible { [MethodImpl(MethodImplOptions.InternalCall), DispId(21)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(21)] set; }
+        
+        [DispId(22)]
+        public virtual extern bool HeaderVisible { [MethodImpl(MethodImplOptions.InternalCall), DispId(22)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(22)] set; }
+        
+        [DispId(25)]
+        public virtual extern float QuikViewVertPosition { [MethodImpl(MethodImplOptions.InternalCall), DispId(25)] get; }
+        
+        [DispId(66)]
+        public virtual extern ObroRo.Interop.LifenetInterfaceDefs.CPRReportViewMode ReportMode { [MethodImpl(MethodImplOptions.InternalCall), DispId(66)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(66)] set; }
+        
+        [DispId(69)]
+        public virtual extern int MaxCommentLinesCount { [MethodImpl(MethodImplOptions.InternalCall), DispId(69)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(69)] set; }
+        
+        [DispId(70)]
+        public virtual extern bool ReadOnly { [MethodImpl(MethodImplOptions.InternalCall), DispId(70)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(70)] set; }
+        
+        [DispId(71)]
+        public virtual extern bool DataChanged { [MethodImpl(MethodImplOptions.InternalCall), DispId(71)] get; }
+        
+        [DispId(73)]
+        public virtual extern ObroRo.Interop.LifenetInterfaceDefs.ETCO2_UNITS EtCO2Units { [MethodImpl(MethodImplOptions.InternalCall), DispId(73)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(73)] set; }
+        
+        [DispId(74)]
+        public virtual extern bool TrendVisible { [MethodImpl(MethodImplOptions.InternalCall), DispId(74)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(74)] set; }
+        
+        [DispId(78)]
+        public virtual extern bool IsPrintingMode { [MethodImpl(MethodImplOptions.InternalCall), DispId(78)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(78)] set; }
+        
+        [DispId(79)]
+        public virtual extern ObroRo.CodeStatDataModel.Entities.Enumerations.CPRAlgorithmResult CPRAlgorithmResult { [MethodImpl(MethodImplOptions.InternalCall), DispId(79)] get; }
+        
+        [DispId(82)]
+        public virtual extern float PrintCalibrationFactor { [MethodImpl(MethodImplOptions.InternalCall), DispId(82)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(82)] set; }
+        
+        public virtual extern event _ICPRViewEvents_OnNavigateEventHandler OnNavigate;
+        
+        public virtual extern event _ICPRViewEvents_CalibrationRequestEventHandler CalibrationRequest;
     }
     
     /// <summary>
@@ -134,6 +193,65 @@ namespace ObroRo.Interop.LifeNetCPRView
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(81)]
         public virtual extern void ResumeLayout();
+        
+        [ComAliasName("stdole.OLE_COLOR")]
+        [DispId(-501)]
+        public virtual extern uint BackColor { [MethodImpl(MethodImplOptions.InternalCall), DispId(-501)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(-501)] set; }
+        
+        [DispId(1)]
+        public virtual extern bool StatisticsTableCommentsVisible { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] set; }
+        
+        [DispId(3)]
+        public virtual extern System.DateTime CustomInitialRhythmDate { [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(3)] set; }
+        
+        [DispId(4)]
+        public virtual extern string InitialRhythmLabel { [MethodImpl(MethodImplOptions.InternalCall), DispId(4)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(4)] set; }
+        
+        [DispId(5)]
+        public virtual extern System.DateTime ReportDate { [MethodImpl(MethodImplOptions.InternalCall), DispId(5)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(5)] set; }
+        
+        [DispId(12)]
+        public virtual extern bool PowerOnSuppressed { [MethodImpl(MethodImplOptions.InternalCall), DispId(12)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(12)] set; }
+        
+        [DispId(21)]
+        public virtual extern bool DialBoxVisible { [MethodImpl(MethodImplOptions.InternalCall), DispId(21)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(21)] set; }
+        
+        [DispId(22)]
+        public virtual extern bool HeaderVisible { [MethodImpl(MethodImplOptions.InternalCall), DispId(22)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(22)] set; }
+        
+        [DispId(25)]
+        public virtual extern float QuikViewVertPosition { [MethodImpl(MethodImplOptions.InternalCall), DispId(25)] get; }
+        
+        [DispId(66)]
+        public virtual extern ObroRo.Interop.LifenetInterfaceDefs.CPRReportViewMode ReportMode { [MethodImpl(MethodImplOptions.InternalCall), DispId(66)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(66)] set; }
+        
+        [DispId(69)]
+        public virtual extern int MaxCommentLinesCount { [MethodImpl(MethodImplOptions.InternalCall), DispId(69)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(69)] set; }
+        
+        [DispId(70)]
+        public virtual extern bool ReadOnly { [MethodImpl(MethodImplOptions.InternalCall), DispId(70)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(70)] set; }
+        
+        [DispId(71)]
+        public virtual extern bool DataChanged { [MethodImpl(MethodImplOptions.InternalCall), DispId(71)] get; }
+        
+        [DispId(73)]
+        public virtual extern ObroRo.Interop.LifenetInterfaceDefs.ETCO2_UNITS EtCO2Units { [MethodImpl(MethodImplOptions.InternalCall), DispId(73)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(73)] set; }
+        
+        [DispId(74)]
+        public virtual extern bool TrendVisible { [MethodImpl(MethodImplOptions.InternalCall), DispId(74)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(74)] set; }
+        
+        [DispId(78)]
+        public virtual extern bool IsPrintingMode { [MethodImpl(MethodImplOptions.InternalCall), DispId(78)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(78)] set; }
+        
+        [DispId(79)]
+        public virtual extern ObroRo.CodeStatDataModel.Entities.Enumerations.CPRAlgorithmResult CPRAlgorithmResult { [MethodImpl(MethodImplOptions.InternalCall), DispId(79)] get; }
+        
+        [DispId(82)]
+        public virtual extern float PrintCalibrationFactor { [MethodImpl(MethodImplOptions.InternalCall), DispId(82)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(82)] set; }
+        
+        public virtual extern event _ICPRViewEvents_OnNavigateEventHandler OnNavigate;
+        
+        public virtual extern event _ICPRViewEvents_CalibrationRequestEventHandler CalibrationRequest;
     }
     
     /// <summary>
@@ -167,6 +285,21 @@ namespace ObroRo.Interop.LifeNetCPRView
         
         [DispId(4)]
         void SetNonPaddlesIntervalsIndicatorString([In(), MarshalAs(UnmanagedType.BStr)] string bstrNonPaddlesIntervalsIndicatorString);
+        
+        [ComAliasName("stdole.OLE_COLOR")]
+        [DispId(-501)]
+        uint BackColor { [DispId(-501)] get; [DispId(-501)] set; }
+        
+        [ComAliasName("stdole.IFontDisp")]
+        [DispId(-512)]
+        stdole.IFontDisp Font { [DispId(-512)] [return: MarshalAs(UnmanagedType.Interface)] get; [DispId(-512)] [param: MarshalAs(UnmanagedType.Interface)] set; }
+        
+        [ComAliasName("stdole.OLE_COLOR")]
+        [DispId(-513)]
+        uint ForeColor { [DispId(-513)] get; [DispId(-513)] set; }
+        
+        [DispId(5)]
+        bool HeaderBorderVisible { [DispId(5)] get; [DispId(5)] set; }
     }
     
     /// <summary>
@@ -263,6 +396,61 @@ namespace ObroRo.Interop.LifeNetCPRView
         
         [DispId(81)]
         void ResumeLayout();
+        
+        [ComAliasName("stdole.OLE_COLOR")]
+        [DispId(-501)]
+        uint BackColor { [DispId(-501)] get; [DispId(-501)] set; }
+        
+        [DispId(1)]
+        bool StatisticsTableCommentsVisible { [DispId(1)] get; [DispId(1)] set; }
+        
+        [DispId(3)]
+        System.DateTime CustomInitialRhythmDate { [DispId(3)] get; [DispId(3)] set; }
+        
+        [DispId(4)]
+        string InitialRhythmLabel { [DispId(4)] get; [DispId(4)] set; }
+        
+        [DispId(5)]
+        System.DateTime ReportDate { [DispId(5)] get; [DispId(5)] set; }
+        
+        [DispId(12)]
+        bool PowerOnSuppressed { [DispId(12)] get; [DispId(12)] set; }
+        
+        [DispId(21)]
+        bool DialBoxVisible { [DispId(21)] get; [DispId(21)] set; }
+        
+        [DispId(22)]
+        bool HeaderVisible { [DispId(22)] get; [DispId(22)] set; }
+        
+        [DispId(25)]
+        float QuikViewVertPosition { [DispId(25)] get; }
+        
+        [DispId(66)]
+        ObroRo.Interop.LifenetInterfaceDefs.CPRReportViewMode ReportMode { [DispId(66)] get; [DispId(66)] set; }
+        
+        [DispId(69)]
+        int MaxCommentLinesCount { [DispId(69)] get; [DispId(69)] set; }
+        
+        [DispId(70)]
+        bool ReadOnly { [DispId(70)] get; [DispId(70)] set; }
+        
+        [DispId(71)]
+        bool DataChanged { [DispId(71)] get; }
+        
+        [DispId(73)]
+        ObroRo.Interop.LifenetInterfaceDefs.ETCO2_UNITS EtCO2Units { [DispId(73)] get; [DispId(73)] set; }
+        
+        [DispId(74)]
+        bool TrendVisible { [DispId(74)] get; [DispId(74)] set; }
+        
+        [DispId(78)]
+        bool IsPrintingMode { [DispId(78)] get; [DispId(78)] set; }
+        
+        [DispId(79)]
+        ObroRo.CodeStatDataModel.Entities.Enumerations.CPRAlgorithmResult CPRAlgorithmResult { [DispId(79)] get; }
+        
+        [DispId(82)]
+        float PrintCalibrationFactor { [DispId(82)] get; [DispId(82)] set; }
     }
     
     /// <summary>
@@ -276,6 +464,19 @@ namespace ObroRo.Interop.LifeNetCPRView
         
         [DispId(4)]
         void Refresh();
+        
+        [ComAliasName("stdole.OLE_COLOR")]
+        [DispId(-501)]
+        uint BackColor { [DispId(-501)] get; [DispId(-501)] set; }
+        
+        [DispId(1)]
+        object CPRView { [DispId(1)] get; }
+        
+        [DispId(2)]
+        int QuikViewVPosition { [DispId(2)] get; }
+        
+        [DispId(3)]
+        int ScrollVPosition { [DispId(3)] get; [DispId(3)] set; }
     }
     
     /// <summary>
@@ -353,6 +554,185 @@ namespace ObroRo.Interop.LifeNetCPRView
     /// <exclude/>
     [ComVisible(false)]
     public delegate void _ICPRViewEvents_CalibrationRequestEventHandler();
+    
+    /// <summary>
+    /// CPRViewIntervals coclass interface
+    /// </summary>
+    [Guid("850AACEF-E054-4771-9BAA-23CBC1F0E971")]
+    [CoClass(typeof(CPRViewIntervalsClass))]
+    [ComImport()]
+    public interface CPRViewIntervals : ICPRView, _ICPRViewEvents_Event
+    {
+    }
+    
+    /// <summary>
+    /// CPRViewOneMinute coclass interface
+    /// </summary>
+    [Guid("850AACEF-E054-4771-9BAA-23CBC1F0E971")]
+    [CoClass(typeof(CPRViewOneMinuteClass))]
+    [ComImport()]
+    public interface CPRViewOneMinute : ICPRView, _ICPRViewEvents_Event
+    {
+    }
+    
+    /// <summary>
+    /// Managed view of the _ICPRViewEvents events; the runtime serves it through
+    /// _ICPRViewEvents_EventProvider.
+    /// </summary>
+    [ComEventInterface(typeof(_ICPRViewEvents), typeof(_ICPRViewEvents_EventProvider))]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
+    [ComVisible(false)]
+    public interface _ICPRViewEvents_Event
+    {
+        
+        event _ICPRViewEvents_OnNavigateEventHandler OnNavigate;
+        
+        event _ICPRViewEvents_CalibrationRequestEventHandler CalibrationRequest;
+    }
+    
+    /// <summary>
+    /// One sink is advised per added handler; only its one delegate is set.
+    /// </summary>
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
+    [ClassInterface(ClassInterfaceType.None)]
+    public sealed class _ICPRViewEvents_SinkHelper : _ICPRViewEvents
+    {
+        
+        public _ICPRViewEvents_OnNavigateEventHandler m_OnNavigateDelegate;
+        
+        public _ICPRViewEvents_CalibrationRequestEventHandler m_CalibrationRequestDelegate;
+        
+        public int m_dwCookie;
+        
+        internal _ICPRViewEvents_SinkHelper()
+        {
+            m_dwCookie = 0;
+            m_OnNavigateDelegate = null;
+            m_CalibrationRequestDelegate = null;
+        }
+        
+        public void OnNavigate(System.DateTime deviceDate)
+        {
+            if (m_OnNavigateDelegate != null)
+            {
+                m_OnNavigateDelegate(deviceDate);
+            }
+        }
+        
+        public void CalibrationRequest()
+        {
+            if (m_CalibrationRequestDelegate != null)
+            {
+                m_CalibrationRequestDelegate();
+            }
+        }
+    }
+    
+    internal sealed class _ICPRViewEvents_EventProvider : _ICPRViewEvents_Event, IDisposable
+    {
+        
+        private WeakReference m_wkConnectionPointContainer;
+        
+        private System.Collections.ArrayList m_aEventSinkHelpers;
+        
+        private System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
+        
+        public _ICPRViewEvents_EventProvider(object container)
+        {
+            m_wkConnectionPointContainer = new WeakReference((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)container, false);
+        }
+        
+        private void Init()
+        {
+            System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
+            Guid iid = typeof(_ICPRViewEvents).GUID;
+            ((System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)m_wkConnectionPointContainer.Target).FindConnectionPoint(ref iid, out connectionPoint);
+            m_ConnectionPoint = connectionPoint;
+            m_aEventSinkHelpers = new System.Collections.ArrayList();
+        }
+        
+        private void Advise(_ICPRViewEvents_SinkHelper sinkHelper)
+        {
+            lock (this)
+            {
+                if (m_ConnectionPoint == null)
+                {
+                    Init();
+                }
+                int cookie;
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+                sinkHelper.m_dwCookie = cookie;
+                m_aEventSinkHelpers.Add(sinkHelper);
+            }
+        }
+        
+        private void Unadvise(Predicate<_ICPRViewEvents_SinkHelper> match)
+        {
+            lock (this)
+            {
+                if (m_aEventSinkHelpers == null)
+                {
+                    return;
+                }
+                foreach (_ICPRViewEvents_SinkHelper sinkHelper in m_aEventSinkHelpers)
+                {
+                    if (match(sinkHelper))
+                    {
+                        m_aEventSinkHelpers.Remove(sinkHelper);
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                        if (m_aEventSinkHelpers.Count == 0)
+                        {
+                            Marshal.ReleaseComObject(m_ConnectionPoint);
+                            m_ConnectionPoint = null;
+                            m_aEventSinkHelpers = null;
+                        }
+                        return;
+                    }
+                }
+            }
+        }
+        
+        public event _ICPRViewEvents_OnNavigateEventHandler OnNavigate
+        {
+            add
+            {
+                Advise(new _ICPRViewEvents_SinkHelper { m_OnNavigateDelegate = value });
+            }
+            remove
+            {
+                Unadvise(sinkHelper => sinkHelper.m_OnNavigateDelegate != null && sinkHelper.m_OnNavigateDelegate.Equals(value));
+            }
+        }
+        
+        public event _ICPRViewEvents_CalibrationRequestEventHandler CalibrationRequest
+        {
+            add
+            {
+                Advise(new _ICPRViewEvents_SinkHelper { m_CalibrationRequestDelegate = value });
+            }
+            remove
+            {
+                Unadvise(sinkHelper => sinkHelper.m_CalibrationRequestDelegate != null && sinkHelper.m_CalibrationRequestDelegate.Equals(value));
+            }
+        }
+        
+        public void Dispose()
+        {
+            lock (this)
+            {
+                if (m_ConnectionPoint != null)
+                {
+                    foreach (_ICPRViewEvents_SinkHelper sinkHelper in m_aEventSinkHelpers)
+                    {
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                    }
+                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                    m_ConnectionPoint = null;
+                    m_aEventSinkHelpers = null;
+                }
+            }
+        }
+    }
 }
 
 #pragma warning restore 1591

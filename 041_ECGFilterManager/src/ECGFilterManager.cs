@@ -87,7 +87,7 @@ namespace ECGFilterManager.Wrappers
             // in the case are included. The list is filled once here, and later case events do not
             // appear.
             ICaseEntity caseEntity = reportEntity.ParentDevicePatientRecord.ParentCase;
-            ItemCollection.AddRange(caseEntity.Events.Where(e => e.Type == CaseEventType.UserAnnotation)
+            ItemCollection.AddRange(caseEntity.Events.Where(e => e.Type == ObroRo.Interop.LifenetInterfaceDefs.EventType.eIEAnnotationText)
                 .Select(e => new UserAnnotationWrapper(e)));
         }
 

@@ -46,21 +46,21 @@ namespace ObroRo.SDK
 
             // object.Equals boxes both enum values and compares type and value, so here it behaves
             // like ==.
-            return object.Equals(GetLnReportType(report), LNPrintedReportType.lnPrintedCodeSummary);
+            return object.Equals(GetLnReportType(report), LNPrintedReportType.LN_CODESUMMARY_REPORTS);
         }
 
         public static bool CanPrintTrendSummary(this IReport report)
         {
             SdkObject.EnsureCanUseSdkType(typeof(ReportPrinter));
 
-            return object.Equals(GetLnReportType(report), LNPrintedReportType.lnPrintedTrend);
+            return object.Equals(GetLnReportType(report), LNPrintedReportType.LN_TRENDSUMMARY_REPORTS);
         }
 
         public static bool CanPrintTwelveLead(this IReport report)
         {
             SdkObject.EnsureCanUseSdkType(typeof(ReportPrinter));
 
-            return object.Equals(GetLnReportType(report), LNPrintedReportType.lnPrintedTwelveLeadReport);
+            return object.Equals(GetLnReportType(report), LNPrintedReportType.LN_TWELVELEAD_REPORTS);
         }
 
         public static bool CanPrintTrueCPRContinuous(this IReport report)
@@ -77,7 +77,7 @@ namespace ObroRo.SDK
         {
             SdkObject.EnsureCanUseSdkType(typeof(ReportPrinter));
 
-            return object.Equals(GetLnReportType(report), LNPrintedReportType.lnPrintedContinuousComplete);
+            return object.Equals(GetLnReportType(report), LNPrintedReportType.LN_CONTINUOUS_REPORTS);
         }
 
         public static bool CanPrintContinuousSummary(this IReport report)
@@ -87,8 +87,8 @@ namespace ObroRo.SDK
             // A continuous complete report also passes this check, so it can be printed in summary
             // as well as complete format. A summary report does not pass
             // CanPrintContinuousComplete.
-            return object.Equals(GetLnReportType(report), LNPrintedReportType.lnPrintedContinuousSummary) ||
-                   object.Equals(GetLnReportType(report), LNPrintedReportType.lnPrintedContinuousComplete);
+            return object.Equals(GetLnReportType(report), LNPrintedReportType.LN_CONTSUMMARY_REPORTS) ||
+                   object.Equals(GetLnReportType(report), LNPrintedReportType.LN_CONTINUOUS_REPORTS);
         }
 
         public static void PrintTwelveLeadToFile(this IReport report, string fileName,
@@ -164,7 +164,7 @@ namespace ObroRo.SDK
 
             // Every non-interval overload passes OADate 0 for both start and end. Only the
             // Interval overloads forward the caller's times.
-            PrintContinuousToFile(report, fileName, LNPrintedReportType.lnPrintedContinuousComplete, channels,
+            PrintContinuousToFile(report, fileName, LNPrintedReportType.LN_CONTINUOUS_REPORTS, channels,
                                   stripWidth, stripHeight, DateTime.FromOADate(0), DateTime.FromOADate(0), imageFormat);
         }
 
@@ -178,7 +178,7 @@ namespace ObroRo.SDK
             }
 
             // No strip size is given, so width and height are both 0.
-            PrintContinuousToFile(report, fileName, LNPrintedReportType.lnPrintedContinuousComplete, channels,
+            PrintContinuousToFile(report, fileName, LNPrintedReportType.LN_CONTINUOUS_REPORTS, channels,
                                   0, 0, DateTime.FromOADate(0), DateTime.FromOADate(0), imageFormat);
         }
 
@@ -193,7 +193,7 @@ namespace ObroRo.SDK
             }
 
             // Height is omitted and passed as 0, while width is the caller's.
-            PrintContinuousToFile(report, fileName, LNPrintedReportType.lnPrintedContinuousComplete, channels,
+            PrintContinuousToFile(report, fileName, LNPrintedReportType.LN_CONTINUOUS_REPORTS, channels,
                                   stripWidth, 0,
                                   DateTime.FromOADate(0), DateTime.FromOADate(0), imageFormat);
         }
@@ -212,7 +212,7 @@ namespace ObroRo.SDK
             }
 
             // startPoint and endPoint are forwarded as given. No ordering check is made here.
-            PrintContinuousToFile(report, fileName, LNPrintedReportType.lnPrintedContinuousComplete, channels,
+            PrintContinuousToFile(report, fileName, LNPrintedReportType.LN_CONTINUOUS_REPORTS, channels,
                                   stripWidth, stripHeight, startPoint, endPoint, imageFormat);
         }
 
@@ -228,7 +228,7 @@ namespace ObroRo.SDK
                 throw new ReportTypeException(string.Format(LocalizableStrings.ErrorAttemptToPrintInvalidReport, report.Type));
             }
 
-            PrintContinuousToFile(report, fileName, LNPrintedReportType.lnPrintedContinuousComplete, channels,
+            PrintContinuousToFile(report, fileName, LNPrintedReportType.LN_CONTINUOUS_REPORTS, channels,
                                   stripWidth, 0,
                                   startPoint, endPoint, imageFormat);
         }
@@ -244,7 +244,7 @@ namespace ObroRo.SDK
                 throw new ReportTypeException(string.Format(LocalizableStrings.ErrorAttemptToPrintInvalidReport, report.Type));
             }
 
-            PrintContinuousToFile(report, fileName, LNPrintedReportType.lnPrintedContinuousComplete, channels,
+            PrintContinuousToFile(report, fileName, LNPrintedReportType.LN_CONTINUOUS_REPORTS, channels,
                                   0, 0,
                                   startPoint, endPoint, imageFormat);
         }
@@ -259,7 +259,7 @@ namespace ObroRo.SDK
             }
 
             // The summary printed type is used even when the report itself is continuous complete.
-            PrintContinuousToFile(report, fileName, LNPrintedReportType.lnPrintedContinuousSummary, channels,
+            PrintContinuousToFile(report, fileName, LNPrintedReportType.LN_CONTSUMMARY_REPORTS, channels,
                                   0, 0, DateTime.FromOADate(0), DateTime.FromOADate(0), imageFormat);
         }
 
@@ -349,7 +349,7 @@ namespace ObroRo.SDK
 
             // maxGridsPerPage is passed through unchanged. Per the parameter doc, 0 gives minimum
             // padding.
-            return report.PrintContinuousInternal(LNPrintedReportType.lnPrintedContinuousComplete, reportChannels, hdc, width, height, maxGridsPerPage, DateTime.FromOADate(0), DateTime.FromOADate(0));
+            return report.PrintContinuousInternal(LNPrintedReportType.LN_CONTINUOUS_REPORTS, reportChannels, hdc, width, height, maxGridsPerPage, DateTime.FromOADate(0), DateTime.FromOADate(0));
         }
 
         /// <summary>
@@ -370,7 +370,7 @@ namespace ObroRo.SDK
                 throw new ReportTypeException(string.Format(LocalizableStrings.ErrorAttemptToPrintInvalidReport, report.Type));
             }
 
-            return report.PrintContinuousInternal(LNPrintedReportType.lnPrintedContinuousComplete, reportChannels, hdc, width, height, maxGridsPerPage, startPoint, endPoint);
+            return report.PrintContinuousInternal(LNPrintedReportType.LN_CONTINUOUS_REPORTS, reportChannels, hdc, width, height, maxGridsPerPage, startPoint, endPoint);
         }
 
         /// <summary>
@@ -389,7 +389,7 @@ namespace ObroRo.SDK
             }
 
             // Summary uses -1 grids per page, and no public parameter lets a caller change it.
-            return report.PrintContinuousInternal(LNPrintedReportType.lnPrintedContinuousSummary, reportChannels, hdc, width, height, -1, DateTime.FromOADate(0), DateTime.FromOADate(0));
+            return report.PrintContinuousInternal(LNPrintedReportType.LN_CONTSUMMARY_REPORTS, reportChannels, hdc, width, height, -1, DateTime.FromOADate(0), DateTime.FromOADate(0));
         }
 
         /// <summary>

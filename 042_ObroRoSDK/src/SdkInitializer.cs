@@ -128,7 +128,7 @@ namespace ObroRo.SDK
             // Template placeholders: {0} is the caller's application name, {1} its version, {2}
             // the host application name and {3} the product version.
             var message = string.Format(template, _applicationName, _applicationVersion, applicationNameService.ApplicationName, appVersion);
-            ServiceLocator.ApplicationWideServices.Lookup<IEventLoggingService>().EventLogger.LogMessage(AppEventLoggerTypes.Diagnostic, LogCategory.Sdk, message);
+            ServiceLocator.ApplicationWideServices.Lookup<IEventLoggingService>().EventLogger.LogMessage(AppEventLoggerTypes.ET_DIAGNOSTIC, LogCategory.Sdk, message);
         }
 
         #endregion

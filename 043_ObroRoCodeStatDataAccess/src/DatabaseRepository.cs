@@ -221,7 +221,7 @@ namespace ObroRo.CodeStatDataAccess
                 LoggedUser.CurrentDatabaseChanged += OnCurrentDatabaseChanged;
 
                 // Log audit event.
-                LogAuditEvent(EventLoggingPolicy.LogLogonLogoff, AppEventLoggerTypes.EndUser, LocalizableStrings.LoggedOnEventLogMessage, loggedUser.LogonName);
+                LogAuditEvent(EventLoggingPolicy.LogLogonLogoff, AppEventLoggerTypes.ET_AUDIT_SUCCESS, LocalizableStrings.LoggedOnEventLogMessage, loggedUser.LogonName);
                 // Logs the initial database only when one is current. Later switches are logged
                 // from OnCurrentDatabaseChanged.
                 LogDatabaseSelection(loggedUser);
@@ -233,7 +233,7 @@ namespace ObroRo.CodeStatDataAccess
                 DataModelException exception = Helpers.DatabaseHelper.ProcessSqlException(sn);
                 if (exception is AuthenticationErrorException)
                 {
-                    LogAuditEvent(EventLoggingPolicy.LogInvalidCredentials, AppEventLoggerTypes.ProgramError, LocalizableStrings.LoginFailedDueToInvalidCredentialsEventLogMessage);
+                    LogAuditEvent(EventLoggingPolicy.LogInvalidCredentials, AppEventLoggerTypes.ET_AUDIT_FAILURE, LocalizableStrings.LoginFailedDueToInvalidCredentialsEventLogMessage);
                 }
                 throw exception;
             }
@@ -292,7 +292,7 @@ namespace ObroRo.CodeStatDataAccess
                 LoggedUser = null;
                 // Uses the captured name because LoggedUser is already null here. Any exception
                 // from the try block still propagates after this entry.
-                LogAuditEvent(EventLoggingPolicy.LogLogonLogoff, AppEventLoggerTypes.EndUserDone, LocalizableStrings.LoggedOffEventLogMessage, logonName);
+                LogAuditEvent(EventLoggingPolicy.LogLogonLogoff, AppEventLoggerTypes.ET_AUDIT_SUCCESS, LocalizableStrings.LoggedOffEventLogMessage, logonName);
             }
         }
 
@@ -363,7 +363,7 @@ namespace ObroRo.CodeStatDataAccess
 			if ( database != null )
 			{
 				this.LogAuditEvent(EventLoggingPolicy.LogDatabaseSelection,
-								   AppEventLoggerTypes.EndUserDone,
+								   AppEventLoggerTypes.ET_AUDIT_SUCCESS,
 								   LocalizableStrings.DatabaseChangedEventLogMessage,
 								   user.LogonName,
 								   database.DatabaseName,

@@ -201,14 +201,14 @@ namespace ObroRo.CodeStatDataAccess
                 default:
                     throw new ArgumentOutOfRangeException("loadMode");
 
-                case EntityLoadMode.None:
-                case EntityLoadMode.View:
-                case EntityLoadMode.AcquireLock:
+                case EntityLoadMode.ReadOnlyWithoutLock:
+                case EntityLoadMode.TryWritableWithLock:
+                case EntityLoadMode.WritableWithLock:
                     {
                         // Only View and AcquireLock try to take the lock, and only for users with
                         // ReadWrite access. View opens read-only when it cannot lock, and
                         // AcquireLock fails.
-                        bool acquireLock = ((loadMode != EntityLoadMode.None) &&
+                        bool acquireLock = ((loadMode != EntityLoadMode.ReadOnlyWithoutLock) &&
                                             IsAuthorized(DatabaseAccessLevel.ReadWrite));
 
                         CheckAuthentication();
@@ -226,7 +226,7 @@ namespace ObroRo.CodeStatDataAccess
 
                                 // A View load goes on without the lock. An AcquireLock load must
                                 // hold it, so a failed lock ends the load before any data is read.
-                                if (!isLockAcquired && (loadMode == EntityLoadMode.AcquireLock))
+                                if (!isLockAcquired && (loadMode == EntityLoadMode.WritableWithLock))
                                 {
                                     throw new EntityIsLockedException(LocalizableStrings.CaseIsLocked);
                                 }

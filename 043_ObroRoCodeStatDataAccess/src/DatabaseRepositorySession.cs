@@ -208,7 +208,7 @@ namespace ObroRo.CodeStatDataAccess
             if((_loggingPolicy & EventLoggingPolicy.LogPatientDataAccess) != 0)
             {
                 var eventLoggingService = ApplicationWideServices.Lookup<IEventLoggingService>();
-                eventLoggingService.EventLogger.LogMessage(AppEventLoggerTypes.COMMS_AND_APPS, LogCategory.Info, messageGetter());
+                eventLoggingService.EventLogger.LogMessage(AppEventLoggerTypes.ET_INFORMATION, LogCategory.Info, messageGetter());
             }
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.InteropServices;
-using Discovery.UsbCommunication;
 using ObroRo.CSS.ToolBox;
 using ObroRo.Device.Communication;
 using ObroRo.Device.Communication.Abstract;

@@ -12,7 +12,6 @@ namespace ObroRo.CodeStat.CaseMerge
     using CodeStatDataModel.Entities.ConfigurationEntities;
     using CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
     using CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
-    using CodeStatDataModel.Logging;
     using CSS.ToolBox;
     using CSS.ToolBox.Exceptions;
     using Actions;

@@ -39,10 +39,10 @@ namespace ObroRo.CodeStat.CaseMerge {
                 IEventProviderEntity provider1 = pair.Provider1;
                 IEventProviderEntity provider2 = pair.Provider2;
                 // Ordinal comparison, so any difference in case or spacing, or in type, gives
-                // Conflict.
+                // Discrepant.
                 bool isCommonName = provider1.Name.FirstName == provider2.Name.FirstName && provider1.Name.MiddleName == provider2.Name.MiddleName && provider1.Name.LastName == provider2.Name.LastName && provider1.Type == provider2.Type;
                 yield return new FieldMergeAction(category, provider1.ProviderId, provider1, ResolveEventProviderLabel(provider1),
-                                                  provider2, ResolveEventProviderLabel(provider2), isCommonName ? ComparisonResult.Common : ComparisonResult.Conflict, (c, p) => CopyProvider((IEventProviderEntity) p, c));
+                                                  provider2, ResolveEventProviderLabel(provider2), isCommonName ? ComparisonResult.Common : ComparisonResult.Discrepant, (c, p) => CopyProvider((IEventProviderEntity) p, c));
             }
         }
     }

@@ -4,14 +4,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using ObroRo.CodeStat.UI.Convertors.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
-using ObroRo.CodeStatDataModel.Entities.Abstract.RepositoryEntity;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
-using ObroRo.CodeStatDataModel.Entities.Repository;
 using ObroRo.CodeStatDataModel.Entities.Structures;
-using ObroRo.CodeStatDataModel.Repository.Session;
 using ObroRo.CodeStatDataModel.Utils;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.CSS.ToolBox;
@@ -78,7 +74,7 @@ namespace ObroRo.CodeStat.CaseMerge
             {
                 // In the non-SYSALIO branch, both user-entered ids are handled by this one call rather
                 // than by two field actions.
-                actions.AddRange(ProcessPdoIncidentAndPatientIds(case1, case2));
+                actions.AddRange(EnumeratePatientAndIncidentIdFixActions(case1, case2));
             }
 
             if (isCase1OriginSysalio)
@@ -162,8 +158,8 @@ namespace ObroRo.CodeStat.CaseMerge
 
             actions.AddRange(ProcessEntity<IAddressEntity>(LocalizableStrings.CategoryPatient, case1, case2, c => c.Patient.Address));
 
-            actions.AddRange(ProcessCustomFields<IPatientEntity, CustomPatientField>(LocalizableStrings.CategoryPatient, case1, case2
-                , c => c.Patient, (ent, id) => ent.GetCustomField(id), id => id.ToDataEntryFieldId()));
+            actions.AddRange(EnumerateCustomFieldDataMergeActions<IPatientEntity, CustomPatientField>(LocalizableStrings.CategoryPatient, case1, case2
+                , c => c.Patient, (ent, id) => ent.GetCustomField(id), CustomFieldIds<CustomPatientField>(), id => id.ToDataEntryFieldId()));
 
             actions.Add(ProcessBirthDateAndAge(LocalizableStrings.CategoryPatient, case1, case2, isCase1OriginSysalio));
 
@@ -198,17 +194,17 @@ namespace ObroRo.CodeStat.CaseMerge
             actions.AddRange(ProcessEntity<IAddressEntity>(LocalizableStrings.CategoryResponse, case1, case2
                 , c => c.Incident.IncidentAddress));
 
-            actions.AddRange(ProcessCustomFields<IIncidentEntity, CustomResponseField>(LocalizableStrings.CategoryResponse, case1, case2, c => c.Incident
-                , (ent, id) => ent.GetCustomField(id), id => id.ToDataEntryFieldId()));
+            actions.AddRange(EnumerateCustomFieldDataMergeActions<IIncidentEntity, CustomResponseField>(LocalizableStrings.CategoryResponse, case1, case2, c => c.Incident
+                , (ent, id) => ent.GetCustomField(id), CustomFieldIds<CustomResponseField>(), id => id.ToDataEntryFieldId()));
 
-            actions.AddRange(ProcessResponders(LocalizableStrings.CategoryResponse, case1, case2));
+            actions.AddRange(EnumerateResponderDataMergeActions(LocalizableStrings.CategoryResponse, case1, case2));
 
             actions.AddRange(ProcessIndependentIncidentEvents(LocalizableStrings.CategoryResponse, case1, case2));
 
             actions.AddRange(ProcessEntity<ICardiacEntity>(LocalizableStrings.CategoryCardiac, case1, case2, c => c.Cardiac));
 
-            actions.AddRange(ProcessCustomFields<ICardiacEntity, CustomCardiacField>(LocalizableStrings.CategoryCardiac, case1, case2, c => c.Cardiac
-                , (ent, id) => ent.GetCustomField(id), id => id.ToDataEntryFieldId()));
+            actions.AddRange(EnumerateCustomFieldDataMergeActions<ICardiacEntity, CustomCardiacField>(LocalizableStrings.CategoryCardiac, case1, case2, c => c.Cardiac
+                , (ent, id) => ent.GetCustomField(id), CustomFieldIds<CustomCardiacField>(), id => id.ToDataEntryFieldId()));
 
             // The four survival flags passed here are also covered by ProcessSurvivalStatus
             // further down.
@@ -219,8 +215,8 @@ namespace ObroRo.CodeStat.CaseMerge
                 , ReflectionHelper.GetProperty((IOutcomeEntity o) => o.SurvivedToDischarge)
                 , ReflectionHelper.GetProperty((IOutcomeEntity o) => o.SurvivedToOneYear)));
 
-            actions.AddRange(ProcessCustomFields<IOutcomeEntity, CustomOutcomeField>(LocalizableStrings.CategoryOutcome, case1, case2, c => c.Outcome
-                , (ent, id) => ent.GetCustomField(id), id => id.ToDataEntryFieldId()));
+            actions.AddRange(EnumerateCustomFieldDataMergeActions<IOutcomeEntity, CustomOutcomeField>(LocalizableStrings.CategoryOutcome, case1, case2, c => c.Outcome
+                , (ent, id) => ent.GetCustomField(id), CustomFieldIds<CustomOutcomeField>(), id => id.ToDataEntryFieldId()));
 
             actions.Add(ProcessSurvivalStatus(LocalizableStrings.CategoryOutcome, case1, case2));
 
@@ -239,7 +235,7 @@ namespace ObroRo.CodeStat.CaseMerge
 
             // Only events with no report bindings are merged here. The empty list passes no report
             // pairs, and entityIdMap is shared with the device-record step.
-            actions.AddRange(ProcessCaseEvents(LocalizableStrings.CategoryEvents
+            actions.AddRange(GetCaseMergeActions(LocalizableStrings.CategoryEvents
                                     , case1.Events.Where(e => e.ReportBindings.Count == 0)
                                     , case2.Events.Where(e => e.ReportBindings.Count == 0),
                                     new List<Tuple<IReportEntity, IReportEntity>>(), entityIdMap));
@@ -248,7 +244,7 @@ namespace ObroRo.CodeStat.CaseMerge
             // objects. When both share one session, this step is skipped.
             if (!ReferenceEquals(case1.RepositorySession, case2.RepositorySession))
             {
-                actions.AddRange(ProcessProviders(LocalizableStrings.CategoryProviders, case1, case2));
+                actions.AddRange(DoMerge(LocalizableStrings.CategoryProviders, case1, case2));
             }
 
             actions.Add(ProcessCaseStatus(case1, case2));

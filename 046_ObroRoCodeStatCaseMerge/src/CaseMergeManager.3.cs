@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using ObroRo.CodeStat.CaseMerge.Actions;
 using ObroRo.CodeStat.CaseMerge.Actions.Abstract;
-using ObroRo.CodeStat.CaseMerge.Actions.VitalSigns;
 using ObroRo.CodeStat.CaseMerge.Resources;
 using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities;
@@ -52,6 +51,8 @@ namespace ObroRo.CodeStat.CaseMerge
 			return ComparisonResult.Discrepant;
 		}
 
+		// Another version of EnumeratePatientAndIncidentIdFixActions (names members that exist nowhere): out of the build.
+#if OTHER_MERGE_ENGINE_VERSION
 		private static IEnumerable<IMergeAction> ProcessPdoIncidentAndPatientIds(ICaseEntity case1, ICaseEntity case2)
 		{
 			var incident1 = case1.Incident.DefaultIncident;
@@ -231,6 +232,7 @@ namespace ObroRo.CodeStat.CaseMerge
 			}
 			#endregion
 		}
+#endif
 		
 
 		/// <summary>
@@ -281,7 +283,7 @@ namespace ObroRo.CodeStat.CaseMerge
 		{
 			// The query is deferred: property values are read through reflection only when the
 			// result is enumerated. Properties without a label are dropped.
-			return (from p in EntityHelper.ListEntityProperties(typeof(TEntity), EntityPropertyCategory.Case).Except(excludedFields)
+			return (from p in EntityHelper.ListEntityProperties(typeof(TEntity), EntityPropertyCategory.Primary).Except(excludedFields)
 					select new {property = p, label = p.GetPropertyLabel<TEntity>(true, doNotResolveLabels)}
 						into l
 						where l.label != null
@@ -292,6 +294,8 @@ namespace ObroRo.CodeStat.CaseMerge
 								select new FieldMergeAction(category, b.a.l.label, b.a.value, b.value2, b.a.l.property, targetEntityGetter));
 		}
 
+		// Another version of EnumerateCustomFieldDataMergeActions (names members that exist nowhere): out of the build.
+#if OTHER_MERGE_ENGINE_VERSION
 		private static IEnumerable<IMergeAction> ProcessCustomFields<TEntity, TFieldId>(string category, ICaseEntity case1, ICaseEntity case2, Func<ICaseEntity, TEntity> entityGetter, Func<TEntity, TFieldId,ICustomFieldValue> fieldGetter, Func<TFieldId, DataEntryField> toDataEntryFieldId) where TEntity : IWritableEntity where TFieldId : struct,  IConvertible
 		{
 			// The enum's default (zero) member is skipped. Visibility and the label come from
@@ -303,13 +307,14 @@ namespace ObroRo.CodeStat.CaseMerge
 						where !((IFieldDefinitionEntity) a.value.FieldDefinition).IsHidden
 						select new FieldMergeAction(category, ((IFieldDefinitionEntity) a.value.FieldDefinition).FieldLabelText, a.value, a.value2, new CustomFieldComparer(toDataEntryFieldId)));
 		}
+#endif
 
 		/// <summary>
 		/// A longer first collection counts as having a unique entity even when every entity has an
 		/// equal in the second. Example: {A, A} against {A} is true. An empty first collection is
 		/// always false. Both sequences may be enumerated several times.
 		/// </summary>
-		private static bool FirstCollectionHasUniqueEntity<TEntity>(IEnumerable<TEntity> coll1, IEnumerable<TEntity> coll2) where TEntity : IWritableEntity
+		private static bool FirstCollectionHasUniqueEntity<TEntity>(this IEnumerable<TEntity> coll1, IEnumerable<TEntity> coll2) where TEntity : IWritableEntity
 		{
 			return coll1.Count() > coll2.Count() || coll1.Any(e1 => coll2.All(e2 => !EntityHelper.AreEntitiesEqual(e1, e2)));
 		}
@@ -417,6 +422,8 @@ namespace ObroRo.CodeStat.CaseMerge
 			return new FieldMergeAction(category, LocalizableStrings.FieldLabelOutcomeSurvivalStatus, s1, s2,
 			                            SurvivalStatusComparer.CompareFields(s1, s2), setter, setter);
 		}
+		// Another version of EnumerateResponderDataMergeActions (names members that exist nowhere): out of the build.
+#if OTHER_MERGE_ENGINE_VERSION
 		private static IEnumerable<IMergeAction> ProcessResponders(string category, ICaseEntity case1, ICaseEntity case2)
 		{
 			// Duplicated vehicles in either case replace all per-responder comparison with a
@@ -508,6 +515,7 @@ namespace ObroRo.CodeStat.CaseMerge
 				#endregion
 			}
 		}
+#endif
 
 		private static bool AreDuplicatedRespondersExist(ICaseEntity caseEntity)
 		{
@@ -522,7 +530,7 @@ namespace ObroRo.CodeStat.CaseMerge
 			// A responder that is blank apart from its number counts as blank only if the number
 			// is NotSpecified or no incident event refers to it.
 			if (EntityHelper.IsEntityBlank(responder, responder.GetProperty(r => r.ResponderNumber)))
-				return responder.ResponderNumber == ResponderNumber.NotSpecified || responder.ParentIncident.IncidentEvents.SelectByResponderNumber(responder.ResponderNumber).Count == 0;
+				return responder.ResponderNumber == ResponderNumber.Unspecified || responder.ParentIncident.IncidentEvents.SelectByResponderNumber(responder.ResponderNumber).Count == 0;
 			return false;
 		}
 
@@ -552,7 +560,7 @@ namespace ObroRo.CodeStat.CaseMerge
 		{
 			// Enum.GetValues returns members in ascending value order, so this picks the smallest
 			// unused number. First throws InvalidOperationException when every number is taken.
-			return Enum.GetValues(typeof(ResponderNumber)).Cast<ResponderNumber>().Where(rn => rn != ResponderNumber.NotSpecified).First(rn => !caseEntity.Incident.Responders.ContainsResponder(rn));
+			return Enum.GetValues(typeof(ResponderNumber)).Cast<ResponderNumber>().Where(rn => rn != ResponderNumber.Unspecified).First(rn => !caseEntity.Incident.Responders.ContainsResponder(rn));
 		}
 	}
 }

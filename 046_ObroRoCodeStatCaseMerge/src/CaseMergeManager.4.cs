@@ -13,7 +13,6 @@ using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
-using ObroRo.CodeStatDataModel.Entities.Exceptions;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.CodeStatDataModel.Utils;
 using ObroRo.CSS.ToolBox;
@@ -79,13 +78,13 @@ namespace ObroRo.CodeStat.CaseMerge
                                         e => new
                                                  {
                                                      Event = e,
-                                                     LabelValues = e.Event.Events.Event1 != null ? new ComNullableDateTime(e.Event.Events.Event1.DateTime) : new ComNullableDateTime()
+                                                     LabelValues = e.Events.Event1 != null ? new ComNullableDateTime(e.Events.Event1.DateTime) : new ComNullableDateTime()
                                                  })
                                     .Select(
                                         e => new
                                                  {
                                                      Event = e,
-                                                     CompareValues = e.Event.Event.Events.Event2 != null ? new ComNullableDateTime(e.Event.Event.Events.Event2.DateTime) : new ComNullableDateTime()
+                                                     CompareValues = e.Event.Events.Event2 != null ? new ComNullableDateTime(e.Event.Events.Event2.DateTime) : new ComNullableDateTime()
                                                  })
                  select new FieldMergeAction(        // Here's where the action is created.
                      category,
@@ -116,7 +115,7 @@ namespace ObroRo.CodeStat.CaseMerge
         private static IEnumerable<IIncidentEventEntity> GetResponderEvents(IResponderEntity responder)
         {
             // An unresolved responder has no events, so the lookup by responder number is skipped.
-            return responder.ResponderNumber == ResponderNumber.Unresolved ? Enumerable.Empty<IIncidentEventEntity>() : responder.ParentIncident.IncidentEvents.SelectByResponderNumber(responder.ResponderNumber);
+            return responder.ResponderNumber == ResponderNumber.Unspecified ? Enumerable.Empty<IIncidentEventEntity>() : responder.ParentIncident.IncidentEvents.SelectByResponderNumber(responder.ResponderNumber);
         }
 
         private static string ResolveResponderLabel(IResponderEntity entity)
@@ -126,7 +125,7 @@ namespace ObroRo.CodeStat.CaseMerge
                     entity,
                     ReflectionHelper.GetProperty(entity, e => e.ResponderNumber)));
 
-            if (entity.ResponderNumber != ResponderNumber.Unresolved)
+            if (entity.ResponderNumber != ResponderNumber.Unspecified)
             {
                 foreach (var ie in entity.ParentIncident.IncidentEvents.SelectByResponderNumber(entity.ResponderNumber))
                 {
@@ -145,6 +144,8 @@ namespace ObroRo.CodeStat.CaseMerge
             return label.ToString();
         }
 
+        // Another version of GetCaseMergeActions (names members that exist nowhere): out of the build.
+#if OTHER_MERGE_ENGINE_VERSION
         private static IEnumerable<IMergeAction> ProcessCaseEvents(
             string category,
             IEnumerable<ICaseEventEntity> events1,
@@ -181,7 +182,10 @@ namespace ObroRo.CodeStat.CaseMerge
 
             #endregion
         }
+#endif
 
+        // Another version of DoMerge (names members that exist nowhere): out of the build.
+#if OTHER_MERGE_ENGINE_VERSION
         private static IEnumerable<IMergeAction> ProcessProviders(string category, IEntity case1, IEntity case2)
         {
             // Each case's providers are loaded through that case's own session, filtered by the
@@ -209,6 +213,7 @@ namespace ObroRo.CodeStat.CaseMerge
                 }
             }
         }
+#endif
 
         private static void CopyProvider(IEventProviderEntity sourceProvider, IEntity targetCase)
         {

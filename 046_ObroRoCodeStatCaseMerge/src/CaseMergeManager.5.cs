@@ -8,13 +8,10 @@ namespace ObroRo.CodeStat.CaseMerge
     using ObroRo.CodeStat.CaseMerge.Actions;
     using ObroRo.CodeStat.CaseMerge.Actions.Abstract;
     using ObroRo.CodeStat.CaseMerge.Resources;
-    using ObroRo.CodeStat.Resources;
     using ObroRo.CodeStatDataModel.Entities.Abstract;
     using ObroRo.CodeStatDataModel.Entities.Enumerations;
     using ObroRo.CodeStatDataModel.Entities.Structures;
-    using ObroRo.CodeStatDataModel.Factories;
     using ObroRo.CSS.ToolBox;
-    using ObroRo.CSS.ToolBox.Helpers;
     using ObroRo.Interop.LifenetInterfaceDefs;
 
     public static partial class CaseMergeManager
@@ -67,8 +64,8 @@ namespace ObroRo.CodeStat.CaseMerge
 
             // One action per value type found in either event. Each side contributes only its
             // first value of that type. If both sides hold one, the result is Discrepant whether
-            // or not the values are equal. If only one side holds one, the result is FirstOnly or
-            // SecondOnly.
+            // or not the values are equal. If only one side holds one, the result is FirstCasePrioritized or
+            // SecondCasePrioritized.
             fieldMergeActions.AddRange(
                 from mev in event1.Values.Concat(event2.Values).Select(v => v.Type).Distinct().Select(
                     t => new { valueType = t, event1Value = event1.Values.FirstOrDefault(v => v.Type == t), event2Value = event2.Values.FirstOrDefault(v => v.Type == t) })
@@ -78,7 +75,7 @@ namespace ObroRo.CodeStat.CaseMerge
                     mergeKind,
                     mev.event1Value == null ? null : mev.event1Value.ToString(),
                     mev.event2Value == null ? null : mev.event2Value.ToString(),
-                    mev.event1Value == null ? ComparisonResult.SecondOnly : (mev.event2Value == null ? ComparisonResult.FirstOnly : ComparisonResult.Discrepant),
+                    mev.event1Value == null ? ComparisonResult.SecondCasePrioritized : (mev.event2Value == null ? ComparisonResult.FirstCasePrioritized : ComparisonResult.Discrepant),
                     c =>
                     {
                         // If the chosen side lacks this type, the other side's value is copied
@@ -104,7 +101,7 @@ namespace ObroRo.CodeStat.CaseMerge
                     mergeKind,
                     mev.event1Value == null ? null : mev.event1Value.ToString(),
                     mev.event2Value == null ? null : mev.event2Value.ToString(),
-                    mev.event1Value == null ? ComparisonResult.SecondOnly : (mev.event2Value == null ? ComparisonResult.FirstOnly : ComparisonResult.Discrepant),
+                    mev.event1Value == null ? ComparisonResult.SecondCasePrioritized : (mev.event2Value == null ? ComparisonResult.FirstCasePrioritized : ComparisonResult.Discrepant),
                     c =>
                     {
                         var event1CopyVital = event1.Vitals.FirstOrDefault(v => v.Type == mev.vitalType);
@@ -158,8 +155,8 @@ namespace ObroRo.CodeStat.CaseMerge
         private static IEnumerable<IMergeAction> ProcessIndependentIncidentEvents(string category, ICaseEntity case1, ICaseEntity case2)
         {
             foreach (var incidentEvent in case1.Incident.IncidentEvents
-                .Where(ie => ie.ResponderNumber == ResponderNumber.First)
-                .Except(case2.Incident.IncidentEvents.Where(ie => ie.ResponderNumber == ResponderNumber.First),
+                .Where(ie => ie.ResponderNumber == ResponderNumber.Responder1)
+                .Except(case2.Incident.IncidentEvents.Where(ie => ie.ResponderNumber == ResponderNumber.Responder1),
                     new DelegateComparer<IIncidentEventEntity>(
                         EntityHelper.AreEntitiesEqual,
                         ie => ie.Type.GetHashCode())))
@@ -172,14 +169,14 @@ namespace ObroRo.CodeStat.CaseMerge
                     captureIncidentEvent.GetFullLabel(),
                     captureIncidentEvent.DateTime,
                     null,
-                    ComparisonResult.FirstOnly,
+                    ComparisonResult.FirstCasePrioritized,
                     c => AddIncidentEvent(c, captureIncidentEvent),
                     null);
             }
 
             foreach (var incidentEvent in case2.Incident.IncidentEvents
-                .Where(ie => ie.ResponderNumber == ResponderNumber.First)
-                .Except(case1.Incident.IncidentEvents.Where(ie => ie.ResponderNumber == ResponderNumber.First),
+                .Where(ie => ie.ResponderNumber == ResponderNumber.Responder1)
+                .Except(case1.Incident.IncidentEvents.Where(ie => ie.ResponderNumber == ResponderNumber.Responder1),
                     new DelegateComparer<IIncidentEventEntity>(
                         EntityHelper.AreEntitiesEqual,
                         ie => ie.Type.GetHashCode())))
@@ -190,7 +187,7 @@ namespace ObroRo.CodeStat.CaseMerge
                     captureIncidentEvent.GetFullLabel(),
                     null,
                     captureIncidentEvent.DateTime,
-                    ComparisonResult.SecondOnly,
+                    ComparisonResult.SecondCasePrioritized,
                     c => AddIncidentEvent(c, captureIncidentEvent),
                     null);
             }
@@ -229,7 +226,7 @@ namespace ObroRo.CodeStat.CaseMerge
         {
             // Duplicates are removed with the same comparer as in
             // ProcessIndependentIncidentEvents: hash by Type, equality by AreEntitiesEqual.
-            var mergeableEvents = incidentEvents.Where(e => e.ResponderNumber == ResponderNumber.First).Distinct(
+            var mergeableEvents = incidentEvents.Where(e => e.ResponderNumber == ResponderNumber.Responder1).Distinct(
                 new DelegateComparer<IIncidentEventEntity>(
                     EntityHelper.AreEntitiesEqual, ie => ie.Type.GetHashCode()));
 

@@ -106,7 +106,7 @@ namespace ObroRo.CodeStat.CaseMerge
             // Report events with exactly one report binding are left out. Events with none or
             // several bindings are kept.
             return from e in dpr.ParentCase.Events.SelectByDprId(dpr.Id)
-                   where !(e.Type == CaseEventType.Report && e.ReportBindings.Count == 1)
+                   where !(e.Type == ObroRo.Interop.LifenetInterfaceDefs.EventType.eIEARpt && e.ReportBindings.Count == 1)
                    select e;
         }
 

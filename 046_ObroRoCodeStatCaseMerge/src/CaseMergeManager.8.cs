@@ -5,14 +5,10 @@ using ObroRo.CodeStat.CaseMerge.Resources;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
-using ObroRo.CodeStatDataModel.EntityManagers;
-using ObroRo.CodeStatDataModel.HelperClasses;
-using ObroRo.CodeStatDataModel.SpecializedEntities;
 using ObroRo.CodeStatDataModel.Utils.ReferenceManager.Accessors;
 using ObroRo.Interop.CprAnalysis;
 using ObroRo.Interop.CaseAndDeviceFile;
 using ObroRo.Interop.LifenetInterfaceDefs;
-using ObroRo.Tools.Extensions;
 using ObroRo.CodeStat.CaseMerge.Actions;
 using ObroRo.CodeStat.CaseMerge.Actions.Abstract;
 
@@ -310,8 +306,8 @@ namespace ObroRo.CodeStat.CaseMerge
 
         private static IMergeAction ProcessCaseStatus(ICaseEntity case1, ICaseEntity case2)
         {
-            // Equal statuses are kept. Any mismatch puts the merged case into Resolving.
-            return new InternalMergeAction(c => c.Status = case1.Status == case2.Status ? case1.Status : CaseStatus.Resolving, false);
+            // Equal statuses are kept. Any mismatch puts the merged case into Updated.
+            return new InternalMergeAction(c => c.Status = case1.Status == case2.Status ? case1.Status : CaseStatus.Updated, false);
         }
 
         /// <summary>
@@ -327,14 +323,14 @@ namespace ObroRo.CodeStat.CaseMerge
             foreach (var dpr in caseEntity.DevicePatientRecords)
             {
                 // Examine each Continuous report 
-                var continuousReports = dpr.Reports.Where(r => r.Type == ReportType.Continuous).ToArray();
+                var continuousReports = dpr.Reports.Where(r => r.Type == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE).ToArray();
                 foreach (var continuous in continuousReports)
                 {
                     // If there's a corresponding Audio in the same device patient record, merge them
                     // Note that this `merging` will put the Audio data into the Continuous (out of logical consideration)
                     var audio =
                         continuous.ParentDevicePatientRecord.Reports
-                            .Where(r => r.Type == ReportType.CprAudio)
+                            .Where(r => r.Type == ReportType.REPORT_TYPE_AUDIT)
                             .FirstOrDefault();
                     // The audio report is merged and deleted only when no report in the case has
                     // it as origin or as a secondary binding. Deleting a report that is still
@@ -367,7 +363,7 @@ namespace ObroRo.CodeStat.CaseMerge
             // reacquired after the temp copy is made.
             try
             {
-                if (continuousDeviceEpisode.Value.Report().AudioStatus == AudioStatus.AudioPresent)
+                if (continuousDeviceEpisode.Value.Report().AudioStatus == AudioStatus.AudioStatus_Available)
                 {
                     return;
                 }
@@ -380,7 +376,7 @@ namespace ObroRo.CodeStat.CaseMerge
                     var partition = primaryEvent != null ? primaryEvent.GetInt32EventValueOrDefault(EventValue.EvnNumericalID, 0) : 0;
                     // Always merge the Audio into the continuous (so we've kept all of the calculated data),
                     //  when strictly speaking the Continuous would be better for internal logical consistency.
-                    if (partition != 1 || audioDeviceEpisode.Value.Report().AudioStatus == AudioStatus.NoAudio)
+                    if (partition != 1 || audioDeviceEpisode.Value.Report().AudioStatus == AudioStatus.AudioStatus_NotAvailable)
                     {
                         return;
                     }

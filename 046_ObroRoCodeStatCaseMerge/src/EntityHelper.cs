@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 
-using ObroRo.CSS.Resources;
 using ObroRo.CSS.ToolBox.Localization;
 using ObroRo.CodeStat.CaseMerge.Actions;
 using ObroRo.CodeStat.CaseMerge.Resources;

@@ -6,7 +6,7 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
     {
         SWEEP_SPEED_UNKNOWN = 0,
         SweepSpeed3000 = 3000,
-        SWEEP_25mmPerSec = 0x15F90,
-        SWEEP_50mmPerSec = 0x2BF20
+        SWEEP_25mmPerSec = 90000,
+        SWEEP_50mmPerSec = 180000
     }
 }

@@ -16,7 +16,7 @@ namespace ObroRo.Common.Presentation.Behaviors
         /// A weak reference keeps the queue from holding the element alive. Element returns null
         /// once it has been collected.
         /// </summary>
-        private readonly WeakReference<UIElement> _element;
+        private readonly ObroRo.CSS.ToolBox.WeakReference<UIElement> _element;
         private bool _isFocusable;
         /// <summary>
         /// A new entry starts out waiting for focus.
@@ -33,7 +33,7 @@ namespace ObroRo.Common.Presentation.Behaviors
         /// <param name="element">Tracked element.</param>
         public AutoFocusQueueEntry(UIElement element)
         {
-            _element = new WeakReference<UIElement>(element);
+            _element = new ObroRo.CSS.ToolBox.WeakReference<UIElement>(element);
             // Handlers are attached before the first focusability check, so a change that happens
             // right after construction is not missed.
             RegisterEventHandlers();

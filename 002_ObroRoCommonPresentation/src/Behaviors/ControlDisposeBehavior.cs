@@ -112,7 +112,7 @@ namespace ObroRo.Common.Presentation.Behaviors
         /// </summary>
         private static void AddDisposedHandler(DependencyObject target, INotifyDisposed owner)
         {
-            var weakTarget = new WeakReference<IDisposable>((IDisposable) target);
+            var weakTarget = new ObroRo.CSS.ToolBox.WeakReference<IDisposable>((IDisposable) target);
 
             EventHandler actualOwnerDisposedHandler = (s, e) =>
                 {

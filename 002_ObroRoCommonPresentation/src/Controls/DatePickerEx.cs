@@ -46,7 +46,7 @@ namespace ObroRo.Common.Presentation.Controls
             ActualSelectedDate = SelectedDate;
         }
 
-        private static void OnLanguageChanged(object sender, EventArgs e)
+        private static void OnLanguageChanged(object sender, System.EventArgs e)
         {
             // Parsing below uses CurrentCulture, not Language, so any change of Language is
             // rejected. This also fires when an inherited Language changes on an ancestor after
@@ -66,13 +66,13 @@ namespace ObroRo.Common.Presentation.Controls
             }
         }
 
-        private void OnTextChanged(object sender, EventArgs e)
+        private void OnTextChanged(object sender, System.EventArgs e)
         {
             // Runs on every keystroke, before the entry is confirmed.
             SetSelectedDateSilently(GetEnteredDate());
         }
 
-        private void OnSelectedDateChanged(object sender, EventArgs e)
+        private void OnSelectedDateChanged(object sender, System.EventArgs e)
         {
             SetSelectedDateSilently(SelectedDate);
         }

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
-using ObroRo.CSS.ToolBox.Conditions;
 using ObroRo.Common.Presentation.Resources;
 
 namespace ObroRo.Common.Presentation.Converters

@@ -127,7 +127,7 @@ namespace ObroRo.Common.Presentation.DataCommand
             var handler = commandCanExecuteChanged;
             if (handler != null)
             {
-                handler(this, EventArgs.Empty);
+                handler(this, System.EventArgs.Empty);
             }
         }
 

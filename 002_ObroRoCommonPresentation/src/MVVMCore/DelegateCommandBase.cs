@@ -65,7 +65,7 @@ namespace ObroRo.Common.Presentation.MVVMCore
             {
                 var handler = handlerProxyArray[i];
                 // The proxy ignores this sender and passes the command instead.
-                handler(null, EventArgs.Empty);
+                handler(null, System.EventArgs.Empty);
             }
         }
 
@@ -232,21 +232,21 @@ namespace ObroRo.Common.Presentation.MVVMCore
             /// Only the delegate is held weakly, so a subscriber must keep its own reference to the
             /// delegate it passed, or the entry dies and stops firing.
             /// </summary>
-            private readonly WeakReference<EventHandler> _weakHandler;
+            private readonly ObroRo.CSS.ToolBox.WeakReference<EventHandler> _weakHandler;
             private readonly EventHandler _handlerProxy;
             private readonly object _sender;
 
             public EventHandlerEntry(object sender, EventHandler handler)
             {
                 _sender = sender;
-                _weakHandler = new WeakReference<EventHandler>(handler);
+                _weakHandler = new ObroRo.CSS.ToolBox.WeakReference<EventHandler>(handler);
 
                 // One proxy instance per entry, so the same object is added to and removed from
                 // RequerySuggested.
                 _handlerProxy = new EventHandler(Execute);
             }
 
-            private void Execute(object dummy, EventArgs args)
+            private void Execute(object dummy, System.EventArgs args)
             {
                 var handler = _weakHandler.Target;
                 if (null != handler)

@@ -190,7 +190,7 @@ namespace ObroRo.Common.Presentation.MVVMCore
                     }
                     else
                     {
-                        signal.Reset(window.DialogResult.Value ? DialogLauncherResult.OkClicked : DialogLauncherResult.CancelClicked);
+                        signal.Reset(window.DialogResult.Value ? DialogLauncherResult.DialogResultIsTrue : DialogLauncherResult.DialogResultIsFalse);
                     }
                 }
                 catch (Exception exception)

@@ -5,7 +5,7 @@ namespace ObroRo.Common.Presentation.MVVMCore
     /// <summary>
     /// Represent arguments associated with SignalResetEvent.
     /// </summary>
-    public class SignalResetEventArgs<TProcessingResult> : EventArgs where TProcessingResult : struct
+    public class SignalResetEventArgs<TProcessingResult> : System.EventArgs where TProcessingResult : struct
     {
         /// <summary>
         /// TProcessingResult is a value type, so this can never be null.

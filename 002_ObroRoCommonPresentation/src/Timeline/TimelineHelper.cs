@@ -1,5 +1,5 @@
 using System;
-using ObroRo.CodeStatDataModel.BusinessLogic;
+using ObroRo.CodeStatDataModel;
 
 namespace ObroRo.Common.Presentation.Timeline
 {

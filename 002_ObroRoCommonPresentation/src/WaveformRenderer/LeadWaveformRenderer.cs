@@ -9,6 +9,7 @@ using ObroRo.CSS.Renderer.ComTypes;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.BusinessLogic;
 using ObroRo.CodeStatDataModel.BusinessLogic.WaveformParser;
+using RectangleF = System.Drawing.RectangleF;
 
 namespace ObroRo.Common.Presentation.WaveformRenderer
 {
@@ -108,7 +109,7 @@ namespace ObroRo.Common.Presentation.WaveformRenderer
                 try
                 {
                     graphics.Clip = clippingRegion;
-                    graphics.SetSmoothingMode(SmoothingMode.SmoothingModeHighQuality);
+                    graphics.SetSmoothingMode(SmoothingMode.HighQuality);
 
                     foreach (var segment in visibleSegments)
                     {

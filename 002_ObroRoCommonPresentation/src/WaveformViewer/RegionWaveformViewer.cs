@@ -16,9 +16,8 @@ using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.Renderer;
 using ObroRo.CSS.Renderer.DeviceContextRenderer;
-using ObroRo.CSS.Renderer.UnivisualGraphicRelay;
 using ObroRo.CodeStatDataModel.BusinessLogic.WaveformParser;
-using TimeInterval = ObroRo.CodeStatDataModel.BusinessLogic.TimeInterval;
+using TimeInterval = ObroRo.CodeStatDataModel.TimeInterval;
 using Brushes = System.Drawing.Brushes;
 using Pen = System.Drawing.Pen;
 
@@ -150,12 +149,12 @@ namespace ObroRo.Common.Presentation.WaveformViewer
                 // already set signal raises nothing.
                 if (newSignal.IsSet)
                 {
-                    viewer.Signal_OnSignalSet(newSignal, EventArgs.Empty);
+                    viewer.Signal_OnSignalSet(newSignal, System.EventArgs.Empty);
                 }
             }
         }
 
-        private void Signal_OnSignalSet(object sender, EventArgs e)
+        private void Signal_OnSignalSet(object sender, System.EventArgs e)
         {
             // Resetting rearms the signal, since Signal raises SignalSet only on a change from
             // unset to set.

@@ -4,7 +4,7 @@ using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.CodeStatDataModel.BusinessLogic.WaveformParser;
-using TimeInterval = ObroRo.CodeStatDataModel.BusinessLogic.TimeInterval;
+using TimeInterval = ObroRo.CodeStatDataModel.TimeInterval;
 using Math = System.Math;
 
 namespace ObroRo.Common.Presentation.WaveformViewer

@@ -45,7 +45,7 @@ namespace ObroRo.Common.Presentation.WindowsFormsHosting
         public FreezableWindowsFormsHost()
         {
             // Paired with TrackInstanceDisposed in Dispose(true).
-            this.TrackInstanceCreated();
+            DebugHelper.TrackInstanceCreated(this);
         }
 
         #region IDisposable Members
@@ -62,7 +62,7 @@ namespace ObroRo.Common.Presentation.WindowsFormsHosting
 
         private void InvokeDisposed()
         {
-            var handler = Disposed; if (handler != null) handler(this, EventArgs.Empty);
+            var handler = Disposed; if (handler != null) handler(this, System.EventArgs.Empty);
         }
 
         public bool IsDisposed { get; private set; }
@@ -91,7 +91,7 @@ namespace ObroRo.Common.Presentation.WindowsFormsHosting
                         child.Dispose();
                     }
 
-                    this.TrackInstanceDisposed();
+                    DebugHelper.TrackInstanceDisposed(this);
                 }
             }
             finally

@@ -94,33 +94,33 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
         /// </summary>
         public bool CprViewPeriod
         {
-            get { return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType == CPRReportType.PERIOD; }
+            get { return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType == CPRReportType.ByPeriod; }
             set
             {
-                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType = value ? CPRReportType.PERIOD : CPRReportType.MINUTE;
+                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType = value ? CPRReportType.ByPeriod : CPRReportType.ByMinute;
                 NotifyPropertyChanged();
             }
         }
 
         public bool CprViewMinute
         {
-            get { return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType == CPRReportType.MINUTE; }
+            get { return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType == CPRReportType.ByMinute; }
             set
             {
-                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType = value ? CPRReportType.MINUTE : CPRReportType.PERIOD;
+                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType = value ? CPRReportType.ByMinute : CPRReportType.ByPeriod;
                 NotifyPropertyChanged();
             }
         }
 
         /// <summary>
-        /// False stores TIME_OF_DAY. Any other stored mode reads as false.
+        /// False stores DisplayTimeActualTime. Any other stored mode reads as false.
         /// </summary>
         public bool DisplayElapsedTime
         {
-            get { return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.QuickViewDisplayTime == DisplayTimeMode.ELAPSED_TIME; }
+            get { return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.QuickViewDisplayTime == DisplayTimeMode.DisplayTimeElapsedTime; }
             set
             {
-                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.QuickViewDisplayTime = value ? DisplayTimeMode.ELAPSED_TIME : DisplayTimeMode.TIME_OF_DAY;
+                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.QuickViewDisplayTime = value ? DisplayTimeMode.DisplayTimeElapsedTime : DisplayTimeMode.DisplayTimeActualTime;
                 NotifyPropertyChanged();
             }
         }
@@ -332,7 +332,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                 var unitsLabel = MeasurementUnitsLocalizer.ToLocalizedString(etCo2Units);
                 // mmHg uses the low-precision label format; every other unit uses the
                 // high-precision one.
-                var vdacThresholdValue = etCo2Units == ETCO2_UNITS.MMHG ? LocalizableStrings.VDACThresholdValueWithLowPrecision
+                var vdacThresholdValue = etCo2Units == ETCO2_UNITS.ETCO2_UNITS_MMHG ? LocalizableStrings.VDACThresholdValueWithLowPrecision
                                          : LocalizableStrings.VDACThresholdValueWithHighPrecision;
 
                 var values = Enum.GetValues(typeof(VDACThresholdValues));
@@ -344,7 +344,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                                                                thresholdValue,
                                                                roundedValue =
                                                                  Math.Round(
-                                                                     UnitConverter.CO2Converter.Convert(thresholdValue.ToValueInMmHg(), ETCO2_UNITS.MMHG, _productConfiguration.FeatureSpecificSettings.MeasurementUnits.EtCo2),
+                                                                     UnitConverter.CO2Converter.Convert(thresholdValue.ToValueInMmHg(), ETCO2_UNITS.ETCO2_UNITS_MMHG, _productConfiguration.FeatureSpecificSettings.MeasurementUnits.EtCo2),
                                                                             VDACThresholdPrecision)
                                                            }).Select(e =>
                                                                new OptionViewModel<VDACThresholdValues>(string.Format(vdacThresholdValue, e.roundedValue, unitsLabel),

@@ -117,20 +117,20 @@ namespace ObroRo.CSS.UI.Administration.ViewModels {
         /// </summary>
         public bool CprViewPeriod {
             get {
-                return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType == CPRReportType.CPRReportPeriod;
+                return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType == CPRReportType.ByPeriod;
             }
             set {
-                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType = value ? CPRReportType.CPRReportPeriod : CPRReportType.CPRReportMinute;
+                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType = value ? CPRReportType.ByPeriod : CPRReportType.ByMinute;
                 NotifyPropertyChanged("CprViewPeriod");
             }
         }
 
         public bool CprViewMinute {
             get {
-                return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType == CPRReportType.CPRReportMinute;
+                return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType == CPRReportType.ByMinute;
             }
             set {
-                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType = value ? CPRReportType.CPRReportMinute : CPRReportType.CPRReportPeriod;
+                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType = value ? CPRReportType.ByMinute : CPRReportType.ByPeriod;
                 NotifyPropertyChanged("CprViewMinute");
             }
         }
@@ -140,20 +140,20 @@ namespace ObroRo.CSS.UI.Administration.ViewModels {
         /// </summary>
         public bool CompressionsFirst {
             get {
-                return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.ReportViewMode == CPRReportViewMode.RealTimeTrendDataViewCompressionsFirst;
+                return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.ReportViewMode == CPRReportViewMode.COMPRESSIONS_FIRST;
             }
             set {
-                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.ReportViewMode = value ? CPRReportViewMode.RealTimeTrendDataViewCompressionsFirst : CPRReportViewMode.RealTimeTrendDataViewPausesFirst;
+                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.ReportViewMode = value ? CPRReportViewMode.COMPRESSIONS_FIRST : CPRReportViewMode.PAUSE_FIRST;
                 NotifyPropertyChanged("CompressionsFirst");
             }
         }
 
         public bool PausesFirst {
             get {
-                return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.ReportViewMode == CPRReportViewMode.RealTimeTrendDataViewPausesFirst;
+                return _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.ReportViewMode == CPRReportViewMode.PAUSE_FIRST;
             }
             set {
-                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.ReportViewMode = value ? CPRReportViewMode.RealTimeTrendDataViewPausesFirst : CPRReportViewMode.RealTimeTrendDataViewCompressionsFirst;
+                _productConfiguration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.ReportViewMode = value ? CPRReportViewMode.PAUSE_FIRST : CPRReportViewMode.COMPRESSIONS_FIRST;
                 NotifyPropertyChanged("PausesFirst");
             }
         }

@@ -37,7 +37,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             // 4-channel.
             _twelveLeadTypeStandard = _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.TwelveLeadViewerConfig.TwelveLeadTypeEnum == TwelveLeadType.Standard;
             _twelveLeadTypeCabrera = !_twelveLeadTypeStandard;
-            _twelveLeadFormat3Channel = _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.TwelveLeadViewerConfig.TwelveLeadChannelsEnum == TwelveLeadFormat.Format3Channel;
+            _twelveLeadFormat3Channel = _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.TwelveLeadViewerConfig.TwelveLeadChannelsEnum == TwelveLeadFormat.TwelveLeadFormat3Channel;
             _twelveLeadFormat4Channel = !_twelveLeadFormat3Channel;
             _interpretation = _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.Interpretation;
 
@@ -48,8 +48,8 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             // below adds the monitor responses and the device default.
             TwelveLeadReportFilters = new List<OptionViewModel<Filter_ID>>
                                {
-                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdLp12Diagnostic, Filter_ID.Lp12DiagnosticFilter),
-                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdLp12ModifiedDiagnostic, Filter_ID.Lp12ModifiedDiagnosticFilter),
+                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdLp12Diagnostic, Filter_ID.FILTER_12_LEAD_DIAGNOSTIC),
+                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdLp12ModifiedDiagnostic, Filter_ID.FILTER_12_LEAD_MODIFIED_DIAGNOSTIC),
                                };
             // If the stored 12-lead filter is not in this list, FirstOrDefault yields null and no
             // option is shown selected.
@@ -57,18 +57,18 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 
             StaticReportFilters = new List<OptionViewModel<Filter_ID>>
                                {
-                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdLp12Diagnostic, Filter_ID.Lp12DiagnosticFilter),
-                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdLp12ModifiedDiagnostic, Filter_ID.Lp12ModifiedDiagnosticFilter),
-                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdLp12MonitorFrequencyResponse1, Filter_ID.Lp12MonitorFrequencyResponse1),
-                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdLp12MonitorFrequencyResponse2, Filter_ID.Lp12MonitorFrequencyResponse2),
-                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdUseDeviceDefault, Filter_ID.UseStrategyDefaults)
+                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdLp12Diagnostic, Filter_ID.FILTER_12_LEAD_DIAGNOSTIC),
+                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdLp12ModifiedDiagnostic, Filter_ID.FILTER_12_LEAD_MODIFIED_DIAGNOSTIC),
+                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdLp12MonitorFrequencyResponse1, Filter_ID.FILTER_12_LEAD_FR_1),
+                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdLp12MonitorFrequencyResponse2, Filter_ID.FILTER_12_LEAD_FR_2),
+                                   new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdUseDeviceDefault, Filter_ID.FILTER_12_LEAD_DEVICE_SETTINGS)
                                };
             _selectedStaticReportFilter = StaticReportFilters.FirstOrDefault(currentUnitsViewModel => _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.Filters[FilterType.ECG].FilterId.Equals(currentUnitsViewModel.Value));
 
             // Unlike the pairs above, these are compared separately. A stored speed that is
             // neither 25 nor 50 mm/s leaves both flags false.
-            _reportSweepSpeed25Mm = _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.SweepSpeedEnum == SweepSpeed.Speed25mmPerSec;
-            _reportSweepSpeed50Mm = _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.SweepSpeedEnum == SweepSpeed.Speed50mmPerSec;
+            _reportSweepSpeed25Mm = _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.SweepSpeedEnum == SweepSpeed.SWEEP_25mmPerSec;
+            _reportSweepSpeed50Mm = _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.SweepSpeedEnum == SweepSpeed.SWEEP_50mmPerSec;
         }
 
         public bool TwelveLeadTypeStandard
@@ -123,7 +123,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             {
                 return _twelveLeadFormat3Channel;
             }
-            // Selecting 3-channel clears the 4-channel flag and stores Format3Channel.
+            // Selecting 3-channel clears the 4-channel flag and stores TwelveLeadFormat3Channel.
             set
             {
                 if (_twelveLeadFormat3Channel != value)
@@ -133,7 +133,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                     {
                         _twelveLeadFormat4Channel = false;
                     }
-                    _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.TwelveLeadViewerConfig.TwelveLeadChannelsEnum = TwelveLeadFormat.Format3Channel;
+                    _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.TwelveLeadViewerConfig.TwelveLeadChannelsEnum = TwelveLeadFormat.TwelveLeadFormat3Channel;
                     NotifyPropertyChanged("TwelveLeadFormat3Channel");
                 }
             }
@@ -145,7 +145,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             {
                 return _twelveLeadFormat4Channel;
             }
-            // Selecting 4-channel clears the 3-channel flag and stores Format4Channel.
+            // Selecting 4-channel clears the 3-channel flag and stores TwelveLeadFormat4Channel.
             set
             {
                 if (_twelveLeadFormat4Channel != value)
@@ -155,7 +155,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                     {
                         _twelveLeadFormat3Channel = false;
                     }
-                    _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.TwelveLeadViewerConfig.TwelveLeadChannelsEnum = TwelveLeadFormat.Format4Channel;
+                    _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.TwelveLeadViewerConfig.TwelveLeadChannelsEnum = TwelveLeadFormat.TwelveLeadFormat4Channel;
                     NotifyPropertyChanged("TwelveLeadFormat4Channel");
                 }
             }
@@ -266,7 +266,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             }
             set
             {
-                // Selecting 25 mm/s clears the 50 mm/s flag and stores Speed25mmPerSec.
+                // Selecting 25 mm/s clears the 50 mm/s flag and stores SWEEP_25mmPerSec.
                 if (_reportSweepSpeed25Mm != value)
                 {
                     _reportSweepSpeed25Mm = value;
@@ -274,7 +274,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                     {
                         _reportSweepSpeed50Mm = false;
                     }
-                    _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.SweepSpeedEnum = SweepSpeed.Speed25mmPerSec;
+                    _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.SweepSpeedEnum = SweepSpeed.SWEEP_25mmPerSec;
                     NotifyPropertyChanged("ReportSweepSpeed25Mm");
                 }
             }
@@ -288,7 +288,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             }
             set
             {
-                // Selecting 50 mm/s clears the 25 mm/s flag and stores Speed50mmPerSec.
+                // Selecting 50 mm/s clears the 25 mm/s flag and stores SWEEP_50mmPerSec.
                 if (_reportSweepSpeed50Mm != value)
                 {
                     _reportSweepSpeed50Mm = value;
@@ -296,7 +296,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                     {
                         _reportSweepSpeed25Mm = false;
                     }
-                    _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.SweepSpeedEnum = SweepSpeed.Speed50mmPerSec;
+                    _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.SweepSpeedEnum = SweepSpeed.SWEEP_50mmPerSec;
                     NotifyPropertyChanged("ReportSweepSpeed50Mm");
                 }
             }

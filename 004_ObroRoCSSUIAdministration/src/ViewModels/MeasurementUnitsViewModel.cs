@@ -32,43 +32,43 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                 new List<EnumLocalizer<ETCO2_UNITS>>
                 {
                     new EnumLocalizer<ETCO2_UNITS>(
-                        ETCO2_UNITS.eco_mmHg,
+                        ETCO2_UNITS.ETCO2_UNITS_MMHG,
                         MeasurementUnitsLocalizer.ToLocalizedString(
-                            ETCO2_UNITS.eco_mmHg)),
+                            ETCO2_UNITS.ETCO2_UNITS_MMHG)),
                     new EnumLocalizer<ETCO2_UNITS>(
-                        ETCO2_UNITS.eco_kPa,
+                        ETCO2_UNITS.ETCO2_UNITS_KPA,
                         MeasurementUnitsLocalizer.ToLocalizedString(
-                            ETCO2_UNITS.eco_kPa)),
+                            ETCO2_UNITS.ETCO2_UNITS_KPA)),
                     new EnumLocalizer<ETCO2_UNITS>(
-                        ETCO2_UNITS.eco_percent,
+                        ETCO2_UNITS.ETCO2_UNITS_PERCENT,
                         MeasurementUnitsLocalizer.ToLocalizedString(
-                            ETCO2_UNITS.eco_percent))
+                            ETCO2_UNITS.ETCO2_UNITS_PERCENT))
                 };
 
             PressureUnits =
                 new List<EnumLocalizer<BP_UNITS>>
                 {
                     new EnumLocalizer<BP_UNITS>(
-                        BP_UNITS.bpUnits_mmHg,
+                        BP_UNITS.BP_UNITS_MMHG,
                         MeasurementUnitsLocalizer.ToLocalizedString(
-                            BP_UNITS.bpUnits_mmHg)),
+                            BP_UNITS.BP_UNITS_MMHG)),
                     new EnumLocalizer<BP_UNITS>(
-                        BP_UNITS.bpUnits_inHg,
+                        BP_UNITS.BP_UNITS_KPA,
                         MeasurementUnitsLocalizer.ToLocalizedString(
-                            BP_UNITS.bpUnits_inHg))
+                            BP_UNITS.BP_UNITS_KPA))
                 };
 
             TemperatureUnits =
                 new List<EnumLocalizer<TEMPERATURE_UNITS>>
                 {
                     new EnumLocalizer<TEMPERATURE_UNITS>(
-                        TEMPERATURE_UNITS.temp_F,
+                        TEMPERATURE_UNITS.TEMPERATURE_UNITS_DEGF,
                         MeasurementUnitsLocalizer.ToLocalizedString(
-                            TEMPERATURE_UNITS.temp_F)),
+                            TEMPERATURE_UNITS.TEMPERATURE_UNITS_DEGF)),
                     new EnumLocalizer<TEMPERATURE_UNITS>(
-                        TEMPERATURE_UNITS.temp_C,
+                        TEMPERATURE_UNITS.TEMPERATURE_UNITS_DEGC,
                         MeasurementUnitsLocalizer.ToLocalizedString(
-                            TEMPERATURE_UNITS.temp_C)),
+                            TEMPERATURE_UNITS.TEMPERATURE_UNITS_DEGC)),
                 };
 
             // Depth labels come from LocalizableStrings, not MeasurementUnitsLocalizer, so a new
@@ -77,10 +77,10 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                 new List<EnumLocalizer<DEPTH_UNITS>>
                 {
                     new EnumLocalizer<DEPTH_UNITS>(
-                        DEPTH_UNITS.depth_inches,
+                        DEPTH_UNITS.DEPTH_UNITS_IN,
                         LocalizableStrings.DepthUnitsInch),
                     new EnumLocalizer<DEPTH_UNITS>(
-                        DEPTH_UNITS.depth_cm,
+                        DEPTH_UNITS.DEPTH_UNITS_CM,
                         LocalizableStrings.DepthUnitsCm),
                 };
 

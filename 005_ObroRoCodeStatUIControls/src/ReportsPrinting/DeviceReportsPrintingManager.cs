@@ -88,18 +88,18 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting {
                             if (currReptEntity.Type.IsContinuousCompleteReport()) {
                                 // With continuous summary selected, a complete continuous report
                                 // is filed under ContinuousSummary instead of Continuous.
-                                LNPrintedReportType lnDeviceReportType = this._caseCaseReportsSettingsHolder.IsContinuousSummaryReportSelected ? LNPrintedReportType.LNPrintedReport_ContinuousSummary : LNPrintedReportType.LNPrintedReport_Continuous;
+                                LNPrintedReportType lnDeviceReportType = this._caseCaseReportsSettingsHolder.IsContinuousSummaryReportSelected ? LNPrintedReportType.LN_CONTSUMMARY_REPORTS : LNPrintedReportType.LN_CONTINUOUS_REPORTS;
                                 AddReportEntityToCollection(lnDeviceReportType, currReptEntity, reportsForPrint);
                             }
                         }
                         if (this._caseCaseReportsSettingsHolder.IsContinuousSummaryReportSelected) {
                             if (currReptEntity.Type.IsContinuousSummaryReport()) {
                                 // Stays false for summary types other than
-                                // ReportType_Continuous_Summary_Rpt, so those are never added
+                                // REPORT_TYPE_CONTINUOUS_SUMMARY, so those are never added
                                 // here.
                                 Boolean rptsConsOnly = false;
                                 // if report is contSummary, check if cont rpt exists in each DPR
-                                if (currReptEntity.Type == ReportType.ReportType_Continuous_Summary_Rpt) {
+                                if (currReptEntity.Type == ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY) {
                                     if (predicate == null) {
                                         predicate = it => (it.ParentDevicePatientRecord.DPRId ==  currReptEntity.ParentDevicePatientRecord.DPRId);
                                     }
@@ -115,14 +115,14 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting {
                                     rptsConsOnly = (numContRpts == 0);
                                 }
                                 if (rptsConsOnly) {
-                                    AddReportEntityToCollection(LNPrintedReportType.LNPrintedReport_ContinuousSummary, currReptEntity, reportsForPrint);
+                                    AddReportEntityToCollection(LNPrintedReportType.LN_CONTSUMMARY_REPORTS, currReptEntity, reportsForPrint);
                                 }
                             }
                         }
                     }
                     if (this._caseCaseReportsSettingsHolder.IsTrendSummaryReportSelected) {
                         // Fix for device report index error. 
-                        if (rptEntity.Type == ReportType.ReportType_TrendSummary) {
+                        if (rptEntity.Type == ReportType.REPORT_TYPE_TREND_SUMMARY) {
                             AddReportEntityToCollection(rptEntity.Type.ToLNPrintedReportType(), rptEntity, reportsForPrint);
                         }
                     }
@@ -138,16 +138,16 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting {
                         }
 
                         if (haveTestLog) {
-                            AddReportEntityToCollection(LNPrintedReportType.LNPrintedReport_TestLog, rptEntity, reportsForPrint);
+                            AddReportEntityToCollection(LNPrintedReportType.LN_TESTLOG_REPORTS, rptEntity, reportsForPrint);
                         }
                     }
                     if (this._caseCaseReportsSettingsHolder.IsTwelveLeadSelected) {
-                        if (rptEntity.Type == ReportType.ReportType_Twelve_Lead) {
-                            AddReportEntityToCollection(LNPrintedReportType.LNPrintedReport_TwelveLead, rptEntity, reportsForPrint);
+                        if (rptEntity.Type == ReportType.REPORT_TYPE_TWELVE_LEAD) {
+                            AddReportEntityToCollection(LNPrintedReportType.LN_TWELVELEAD_REPORTS, rptEntity, reportsForPrint);
                         }
                     }
                     // Handle separately, where IReportEntity and CPRReportType are mapped
-                    if (rptEntity.Type == ReportType.ReportType_Trend || rptEntity.Type == ReportType.ReportType_CPR || rptEntity.Type == ReportType.ReportType_CCP) {
+                    if (rptEntity.Type == ReportType.REPORT_TYPE_TREND_SUMMARY || rptEntity.Type == ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY || rptEntity.Type == ReportType.REPORT_TYPE_TRUE_CPR) {
                         if (rptEntity.HasCPRReport == false) {
                             // Trend, CPR and CCP reports without a CPR report leave the loop here,
                             // so the True CPR and code summary checks below never see them.
@@ -165,10 +165,10 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting {
                         }
                     }
                     if (this._caseCaseReportsSettingsHolder.IsTrueCPRReportSelected) {
-                        if (rptEntity.Type == ReportType.ReportType_CCP) {
+                        if (rptEntity.Type == ReportType.REPORT_TYPE_TRUE_CPR) {
                             // A CCP report is printed either as one continuous or as one discrete
                             // True CPR report, depending on the setting.
-                            LNPrintedReportType reportType = this._caseCaseReportsSettingsHolder.PrintTrueCPRReportAsContinuous ? LNPrintedReportType.LNPrintedReport_TrueCpr_Continuous : LNPrintedReportType.LNPrintedReport_TrueCpr_Discrete;
+                            LNPrintedReportType reportType = this._caseCaseReportsSettingsHolder.PrintTrueCPRReportAsContinuous ? LNPrintedReportType.LNPrintedReport_TrueCpr_Continuous : LNPrintedReportType.LN_COMPRESSIONSUMMARY_REPORTS;
                             AddReportEntityToCollection(reportType, rptEntity, reportsForPrint);
                         }
                     }
@@ -257,9 +257,9 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting {
         /// <param name="reportEntity"></param>
         public void ProcessDeviceReport(Dispatcher currentDispatcher, LNPrintedReportType deviceReportType, IReportEntity reportEntity) {
             switch (deviceReportType) {
-                case LNPrintedReportType.LNPrintedReport_TrueCpr_Discrete:
-                case LNPrintedReportType.LNPrintedReport_CPRView:
-                case LNPrintedReportType.LNPrintedReport_TruePICCO_Cardiac_Output:
+                case LNPrintedReportType.LN_COMPRESSIONSUMMARY_REPORTS:
+                case LNPrintedReportType.LN_CPRTIMESUMMARY_REPORTS:
+                case LNPrintedReportType.LN_CPRSUMMARY_REPORTS:
                     // A single entity is filed under every selected CPR type, just as in
                     // ProcessDeviceReports.
                     var cprViewReportsForPrint = new Dictionary<CPRReportType, IList<IReportEntity>>();
@@ -289,13 +289,13 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting {
             Action<LNPrintedReportType, IReportEntity> printReportAction = (lnDeviceReportType, reportEntity) => {
                 IDeviceReportData reportData;
 
-                if (lnDeviceReportType == LNPrintedReportType.LNPrintedReport_TwelveLead) {
+                if (lnDeviceReportType == LNPrintedReportType.LN_TWELVELEAD_REPORTS) {
                     reportData = DeviceReportData.CreateTwelveleadDeviceReportData(
                         reportEntity,
                         this._caseCaseReportsSettingsHolder.TwelveLeadSweepSpeed,
                         this._caseCaseReportsSettingsHolder.TwelveLeadType,
                         this._caseCaseReportsSettingsHolder.TwelveLeadFormat);
-                } else if (lnDeviceReportType == LNPrintedReportType.LNPrintedReport_Continuous || lnDeviceReportType == LNPrintedReportType.LNPrintedReport_ContinuousSummary) {
+                } else if (lnDeviceReportType == LNPrintedReportType.LN_CONTINUOUS_REPORTS || lnDeviceReportType == LNPrintedReportType.LN_CONTSUMMARY_REPORTS) {
                     // reportType is the same value that is passed in as lnDeviceReportType through
                     // the static overload.
                     reportData = DeviceReportData.CreateContinuousDeviceReportData(
@@ -359,8 +359,8 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting {
 
                 // True Charge entries are printed as discrete True CPR device reports instead of
                 // CPR view reports.
-                if (cprReportType == CPRReportType.CPRReport_TrueCharge) {
-                    this.PrintPreviewDeviceReports(currentDispatcher, LNPrintedReportType.LNPrintedReport_TrueCpr_Discrete, reportEntities);
+                if (cprReportType == CPRReportType.TrueCPR) {
+                    this.PrintPreviewDeviceReports(currentDispatcher, LNPrintedReportType.LN_COMPRESSIONSUMMARY_REPORTS, reportEntities);
                     continue;
                 }
 

@@ -129,15 +129,15 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting
                     break;
                 case LNPrintedReportType.LN_COMPRESSIONSUMMARY_REPORTS:
                     IsTrueCPRReportSelected = isSelected;
-                    SetCprReportPrintSettings(CPRReportType.COMMCARE_CCTM_V18_COMPRESSIONSUMMARY, isSelected);
+                    SetCprReportPrintSettings(CPRReportType.TrueCPR, isSelected);
                     break;
                 case LNPrintedReportType.LN_CPRTIMESUMMARY_REPORTS:
                     // CPR time summary and CPR summary set only their own CPR report entry and
                     // leave IsTrueCPRReportSelected unchanged.
-                    SetCprReportPrintSettings(CPRReportType.COMMCARE_CCTM_V18_CPRTIMESUMMARY, isSelected);
+                    SetCprReportPrintSettings(CPRReportType.ByPeriod, isSelected);
                     break;
                 case LNPrintedReportType.LN_CPRSUMMARY_REPORTS:
-                    SetCprReportPrintSettings(CPRReportType.COMMCARE_CCTM_V18_CPRSUMMARY, isSelected);
+                    SetCprReportPrintSettings(CPRReportType.ByMinute, isSelected);
                     break;
                 case LNPrintedReportType.LN_TESTLOG_REPORTS:
                     IsTestLogReportReportSelected = isSelected;

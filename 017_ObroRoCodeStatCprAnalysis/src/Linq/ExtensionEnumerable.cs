@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ObroRo.CodeStat.CprAnalysis.Core;
 
 namespace ObroRo.CodeStat.CprAnalysis.Linq {
 	/// <summary>
@@ -207,7 +206,7 @@ namespace ObroRo.CodeStat.CprAnalysis.Linq {
 			// Pairs keep the original index so the key selector can see it and the result can
 			// report it.
 			IEnumerable<KeyValuePair<int, TSource>> pairs = source.Select((x, i) => new KeyValuePair<int, TSource>(i, x));
-			if (kind == OrderKind.Ascending) {
+			if (kind == OrderKind.Asc) {
 				// OrderBy is stable, so equal keys keep their original order. {3, 1, 3} ascending
 				// gives 1, 0, 2.
 				pairs = pairs.OrderBy(x => keySelector(x.Value, x.Key));

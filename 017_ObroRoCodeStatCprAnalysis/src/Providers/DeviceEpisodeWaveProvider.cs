@@ -31,8 +31,8 @@ namespace ObroRo.CodeStat.CprAnalysis.Providers
         /*-------------------------------------------------------------------*/
         public override Wave LoadContinuousWave(LeadId leadId)
         {
-            // Only the primary lead is supported; any other lead throws NotSupportedException.
-            if (leadId != LeadId.Primary)
+            // Only the impedance lead is supported; any other lead throws NotSupportedException.
+            if (leadId != LeadId.Impedance)
             {
                 throw new NotSupportedException();
             }

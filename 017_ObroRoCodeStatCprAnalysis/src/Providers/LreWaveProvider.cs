@@ -26,7 +26,7 @@ namespace ObroRo.CodeStat.CprAnalysis.Providers
 		public override ContinuousWave LoadContinuousWave(LeadId leadId)
 		{
 			// Only the impedance lead is supported; any other lead throws.
-			if (leadId != LeadId.ThoraciImpedance)
+			if (leadId != LeadId.Impedance)
 			{
 				throw new NotSupportedException();
 			}
@@ -64,7 +64,7 @@ namespace ObroRo.CodeStat.CprAnalysis.Providers
 		private static double ReadScaleFactor(XNode wavXml, string deviceModel, LeadId leadId)
 		{
 			var scaleFactor = (double)wavXml.XPathSelectElement(string.Format("//RecordData/Channel[.='{0}']/following-sibling::Waveforms/YValues/RealValue/Scale[1]", leadId));
-			if (leadId == LeadId.ThoraciImpedance)
+			if (leadId == LeadId.Impedance)
 			{
 				scaleFactor = FixImpedanceScale(scaleFactor, deviceModel);
 			}

@@ -212,7 +212,7 @@ namespace ObroRo.LifeNetLpCr2ToDevObj.Enumerations
 					return EventType.BatteryInstalled;
 
 				case "BatteryRemoved":
-					return EventType.BatteryRemoved;
+					return EventType.eSYSALIOBatteryRemoved;
 
 				case "PowerOff":
 					return EventType.DevicePowerOff;
@@ -377,19 +377,19 @@ namespace ObroRo.LifeNetLpCr2ToDevObj.Enumerations
 			switch (buttonIdString)
 			{
 				case "OnOff":
-					return ButtonID.OnOff;
+					return ButtonID.eBtnOn;
 
 				case "Shock":
-					return ButtonID.Shock;
+					return ButtonID.eBtnShock;
 
 				case "AdultPeds":
-					return ButtonID.AdultPeds;
+					return ButtonID.eBtnAdultPeds;
 
 				case "Language":
-					return ButtonID.Language;
+					return ButtonID.eBtnLanguage;
 
 				case "Lid":
-					return ButtonID.Lid;
+					return ButtonID.eBtnLid;
 
 				default:
 					throw new ArgumentException();
@@ -411,10 +411,10 @@ namespace ObroRo.LifeNetLpCr2ToDevObj.Enumerations
 					return EventType.ButtonDown;
 
 				case "DownHeld":
-					return EventType.ButtonDownHeld;
+					return EventType.eSYSALIOButtonHeldDown;
 
 				case "DownStuck":
-					return EventType.ButtonDownStuck;
+					return EventType.eSYSALIOButtonStuckDown;
 
 				case "Open":
 					return EventType.LidOpen;
@@ -435,10 +435,10 @@ namespace ObroRo.LifeNetLpCr2ToDevObj.Enumerations
 			switch (adultPedString)
 			{
 				case "Adult":
-					return EventType.AdultMode;
+					return EventType.eSYSALIOAdultMode;
 
 				case "Pediatric":
-					return EventType.PediatricMode;
+					return EventType.eSYSALIOPediatricMode;
 
 				default:
 					throw new ArgumentException();

@@ -96,7 +96,7 @@ namespace ObroRo.LifeNetLpCr2ToDevObj.NodeParsers
             // Every record instance gets a fresh GUID, so converting the same file twice gives
             // different report ids.
             _report.ReportGUID = Guid.NewGuid().ToString();
-            _report.ReportType = ReportType.LpCr2;
+            _report.ReportType = ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE;
         }
 
 

@@ -10,7 +10,7 @@ namespace ObroRo.CodeStatDataModel.Abstract
     /// </summary>
 
     //COMVISIBLE: added for documentation purposes
-    public interface ITrackableCollection<TItem> : ITrackableCollection
+    public interface ITrackableCollection<TItem> : ITrackableCollection, IEnumerable<TItem>
     {
         /// <summary>
         /// This event is raised when an item is added to the collection.

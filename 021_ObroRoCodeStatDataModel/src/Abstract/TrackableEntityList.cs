@@ -82,7 +82,7 @@ namespace ObroRo.CodeStatDataModel.Abstract
 
             // Two separate passes: the entity's own deep dirty flag first, then its IsChanged.
             // Either one reporting a change is enough.
-            bool isChanged = this.Any(entity => entity.IsEntityDirty(deep: true));
+            bool isChanged = this.Any(entity => entity.IsEntityDirty(true));
             if (isChanged)
             {
                 return true;

@@ -32,6 +32,12 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         /// </summary>
         private const string CPRAnalysisLicenseKey = "<CPR_ANALYSIS_LICENSE_KEY>";
 
+        /// <summary>
+        /// The boolean event value that marks a CPR event as created by the CPR time interval
+        /// detection rather than by the user.
+        /// </summary>
+        internal const EventValue CprTimeIntervalEventValue = EventValue.AutoCreated;
+
         private static ICprEvents TransformCaseEventsToCPREvents(IReportEntity report)
         {
             ICprEvents cprEvents = new CprEvents();
@@ -44,19 +50,19 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                     continue;
 
                 CprEventType cprEventType = caseEvent.GetCPRMeaning().ToCPREventType();
-                if (cprEventType != CprEventType.Unknown)
+                if (cprEventType != CprEventType.CPR_EVENT_NULL_DELETED)
                 {
                     ICprEvent cprEvent = cprEvents.Add(caseEvent.DeviceTime.Value, cprEventType);
                     // Keeps the runtime id, which LoadUserEnteredData resolves back to a case
                     // event through the interval's StopEventRuntimeId.
                     cprEvent.EventRuntimeId = caseEvent.Id.Runtime;
 
-                    foreach (var eventValueEntityTemplate in caseEvent.Template.Values)
+                    foreach (IEventValueEntityTemplate eventValueEntityTemplate in caseEvent.Template.Values)
                         LoadCPREventValue(cprEvent, caseEvent, eventValueEntityTemplate);
                 }
             }
 
-            foreach (Compression compression in report.CPRData.Compressions)
+            foreach (Entities.Structures.Compression compression in report.CPRData.Compressions)
                 cprEvents.Add(compression.DeviceTime, CprEventType.CompressionDetected);
 
             foreach (int sampleNumber in report.CPRData.CVDACResult.CPRSamplePoints.SelectSamplesWithEvents(CPREventFilter.EventsV))
@@ -102,11 +108,11 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
 
             switch (statisticsType)
             {
-                case CPRReportType.ByCase:
+                case CPRReportType.ByMinute:
                     intervalTimeSpan = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.CPRAnalysisSettings.IntervalTimeSpan;
                     break;
                 case CPRReportType.ByPeriod:
-                    // ByPeriod passes a span of 0; ByCase uses the configured span.
+                    // ByPeriod passes a span of 0; ByMinute uses the configured span.
                     intervalTimeSpan = 0;
                     break;
                 default:
@@ -118,7 +124,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             cprEvents = TransformCaseEventsToCPREvents(report);
 
             // Runs on cprEvents before they go to the engine and before the start/stop scan below.
-            if (report.Type == ReportType.CPR)
+            if (report.Type == ReportType.REPORT_TYPE_TRUE_CPR)
                 CPRPeriodsDetector.DetectCPRPeriods(cprEvents, report);
 
             try
@@ -207,14 +213,14 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             {
                 switch (cprEvent.Type)
                 {
-                    case CprEventType.ROSCStart:
+                    case CprEventType.CPR_EVENT_ROSC_START:
                         if (isNewRoscInterval)
                         {
                             roscIntervals.Add(new Tuple<DateTime, DateTime>(cprEvent.DateTime, System.DateTime.MaxValue));
                             isNewRoscInterval = false;
                         }
                         break;
-                    case CprEventType.ROSCEnd:
+                    case CprEventType.CPR_EVENT_ROSC_END:
                         if (!isNewRoscInterval)
                         {
                             var last = roscIntervals.Count - 1;
@@ -223,7 +229,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                             isNewRoscInterval = true;
                         }
                         break;
-                    case CprEventType.ReportStart:
+                    case CprEventType.CPR_EVENT_START_CPR:
                     case CprEventType.OverrideCompressionPauseStart:
                         if (isNewStartStopReportInterval)
                         {
@@ -231,7 +237,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                             isNewStartStopReportInterval = false;
                         }
                         break;
-                    case CprEventType.ReportStop:
+                    case CprEventType.CPR_EVENT_STOP_CPR:
                     case CprEventType.OverrideCompressionPauseStop:
                         if (!isNewStartStopReportInterval)
                         {
@@ -253,7 +259,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
 
         private static void CalcAdditionalOverallStatistics(ICprStatisticsInterval interval, ICaseEntity caseEntity)
         {
-            interval.ShockCount = caseEntity.Events.Count(evt => evt.Type == EventType.Shock || evt.Type == EventType.DefiblillationShock);
+            interval.ShockCount = caseEntity.Events.Count(evt => evt.Type == EventType.Shock || evt.Type == EventType.DefibrillatorShock);
             // True when either the cardiac record says ROSC or any case event means ROSC.
             interval.AnyROSC = caseEntity.Cardiac.ROSC == CardiacROSC.Yes || caseEntity.Events.Any(evt => evt.GetCPRMeaning() == EventCPRMeaning.ROSC);
         }
@@ -270,7 +276,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             short compressionDepthMax = cprAnalysisSettings.TrueCprConfiguration.CompressionDepthMax;
             int compressionRateMin = cprAnalysisSettings.CprConfiguration.CompressionRateMin;
             int compressionRateMax = cprAnalysisSettings.CprConfiguration.CompressionRateMax;
-            bool isRecoilEnabled = featureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(TraitTypeEnum.CPRRecoil);
+            bool isRecoilEnabled = featureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(TraitTypeEnum.DisplayRecoilData);
 
             foreach (ICprStatisticsInterval interval in intervals)
                 CalculateTrueCPRRelatedStatistics(interval, trueCPRCompressions, compressionDepthMin, compressionDepthMax, compressionRateMin, compressionRateMax, isRecoilEnabled);
@@ -438,7 +444,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             ICprAnalysisSettings cprSettings = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.CPRAnalysisSettings;
             IStatisticalAnalysis sac = LicensedComHelper.CreateInstance<IStatisticalAnalysis>(typeof(StatisticalAnalysisClass).GUID, CPRAnalysisLicenseKey);
 
-            // The view mode applies only to ByPeriod; ByCase leaves the engine's own ReportMode.
+            // The view mode applies only to ByPeriod; ByMinute leaves the engine's own ReportMode.
             if (statisticsType == CPRReportType.ByPeriod)
                 sac.ReportMode = (int)statisticsCalculationMode;
 
@@ -456,7 +462,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         private static void LoadCPREventValue(ICprEvent cprEvent, ICaseEventEntity caseEvent, IEventValueEntityTemplate valueTemplate)
         {
             CprEventValue cprEventValueType = valueTemplate.ValueType.ToCPREventValueType();
-            if (cprEventValueType == CprEventValue.Unknown)
+            if (cprEventValueType == CprEventValue.CPR_EVENT_VALUE_RESULTS_UNKNOWN)
                 return;
 
             IEventValueEntity caseEventValue = caseEvent.Values.ByType(valueTemplate.ValueType);

@@ -29,11 +29,11 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         {
             var reports = from dpr in caseEntity.DevicePatientRecords
                           from report in dpr.Reports
-                          where report.Type == ReportType.CPR
+                          where report.Type == ReportType.REPORT_TYPE_TRUE_CPR
                           select report;
             
             var events = from evt in caseEntity.Events
-                         where (evt.Type == CaseEventType.UserEvent || evt.Type == CaseEventType.DefibrillatorShock) && evt.GetInt32EventValueOrDefault(EventValue.ShockEnergy, -1) >= MinShockEnergyJ
+                         where (evt.Type == EventType.UserEvent || evt.Type == EventType.DefibrillatorShock) && evt.GetInt32EventValueOrDefault(EventValue.ShockEnergy, -1) >= MinShockEnergyJ
                          select evt;
 
             var compressedReports = from dpr in caseEntity.DevicePatientRecords
@@ -83,8 +83,8 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         {
             if (reportEntity.HasCPRData)
             {
-                if (reportEntity.Type == ReportType.CPR ||
-                    reportEntity.SelectSecondaryReports().Any(secondaryReports => secondaryReports.Type == ReportType.CPR) || 
+                if (reportEntity.Type == ReportType.REPORT_TYPE_TRUE_CPR ||
+                    reportEntity.SelectSecondaryReports().Any(secondaryReports => secondaryReports.Type == ReportType.REPORT_TYPE_TRUE_CPR) || 
                     reportEntity.CPRData.CVDACResult.CDACProcessingStatus == CDACStatus.Successfully ||
                     reportEntity.CPRData.CVDACResult.VDACProcessingStatus == VDACStatus.Successfully)
                 {

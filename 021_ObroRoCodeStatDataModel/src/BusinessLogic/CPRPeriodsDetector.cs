@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 
-using ObroRo.CodeStatDataModel.BusinessLogic.ZoomOperation;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
@@ -17,7 +16,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
     /// Detects CPR Periods on the Event-Level.
     /// <para>
     /// Detect Stop-Work-Boundaries on 
-    /// <see cref="ObroRo.Interop.LifenetInterfaceDefs.EventType.eventClossedShockAdvise"/> Events with the value <see cref="EventCPRMeaning.Stop"/>.
+    /// <see cref="ObroRo.Interop.LifenetInterfaceDefs.EventType.EVENT_TYPE_DEVICE_ANALYSIS_END_NO_SHOCK"/> Events with the value <see cref="EventCPRMeaning.Stop"/>.
     /// </para>
     /// </summary>
     /// <exception cref="ArgumentNullException">Thrown if the given Report ist NULL.
@@ -64,7 +63,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 return; // Don't set any Auto-Generated Stop Event if no CPR Data
             }
             var existingCprStopEvents = report.SelectBoundEvents()
-                .Where(e => e.Type == EventType.eventClossedShockAdvise)
+                .Where(e => e.Type == EventType.EVENT_TYPE_DEVICE_ANALYSIS_END_NO_SHOCK)
                 .Where(e => e.GetCPRMeaning() == EventCPRMeaning.Stop);
 
             // Without forceLimit, any existing stop event blocks detection. With forceLimit, only
@@ -116,7 +115,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             {
                 return; // No report limit found.
             }
-            var cprEvent = cprEvents.Add(limit.Value, CprEventType.Eventt08);
+            var cprEvent = cprEvents.Add(limit.Value, CprEventType.CPR_EVENT_STOP_CPR);
             cprEvent.SetEventValue(CprEventValue.EventValue04, true.ToString(CultureInfo.InvariantCulture));
         }
 
@@ -167,8 +166,8 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 // We have to check, if the pause is exceeded.
                 if (ccTime - boundaryEnd.DeviceTime >= threshold)
                 {
-                    AddAutoCreatedCPRAnnotation(cprEvents, report, PreProcessDate(boundaryStart, -offset, validIntervals, cvdacResult), CprEventType.Eventt0b);
-                    AddAutoCreatedCPRAnnotation(cprEvents, report, PreProcessDate(boundaryEnd, offset, validIntervals, cvdacResult), CprEventType.Eventt0f);
+                    AddAutoCreatedCPRAnnotation(cprEvents, report, PreProcessDate(boundaryStart, -offset, validIntervals, cvdacResult), CprEventType.CPR_EVENT_USER_CPR_ON);
+                    AddAutoCreatedCPRAnnotation(cprEvents, report, PreProcessDate(boundaryEnd, offset, validIntervals, cvdacResult), CprEventType.CPR_EVENT_USER_CPR_OFF);
                     boundaryStart = cc;
                 }
                 boundaryEnd = cc;
@@ -177,8 +176,8 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             // boundaries are added.
             if (hasValue)
             {
-                AddAutoCreatedCPRAnnotation(cprEvents, report, PreProcessDate(boundaryStart, -offset, validIntervals, cvdacResult), CprEventType.Eventt0b);
-                AddAutoCreatedCPRAnnotation(cprEvents, report, PreProcessDate(boundaryEnd, offset, validIntervals, cvdacResult), CprEventType.Eventt0f);
+                AddAutoCreatedCPRAnnotation(cprEvents, report, PreProcessDate(boundaryStart, -offset, validIntervals, cvdacResult), CprEventType.CPR_EVENT_USER_CPR_ON);
+                AddAutoCreatedCPRAnnotation(cprEvents, report, PreProcessDate(boundaryEnd, offset, validIntervals, cvdacResult), CprEventType.CPR_EVENT_USER_CPR_OFF);
             }
         }
 
@@ -196,7 +195,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             // A compression within 20 ms of a valid interval counts as inside it.
             const double EPS = 20.0;//number of milliseconds -> 20ms -> 50Hz
             DateTime dateTime = compression.DeviceTime;
-            foreach (var validInterval in validIntervals)
+            foreach (WaveformInterval validInterval in validIntervals)
             {
                 DateTime intervalStart = cvdacResult.SampleNumberToDeviceTime(validInterval.FirstSample, true);
                 DateTime intervalEnd = cvdacResult.SampleNumberToDeviceTime(validInterval.LastSample, true);
@@ -264,7 +263,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             // ToArray takes a snapshot, so deleting events does not alter the sequence being
             // enumerated.
             var stopEvents = report.SelectBoundEvents()
-                .Where(e => e.Type == EventType.eventClossedShockAdvise)
+                .Where(e => e.Type == EventType.EVENT_TYPE_DEVICE_ANALYSIS_END_NO_SHOCK)
                 .Where(e => e.GetCPRMeaning() == EventCPRMeaning.Stop)
                 .ToArray();
 

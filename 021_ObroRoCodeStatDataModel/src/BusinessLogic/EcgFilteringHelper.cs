@@ -43,7 +43,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             // alone.
             foreach( IDevicePatientRecordEntity devicePatientRecord in caseEntity.DevicePatientRecords)
             {
-                foreach( var report in devicePatientRecord.Reports)
+                foreach( IReportEntity report in devicePatientRecord.Reports)
                 {
                     if( report.Type == Interop.LifenetInterfaceDefs.ReportType.EcgFilter )
                     {

@@ -24,9 +24,9 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 case EventValueUnits.CO2:
                     switch (unitSettings.EtCo2)
                     {
-                        case ETCO2_UNITS.eu_mmHg: return value.ToString("0");
-                        case ETCO2_UNITS.eu_kPa: return value.ToString("0.0");
-                        case ETCO2_UNITS.eu_Percent: return value.ToString("0.0");
+                        case ETCO2_UNITS.ETCO2_UNITS_MMHG: return value.ToString("0");
+                        case ETCO2_UNITS.ETCO2_UNITS_KPA: return value.ToString("0.0");
+                        case ETCO2_UNITS.ETCO2_UNITS_PERCENT: return value.ToString("0.0");
                     }
                     // A unit setting not listed falls through to the general format below.
                     break;
@@ -34,8 +34,8 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 case EventValueUnits.Pressure:
                     switch (unitSettings.Pressure)
                     {
-                        case BP_UNITS.bp_mmHg: return value.ToString("0");
-                        case BP_UNITS.bp_kPa: return value.ToString("0.0");
+                        case BP_UNITS.BP_UNITS_MMHG: return value.ToString("0");
+                        case BP_UNITS.BP_UNITS_KPA: return value.ToString("0.0");
                     }
                     break;
 

@@ -6,7 +6,6 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
     using ObroRo.CodeStatDataModel.Entities.Abstract;
     using ObroRo.CodeStatDataModel.Utils;
     using ObroRo.CodeStatDataModel.Events;
-    using ObroRo.CodeStatDataModel.Entities.Constants;
 
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     [Guid("AFEFDBA5-04B0-43E4-9704-DA0E64EE7648")]

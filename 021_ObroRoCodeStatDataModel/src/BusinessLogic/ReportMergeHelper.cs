@@ -41,14 +41,14 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         {
             var type1 = report1.Type;
             var type2 = report2.Type;
-            if (type1 == ReportType.RepTypeLifenetContinuousECG12Lead && type2 == ReportType.RepTypeTrueCPR)
+            if (type1 == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE && type2 == ReportType.REPORT_TYPE_TRUE_CPR)
             {
                 continuousReport = report1;
                 trueCPRReport = report2;
                 return true;
             }
 
-            if (type2 == ReportType.RepTypeLifenetContinuousECG12Lead && type1 == ReportType.RepTypeTrueCPR)
+            if (type2 == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE && type1 == ReportType.REPORT_TYPE_TRUE_CPR)
             {
                 continuousReport = report2;
                 trueCPRReport = report1;
@@ -115,7 +115,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 mergedReport.OriginReportId = continuousReport.Id;
 
                 // Redirect events from the origin continuous report to the merged report.
-                foreach (var boundEvent in continuousReport.SelectBoundEvents())
+                foreach (ICaseEventEntity boundEvent in continuousReport.SelectBoundEvents())
                 {
                     // Device events are shared rather than duplicated: the same event ends up
                     // bound to both the origin and the merged report.

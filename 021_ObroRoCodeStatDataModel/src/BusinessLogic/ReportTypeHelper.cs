@@ -10,37 +10,37 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
 	{
 		public static bool IsContinuousCompleteReport(ReportType reportType)
 		{
-			return reportType == ReportType.CPREvents
-				|| reportType == ReportType.CPRAndShockEvents;
+			return reportType == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE
+				|| reportType == ReportType.REPORT_TYPE_TYPE85;
 		}
 
 		/// <summary>
 		/// The summary group is a superset of the complete group: both complete types plus
-		/// CPRSessions.
+		/// REPORT_TYPE_CONTINUOUS_SUMMARY.
 		/// </summary>
 		public static bool IsContinuousSummaryReport(ReportType reportType)
 		{
 			return IsContinuousCompleteReport(reportType)
-				|| reportType == ReportType.CPRSessions;
+				|| reportType == ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY;
 		}
 
 		public static bool IsStaticReport(ReportType reportType)
 		{
-			return reportType == ReportType.Config
-				|| reportType == ReportType.TherapyPrescriptionSettings
-				|| reportType == ReportType.CaseSummary
-				|| reportType == ReportType.List
-				|| reportType == ReportType.Unit
-				|| reportType == ReportType.Graph
-				|| reportType == ReportType.ECGCharts
-				|| reportType == ReportType.Environment
-				|| reportType == ReportType.Diagnostics;
+			return reportType == ReportType.REPORT_TYPE_SHOCK
+				|| reportType == ReportType.REPORT_TYPE_PACE
+				|| reportType == ReportType.REPORT_TYPE_ANALYSIS
+				|| reportType == ReportType.REPORT_TYPE_CHECK_PATIENT
+				|| reportType == ReportType.REPORT_TYPE_ALARM
+				|| reportType == ReportType.REPORT_TYPE_PRINTER
+				|| reportType == ReportType.REPORT_TYPE_ANNOTATION
+				|| reportType == ReportType.REPORT_TYPE_INITIAL_RHYTHM
+				|| reportType == ReportType.REPORT_TYPE_ANALYSIS_END;
 		}
 
 		public static bool IsTestLogReport(ReportType reportType)
 		{
-			return reportType == ReportType.TestLog
-				|| reportType == ReportType.SystemTestResults;
+			return reportType == ReportType.REPORT_TYPE_TEST_LOG
+				|| reportType == ReportType.REPORT_TYPE_TRUE_CPR_SYSTEM;
 		}
 
 		/// <summary>

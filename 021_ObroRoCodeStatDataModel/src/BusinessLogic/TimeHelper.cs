@@ -81,7 +81,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             if (deviceRecord != null)
             {
                 // A record adjustment of 0.5 days turns a device time of 10:00 into 22:00.
-                return caseEvent.DeviceTime + TimeSpan.FromDays(deviceRecord.ActualTimeAdjustmentInDays);
+                return (DateTime?)caseEvent.DeviceTime + TimeSpan.FromDays(deviceRecord.ActualTimeAdjustmentInDays);
             }
 
             return caseEvent.DeviceTime;

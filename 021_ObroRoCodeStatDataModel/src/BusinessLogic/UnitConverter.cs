@@ -116,12 +116,12 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                     return inputValue;
                 }
 
-                if (convertFrom == BP_UNITS.UNIT_MMHG && convertTo == BP_UNITS.UNIT_KPA)
+                if (convertFrom == BP_UNITS.BP_UNITS_MMHG && convertTo == BP_UNITS.BP_UNITS_KPA)
                 {
                     return inputValue * MmHgToKPaMultiplier;
                 }
 
-                if (convertFrom == BP_UNITS.UNIT_KPA && convertTo == BP_UNITS.UNIT_MMHG)
+                if (convertFrom == BP_UNITS.BP_UNITS_KPA && convertTo == BP_UNITS.BP_UNITS_MMHG)
                 {
                     return inputValue / MmHgToKPaMultiplier;
                 }
@@ -131,7 +131,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
 
             public static short ToRaw(double inputValue, BP_UNITS convertFrom)
             {
-                var value = Convert(inputValue, convertFrom, BP_UNITS.UNIT_MMHG);
+                var value = Convert(inputValue, convertFrom, BP_UNITS.BP_UNITS_MMHG);
                 // Adding 0.5 before truncation rounds non-negative values to the nearest whole
                 // mmHg. Example: 16 kPa gives 120.01 mmHg, then 120.51, stored as 120.
                 return checked((short) (value + 0.5));
@@ -140,7 +140,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             public static double FromRaw(short rawValueFromDevice, BP_UNITS convertTo)
             {
                 var inputValue = (double) rawValueFromDevice;
-                return Convert(inputValue, BP_UNITS.UNIT_MMHG, convertTo);
+                return Convert(inputValue, BP_UNITS.BP_UNITS_MMHG, convertTo);
             }
         }
 
@@ -164,12 +164,12 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                     return inputValue;
                 }
 
-                if (convertFrom == TEMPERATURE_UNITS.TEMP_UNITS_C && convertTo == TEMPERATURE_UNITS.TEMP_UNITS_F)
+                if (convertFrom == TEMPERATURE_UNITS.TEMPERATURE_UNITS_DEGC && convertTo == TEMPERATURE_UNITS.TEMPERATURE_UNITS_DEGF)
                 {
                     return inputValue*CelsiusToFahrenheitMultiplier + CelsiusToFahrenheitZeroDelta;
                 }
 
-                if (convertFrom == TEMPERATURE_UNITS.TEMP_UNITS_F && convertTo == TEMPERATURE_UNITS.TEMP_UNITS_C)
+                if (convertFrom == TEMPERATURE_UNITS.TEMPERATURE_UNITS_DEGF && convertTo == TEMPERATURE_UNITS.TEMPERATURE_UNITS_DEGC)
                 {
                     return (inputValue - CelsiusToFahrenheitZeroDelta)/CelsiusToFahrenheitMultiplier;
                 }
@@ -179,7 +179,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
 
             public static short ToRaw(double inputValue, TEMPERATURE_UNITS convertFrom)
             {
-                var valueCelsius = Convert(inputValue, convertFrom, TEMPERATURE_UNITS.TEMP_UNITS_C);
+                var valueCelsius = Convert(inputValue, convertFrom, TEMPERATURE_UNITS.TEMPERATURE_UNITS_DEGC);
                 // The 0.5 absorbs floating-point error as well as rounding. Example: 98.6 °F gives
                 // about 37 °C and a raw value near 3700; without the 0.5, a result of 3699.999
                 // would truncate to 3699.
@@ -189,7 +189,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             public static double FromRaw(short rawValueFromDevice, TEMPERATURE_UNITS convertTo)
             {
                 var valueCelsius = rawValueFromDevice*RawToCelsiusMultiplier;
-                return Convert(valueCelsius, TEMPERATURE_UNITS.TEMP_UNITS_C, convertTo);
+                return Convert(valueCelsius, TEMPERATURE_UNITS.TEMPERATURE_UNITS_DEGC, convertTo);
             }
         }
 

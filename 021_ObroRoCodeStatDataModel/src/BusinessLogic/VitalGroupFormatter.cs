@@ -5,9 +5,6 @@ using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.CodeStatDataModel.Resources;
 using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.Attachments.Abstract;
-using ObroRo.CodeStatDataModel.Entities.Entities;
-using ObroRo.CodeStatDataModel.Entities.Attachments.Entities;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using System;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.Measurement.Abstract;
@@ -272,7 +269,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         /// </summary>
         private static bool IsIPLabelChangeEvent(ICaseEventEntity caseEvent, int channel)
         {
-            return caseEvent.Type == CaseEventType.AED_EVREPLY_PRESSURELABEL &&
+            return caseEvent.Type == EventType.AED_EVREPLY_PRESSURELABEL &&
                    (caseEvent.Values.ByType(EventValue.AED_EVREPLY_PRESSURELABELID_) != null) &&
                    (caseEvent.Values.ByType(EventValue.AED_EVREPLY_PRESSURELABELID_).ValueInt32Raw == channel);
         }
@@ -317,7 +314,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         /// </summary>
         private static bool IsTemperatureLabelChangeEvent(ICaseEventEntity caseEvent, int channel)
         {
-            return caseEvent.Type == CaseEventType.AED_EVREPLY_TEMPERATURELABEL &&
+            return caseEvent.Type == EventType.AED_EVREPLY_TEMPERATURELABEL &&
                    (caseEvent.Values.ByType(EventValue.AED_EVREPLY_TEMPLABELID_) != null) &&
                    (caseEvent.Values.ByType(EventValue.AED_EVREPLY_TEMPLABELID_).ValueInt32Raw == channel);
         }

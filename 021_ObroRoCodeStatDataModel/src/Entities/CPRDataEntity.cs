@@ -94,26 +94,26 @@ namespace ObroRo.CodeStatDataModel.Entities
         }
 
         /// <summary>
-        /// By-minute statistics always use Mode11. By-period statistics use the configured
+        /// By-minute statistics always use Auto. By-period statistics use the configured
         /// ReportViewMode, read once here, so a later configuration change does not reach this
         /// instance's period factory.
         /// </summary>
         private void InitializeCache()
         {
-            IConfigurationService configurationService = ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>();
+            IConfigurationService configurationService = CSS.ToolBox.ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>();
             CPRReportViewMode byCprPeriodMode = configurationService.Configuration
                                                                     .FeatureSpecificSettings.CPRAnalysisSettings
                                                                     .CprConfiguration.ReportViewMode;
 
-            const CPRReportType byCprPeriodType = CPRReportType.Period;
-            const CPRReportType byCprMinuteType = CPRReportType.Minute;
+            const CPRReportType byCprPeriodType = CPRReportType.ByPeriod;
+            const CPRReportType byCprMinuteType = CPRReportType.ByMinute;
 
             _parentCaseBoundCache.Add(
                 CachedFieldIdByMinuteStatistics,
                 () =>
                     {
                         CPRStatisticsEntity statistics;
-                        AlgorithmResult result = CPRStatisticsEntity.TryCalculate(this, byCprMinuteType, CPRReportViewMode.Mode11, out statistics);
+                        AlgorithmResult result = CPRStatisticsEntity.TryCalculate(this, byCprMinuteType, CPRReportViewMode.Auto, out statistics);
                         // The algorithm result is cached together with the statistics, so every
                         // read returns the same result code without recalculating.
                         return new Tuple<AlgorithmResult, ICPRStatisticsEntity>(result, statistics);
@@ -195,7 +195,7 @@ namespace ObroRo.CodeStatDataModel.Entities
 
             if (CVDACResult.IsSuccessfullyProcessedWithCDAC)
             {
-                double threshold = ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>()
+                double threshold = CSS.ToolBox.ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>()
                                                  .Configuration
                                                  .FeatureSpecificSettings.CPRAnalysisSettings
                                                  .SacSettings.CompressionPauseThresholdSec;
@@ -283,7 +283,7 @@ namespace ObroRo.CodeStatDataModel.Entities
                                           CVDACResult.SampleNumberToDeviceTime(emulCompressionIndex, true),
                                           CVDACResult.CPRSamplePoints[emulCompressionIndex].ExtractEventCType() == CPREventCType.UserCreated
                                               ? CompressionType.UserCreated
-                                              : CompressionType.AutoCreated));
+                                              : CompressionType.CDACGenerated));
             }
 
             // SortedList.Add throws ArgumentException if two compressions share a device time.
@@ -434,8 +434,8 @@ namespace ObroRo.CodeStatDataModel.Entities
             get
             {
                 // True if this report, or any of its secondary reports, is a TrueCPR report.
-                return ParentReport.Type == ReportType.TrueCPR ||
-                       ParentReport.SelectSecondaryReports(r => r.Type == ReportType.TrueCPR).Any();
+                return ParentReport.Type == ReportType.REPORT_TYPE_TRUE_CPR ||
+                       ParentReport.SelectSecondaryReports(r => r.Type == ReportType.REPORT_TYPE_TRUE_CPR).Any();
             }
         }
 

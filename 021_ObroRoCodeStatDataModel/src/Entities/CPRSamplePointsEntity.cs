@@ -6,7 +6,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Runtime.InteropServices;
 using ObroRo.CodeStatDataModel.Abstract;
-using ObroRo.CodeStatDataModel.Abstract.EntityCache;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
@@ -450,7 +449,7 @@ namespace ObroRo.CodeStatDataModel.Entities
 
         #region ICPRSamplePoints interface implementation
 
-        void ICprSamplePoints.GetValues(int sampleNumber, ref bool valid, ref bool promptingForCpr)
+        void ICprSamplePoints.GetValues(int sampleNumber, out bool valid, out bool promptingForCpr)
         {
             // Samples beyond the stored length report invalid and not prompted.
             if (sampleNumber >= _samplePointFlagsColl.Length)

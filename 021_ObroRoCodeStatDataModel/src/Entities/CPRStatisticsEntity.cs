@@ -6,14 +6,11 @@ namespace ObroRo.CodeStatDataModel.Entities
     using ObroRo.CodeStatDataModel.Abstract;
     using ObroRo.CodeStatDataModel.Entities.Abstract;
     using ObroRo.CodeStatDataModel.BusinessLogic;
-    using ObroRo.CodeStatDataModel.DataAccess.Repository;
     using ObroRo.CodeStatDataModel.Entities.Enumerations;
     using ObroRo.CodeStatDataModel.Utils;
     using ObroRo.CodeStatDataModel.Utils.ReferenceManager.COMAdapters;
-    using ObroRo.CodeStatDataModel.Utils.ReferenceManager.LifenetInterfaceAdapters;
     using ObroRo.Interop.CprAnalysis;
     using ObroRo.Interop.LifenetInterfaceDefs;
-    using ObroRo.Interop.Lifenet;
 
     /// <summary>
     /// CPR and compression statistics entity.
@@ -80,7 +77,7 @@ namespace ObroRo.CodeStatDataModel.Entities
                 out minSequentialCompressions);
 
             // If calculation failed, return the result immediately
-            if (algorithmResult != CPRAlgorithmResult.Success)
+            if (algorithmResult != CPRAlgorithmResult.Succeeded)
             {
                 // On failure the out parameter is null, and the algorithm's result is passed
                 // through unchanged.
@@ -122,7 +119,7 @@ namespace ObroRo.CodeStatDataModel.Entities
             statistics = new CPRStatisticsEntity(parentCprData, activeInitialRhythmEvent)
                              {
                                  StatisticsType = statisticsType,
-                                 ByPeriodStatisticsCalculationMode = (statisticsType == CPRReportType.TimePeriod)
+                                 ByPeriodStatisticsCalculationMode = (statisticsType == CPRReportType.ByPeriod)
                                      ? byPeriodStatisticsCalculationMode
                                      : CPRReportViewMode.Auto,
                                  IsCPRDataEdited = parentCprData.CVDACResult.CPRSamplePoints.IsEditedByUser()
@@ -196,7 +193,7 @@ namespace ObroRo.CodeStatDataModel.Entities
 
         /// <summary>
         /// Gets the mode by which time period CPR statistics are calculated, or <see cref="CPRReportViewMode.Auto"/>
-        /// if the report type is not <see cref="CPRReportType.TimePeriod"/>.
+        /// if the report type is not <see cref="CPRReportType.ByPeriod"/>.
         /// </summary>
         public CPRReportViewMode ByPeriodStatisticsCalculationMode { get; private set; }
 

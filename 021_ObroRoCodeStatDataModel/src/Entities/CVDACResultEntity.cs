@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.BusinessLogic;
-using ObroRo.CodeStatDataModel.DataAccess;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Utils;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using ObroRo.CodeStatDataModel.Abstract;
-using ObroRo.CodeStatDataModel.ChangeableEntityEvents;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;

@@ -10,7 +10,6 @@ using ObroRo.CodeStatDataModel.Utils.ReferenceManager;
 using ObroRo.CodeStatDataModel.Utils.ReferenceManager.Accessors;
 using ObroRo.CodeStatDataModel.Utils.ReferenceManager.COMAdapters;
 using ObroRo.CSS.ToolBox;
-using ObroRo.Interop.RuntimeExtensions;
 
 namespace ObroRo.CodeStatDataModel.Entities
 {

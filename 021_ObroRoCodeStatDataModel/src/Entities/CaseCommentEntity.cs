@@ -5,7 +5,6 @@ using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.CodeStatDataModel.Utils;
-using ObroRo.Interop.RuntimeExtensions;
 
 namespace ObroRo.CodeStatDataModel.Entities
 {

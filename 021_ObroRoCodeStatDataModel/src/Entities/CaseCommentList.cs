@@ -7,7 +7,6 @@ using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.BusinessLogic;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Structures;
-using ObroRo.Interop.RuntimeExtensions;
 
 namespace ObroRo.CodeStatDataModel.Entities
 {

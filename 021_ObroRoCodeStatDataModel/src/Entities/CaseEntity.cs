@@ -202,7 +202,7 @@ namespace ObroRo.CodeStatDataModel.Entities
             // list.
             Cache.Add(CachedFieldIdFirstCallReceiptTime, true,
                 () => _incident.IsInitialized == false || Incident.IncidentEvents == null,
-                () => Incident.IncidentEvents.Where(evt => evt.Type == IncidentEventType.CallReceived).OrderBy(evt => evt.DateTime)
+                () => Incident.IncidentEvents.Where(evt => evt.Type == ObroRo.Interop.LifenetInterfaceDefs.EventType.CallReceived).OrderBy(evt => evt.DateTime)
                     .Select(evt => (ComNullableDateTime)evt.DateTime)
                     .DefaultIfEmpty(new ComNullableDateTime())
                     .First());

@@ -7,7 +7,6 @@ using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
-using ObroRo.CodeStatDataModel.Repositories;
 using ObroRo.CodeStatDataModel.Utils;
 
 namespace ObroRo.CodeStatDataModel.Entities

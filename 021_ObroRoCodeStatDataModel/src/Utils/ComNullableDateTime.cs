@@ -159,7 +159,7 @@ namespace ObroRo.CodeStatDataModel.Utils
          return new ComNullableDateTime(value);
       }
 
-      public static explicit operator DateTime?(ComNullableDateTime value)
+      public static implicit operator DateTime?(ComNullableDateTime value)
       {
          if (!value.HasValue)
             return new DateTime?();

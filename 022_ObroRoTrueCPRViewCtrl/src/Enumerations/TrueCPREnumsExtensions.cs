@@ -12,10 +12,10 @@ namespace ObroRo.TrueCPRViewCtrl.Enumerations
         {
             switch (scale)
             {
-                case CompressionRateScale.ZeroTo200:
+                case CompressionRateScale.RateScale0to200cpm:
                     return Properties.Resources.CompressionRateScale0to200;
 
-                case CompressionRateScale.FiftyTo150:
+                case CompressionRateScale.RateScale50to150cpm:
                     return Properties.Resources.CompressionRateScale50to150;
 
                 default:

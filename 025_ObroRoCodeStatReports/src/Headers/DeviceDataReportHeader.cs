@@ -8,7 +8,6 @@ using ObroRo.CSS.Shared.DeviceModel;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.Diamond.Shared.DataModel;
 using ObroRo.Interop.LifenetInterfaceDefs;
-using ObroRo.Interop.LifenetInterfaceDefs.LifeNetViewerConfig;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 
 

@@ -16,28 +16,28 @@ namespace ObroRo.CodeStat.Reports.Headers
         /// </summary>
         private static String GetReportCaption(IDeviceReportData deviceReportData)
         {
-            if (deviceReportData.ReportEntity.Type == ReportType.ContinuousECG || deviceReportData.ReportEntity.Type == ReportType.ContinuousECGPaddle)
+            if (deviceReportData.ReportEntity.Type == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE || deviceReportData.ReportEntity.Type == ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY)
             {
-                if (deviceReportData.ReportConfiguration.DeviceReportType != LNPrintedReportType.LNPrintedReportType_ContinuousSummary)
+                if (deviceReportData.ReportConfiguration.DeviceReportType != LNPrintedReportType.LN_CONTSUMMARY_REPORTS)
                 {
                     return LC.ContinuousComplete;
                 }
                 return LC.ContinuousSummary;
             }
 
-            // The comparison value is a single bit at the TrueCPRSummary ordinal; an ordinal of 5
+            // The comparison value is a single bit at the REPORT_TYPE_TRUE_CPR ordinal; an ordinal of 5
             // would give 32. It matches only when DeviceReportType equals exactly that bit.
-            if(deviceReportData.ReportConfiguration.DeviceReportType == (LNPrintedReportType)(1 << (Int32)ReportType.TrueCPRSummary))
+            if(deviceReportData.ReportConfiguration.DeviceReportType == (LNPrintedReportType)(1 << (Int32)ReportType.REPORT_TYPE_TRUE_CPR))
             {
                 return LC.TrueCPRSummary;
             }
 
-            if(deviceReportData.ReportConfiguration.DeviceReportType == LNPrintedReportType.LNPrintedReportType_ContinuousCPRMetrics)
+            if(deviceReportData.ReportConfiguration.DeviceReportType == LNPrintedReportType.LNPrintedReport_TrueCpr_Continuous)
             {
                 return LC.TrueCPRContinuous;
             }
 
-            if(deviceReportData.ReportEntity.Type == ReportType.Trend)
+            if(deviceReportData.ReportEntity.Type == ReportType.REPORT_TYPE_TREND_SUMMARY)
             {
                 return LC.TrendSummary;
             }

@@ -22,7 +22,7 @@ namespace ObroRo.SDK.CPR.Printing
         public CprReportPrintTask(IReportEntity reportEntity, bool byPeriod, bool hideGauges, bool hidePatientInformation) : base(byPeriod)
         {
             // The report data takes a show-gauges flag, so hideGauges is inverted here.
-            CPRViewReportData cprViewReportdata = new CPRViewReportData(reportEntity, byPeriod ? CPRReportType.byPeriod : CPRReportType.byMinute, hidePatientInformation, !hideGauges);
+            CPRViewReportData cprViewReportdata = new CPRViewReportData(reportEntity, byPeriod ? CPRReportType.ByPeriod : CPRReportType.ByMinute, hidePatientInformation, !hideGauges);
             _cprViewReport = new CPRViewReport(cprViewReportdata, false);
         }
 

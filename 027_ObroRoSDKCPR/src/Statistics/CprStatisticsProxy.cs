@@ -109,7 +109,7 @@ namespace ObroRo.SDK.CPR.Statistics
       {
         return DepthConverter.FromRaw(
             _cprStatisticsInterval.CompressionDepthMedian,
-            Interop.LifenetInterfaceDefs.DEPTH_UNITS.MILLIMETERS) * 10;
+            Interop.LifenetInterfaceDefs.DEPTH_UNITS.DEPTH_UNITS_CM) * 10;
       }
     }
 

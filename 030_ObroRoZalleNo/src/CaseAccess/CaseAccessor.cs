@@ -120,11 +120,11 @@ namespace ObroRo.ZalleNo.CaseAccess
             {
                 using (var report = new DisposableCom<IReport>(deviceEpisode.Value.Report()))
                 {
-                    // A DefibEP report always counts as having audio. A defibrillator report
-                    // counts only when its status is AudioStream.
-                    return ((report.Value.ReportType == ReportType.DefibEP) ||
-                            ((report.Value.ReportType == ReportType.DefibrillatorReport) &&
-                             (report.Value.AudioStatus == Interop.LifenetInterfaceDefs.AudioStatus.AudioStream)));
+                    // A REPORT_TYPE_AUDIT report always counts as having audio. A defibrillator report
+                    // counts only when its status is AudioStatus_Available.
+                    return ((report.Value.ReportType == ReportType.REPORT_TYPE_AUDIT) ||
+                            ((report.Value.ReportType == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE) &&
+                             (report.Value.AudioStatus == Interop.LifenetInterfaceDefs.AudioStatus.AudioStatus_Available)));
                 }
             }
         }

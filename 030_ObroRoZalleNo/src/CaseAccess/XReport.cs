@@ -257,10 +257,10 @@ namespace ObroRo.ZalleNo.CaseAccess
                 ICPRStatisticsEntity byMinuteStat;
                 // A statistic whose algorithm does not return Success becomes null and is left out
                 // of the output.
-                CPRStatisticsByMinute = reportEntity.CPRData.GetByMinuteStatistics(out byMinuteStat) == CPRAlgorithmResult.Success ? new XmlCPRStatistics(byMinuteStat) : null;
+                CPRStatisticsByMinute = reportEntity.CPRData.GetByMinuteStatistics(out byMinuteStat) == CPRAlgorithmResult.Succeeded ? new XmlCPRStatistics(byMinuteStat) : null;
 
                 ICPRStatisticsEntity byPeriodStat;
-                CPRStatisticsByPeriod = reportEntity.CPRData.GetByPeriodStatistics(out byPeriodStat) == CPRAlgorithmResult.Success ? new XmlCPRStatistics(byPeriodStat) : null;
+                CPRStatisticsByPeriod = reportEntity.CPRData.GetByPeriodStatistics(out byPeriodStat) == CPRAlgorithmResult.Succeeded ? new XmlCPRStatistics(byPeriodStat) : null;
 
                 if (reportEntity.CPRData.TrueCPRCompressions != null)
                 {

@@ -17,7 +17,7 @@ namespace ObroRo.ZalleNo.CaseAccess
 		public XReportType(XName attributeName)
 			: base(attributeName)
 		{
-			ReportType = ReportType.Invalid;
+			ReportType = ReportType.None;
 		}
 
 		public XReportType(XAttribute attribute)
@@ -40,7 +40,7 @@ namespace ObroRo.ZalleNo.CaseAccess
 
 		public ReportType ReportType { get; set; }
 
-		public override bool IsEmpty { get { return ReportType == ReportType.Invalid; } }
+		public override bool IsEmpty { get { return ReportType == ReportType.None; } }
 
 		public override XAttribute ToXmlAttribute()
 		{

@@ -513,9 +513,9 @@ namespace ObroRo.ZalleNo.CaseAccess
                     return LocationType.Mobile;
 
                 case "Unknown":
-                    // The file text "Unknown" maps to UndefinedX, and the writer below returns
-                    // "Unknown" for UndefinedX, so the value survives a save.
-                    return LocationType.UndefinedX;
+                    // The file text "Unknown" maps to NotSpecified, and the writer below returns
+                    // "Unknown" for NotSpecified, so the value survives a save.
+                    return LocationType.NotSpecified;
                 default:
                     throw new CaseXmlException(string.Format(
                         CultureInfo.InvariantCulture,
@@ -528,7 +528,7 @@ namespace ObroRo.ZalleNo.CaseAccess
         {
             switch (locationType)
             {
-                case LocationType.UndefinedX: return "Unknown";
+                case LocationType.NotSpecified: return "Unknown";
                 case LocationType.Stationary: return "Stationary";
                 case LocationType.Mobile: return "Mobile";
                 default: throw new ArgumentOutOfRangeException("locationType");

@@ -85,9 +85,9 @@ namespace ObroRo.ReportsDataModel.ReportData
     	/// <param name="twelveLeadFormat">The 12 lead format.</param>
     	public static DeviceReportData CreateTwelveleadDeviceReportData(IReportEntity reportEntity, SweepSpeed sweepSpeed, TwelveLeadType twelveLeadType, TwelveLeadFormat twelveLeadFormat)
     	{
-    		// The report type is fixed to LN_TWELVE_LEAD. Regions, channels, filter and scale
+    		// The report type is fixed to LN_TWELVELEAD_REPORTS. Regions, channels, filter and scale
     		// infos are left unset.
-    		return new DeviceReportData(LNPrintedReportType.LN_TWELVE_LEAD, reportEntity, sweepSpeed, twelveLeadType, twelveLeadFormat);
+    		return new DeviceReportData(LNPrintedReportType.LN_TWELVELEAD_REPORTS, reportEntity, sweepSpeed, twelveLeadType, twelveLeadFormat);
     	}
     
     	#endregion
@@ -122,7 +122,7 @@ namespace ObroRo.ReportsDataModel.ReportData
     	/// <param name="twelveLeadType">Type of the 12 lead.</param>
     	/// <param name="twelveLeadFormat">The 12 lead format.</param>
     	/// <param name="trueCPRViewer">The TrueCPR viewer element</param>
-    	public DeviceReportData(LNPrintedReportType lnDeviceReportType, IReportEntity reportEntity, bool isCvEventsVisible = false, IEnumerable<RegionId> selectedRegions = null, IEnumerable<TrueCPRChannel> selectedTrueCPRChannels = null, SweepSpeed sweepSpeed = SweepSpeed.SWEEP_SPEED_UNKNOWN, string ecgFilterId = null, string ecgFilterName = null, ImpedanceView impedanceView = ImpedanceView.IMPEDANCE_VIEW_INFO, IEnumerable<IScaleInfo> scaleInfos = null, TwelveLeadType twelveLeadType = TwelveLeadType.TwelveLeadTypeNone, TwelveLeadFormat twelveLeadFormat = TwelveLeadFormat.TWELVE_LEAD_FORMAT_4, object trueCPRViewer = null) 
+    	public DeviceReportData(LNPrintedReportType lnDeviceReportType, IReportEntity reportEntity, bool isCvEventsVisible = false, IEnumerable<RegionId> selectedRegions = null, IEnumerable<TrueCPRChannel> selectedTrueCPRChannels = null, SweepSpeed sweepSpeed = SweepSpeed.SWEEP_SPEED_UNKNOWN, string ecgFilterId = null, string ecgFilterName = null, ImpedanceView impedanceView = ImpedanceView.IMPEDANCE_VIEW_INFO, IEnumerable<IScaleInfo> scaleInfos = null, TwelveLeadType twelveLeadType = TwelveLeadType.TwelveLeadTypeNone, TwelveLeadFormat twelveLeadFormat = TwelveLeadFormat.TwelveLeadFormat4Channel, object trueCPRViewer = null) 
     		: base(reportEntity)
     	{
     	    // The reference is disposed when this block ends, so the device report is read only

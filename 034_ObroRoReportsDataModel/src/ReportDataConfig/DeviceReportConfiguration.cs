@@ -30,11 +30,11 @@ namespace ObroRo.ReportsDataModel.ReportDataConfig
                 }
             }
     
-            // TrueCPR channels are pre-added the same way, leaving out TRUCPR_CHANNEL_UNKNOWN.
+            // TrueCPR channels are pre-added the same way, leaving out Invalid.
             _trueCprChannelVisibilityMap = new Dictionary<TrueCPRChannel, bool>();
             foreach (TrueCPRChannel trueCPRChannel in Enum.GetValues(typeof(TrueCPRChannel)))
             {
-                if (trueCPRChannel != TrueCPRChannel.TRUCPR_CHANNEL_UNKNOWN)
+                if (trueCPRChannel != TrueCPRChannel.Invalid)
                 {
                     _trueCprChannelVisibilityMap.Add(trueCPRChannel, false);
                 }

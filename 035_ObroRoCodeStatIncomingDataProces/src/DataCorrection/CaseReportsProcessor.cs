@@ -29,7 +29,7 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
                         CprAlgorithm.RecalculateCPRData(report);
                     }
 
-                    if (report.Type != ReportType.TrueCPR)
+                    if (report.Type != ReportType.REPORT_TYPE_TRUE_CPR)
                     {
                         CprAlgorithm.LimitCPRReportDuration(report);
                     }
@@ -41,7 +41,7 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
                     }
                 }
 
-                if (report.Type == ReportType.Audio)
+                if (report.Type == ReportType.REPORT_TYPE_AUDIT)
                 {
                     AudioReportCorrector.CorrectAudioReport(report);
                     // The audio correction changed this report, so its record's report list is

@@ -72,7 +72,7 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
                     // becomes MinValue below.
                     var maxDeviceTime =
                             reportEntity.SelectBoundEvents()
-                            .Where(e => e.Type == CaseEventType.CPRAnalysisEnded)
+                            .Where(e => e.Type == EventType.CPRAnalysisEnded)
                             .Select(e => e.DeviceTime)
                             .OrderByDescending(dt => dt.Value)
                             .FirstOrDefault();

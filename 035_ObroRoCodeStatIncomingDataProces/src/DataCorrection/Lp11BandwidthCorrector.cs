@@ -42,14 +42,14 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
         {
             switch (report.Type)
             {
-                case ReportType.TwelveLead:
+                case ReportType.REPORT_TYPE_TWELVE_LEAD:
                 case ReportType.NSR:
                 case ReportType.Rhythm:
                 case ReportType.Medical:
                 case ReportType.Therapy:
                 case ReportType.ArrtPartial:
                 case ReportType.ArrtFull:
-                case ReportType.CodeSummary:
+                case ReportType.REPORT_TYPE_STANDARD:
                 case ReportType.IModeSummary:
                     return true;
             }

@@ -58,7 +58,7 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
 
             // Called only after a TrueCPR report was corrected, so First finds a record.
             IDevicePatientRecordEntity mainDPR = (from dpr in dprContainer
-                                                  where dpr.Reports.Any(r => r.Type == ReportType.TrueCPR)
+                                                  where dpr.Reports.Any(r => r.Type == ReportType.REPORT_TYPE_TRUE_CPR)
                                                   select dpr).First();
 
             // Each pass deletes one matching record, and the main record holds a TrueCPR report so

@@ -109,10 +109,10 @@ namespace ObroRo.LpCr2.Communication.Service
         {
             switch (ex.Error)
             {
-                case (ushort)HttpMessageParserError.MessageBodyChunkedTransferCoding:
-                case (ushort)HttpMessageParserError.MessageBodyContentLengthValue:
-                case (ushort)HttpMessageParserError.HttpRequestCreation:
-                case (ushort)HttpMessageParserError.HttpResponseCreation:
+                case HttpMessageParserErrorCode.MessageBodyChunkedTransferCodingError:
+                case HttpMessageParserErrorCode.MessageBodyContentLengthValueError:
+                case HttpMessageParserErrorCode.HttpRequestCreationError:
+                case HttpMessageParserErrorCode.HttpResponseCreationError:
                     return HttpResponse.CreateInternalServerErrorResponse();
                 default:
                     return HttpResponse.CreateBadRequestErrorResponse();

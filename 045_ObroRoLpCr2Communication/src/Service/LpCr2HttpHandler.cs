@@ -542,7 +542,7 @@ namespace ObroRo.LpCr2.Communication.Service
         /// </summary>
         private static string GetTransmitPatientDataOption()
         {
-            LNTransmitPatientData transmitPatientData = ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.DownloadWizardSettings.LpCr2TransmitPatientDataMode;
+            LNTransmitPatientData transmitPatientData = CSS.ToolBox.ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.DownloadWizardSettings.LpCr2TransmitPatientDataMode;
             switch (transmitPatientData)
             {
                 case LNTransmitPatientData.All:

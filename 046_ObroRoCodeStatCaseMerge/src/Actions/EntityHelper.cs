@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using ObroRo.CodeStatDataModel.Abstract;
-using ObroRo.CodeStatDataModel.Entities.Interfaces;
 using ObroRo.CSS.ToolBox;
 
 namespace ObroRo.CodeStat.CaseMerge.Actions

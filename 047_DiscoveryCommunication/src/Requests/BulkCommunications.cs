@@ -162,18 +162,18 @@ namespace Discovery.Communication.Requests
         {
             DeviceMode deviceMode;
 
-            if (request >= MultiPacketCommunication.Request.CalibrationOperatingMode &&
-                request <= MultiPacketCommunication.Request.ServiceOperatingModeRangeMax)
+            if (request >= MultiPacketCommunication.Request.CalibrationMinValue &&
+                request <= MultiPacketCommunication.Request.CalibrationMaxValue)
             {
                 deviceMode = DeviceMode.Calibration;
             }
-            else if (request >= MultiPacketCommunication.Request.ConfigurationOperatingMode &&
-                request <= MultiPacketCommunication.Request.ConfigurationOperatingModeRangeMax)
+            else if (request >= MultiPacketCommunication.Request.ConfigurationMinValue &&
+                request <= MultiPacketCommunication.Request.ConfigurationMaxValue)
             {
                 deviceMode = DeviceMode.Configuration;
             }
-            else if (request >= MultiPacketCommunication.Request.ExchangeOperatingMode &&
-                request <= MultiPacketCommunication.Request.ExchangeOperatingModeRangeMax)
+            else if (request >= MultiPacketCommunication.Request.DataExchangeMinValue &&
+                request <= MultiPacketCommunication.Request.DataExchangeMaxValue)
             {
                 deviceMode = DeviceMode.DataExchange;
             }

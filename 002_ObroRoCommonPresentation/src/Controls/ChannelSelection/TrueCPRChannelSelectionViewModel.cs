@@ -55,7 +55,7 @@ namespace ObroRo.Common.Presentation.Controls.ChannelSelection
             // here. Later changes to these two properties do not change any visibility flag.
             var lsConfig = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings;
 
-            IsRecoilEnabled = lsConfig.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.TrueCPRRecoil);
+            IsRecoilEnabled = lsConfig.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.DisplayRecoilData);
             IsPhysioOnlyViewEnabled = lsConfig.FeatureInfo.TrueCPRPhysioOnlyViewEnabled;
 
             // The recoil bar starts visible only when the recoil feature is enabled.
@@ -294,43 +294,43 @@ namespace ObroRo.Common.Presentation.Controls.ChannelSelection
             {
                 if (RecoilBarVisible)
                 {
-                    yield return TrueCPRChannel.CCRecoilChannel;
+                    yield return TrueCPRChannel.RecoilIndication;
                 }
                 if (DepthWaveformVisible)
                 {
-                    yield return TrueCPRChannel.CCDepthChannel;
+                    yield return TrueCPRChannel.Depth;
                 }
                 if (RateWaveformVisible)
                 {
-                    yield return TrueCPRChannel.CCRateChannel;
+                    yield return TrueCPRChannel.Rate;
                 }
                 if (ForceWaveformVisible)
                 {
-                    yield return TrueCPRChannel.CCForceChannel;
+                    yield return TrueCPRChannel.Force;
                 }
                 if (ChestHeightPeakXDimensionWaveformVisible)
                 {
-                    yield return TrueCPRChannel.PeakXDimensionHeightInMM;
+                    yield return TrueCPRChannel.ChestHeightPeaks_Xdimension;
                 }
                 if (ChestHeightPeakHMethodWaveformVisible)
                 {
-                    yield return TrueCPRChannel.PeakHMethodHeightInMM;
+                    yield return TrueCPRChannel.ChestHeightPeaks_Hmethod;
                 }
                 if (ChestHeightXDimensionWaveformVisible)
                 {
-                    yield return TrueCPRChannel.XDimensionHeightInMM;
+                    yield return TrueCPRChannel.ChestHeight_Xdimension;
                 }
                 if (ChestHeightHMethodWaveformVisible)
                 {
-                    yield return TrueCPRChannel.HMethodHeightInMM;
+                    yield return TrueCPRChannel.ChestHeight_Hmethod;
                 }
                 if (ChestHeightRatioXDimensionWaveformVisible)
                 {
-                    yield return TrueCPRChannel.RatioXDimension;
+                    yield return TrueCPRChannel.ChestHeightPeaksAmpRatio_Xdimension;
                 }
                 if (ChestHeightRatioHMethodWaveformVisible)
                 {
-                    yield return TrueCPRChannel.RatioHMethod;
+                    yield return TrueCPRChannel.ChestHeightPeaksAmpRatio_Hmethod;
                 }
             }
         }
@@ -362,52 +362,52 @@ namespace ObroRo.Common.Presentation.Controls.ChannelSelection
                 return;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.CCRecoilChannel)
+            if (trueCPRChannel == TrueCPRChannel.RecoilIndication)
             {
                 RecoilBarVisible = isSelected;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.CCDepthChannel)
+            if (trueCPRChannel == TrueCPRChannel.Depth)
             {
                 DepthWaveformVisible = isSelected;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.CCRateChannel)
+            if (trueCPRChannel == TrueCPRChannel.Rate)
             {
                 RateWaveformVisible = isSelected;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.CCForceChannel)
+            if (trueCPRChannel == TrueCPRChannel.Force)
             {
                 ForceWaveformVisible = isSelected;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.PeakXDimensionHeightInMM)
+            if (trueCPRChannel == TrueCPRChannel.ChestHeightPeaks_Xdimension)
             {
                 ChestHeightPeakXDimensionWaveformVisible = isSelected;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.PeakHMethodHeightInMM)
+            if (trueCPRChannel == TrueCPRChannel.ChestHeightPeaks_Hmethod)
             {
                 ChestHeightPeakHMethodWaveformVisible = isSelected;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.XDimensionHeightInMM)
+            if (trueCPRChannel == TrueCPRChannel.ChestHeight_Xdimension)
             {
                 ChestHeightXDimensionWaveformVisible = isSelected;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.HMethodHeightInMM)
+            if (trueCPRChannel == TrueCPRChannel.ChestHeight_Hmethod)
             {
                 ChestHeightHMethodWaveformVisible = isSelected;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.RatioXDimension)
+            if (trueCPRChannel == TrueCPRChannel.ChestHeightPeaksAmpRatio_Xdimension)
             {
                 ChestHeightRatioXDimensionWaveformVisible = isSelected;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.RatioHMethod)
+            if (trueCPRChannel == TrueCPRChannel.ChestHeightPeaksAmpRatio_Hmethod)
             {
                 ChestHeightRatioHMethodWaveformVisible = isSelected;
             }
@@ -419,52 +419,52 @@ namespace ObroRo.Common.Presentation.Controls.ChannelSelection
         /// </summary>
         private bool IsTrueCPRChannelVisible(TrueCPRChannel trueCPRChannel)
         {
-            if (trueCPRChannel == TrueCPRChannel.CCRecoilChannel)
+            if (trueCPRChannel == TrueCPRChannel.RecoilIndication)
             {
                 return IsRecoilEnabled;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.CCDepthChannel)
+            if (trueCPRChannel == TrueCPRChannel.Depth)
             {
                 return true;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.CCRateChannel)
+            if (trueCPRChannel == TrueCPRChannel.Rate)
             {
                 return true;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.CCForceChannel)
+            if (trueCPRChannel == TrueCPRChannel.Force)
             {
                 return IsPhysioOnlyViewEnabled;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.PeakXDimensionHeightInMM)
+            if (trueCPRChannel == TrueCPRChannel.ChestHeightPeaks_Xdimension)
             {
                 return IsPhysioOnlyViewEnabled;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.PeakHMethodHeightInMM)
+            if (trueCPRChannel == TrueCPRChannel.ChestHeightPeaks_Hmethod)
             {
                 return IsPhysioOnlyViewEnabled;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.XDimensionHeightInMM)
+            if (trueCPRChannel == TrueCPRChannel.ChestHeight_Xdimension)
             {
                 return IsPhysioOnlyViewEnabled;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.HMethodHeightInMM)
+            if (trueCPRChannel == TrueCPRChannel.ChestHeight_Hmethod)
             {
                 return IsPhysioOnlyViewEnabled;
             }
 
-            if (trueCPRChannel == TrueCPRChannel.RatioXDimension)
+            if (trueCPRChannel == TrueCPRChannel.ChestHeightPeaksAmpRatio_Xdimension)
             {
                 return IsPhysioOnlyViewEnabled;
             }
 
-            return trueCPRChannel == TrueCPRChannel.RatioHMethod && IsPhysioOnlyViewEnabled;
+            return trueCPRChannel == TrueCPRChannel.ChestHeightPeaksAmpRatio_Hmethod && IsPhysioOnlyViewEnabled;
         }
 
         /// <summary>

@@ -420,7 +420,7 @@ namespace ObroRo.Common.Presentation.Controls.DataStorageConnection
             // On error the list and Server are left as they were.
             if (null != e.Error)
             {
-                ServiceLocator.ApplicationWideServices.Lookup<IEventLoggingService>()
+                ApplicationWideServices.Lookup<IEventLoggingService>()
                                                       .EventLogger
                                                       .LogError(e.Error, LogCategory.None);
                 return;

@@ -5,7 +5,7 @@ namespace ObroRo.Common.Presentation.Controls.DataStorageConnection
     /// <summary>
     /// Error is null when the connection test succeeded.
     /// </summary>
-    public class TestCompletedEventArgs : EventArgs
+    public class TestCompletedEventArgs : System.EventArgs
     {
         public TestCompletedEventArgs(Exception error) { Error = error; }
 

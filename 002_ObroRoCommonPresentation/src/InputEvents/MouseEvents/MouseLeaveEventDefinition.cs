@@ -1,4 +1,3 @@
-using ObroRo.CodeStatDataModel.BusinessLogic.UserEvents;
 using System.Windows;
 using System.Windows.Input;
 

@@ -242,7 +242,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.CPRView
             cprView.LoadReport(report);
             CPRAlgorithmResult algorithmResult = cprView.CPRAlgorithmResult;
             // Success clears the error text; any other result shows its localized message.
-            ViewModel.SetErrorText(algorithmResult == CPRAlgorithmResult.Success
+            ViewModel.SetErrorText(algorithmResult == CPRAlgorithmResult.Succeeded
                 ? null
                 : algorithmResult.ToLocalizedErrorMessage());
         }

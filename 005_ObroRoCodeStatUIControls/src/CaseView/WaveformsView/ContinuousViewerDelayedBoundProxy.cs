@@ -67,7 +67,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView
 
             _impedanceViewMode = new DelayedBoundValue<IContinuousViewer, ImpedanceView>(
                 v => v.ImpedanceViewMode,
-                (v, value) => v.ImpedanceViewMode = v.IsImpedanceViewModeSupported(value) ? value : ImpedanceView.Trends, ImpedanceView.Off);
+                (v, value) => v.ImpedanceViewMode = v.IsImpedanceViewModeSupported(value) ? value : ImpedanceView.Trends, ImpedanceView.ImpedanceViewOFF);
             
             _sweepSpeed = new DelayedBoundValue<IContinuousViewer, SweepSpeed>(
                 v => v.SweepSpeed,

@@ -159,12 +159,12 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
                 case EventCategory.TechnicalComment:
 
                 // For the CPR meanings set we want to use the textual value for the event
-                case EventCategory.CPR:
+                case EventCategory.CPRAnnotation:
                     // TechnicalComment falls through into the CPR case, and this check separates
                     // them. CPR stores an alias, so it is parsed back to the meaning and
                     // localized, which matches the display text EnumerateSubCategories gives its
                     // items.
-                    if (caseEvent.Template.Category == EventCategory.CPR)
+                    if (caseEvent.Template.Category == EventCategory.CPRAnnotation)
                     {
                         var s = caseEvent.GetStringEventValueOrDefault(EventValue.UserAnnot_AnnTxt, String.Empty);
                         var meaning = EnumParser.ParseByAlias<EventCPRMeaning>(s);
@@ -203,7 +203,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
         {
             // All CPR items share EventType.CPR_Quality and differ only in alias. Meanings without
             // an alias are skipped.
-            if (category == EventCategory.CPR)
+            if (category == EventCategory.CPRAnnotation)
             {
                 // Since we're dealing with CPR-group; we don't need to enumerate all events
                 // in the EventTemplate-structure. Instead we'll use the EventCPRMeaning-enumeration

@@ -16,6 +16,7 @@ using ObroRo.Common.Presentation.EventArgs;
 using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.Common.Presentation.UISettings;
 using ObroRo.CSS.ToolBox;
+using ObroRo.CSS.ToolBox.Data;
 using ObroRo.CSS.ToolBox.Exceptions;
 using ObroRo.CSS.ToolBox.ReferenceCounting;
 using ObroRo.CSS.ToolBox.ServiceLocator;
@@ -329,7 +330,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
             // exists. A dropped file that is not a SYSALIO file leaves the command disabled.
             return !string.IsNullOrEmpty(filePath)
                 && System.IO.File.Exists(filePath)
-                && (DataTypeHelper.GetDataType(new System.IO.FileInfo(filePath)) == InputDataType.SYSALIOFile)
+                && (DataTypeHelper.GetDataType(new System.IO.FileInfo(filePath)) == InputDataType.Sysalio)
                 && CanOpenCaseFile(filePath);
         }
 

@@ -858,12 +858,12 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 				if (report != null)
 				{
 					var mainReport = report;
-					// A TrueCPR test log prints the sibling TrueCPROffline report under that
+					// A TrueCPR test log prints the sibling REPORT_TYPE_TRUE_CPR_SYSTEM report under that
 					// report's own printed type. Nothing is queued when there is no such sibling.
 					// SingleOrDefault throws if there is more than one.
-					if (mainReport.Type == ReportType.TrueCPR)
+					if (mainReport.Type == ReportType.REPORT_TYPE_TRUE_CPR)
 					{
-						var offlineLNDDAReport = mainReport.ParentDevicePatientRecord.Reports.SingleOrDefault(it => it.Type == ReportType.TrueCPROffline);
+						var offlineLNDDAReport = mainReport.ParentDevicePatientRecord.Reports.SingleOrDefault(it => it.Type == ReportType.REPORT_TYPE_TRUE_CPR_SYSTEM);
 						if (offlineLNDDAReport != null)
 						{
 							deviceReportEntities.Add(offlineLNDDAReport.Type.ToLNPrintedReportType(), offlineLNDDAReport);
@@ -871,20 +871,20 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 					}
 					else
 					{
-						var actualReportWithCPRSummary = mainReport.ParentDevicePatientRecord.Reports.SingleOrDefault(it => it.Type == ReportType.Average12Lead);
+						var actualReportWithCPRSummary = mainReport.ParentDevicePatientRecord.Reports.SingleOrDefault(it => it.Type == ReportType.REPORT_TYPE_TEST_LOG);
 						if (actualReportWithCPRSummary != null)
 						{
 							mainReport = actualReportWithCPRSummary; // This is required to print Test Log with disabled CPR Summary View
 						}
 
-						deviceReportEntities.Add(LNPrintedReportType.ContinuousWithCPRSummaryTestLog, mainReport);
+						deviceReportEntities.Add(LNPrintedReportType.LN_TESTLOG_REPORTS, mainReport);
 					}
 				}
 				else
 				{
 					// With no selected report, the test log is only flagged in the settings rather
 					// than queued with a specific report entity.
-					printCaseReportSettingsHolder.SetLNDeviceReportTypeSelected(LNPrintedReportType.ContinuousWithCPRSummaryTestLog, true);
+					printCaseReportSettingsHolder.SetLNDeviceReportTypeSelected(LNPrintedReportType.LN_TESTLOG_REPORTS, true);
 				}
 			}
 
@@ -904,7 +904,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 		private bool PrintCurrentReportFromWaveformsView(PrintCaseReportSettingsHolder printCaseReportSettings,
 																										 ref Dictionary<LNPrintedReportType, IReportEntity> deviceReportsPrintQueue)
 		{
-			// The type stays Unknown for Average12Lead, TwelveLeadTest and FullAnalysis, or when
+			// The type stays Unknown for REPORT_TYPE_TEST_LOG, REPORT_TYPE_TRUE_CPR_SYSTEM and REPORT_TYPE_AUDIT, or when
 			// the viewer container is not of the expected type. The report is still queued under
 			// that key unless it is a static report.
 			var lngReportType = LNPrintedReportType.Unknown;
@@ -929,9 +929,9 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 
 			switch (reportEntity.Type)
 			{
-				case ReportType.Continuous:
-				case ReportType.Analysis:
-				case ReportType.IcsArrest:
+				case ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE:
+				case ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY:
+				case ReportType.REPORT_TYPE_TYPE85:
 
 					var continuousViewerContainerVM = deviceReportVM.ViewerContainerViewModel as ContinuousViewContainerViewModel;
 					if (continuousViewerContainerVM != null)
@@ -944,8 +944,8 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 						var isCprSummaryReport = continuousViewerContainerVM.IsContinuousSummaryViewSelected;
 
 						lngReportType = isCprSummaryReport
-															? LNPrintedReportType.ContinuousWithCPRSummary
-															: LNPrintedReportType.ContinuousOrAnalysisOrIcsArrest;
+															? LNPrintedReportType.LN_CONTSUMMARY_REPORTS
+															: LNPrintedReportType.LN_CONTINUOUS_REPORTS;
 
 						printCaseReportSettings.ScaleInfos =
 							continuousViewerContainerVM.ScaleSelectionViewModels.Select(vm => vm.SelectedScale.Value);
@@ -959,7 +959,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 
 					break;
 
-				case ReportType.TwelveLead:
+				case ReportType.REPORT_TYPE_TWELVE_LEAD:
 					var twelveLeadViewModel = deviceReportVM.ViewerContainerViewModel as TwelveLeadViewContainerViewModel;
 					if (twelveLeadViewModel == null)
 					{
@@ -971,27 +971,27 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 
 					printCaseReportSettings.TwelveLeadFormat = twelveLeadViewModel.SelectedTwelveLeadFormat.Value;
 					printCaseReportSettings.TwelveLeadType = twelveLeadViewModel.SelectedTwelveLeadType.Value;
-					lngReportType = LNPrintedReportType.TwelveLead;
+					lngReportType = LNPrintedReportType.LN_TWELVELEAD_REPORTS;
 					break;
 
-				case ReportType.TrueCPR:
+				case ReportType.REPORT_TYPE_TRUE_CPR:
 					var trueCPRViewContainerVM = deviceReportVM.ViewerContainerViewModel as TrueCPRViewContainerViewModel;
 					if (trueCPRViewContainerVM != null)
 					{
 						printCaseReportSettings.SelectedTrueCPRChannels = trueCPRViewContainerVM.TrueCPRChannelSelectionViewModel.SelectedChannels;
 						printCaseReportSettings.ContinuousSweepSpeed = trueCPRViewContainerVM.SweepSpeedSelectionViewModel.SelectedSweepSpeed.Value;
 						printCaseReportSettings.TrueCPRViewer = trueCPRViewContainerVM.TrueCPRViewer;
-						lngReportType = LNPrintedReportType.TrueCPR;
+						lngReportType = LNPrintedReportType.LNPrintedReport_TrueCpr_Continuous;
 					}
 					break;
 
-				case ReportType.Event:
-					lngReportType = LNPrintedReportType.Event;
+				case ReportType.REPORT_TYPE_STANDARD:
+					lngReportType = LNPrintedReportType.LN_CODESUMMARY_REPORTS;
 					break;
 
-				case ReportType.Average12Lead:
-				case ReportType.TwelveLeadTest:
-				case ReportType.FullAnalysis:
+				case ReportType.REPORT_TYPE_TEST_LOG:
+				case ReportType.REPORT_TYPE_TRUE_CPR_SYSTEM:
+				case ReportType.REPORT_TYPE_AUDIT:
 					break;
 			}
 
@@ -1034,14 +1034,14 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 
 			switch (reportType)
 			{
-				case CPRReportType.CprVBP:
-					lngReportType = LNPrintedReportType.CprV;
+				case CPRReportType.ByPeriod:
+					lngReportType = LNPrintedReportType.LN_CPRTIMESUMMARY_REPORTS;
 					break;
-				case CPRReportType.CprMP:
-					lngReportType = LNPrintedReportType.CprM;
+				case CPRReportType.ByMinute:
+					lngReportType = LNPrintedReportType.LN_CPRSUMMARY_REPORTS;
 					break;
-				case CPRReportType.CprTP:
-					lngReportType = LNPrintedReportType.Cpr;
+				case CPRReportType.TrueCPR:
+					lngReportType = LNPrintedReportType.LN_COMPRESSIONSUMMARY_REPORTS;
 					break;
 			}
 
@@ -1221,12 +1221,12 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 			var dataEntryVM = SelectedCasePresentationViewModel as DataEntryViewModel;
 
 			// From the toolbar, data entry is always printable. A waveforms report is printable if
-			// selected, free of long gaps and not FullAnalysis. The CPR tab is printable once a
+			// selected, free of long gaps and not REPORT_TYPE_AUDIT. The CPR tab is printable once a
 			// report and a view are selected.
 			return !RootContext.HasBlockingPopup && !AsyncTaskManager.HasRunningTasks
 			       && (dataEntryVM != null || ((waveformsVM != null) && (waveformsVM.SelectedDeviceReportViewModel != null)
 			                                   && (!ReportMergeHelper.ContainsLongGaps(waveformsVM.SelectedDeviceReportViewModel.ReportEntity))
-			                                   && (waveformsVM.SelectedDeviceReportViewModel.ReportEntity.Type != ReportType.FullAnalysis)) || ((cprVM != null)
+			                                   && (waveformsVM.SelectedDeviceReportViewModel.ReportEntity.Type != ReportType.REPORT_TYPE_AUDIT)) || ((cprVM != null)
 			                                                                                                                                     && (cprVM.SelectedReport
 			                                                                                                                                         != null)
 			                                                                                                                                     && (cprVM.SelectedReport.SelectedView
@@ -1291,7 +1291,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 				// This mirrors the toolbar condition. Outside the waveforms tab the flag keeps its
 				// default.
 				quickReportVM.IsCurrentReportPrintable = waveformsPresentationVM.SelectedDeviceReportViewModel != null
-				                                         && waveformsPresentationVM.SelectedDeviceReportViewModel.ReportEntity.Type != ReportType.FullAnalysis
+				                                         && waveformsPresentationVM.SelectedDeviceReportViewModel.ReportEntity.Type != ReportType.REPORT_TYPE_AUDIT
 				                                         && !ReportMergeHelper.ContainsLongGaps(waveformsPresentationVM.SelectedDeviceReportViewModel.ReportEntity);
 			}
 
@@ -1351,9 +1351,9 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 
 			IReportEntity reportEntity = deviceReportVM.ReportEntity;
 
-			// Only Continuous and Analysis reports are covered here, not IcsArrest.
-			if ((reportEntity.Type == ReportType.Continuous)
-					|| (reportEntity.Type == ReportType.Analysis))
+			// Only Continuous and Analysis reports are covered here, not REPORT_TYPE_TYPE85.
+			if ((reportEntity.Type == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE)
+					|| (reportEntity.Type == ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY))
 			{
 				var continuousViewerContainerVM = deviceReportVM.ViewerContainerViewModel as ContinuousViewContainerViewModel;
 

@@ -268,7 +268,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
 
             // Any result other than Success becomes an exception, so the caller skips the report
             // instead of adding partial statistics.
-            if (calcResult != CPRAlgorithmResult.Success)
+            if (calcResult != CPRAlgorithmResult.Succeeded)
             {
                 throw new CPRAlgorithmException(calcResult.ToLocalizedErrorMessage());
             }

@@ -209,16 +209,16 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
         [BoundWithUIPropertyBag(DefaultValue = "false")]
         public bool CPRByMinute
         {
-            get { return _isCprEnabled && _printCaseReportSettingsHolder.IsCprReportSelected(CPRReportType.CPRByMinute); }
+            get { return _isCprEnabled && _printCaseReportSettingsHolder.IsCprReportSelected(CPRReportType.ByMinute); }
             set
             {
-                var isCprByMinuteSelected = _printCaseReportSettingsHolder.IsCprReportSelected(CPRReportType.CPRByMinute);
+                var isCprByMinuteSelected = _printCaseReportSettingsHolder.IsCprReportSelected(CPRReportType.ByMinute);
 
                 var val = _isCprEnabled && value;
 
                 if (isCprByMinuteSelected != val)
                 {
-                    _printCaseReportSettingsHolder.SetCprReportPrintSettings(CPRReportType.CPRByMinute, val);
+                    _printCaseReportSettingsHolder.SetCprReportPrintSettings(CPRReportType.ByMinute, val);
                     
                     // Suppressing patient info only has meaning for a selected report, so it is
                     // cleared on deselection.
@@ -235,12 +235,12 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
         [BoundWithUIPropertyBag(DefaultValue = "false")]
         public bool CPRByMinuteSuppressInfo
         {
-            get { return _printCaseReportSettingsHolder.IsSuppressPatientInfo(CPRReportType.CPRByMinute); }
+            get { return _printCaseReportSettingsHolder.IsSuppressPatientInfo(CPRReportType.ByMinute); }
             set
             {
-                if (_printCaseReportSettingsHolder.IsSuppressPatientInfo(CPRReportType.CPRByMinute) != value)
+                if (_printCaseReportSettingsHolder.IsSuppressPatientInfo(CPRReportType.ByMinute) != value)
                 {
-                    _printCaseReportSettingsHolder.SetSuppressPatientInfo(CPRReportType.CPRByMinute, value);
+                    _printCaseReportSettingsHolder.SetSuppressPatientInfo(CPRReportType.ByMinute, value);
                     NotifyPropertyChanged();
                 }
             }
@@ -249,16 +249,16 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
         [BoundWithUIPropertyBag(DefaultValue = "false")]
         public bool CPRByPeriod
         {
-            get { return _isCprEnabled && _printCaseReportSettingsHolder.IsCprReportSelected(CPRReportType.CPRByPeriod); }
+            get { return _isCprEnabled && _printCaseReportSettingsHolder.IsCprReportSelected(CPRReportType.ByPeriod); }
             set
             {
-                var isCprByPeriodSelected = _printCaseReportSettingsHolder.IsCprReportSelected(CPRReportType.CPRByPeriod);
+                var isCprByPeriodSelected = _printCaseReportSettingsHolder.IsCprReportSelected(CPRReportType.ByPeriod);
 
                 var val = _isCprEnabled && value;
 
                 if (isCprByPeriodSelected != val)
                 {
-                    _printCaseReportSettingsHolder.SetCprReportPrintSettings(CPRReportType.CPRByPeriod, val);
+                    _printCaseReportSettingsHolder.SetCprReportPrintSettings(CPRReportType.ByPeriod, val);
                     // Suppressing patient info only has meaning for a selected report, so it is
                     // cleared on deselection.
                     if (val == false)
@@ -273,12 +273,12 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
         [BoundWithUIPropertyBag(DefaultValue = "false")]
         public bool CPRByPeriodSuppressInfo
         {
-            get { return _printCaseReportSettingsHolder.IsSuppressPatientInfo(CPRReportType.CPRByPeriod); }
+            get { return _printCaseReportSettingsHolder.IsSuppressPatientInfo(CPRReportType.ByPeriod); }
             set
             {
-                if (_printCaseReportSettingsHolder.IsSuppressPatientInfo(CPRReportType.CPRByPeriod) != value)
+                if (_printCaseReportSettingsHolder.IsSuppressPatientInfo(CPRReportType.ByPeriod) != value)
                 {
-                    _printCaseReportSettingsHolder.SetSuppressPatientInfo(CPRReportType.CPRByPeriod, value);
+                    _printCaseReportSettingsHolder.SetSuppressPatientInfo(CPRReportType.ByPeriod, value);
                     NotifyPropertyChanged();
                 }
             }
@@ -445,7 +445,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
             All12Leads = false;
             TrendSummary = false;
             CPRByMinute = false;
-            // Set explicitly because CPRByMinute clears suppression only when its own value
+            // Set explicitly because ByMinute clears suppression only when its own value
             // changes. A suppress flag left on under an unselected report would otherwise remain.
             CPRByMinuteSuppressInfo = false;
             CPRByPeriod = false;
@@ -530,13 +530,13 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
             {
                 switch (reportType)
                 {
-                    case ReportType.DP_TwelveLeadReport:
+                    case ReportType.REPORT_TYPE_TWELVE_LEAD:
                         _availableReportsForPrinting[PrintedReportType.TwelveLead] = true;
                         break;
-                    case ReportType.TrendSummary:
+                    case ReportType.REPORT_TYPE_TREND_SUMMARY:
                         _availableReportsForPrinting[PrintedReportType.TrendSummary] = true;
                         break;
-                    case ReportType.DP_TrueCprReport:
+                    case ReportType.REPORT_TYPE_TRUE_CPR:
                         _availableReportsForPrinting[PrintedReportType.TrueCPR] = true;
                         break;
                 }

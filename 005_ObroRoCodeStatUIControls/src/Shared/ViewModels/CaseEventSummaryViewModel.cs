@@ -212,7 +212,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
                 return _eventEntity.ReportBindings.Any(id =>
                 {
                     ReportType reportType = owningDpr.Reports.ById(id).Type;
-                    return reportType != ReportType.CPRReport &&
+                    return reportType != ReportType.REPORT_TYPE_TRUE_CPR &&
                            reportType.IsDrawable();
                 });
             }
@@ -230,7 +230,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
                 }
 
                 // True when the event is bound to a CPR report of its owning record.
-                return _eventEntity.ReportBindings.Any(id => owningDpr.Reports.ById(id).Type == ReportType.CPRReport);
+                return _eventEntity.ReportBindings.Any(id => owningDpr.Reports.ById(id).Type == ReportType.REPORT_TYPE_TRUE_CPR);
             }
         }
 

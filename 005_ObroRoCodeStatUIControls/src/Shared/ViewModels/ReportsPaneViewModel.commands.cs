@@ -114,10 +114,10 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
             // from it.
             CprAlgorithm.RecalculateCPRData(mergedReport, 1, false, false, true, true, false);
             var mergedReportViewModel = new ReportSummaryViewModel(mergedReport);
-            // The merged report goes right after the selected ecgSummary report, or after the
-            // second one if the first is not ecgSummary. For example, an ecgSummary at index 3
+            // The merged report goes right after the selected REPORT_TYPE_CONTINUOUS_COMPLETE report, or after the
+            // second one if the first is not REPORT_TYPE_CONTINUOUS_COMPLETE. For example, a REPORT_TYPE_CONTINUOUS_COMPLETE at index 3
             // puts the merged report at 4.
-            var indexOfInsertion = _reportViewModels.IndexOf(reportViewModels[0].ReportEntity.Type == Interop.LifenetInterfaceDefs.ReportType.ecgSummary ? reportViewModels[0] : reportViewModels[1]) + 1;
+            var indexOfInsertion = _reportViewModels.IndexOf(reportViewModels[0].ReportEntity.Type == Interop.LifenetInterfaceDefs.ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE ? reportViewModels[0] : reportViewModels[1]) + 1;
             _reportViewModels.Insert(indexOfInsertion, mergedReportViewModel);
             _selectedReports.Clear();
             _selectedReports.Add(mergedReportViewModel);

@@ -114,7 +114,7 @@ namespace ObroRo.CodeStat.CprAnalysis.Algorithm.Impedance
 
                 // Only the first power-on event counts, and never when a forced time was given. A
                 // value set by an earlier call is kept.
-                if (loaderEvent.EventType == EventType.EVENT_POWER_ON && PowerOn == DateTime.MinValue && forcedPowerOnTime == DateTime.MinValue)
+                if (loaderEvent.EventType == EventType.eSYSALIOPwrOn && PowerOn == DateTime.MinValue && forcedPowerOnTime == DateTime.MinValue)
                 {
                     PowerOn = loaderEvent.DateTime;
                 }

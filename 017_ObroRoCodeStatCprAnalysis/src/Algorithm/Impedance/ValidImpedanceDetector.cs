@@ -126,9 +126,9 @@ namespace ObroRo.CodeStat.CprAnalysis.Algorithm.Impedance
             // Any other report type throws before the report is read further.
             switch (reportType)
             {
-                case ReportType.eExternalizeReport:
-                case ReportType.eExternalizeReportConfig1:
-                case ReportType.eTransferReport:
+                case ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE:
+                case ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY:
+                case ReportType.REPORT_TYPE_TYPE85:
                     break;
                 default:
                     throw new ImpedanceDataException(String.Format(NonLocalizableStrings.ErrorImpedanceReportType, reportType));
@@ -159,7 +159,7 @@ namespace ObroRo.CodeStat.CprAnalysis.Algorithm.Impedance
                     {
                         // Get the sample rate of the first lead
                         IWaveform waveform = null;
-                        if (waveforms.FindLead(mapping.LeadID, ref waveform))
+                        if (waveforms.FindLead(mapping.LeadID, out waveform))
                         {
                             // SampleRate is divided by 1000 here and in InitEcgArray, so both
                             // rates share one scale.
@@ -211,7 +211,7 @@ namespace ObroRo.CodeStat.CprAnalysis.Algorithm.Impedance
                 {
                     // Find the waveform
                     IWaveform waveform = null;
-                    var found = waveforms.FindLead(mapping2.LeadID, ref waveform);
+                    var found = waveforms.FindLead(mapping2.LeadID, out waveform);
                     if (!found)
                     {
                         throw new ImpedanceDataException(String.Format(NonLocalizableStrings.ErrorWaveformNotFound, mapping2.LeadID));
@@ -282,7 +282,7 @@ namespace ObroRo.CodeStat.CprAnalysis.Algorithm.Impedance
 
                 // See what lead we have that matches the current mapping and resample the segment to match the sample 
                 // rate of the paddles
-                if (waveforms.FindLead(mapping.LeadID, ref waveform))
+                if (waveforms.FindLead(mapping.LeadID, out waveform))
                 {
                     var sampleRate = waveform.SampleRate / 1000.0;
                     // The start is rescaled to the paddles rate but the length is not. For

@@ -32,7 +32,7 @@ namespace ObroRo.LifeNetLpCr2ToDevObj.NodeParsers.EventData
 					Energy energy = new Energy();
 					energy.Parse(xmlReader);
 					// Energy is narrowed to short.
-					_event.AddValue(EventValue.DefibEnergy, (short) energy.Value);
+					_event.AddValue(EventValue.EV_DEFIB_ENERGY, (short) energy.Value);
 					return true;
 				case "SampleNumberPostShockStart":
 					// Narrowed from long to int. In an unchecked context, values above

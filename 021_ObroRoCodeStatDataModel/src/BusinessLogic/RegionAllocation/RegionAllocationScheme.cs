@@ -33,7 +33,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic.RegionAllocation
             var generalFeatureInfo = ObroRo.CSS.ToolBox.ServiceLocator.ApplicationWideServices
                 .Lookup <ObroRo.CSS.ToolBox.ServiceLocator.Abstract.IConfigurationService>().Configuration
                 .FeatureSpecificSettings.FeatureInfo;
-            var displayWaveforms = generalFeatureInfo.FeatureKeyInfo.IsEnabled(Common.FeatureKey.Abstract.TraitTypeEnum.USER_DISPLAY_WAVEFORMS);
+            var displayWaveforms = generalFeatureInfo.FeatureKeyInfo.IsEnabled(Common.FeatureKey.Abstract.TraitTypeEnum.ImpedanceViewing);
 
             // Within each case, every device number and every region is added at most once, so
             // lookups work unambiguously in both directions.

@@ -7,7 +7,6 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic.RegionAllocation
     using System.Runtime.InteropServices;
     using ObroRo.CodeStatDataModel.Entities.Enumerations;
     using ObroRo.CodeStatDataModel.Utils;
-    using ObroRo.CodeStatDataModel.Utils.Diagnostics;
     using ObroRo.CSS.ToolBox.Localization;
 
     /// <summary>

@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
-using ObroRo.CodeStatDataModel.Interop.CprAnalysis;
 using ObroRo.CodeStatDataModel.Utils.Attributes;
 using ObroRo.Interop.CprAnalysis;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using ObroRo.CodeStatDataModel.Abstract;
 
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Utils;

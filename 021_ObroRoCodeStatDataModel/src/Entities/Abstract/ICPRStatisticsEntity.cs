@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
-using ObroRo.CodeStatDataModel.Interop.CprAnalysis;
-using ObroRo.CodeStatDataModel.Interop.LifenetInterfaceDefs;
-using ObroRo.Interop.ComTypes;
+using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.Interop.CprAnalysis;
 using ObroRo.Interop.LifenetInterfaceDefs;
 
@@ -29,7 +27,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Abstract
         /// <summary>
         /// Gets the enumeration value of the type of statistics,
         /// i.e. whether statistics was calculated in 
-        /// <see cref="CPRReportType.ByCPRPeriod"/> mode or not.
+        /// <see cref="CPRReportType.ByPeriod"/> mode or not.
         /// </summary>
         [EntityProperty(EntityPropertyCategory.Calculated)]
         CPRReportType StatisticsType { get; }

@@ -15,7 +15,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Abstract {
     [Guid("75F75901-3670-4F18-8BC7-5C396E6A3B05")]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     [ComVisible(true)]
-    public interface ICaseAttachmentList : ITrackableCollection<ICaseAttachmentEntity>
+    public interface ICaseAttachmentList : ITrackableCollection<ICaseAttachmentEntity>, IEntityCollection<ICaseAttachmentEntity>
     {
         /// <summary>
         /// DispId -4 is the COM new-enum id, so for-each loops in automation clients use this

@@ -16,7 +16,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Abstract
     [Guid("824FE256-8D3B-470F-8B55-FD7C62F89F93")]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     [ComVisible(true)]
-    public interface ICaseCommentList : ITrackableCollection<ICaseCommentEntity>
+    public interface ICaseCommentList : ITrackableCollection<ICaseCommentEntity>, IEntityCollection<ICaseCommentEntity>
     {
         /// <summary>
         /// DispId -4 marks the enumerator and DispId 0 below marks the default indexer.

@@ -19,7 +19,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Abstract {
     [Guid("D5EE5B30-47EC-4D8F-834B-6E21AB374E9D")]
     [ComVisible(true)]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    public interface ICaseEventList : ITrackableCollection<ICaseEventEntity>
+    public interface ICaseEventList : ITrackableCollection<ICaseEventEntity>, IEntityCollection<ICaseEventEntity>
     {
 
         [DispId(-4)]

@@ -17,7 +17,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Abstract
    [Guid("61D896FA-566B-486E-B155-097CBF92C2CB")]
    [ComVisible(true)]
    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-   public interface IEventValueList : ITrackableCollection<IEventValueEntity>
+   public interface IEventValueList : ITrackableCollection<IEventValueEntity>, IEntityCollection<IEventValueEntity>
    {
       /// <summary>
       /// DISPID_NEWENUM, so For Each works in COM clients.

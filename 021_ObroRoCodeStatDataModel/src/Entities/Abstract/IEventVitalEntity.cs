@@ -16,7 +16,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Abstract
    [Guid("9AA3CA3F-B169-47AE-9F5A-EE797EF25390")]
    [ComVisible(true)]
    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-   public interface IEventVitalList : ITrackableCollection<IEventVitalEntity>
+   public interface IEventVitalList : ITrackableCollection<IEventVitalEntity>, IEntityCollection<IEventVitalEntity>
    {
       /// <summary>
       /// DISPID_NEWENUM, so For Each works in COM clients.

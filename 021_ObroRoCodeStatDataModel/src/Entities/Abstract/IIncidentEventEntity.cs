@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
-using ObroRo.CodeStatDataModel.Interfaces;
 using ObroRo.CodeStatDataModel.Utils.Attributes;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ReferenceId = ObroRo.CodeStatDataModel.Entities.Structures.ReferencingEntityId;
@@ -18,7 +17,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Abstract
    [Guid("49380B7C-5B83-43DE-B6B4-CB8ABA2815FA")]
    [ComVisible(true)]
    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-   public interface IIncidentEventList : ITrackableCollection<IIncidentEventEntity>
+   public interface IIncidentEventList : ITrackableCollection<IIncidentEventEntity>, IEntityCollection<IIncidentEventEntity>
    {
       [DispId(-4)]
       new IEnumerator GetEnumerator();

@@ -6,13 +6,9 @@ using System.Runtime.Remoting.Messaging;
 using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
-using ObroRo.CodeStatDataModel.Iterators;
 using ObroRo.CodeStatDataModel.Utils;
 using ObroRo.CodeStatDataModel.Utils.Attributes;
-using ObroRo.CodeStatDataModel.Utils.COMAdapters;
 using ObroRo.Interop.LifenetInterfaceDefs;
-using ObroRo.CodeStatDataModel.Structure;
-using ObroRo.CodeStatDataModel.Utils.ConfigurationBackup;
 
 namespace ObroRo.CodeStatDataModel.Entities.Abstract
 {

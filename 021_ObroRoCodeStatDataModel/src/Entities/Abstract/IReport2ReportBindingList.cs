@@ -7,8 +7,6 @@ using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.CodeStatDataModel.Utils.Attributes;
 using System.Runtime.InteropServices;
-using ObroRo.CodeStatDataModel.Structure;
-using ObroRo.CodeStatDataModel.Utils.ConfigurationBackup;
 
 namespace ObroRo.CodeStatDataModel.Entities.Abstract
 {

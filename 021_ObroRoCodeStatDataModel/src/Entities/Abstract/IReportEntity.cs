@@ -8,8 +8,6 @@ using ObroRo.CodeStatDataModel.Utils.ReferenceManager;
 using ObroRo.CodeStatDataModel.Utils.ReferenceManager.COMAdapters;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using System;
-using ObroRo.CodeStatDataModel.Structure;
-using ObroRo.CodeStatDataModel.Utils.ConfigurationBackup;
 
 
 namespace ObroRo.CodeStatDataModel.Entities.Abstract

@@ -7,8 +7,6 @@ using ObroRo.CodeStatDataModel.Utils.Attributes;
 using System.Runtime.InteropServices;
 using System.Diagnostics.CodeAnalysis;
 using ObroRo.Interop.LifenetInterfaceDefs;
-using ObroRo.CodeStatDataModel.Structure;
-using ObroRo.CodeStatDataModel.Utils.ConfigurationBackup;
 
 namespace ObroRo.CodeStatDataModel.Entities.Abstract
 {

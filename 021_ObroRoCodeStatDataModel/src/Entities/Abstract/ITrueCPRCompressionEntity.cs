@@ -7,7 +7,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Abstract
     /// <summary>
     /// Only DeletedByUser can change after creation; the measured values are read-only.
     /// </summary>
-    public interface ITrueCPRCompressionEntity : IWritableEntity
+    public interface ITrueCPRCompressionEntity : IWritableEntity, IEntityWithId
     {
         /// <summary>
         /// The copy takes the given CPR data as its parent.

@@ -38,8 +38,8 @@ namespace ObroRo.CodeStatDataModel.Entities.ConfigurationEntities
         public SelectionItemList(IEntityTreeManager entityTreeManager, SelectionItemCategory category)
             : base(entityTreeManager, item => item.Text, KeyComparer)
         {
-            // Every list belongs to one concrete category, and Unknown is rejected.
-            if (category == SelectionItemCategory.Unknown) throw new ArgumentOutOfRangeException("category");
+            // Every list belongs to one concrete category, and None is rejected.
+            if (category == SelectionItemCategory.None) throw new ArgumentOutOfRangeException("category");
 
             _category = category;
         }

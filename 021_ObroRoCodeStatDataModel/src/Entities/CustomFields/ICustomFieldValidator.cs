@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using ObroRo.CodeStatDataModel.Ids.Interfaces;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 
 

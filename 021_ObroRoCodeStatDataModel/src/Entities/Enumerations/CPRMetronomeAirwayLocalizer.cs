@@ -1,7 +1,6 @@
 namespace ObroRo.CodeStatDataModel.Entities.Enumerations
 {
     using ObroRo.CodeStatDataModel.Resources;
-    using ObroRo.CSS.ToolBox.Globalization.Extensions;
     using ObroRo.CSS.ToolBox.Localization;
 
     /// <summary>

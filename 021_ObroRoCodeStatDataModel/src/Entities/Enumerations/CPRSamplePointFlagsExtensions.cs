@@ -16,7 +16,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         {
             // ValidDataState is one bit tested on its own, so the event-type bits in the same
             // value do not affect the result.
-            return (flags & CPRSamplePointFlags.ValidDataState) != 0;
+            return (flags & CPRSamplePointFlags.ValidDataStateFlag) != 0;
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         /// <returns>True if the cprPrompted flag is present.</returns>
         public static bool IsCPRPrompted(this CPRSamplePointFlags flags)
         {
-            return (flags & CPRSamplePointFlags.CPRPrompted) != 0;
+            return (flags & CPRSamplePointFlags.CPRPromptedFlag) != 0;
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         {
             // The masked bits are cast without a shift, so CPREventCType constants must be defined
             // at the same bit positions as EventCMask.
-            return (CPREventCType)(flags & CPRSamplePointFlags.EventCMask);
+            return (CPREventCType)(flags & CPRSamplePointFlags.EventCTypeMask);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         {
             // Bits outside EventCMask are kept as they were, and any bits of eventType outside the
             // mask are dropped, so a new c-type cannot disturb the v-type or the other flags.
-            return (CPRSamplePointFlags)((flags & ~CPRSamplePointFlags.EventCMask) | ((CPRSamplePointFlags)eventType & CPRSamplePointFlags.EventCMask));
+            return (CPRSamplePointFlags)((flags & ~CPRSamplePointFlags.EventCTypeMask) | ((CPRSamplePointFlags)eventType & CPRSamplePointFlags.EventCTypeMask));
         }
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         {
             // As with the c-type, CPREventVType constants must sit at the bit positions of
             // EventVMask, because no shift is applied.
-            return (CPREventVType)(flags & CPRSamplePointFlags.EventVMask);
+            return (CPREventVType)(flags & CPRSamplePointFlags.EventVTypeMask);
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         /// <returns>The copy of the given flags with changed event v-type.</returns>
         public static CPRSamplePointFlags GetCopyWithChangedVType(this CPRSamplePointFlags flags, CPREventVType eventType)
         {
-            return (CPRSamplePointFlags)((flags & ~CPRSamplePointFlags.EventVMask) | ((CPRSamplePointFlags)eventType & CPRSamplePointFlags.EventVMask));
+            return (CPRSamplePointFlags)((flags & ~CPRSamplePointFlags.EventVTypeMask) | ((CPRSamplePointFlags)eventType & CPRSamplePointFlags.EventVTypeMask));
         }
 
         /// <summary>
@@ -108,12 +108,12 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
             CPRSamplePointFlags flags = CPRSamplePointFlags.Empty;
 
             // The literal 0 converts to the enum implicitly, so a false argument adds no bit.
-            flags |= validDataState ? CPRSamplePointFlags.ValidDataState : 0;
-            flags |= cprPrompted ? CPRSamplePointFlags.CPRPrompted : 0;
+            flags |= validDataState ? CPRSamplePointFlags.ValidDataStateFlag : 0;
+            flags |= cprPrompted ? CPRSamplePointFlags.CPRPromptedFlag : 0;
             // Masking stops an out-of-range event type from setting bits that belong to the other
             // fields.
-            flags |= (CPRSamplePointFlags)eventCType & CPRSamplePointFlags.EventCMask;
-            flags |= (CPRSamplePointFlags)eventVType & CPRSamplePointFlags.EventVMask;
+            flags |= (CPRSamplePointFlags)eventCType & CPRSamplePointFlags.EventCTypeMask;
+            flags |= (CPRSamplePointFlags)eventVType & CPRSamplePointFlags.EventVTypeMask;
 
             return flags;
         }

@@ -80,7 +80,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         /// <summary>
         /// Converts a string to a DeviceModel enum value
         /// </summary>
-        public static DeviceModel GetDeviceModelFromString(string deviceModel)
+        public static DeviceModel GetDeviceModelFromString(this string deviceModel)
         {
             // Null becomes empty and whitespace is trimmed, so " lp15 " parses as LP15.
             deviceModel = (deviceModel ?? string.Empty).Trim();

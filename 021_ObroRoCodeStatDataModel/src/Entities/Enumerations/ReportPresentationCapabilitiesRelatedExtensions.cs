@@ -15,34 +15,34 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         {
             switch (reportType)
             {
-                case ReportType.Unknown:
-                case ReportType.CprMetrics:
+                case ReportType.None:
+                case ReportType.REPORT_TYPE_AUDIT:
                     return ReportPresentationCapabilities.None;
 
-                case ReportType.AED30Statistics:
-                case ReportType.AED50Statistics:
-                case ReportType.DSCMenu:
-                case ReportType.RescueCodeSData:
-                case ReportType.DSCChecks:
-                case ReportType.CDOMenu:
-                case ReportType.DSCDefibrillations:
-                case ReportType.DSCDefibrillationsSummary:
-                case ReportType.DSCEShocksSummary:
-                case ReportType.CPRTransAndPerfSummary:
-                case ReportType.CPRTransAndPerfDetails:
-                case ReportType.CDOChecks:
-                case ReportType.ShockDelivery:
-                case ReportType.CDODefibrillations:
-                case ReportType.CprAnalysis:
+                case ReportType.REPORT_TYPE_SHOCK:
+                case ReportType.REPORT_TYPE_PACE:
+                case ReportType.REPORT_TYPE_ANALYSIS:
+                case ReportType.REPORT_TYPE_CHECK_PATIENT:
+                case ReportType.REPORT_TYPE_ALARM:
+                case ReportType.REPORT_TYPE_STANDARD:
+                case ReportType.REPORT_TYPE_PRINTER:
+                case ReportType.REPORT_TYPE_ANNOTATION:
+                case ReportType.REPORT_TYPE_INITIAL_RHYTHM:
+                case ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY:
+                case ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE:
+                case ReportType.REPORT_TYPE_ANALYSIS_END:
+                case ReportType.REPORT_TYPE_TWELVE_LEAD:
+                case ReportType.REPORT_TYPE_TRUE_CPR:
+                case ReportType.REPORT_TYPE_TREND_SUMMARY:
                     return ReportPresentationCapabilities.PrintAndDraw;
 
-                case ReportType.EventReview:
-                case ReportType.ServiceReview:
+                case ReportType.REPORT_TYPE_TEST_LOG:
+                case ReportType.REPORT_TYPE_TRUE_CPR_SYSTEM:
                     return ReportPresentationCapabilities.PrintOnly;
 
-                // The configuration is read on every call, so ContinuousCPR follows the current
+                // The configuration is read on every call, so REPORT_TYPE_TYPE85 follows the current
                 // ZEnable setting instead of a value fixed at startup.
-                case ReportType.ContinuousCPR:
+                case ReportType.REPORT_TYPE_TYPE85:
                     return ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.DeviceReportSettings.ContinuousViewerConfig.ZEnable
                                ? ReportPresentationCapabilities.PrintAndDraw
                                : ReportPresentationCapabilities.None;

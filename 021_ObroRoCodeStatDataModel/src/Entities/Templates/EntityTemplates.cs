@@ -209,22 +209,22 @@ namespace ObroRo.CodeStatDataModel.Entities.Templates
             };
 
             var drug = new EventEntityTemplate(
-                EventCategory.Drug,
+                EventCategory.Medication,
                 drugValues);
             
             var shock = new EventEntityTemplate(
-                EventCategory.Intervention,
+                EventCategory.Procedure,
                 new[]
                 {
                     CreateEntry(EventValue.Int32_2820, false, EventValueDataType.Int32, label: LocalizableEventRelatedStrings.EventValueLabelNumberOfAttempts)
                 });
             
-            // The category is Drug, and the route and dosage entries match drugValues. Unlike
-            // drug, this template passes AllowedStorages.AllStorages, and it builds its own entry
+            // The category is Medication, and the route and dosage entries match drugValues. Unlike
+            // drug, this template passes AllowedStorages.Any, and it builds its own entry
             // instances rather than reusing drugValues. Only key 51148 maps to it.
             var intervention = new EventEntityTemplate(
-                EventCategory.Drug,
-                AllowedStorages.AllStorages,
+                EventCategory.Medication,
+                AllowedStorages.Any,
                 new[]
                 {
                     CreateEntry(EventValue.String2819, false, EventValueDataType.String, label: LocalizableEventRelatedStrings.EventValueLabelRoute),
@@ -232,10 +232,10 @@ namespace ObroRo.CodeStatDataModel.Entities.Templates
                 });
 
             // Same single attempts entry and category as shock, but created with
-            // AllowedStorages.AllStorages. The keys that map here differ from those of shock.
+            // AllowedStorages.Any. The keys that map here differ from those of shock.
             var vitalSetInterventions = new EventEntityTemplate(
-                EventCategory.Intervention,
-                AllowedStorages.AllStorages,
+                EventCategory.Procedure,
+                AllowedStorages.Any,
                 new[]
                 {
                     CreateEntry(EventValue.Int32_2820, false, EventValueDataType.Int32, label: LocalizableEventRelatedStrings.EventValueLabelNumberOfAttempts)
@@ -338,7 +338,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Templates
             // The value comes from the Vehicle selection list, and AllowAnyValues also accepts
             // entries outside that list.
             var presetSelected = new EventEntityTemplate(
-                EventCategory.CaseInformation,
+                EventCategory.Transport,
                 new[]
                 {
                     CreateEntry(EventValue.String0B00, false, EventValueDataType.String, SelectionItemCategory.Vehicle, AllowedValues.AllowAnyValues)
@@ -347,7 +347,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Templates
             // The value comes from the Destination selection list, and AllowAnyValues also accepts
             // entries outside that list.
             var sceneSelected = new EventEntityTemplate(
-                EventCategory.CaseInformation,
+                EventCategory.Transport,
                 new[]
                 {
                     CreateEntry(EventValue.String0B01, false, EventValueDataType.String, SelectionItemCategory.Destination, AllowedValues.AllowAnyValues)
@@ -430,7 +430,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Templates
             // Unlike shockDelivery, the energy entry here passes false and carries an explicit
             // label.
             var TPMode = new EventEntityTemplate(
-                EventCategory.Intervention,
+                EventCategory.Procedure,
                 new[]
                 {
                     CreateEntry<ShockEnergy>(EventValue.Int32_0000, false, EventValueDataType.Int32, energyValue=>ShockEnergyExtensions.ToLocalizedString(energyValue), LocalizableEventRelatedStrings.EventValueLabelEnergyValue)
@@ -439,7 +439,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Templates
             // A single free-text annotation backed by the UserAnnotation selection list. It passes
             // false for isProtected.
             var TPVoiceAnnotation = new EventEntityTemplate(
-                EventCategory.Annotation,
+                EventCategory.UserAnnotation,
                 new[]
                 {
                     CreateEntry(EventValue.String0500, false, EventValueDataType.String, SelectionItemCategory.UserAnnotation, AllowedValues.AllowAnyValues, LocalizableEventRelatedStrings.EventValueLabelUserAnnotation)
@@ -449,7 +449,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Templates
             // so the stored value must unbox as EventCPRMeaning. The next two entries take their
             // values from their own SelectionItemCategory lists and accept any value.
             var CPREvent = new EventEntityTemplate(
-                EventCategory.CPR,
+                EventCategory.CPRAnnotation,
                 new[]
                 {
                     CreateEntry<EventCPRMeaning>(EventValue.String0500, false, EventValueDataType.String, e => e.ToLocalizedString(), LocalizableEventRelatedStrings.EventValueLabelCPRAnnotation),

@@ -27,10 +27,26 @@ namespace ObroRo.CodeStatDataModel.Entities.Templates
             DataType = dataType;
             // A null label becomes an empty string, so consumers never see null.
             Label = label ?? string.Empty;
-            // No constructor argument sets these two. Every template starts with no selection
-            // category and with any value allowed.
+            // No argument of this constructor sets these two. A template made by it has no
+            // selection category and allows any value.
             SelectionItemCategory = SelectionItemCategory.None;
             AllowedValues = AllowedValues.AllowAnyValues;
+        }
+
+        public EventValueEntityTemplate(EventValue valueType, bool isProtected, EventValueDataType dataType,
+            Type enumerationType, Func<object, string> enumerationToLocalizedStringConverter, string label = null)
+            : this(valueType, isProtected, dataType, EventValueUnits.Unknown, label)
+        {
+            EnumerationType = enumerationType;
+            EnumerationToLocalizedStringConverter = enumerationToLocalizedStringConverter;
+        }
+
+        public EventValueEntityTemplate(EventValue valueType, bool isProtected, EventValueDataType dataType,
+            SelectionItemCategory selectionItemCategory, AllowedValues allowedValues, string label = null)
+            : this(valueType, isProtected, dataType, EventValueUnits.Unknown, label)
+        {
+            SelectionItemCategory = selectionItemCategory;
+            AllowedValues = allowedValues;
         }
 
         #endregion Constructors

@@ -76,9 +76,9 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			// the title section with zero height, and Measure sizes it. For those three it gets
 			// its own band under a second rule, at least .2 high, with the text centred
 			// vertically.
-			if (deviceReportHeader.ReportType != ReportType.EVT_ShortEventReport &&
-				deviceReportHeader.ReportType != ReportType.EVT_LongEventReport &&
-				deviceReportHeader.ReportType != ReportType.MFG_SelfCheckReport)
+			if (deviceReportHeader.ReportType != ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY &&
+				deviceReportHeader.ReportType != ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE &&
+				deviceReportHeader.ReportType != ReportType.REPORT_TYPE_TRUE_CPR_SYSTEM)
 			{
 				timeAdjustmentLabel.Location = titleSection.Location;
 				timeAdjustmentLabel.Size = new SizeF(titleSection.Size.Width, 0);
@@ -105,7 +105,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 		{
 			// TrueCPR reports get a two-row table with no configuration field. Every other report
 			// type uses the three-row layout.
-			if (deviceDataHeader.ReportType == ReportType.EVT_TrueCPR)
+			if (deviceDataHeader.ReportType == ReportType.REPORT_TYPE_TRUE_CPR)
 			{
 				return CreateTrueCPRDeviceDataSection(deviceDataHeader, location, width);
 			}
@@ -176,8 +176,8 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 		/// <returns>Report header section render object.</returns>
 		static DocumentSection CreateReportHeaderSection(IDeviceReportHeader data, PointF location, float width)
 		{
-			var isEcgSection = data.ReportType == ReportType.EVT_ShortEventReport ||
-							   data.ReportType == ReportType.EVT_LongEventReport;
+			var isEcgSection = data.ReportType == ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY ||
+							   data.ReportType == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE;
 
 			var isVisible4CShow = !String.IsNullOrEmpty(data.PaddlesFrequency) && isEcgSection;
 			var isVisible16CShow = !String.IsNullOrEmpty(data.ECGFrequency) && isEcgSection;
@@ -195,7 +195,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			SetTableField(reportHeaderTable, 2, 0, data.PatientNameLabel, data.PatientName);
 			SetTableField(reportHeaderTable, 3, 0, data.PowerOnLabel, data.PowerOn);
 			// Speed/size is hidden only on the test log report.
-			SetTableField(reportHeaderTable, 4, 0, data.SpeedSizeLabel, data.SpeedSize, data.ReportType != ReportType.MFG_TestLogReport);
+			SetTableField(reportHeaderTable, 4, 0, data.SpeedSizeLabel, data.SpeedSize, data.ReportType != ReportType.REPORT_TYPE_TEST_LOG);
 			// Row 5 shows the paddles frequency when there is one, otherwise the ECG frequency.
 			// For event reports with both set, row 5 holds paddles and row 6 holds ECG. With only
 			// ECG set, row 5 holds ECG and row 6 is hidden. For any other report type both rows

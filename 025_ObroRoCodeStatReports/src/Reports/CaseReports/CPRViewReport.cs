@@ -31,7 +31,7 @@ namespace ObroRo.CodeStat.Reports.Reports.CaseReports
         public Boolean PrintFooter { get; private set; }
 
         /// <summary>
-        /// Returns a configured viewer for the report type. Any type other than OneMinute or
+        /// Returns a configured viewer for the report type. Any type other than ByMinute or
         /// Interval throws ArgumentOutOfRangeException.
         /// </summary>
         private ICPRView GetCPRView(ICPRViewReportConfiguration reportConfiguration)
@@ -39,10 +39,10 @@ namespace ObroRo.CodeStat.Reports.Reports.CaseReports
             ICPRView cprView;
             switch (reportConfiguration.ReportType)
             {
-                case CPRReportType.OneMinute:
+                case CPRReportType.ByMinute:
                     cprView = new CPRViewOneMinuteClass();
                     break;
-                case CPRReportType.Interval:
+                case CPRReportType.ByPeriod:
                     cprView = new CPRViewIntervalsClass();
                     break;
                 default:
@@ -113,13 +113,13 @@ namespace ObroRo.CodeStat.Reports.Reports.CaseReports
         protected override string GetReportCaption()
         {
             // Every type except Interval gets the per-minute caption.
-            return _viewReportData.ReportConfiguration.ReportType != CPRReportType.Interval ? Resources.LocalizableStrings.CprReportMinuteHeader : Resources.LocalizableStrings.CprReportPeriodHeader;
+            return _viewReportData.ReportConfiguration.ReportType != CPRReportType.ByPeriod ? Resources.LocalizableStrings.CprReportMinuteHeader : Resources.LocalizableStrings.CprReportPeriodHeader;
         }
 
         protected override void PrepareDocument(System.Drawing.Printing.PrintDocument printDocument)
         {
             // Interval reports print in landscape. Orientation is set before the base call runs.
-            printDocument.PrinterSettings.DefaultPageSettings.Landscape = _viewReportData.ReportConfiguration.ReportType == CPRReportType.Interval;
+            printDocument.PrinterSettings.DefaultPageSettings.Landscape = _viewReportData.ReportConfiguration.ReportType == CPRReportType.ByPeriod;
             base.PrepareDocument(printDocument);
         }
 
@@ -199,7 +199,7 @@ namespace ObroRo.CodeStat.Reports.Reports.CaseReports
         /// </summary>
         private static Single GetReportWidth(CPRReportType cprReportType)
         {
-            if (cprReportType == CPRReportType.Interval) return 10.23622f;
+            if (cprReportType == CPRReportType.ByPeriod) return 10.23622f;
             return 7.874016f;
         }
 

@@ -136,7 +136,7 @@ namespace ObroRo.CodeStat.Reports.Reports.CaseReports
 		/// </summary>
 		public static Report Create(IDeviceReportData dataSource)
 		{
-			if (dataSource.ReportConfiguration.DeviceReportType == LNPrintedReportType.TestLog)
+			if (dataSource.ReportConfiguration.DeviceReportType == LNPrintedReportType.LN_TESTLOG_REPORTS)
 			{
 				return new TestLogReport(dataSource);
 			}
@@ -185,7 +185,7 @@ namespace ObroRo.CodeStat.Reports.Reports.CaseReports
 		{
 			// TrueCPR test logs always print portrait, while others follow the ShowService
 			// setting. Orientation is set before base preparation.
-			if (_reportData.ReportEntity.Type != ReportType.EVT_TrueCPR)
+			if (_reportData.ReportEntity.Type != ReportType.REPORT_TYPE_TRUE_CPR)
 			{
 				printDocument.PrinterSettings.DefaultPageSettings.Landscape =
 					ApplicationWideServices.Lookup<CSS.ToolBox.ServiceLocator.Abstract.IConfigurationService>()
@@ -223,9 +223,9 @@ namespace ObroRo.CodeStat.Reports.Reports.CaseReports
 
 			var reportType = _reportData.ReportEntity.Type;
 
-			if (reportType == ReportType.EVT_ShortEventReport || reportType == ReportType.EVT_LongEventReport || reportType == ReportType.M12ECGandPads || reportType == ReportType.MFG_SelfCheckReport)
+			if (reportType == ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY || reportType == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE || reportType == ReportType.REPORT_TYPE_TWELVE_LEAD || reportType == ReportType.REPORT_TYPE_TRUE_CPR_SYSTEM)
 			{
-				if (reportType == ReportType.M12ECGandPads)
+				if (reportType == ReportType.REPORT_TYPE_TWELVE_LEAD)
 				{
 					SetPrintReportHeader(false);
 				}

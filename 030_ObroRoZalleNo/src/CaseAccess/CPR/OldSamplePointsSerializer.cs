@@ -113,12 +113,12 @@ namespace ObroRo.ZalleNo.CaseAccess.CPR
 
                 if ((promptedCPRTimeData[byteNumber] & bitMask) != 0)
                 {
-                    _samplePoints[index] |= CPRSamplePointFlags.PromptedCPRTime; 
+                    _samplePoints[index] |= CPRSamplePointFlags.CPRPromptedFlag; 
                 }
 
                 if ((validDataStateData[byteNumber] & bitMask) != 0)
                 {
-                    _samplePoints[index] |= CPRSamplePointFlags.ValidDataState; 
+                    _samplePoints[index] |= CPRSamplePointFlags.ValidDataStateFlag; 
                 }
             }
 

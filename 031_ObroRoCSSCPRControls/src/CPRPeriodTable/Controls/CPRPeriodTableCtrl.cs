@@ -29,7 +29,7 @@ namespace ObroRo.CSS.CPRControls.CPRPeriodTable.Controls
         private const int GridRightBorderWidth = 1;
 
         private TimeSpan _timeAdjustment = TimeSpan.FromTicks(0);
-        private DisplayTimeMode _timeDisplayMode = DisplayTimeMode.Clock;
+        private DisplayTimeMode _timeDisplayMode = DisplayTimeMode.DisplayTimeActualTime;
         
         /// <param name="position">Position that was clicked.</param>
         public delegate void NavigateDelegate(DateTime position);
@@ -435,7 +435,7 @@ namespace ObroRo.CSS.CPRControls.CPRPeriodTable.Controls
 
         /// <summary>
         /// Only DisplayTime is rewritten and Time is left as it is, so switching modes or
-        /// adjustments can be repeated. Clock mode adds the time adjustment. TimeSinceBOS ignores
+        /// adjustments can be repeated. Clock mode adds the time adjustment. DisplayTimeElapsedTime ignores
         /// the adjustment and measures from BOSDate, so a Time of 10:05:00 with BOSDate 10:00:00
         /// shows five minutes. Any other mode leaves DisplayTime unchanged.
         /// </summary>
@@ -446,12 +446,12 @@ namespace ObroRo.CSS.CPRControls.CPRPeriodTable.Controls
                 TimeValue timeValue = (TimeValue)cell.Value;
                 switch (_timeDisplayMode)
                 {
-                    case DisplayTimeMode.Clock:
+                    case DisplayTimeMode.DisplayTimeActualTime:
                         {
                             timeValue.DisplayTime = TimeUtils.TimeToString(timeValue.Time + _timeAdjustment);
                             break;
                         }
-                    case DisplayTimeMode.TimeSinceBOS:
+                    case DisplayTimeMode.DisplayTimeElapsedTime:
                         {
                             TimeSpan t = timeValue.Time - _bosDate;
                             timeValue.DisplayTime = TimeUtils.TimeSpanToString(t);

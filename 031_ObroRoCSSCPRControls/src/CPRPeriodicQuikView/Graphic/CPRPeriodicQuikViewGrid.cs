@@ -154,7 +154,7 @@ namespace ObroRo.CSS.CPRControls.CPRPeriodicQuikView.Graphic
     /// </summary>
     private int _visibleLineCount;
 
-    private DisplayTimeMode _timeDisplayMode = DisplayTimeMode.RelativeTimeMode;
+    private DisplayTimeMode _timeDisplayMode = DisplayTimeMode.DisplayTimeElapsedTime;
 
     #endregion Fields
 
@@ -431,7 +431,7 @@ namespace ObroRo.CSS.CPRControls.CPRPeriodicQuikView.Graphic
       set
       {
         // The value is in OLE-style days: one hour is 1/24 ≈ 0.0416667. It is applied only in
-        // AbsoluteDeviceTimeMode.
+        // DisplayTimeActualTime.
         this._timeAdjustment = TimeSpan.FromDays(value);
         RefreshLayout(false);
       }
@@ -589,7 +589,7 @@ namespace ObroRo.CSS.CPRControls.CPRPeriodicQuikView.Graphic
           if (period.VisibleLines.Count <= 0)
             continue;
 
-          if (period.Shading == CPRViewPeriodShading.CPR_QUIK_VIEW_PERIOD_SHADE)
+          if (period.Shading == CPRViewPeriodShading.CPRShadeAlternate)
           {
             // Shading starts at x 0, so it also covers the period-number and row-header columns.
             gr.FillRectangle(
@@ -650,9 +650,9 @@ namespace ObroRo.CSS.CPRControls.CPRPeriodicQuikView.Graphic
       // from _timeLineZeroTime. Any other mode throws.
       switch (this._timeDisplayMode)
       {
-        case DisplayTimeMode.AbsoluteDeviceTimeMode:
+        case DisplayTimeMode.DisplayTimeActualTime:
           return TimeUtils.TimeToString(time + this._timeAdjustment);
-        case DisplayTimeMode.RelativeTimeMode:
+        case DisplayTimeMode.DisplayTimeElapsedTime:
            TimeSpan timeSpan = time - this._timeLineZeroTime;  
            return TimeUtils.TimeSpanToString(timeSpan);
         default:

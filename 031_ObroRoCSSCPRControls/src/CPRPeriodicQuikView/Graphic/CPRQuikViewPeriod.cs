@@ -84,7 +84,7 @@ namespace ObroRo.CSS.CPRControls.CPRPeriodicQuikView.Graphic
     /// </summary>
     private bool _layoutSuspended = true;
 
-    private CPRViewPeriodShading _shading = CPRViewPeriodShading.CPRViewShadingOpaque;
+    private CPRViewPeriodShading _shading = CPRViewPeriodShading.CPRShadeDefault;
 
     public void OnChanged()
     {

@@ -539,14 +539,14 @@ namespace ObroRo.CSS.CPRControls.Trend.Graphic
                 var offsetTime = TimeSpan.FromDays(_duration.TotalDays / (TimelineTickCount - 1) * i);
                 switch(_timeDisplayMode)
                 {
-                    case DisplayTimeMode.TimeDisplayModeStartTime:
+                    case DisplayTimeMode.DisplayTimeActualTime:
 		                
                         // Start-time mode shows absolute device time shifted by TimeAdjustment.
                         // Duration mode shows the elapsed offset and ignores the adjustment.
                         label.Text = TimeUtils.TimeToString(_startDeviceTime + _timeAdjustment + offsetTime);
                         break;
 
-	                case DisplayTimeMode.TimeDisplayModeDuration:
+	                case DisplayTimeMode.DisplayTimeElapsedTime:
 		                
                         label.Text = TimeUtils.TimeSpanToString(offsetTime);
                         break;

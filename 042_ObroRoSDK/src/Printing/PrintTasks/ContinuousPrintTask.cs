@@ -38,7 +38,7 @@ namespace ObroRo.SDK.Printing.PrintTasks
             // CV events are shown only for the continuous report type, and only when the Events
             // feature is enabled. The && skips the feature lookup for other types. This is
             // evaluated once, so a later feature key change does not affect this task.
-            _showCvEvents = printedReportType == LNPrintedReportType.LN_PRINTEDREPORT_CONTINUOUS && ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(Common.FeatureKey.Abstract.TraitTypeEnum.Events);
+            _showCvEvents = printedReportType == LNPrintedReportType.LN_CONTINUOUS_REPORTS && ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(Common.FeatureKey.Abstract.TraitTypeEnum.Events);
         }
 
         #endregion

@@ -22,7 +22,7 @@ namespace ObroRo.SDK.Printing.PrintTasks
         #region Constructors
 
         public TrueCPRContinuousPrintTask(IReportEntity reportEntity, SdkTrueCPRChannels sdkTrueCprChannels)
-            : base(reportEntity, LNPrintedReportType.LN_PRINTEDREPORT_TRUECPR, false)
+            : base(reportEntity, LNPrintedReportType.LNPrintedReport_TrueCpr_Continuous, false)
         {
             _sdkTrueCPRChannels = sdkTrueCprChannels;
         }

@@ -61,11 +61,11 @@ namespace ObroRo.SDK.Types.Extensions
     {
       switch (trueCprChannel)
       {
-        case TrueCPRChannel.CompressionDepth:
+        case TrueCPRChannel.Depth:
           return SdkTrueCPRChannels.CompressionDepth;
-        case TrueCPRChannel.CompressionRate:
+        case TrueCPRChannel.Rate:
           return SdkTrueCPRChannels.CompressionRate;
-        case TrueCPRChannel.Unknown:
+        case TrueCPRChannel.Invalid:
           return SdkTrueCPRChannels.Unknown;
         default:
           throw new ArgumentOutOfRangeException("trueCprChannel");
@@ -77,11 +77,11 @@ namespace ObroRo.SDK.Types.Extensions
       switch (sdkTrueCprChannels)
       {
         case SdkTrueCPRChannels.CompressionDepth:
-          return TrueCPRChannel.CompressionDepth;
+          return TrueCPRChannel.Depth;
         case SdkTrueCPRChannels.CompressionRate:
-          return TrueCPRChannel.CompressionRate;
+          return TrueCPRChannel.Rate;
         case SdkTrueCPRChannels.Unknown:
-          return TrueCPRChannel.Unknown;
+          return TrueCPRChannel.Invalid;
         default:
           throw new ArgumentOutOfRangeException("sdkTrueCprChannels");
       }

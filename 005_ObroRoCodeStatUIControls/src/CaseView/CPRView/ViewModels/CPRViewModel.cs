@@ -287,7 +287,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.CPRView.ViewModels
             var reportType = prodConfig.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration.DefaultCPRReportType;
             CPRReportViewModel reportVM;
             // Every type other than TrueCPR gets the Lifepak view model.
-            if (report.Type == ReportType.TrueCPR)
+            if (report.Type == ReportType.REPORT_TYPE_TRUE_CPR)
             {
                 reportVM = new TrueCPRReportViewModel(RootContext, CaseAccessor, report, _uiSettings, reportType);
             }

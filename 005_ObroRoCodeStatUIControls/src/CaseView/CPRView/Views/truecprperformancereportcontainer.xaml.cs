@@ -14,7 +14,6 @@ using ObroRo.CSS.ToolBox;
 using ObroRo.Common.Presentation.Core;
 using ObroRo.Common.Presentation.Helpers;
 using ObroRo.Interop.LifenetInterfaceDefs;
-using ObroRo.Interop.LifeNetViewerConfigLib;
 using ObroRo.TrueCPRPerformanceReport;
 using ObroRo.TrueCPRPerformanceReport.Abstract;
 using Brushes = System.Windows.Media.Brushes;

@@ -1,12 +1,8 @@
 using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.Common.Presentation.Fields;
-using ObroRo.Interop.CalibrateLib;
-using ObroRo.Interop.LifeNetExportersLib;
 using ObroRo.Interop.LifenetInterfaceDefs;
-using CalibrateCoreChannelType = ObroRo.Interop.CalibrateLib.E_CHANNEL_TYPE;
 using MyResources = ObroRo.CodeStat.UI.Controls.CaseView.Resources.LocalizableCaseViewStrings;
-using LifeNetExportersCoreChannelType = ObroRo.Interop.LifeNetExportersLib.E_CHANNEL_TYPE;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseView.EventTimeline.Elements
 {

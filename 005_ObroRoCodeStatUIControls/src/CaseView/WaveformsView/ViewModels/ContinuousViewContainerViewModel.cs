@@ -300,7 +300,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
         {
             // Complete view is refused for imported reports.
             return !AsyncTaskManager.HasRunningTasks &&
-                !(mode == ViewMode.ViewModeOptimizedCompleteView && _reportEventSet.ReportEntity.Type == ReportType.REPORT_IMPORT);
+                !(mode == ViewMode.ViewModeOptimizedCompleteView && _reportEventSet.ReportEntity.Type == ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY);
         }
 
         private void ChangeViewMode(ViewMode mode)
@@ -1460,8 +1460,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
         {
             // Both shock event types count as shocks, and analysis start and in-progress both
             // count as analyses. The counts are redone over the whole set on each add or delete.
-            var shockEventCount = _reportEventSet.Count(e => e.Type == CaseEventType.SHOCK || e.Type == CaseEventType.SHOCK_ADV);
-            var analysisEventCount = _reportEventSet.Count(e => e.Type == CaseEventType.ANALYSIS_START || e.Type == CaseEventType.ANALYSIS_IN_PROGRESS);
+            var shockEventCount = _reportEventSet.Count(e => e.Type == EventType.SHOCK || e.Type == EventType.SHOCK_ADV);
+            var analysisEventCount = _reportEventSet.Count(e => e.Type == EventType.ANALYSIS_START || e.Type == EventType.ANALYSIS_IN_PROGRESS);
 
             _shockCountStatusBarItem.Value = shockEventCount.ToString();
             _analysisCountStatusBarItem.Value = analysisEventCount.ToString();

@@ -147,32 +147,32 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels {
                     // Each container type gets its own named sub-bag, keeping its stored UI
                     // settings apart from the others.
                     switch (_reportEntity.Type) {
-                        case ReportType.CT1:
-                        case ReportType.CT2:
-                        case ReportType.CT3:
+                        case ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE:
+                        case ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY:
+                        case ReportType.REPORT_TYPE_TYPE85:
                             containerViewModel = new ContinuousViewContainerViewModel(RootContext, _caseAccessor, _reportEntity, UISettings.CreateSubBag("ContinuousViewContainer"));
                             break;
-                        case ReportType.SIM:
-                        case ReportType.PRINT:
-                        case ReportType.EKG:
-                        case ReportType.PHY:
-                        case ReportType.ART:
-                        case ReportType.ST:
-                        case ReportType.EC:
-                        case ReportType.EEG:
-                        case ReportType.REAL_TIME_CT:
+                        case ReportType.REPORT_TYPE_SHOCK:
+                        case ReportType.REPORT_TYPE_PRINTER:
+                        case ReportType.REPORT_TYPE_PACE:
+                        case ReportType.REPORT_TYPE_ANALYSIS:
+                        case ReportType.REPORT_TYPE_CHECK_PATIENT:
+                        case ReportType.REPORT_TYPE_ALARM:
+                        case ReportType.REPORT_TYPE_ANNOTATION:
+                        case ReportType.REPORT_TYPE_INITIAL_RHYTHM:
+                        case ReportType.REPORT_TYPE_ANALYSIS_END:
                             containerViewModel = new StaticViewContainerViewModel(RootContext, _caseAccessor, _reportEntity, UISettings.CreateSubBag("StaticViewContainer"));
                             break;
-                        case ReportType.LEAD12:
+                        case ReportType.REPORT_TYPE_TWELVE_LEAD:
                             containerViewModel = new TwelveLeadViewContainerViewModel(RootContext, _caseAccessor, _reportEntity, UISettings.CreateSubBag("TwelveLeadViewContainer"));
                             break;
-                        case ReportType.TREND:
+                        case ReportType.REPORT_TYPE_TREND_SUMMARY:
                             containerViewModel = new TrendViewContainerViewModel(RootContext, _caseAccessor, _reportEntity, UISettings.CreateSubBag("TrendViewContainer"));
                             break;
-                        case ReportType.AUDIO:
+                        case ReportType.REPORT_TYPE_AUDIT:
                             containerViewModel = new AudioPlayerContainerViewModel(RootContext, _caseAccessor, _reportEntity, UISettings.CreateSubBag("AudioPlayerContainer"));
                             break;
-                        case ReportType.ResQ_CPR:
+                        case ReportType.REPORT_TYPE_TRUE_CPR:
                             containerViewModel = new TrueCPRViewContainerViewModel(RootContext, _caseAccessor, _reportEntity, UISettings.CreateSubBag("TrueCPRViewContainer"));
                             break;
                         // Any type not listed fails the load with a message naming the type.

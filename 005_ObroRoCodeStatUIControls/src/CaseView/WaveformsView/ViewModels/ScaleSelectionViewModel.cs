@@ -129,16 +129,16 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 					_viewerProxy.GetSignalRange(Lead_Type.LEAD_CAPNOGRAM, out co2MinInMmHg, out co2MaxInMmHg);
 					// Converted from mmHg into the user's EtCO2 units, the same units the CO2
 					// options were built in.
-					co2MinInMmHg = CO2Converter.Convert(co2MinInMmHg, ETCO2_UNITS.UNITS_MMHG, measurementUnits.EtCo2);
-					co2MaxInMmHg = CO2Converter.Convert(co2MaxInMmHg, ETCO2_UNITS.UNITS_MMHG, measurementUnits.EtCo2);
+					co2MinInMmHg = CO2Converter.Convert(co2MinInMmHg, ETCO2_UNITS.ETCO2_UNITS_MMHG, measurementUnits.EtCo2);
+					co2MaxInMmHg = CO2Converter.Convert(co2MaxInMmHg, ETCO2_UNITS.ETCO2_UNITS_MMHG, measurementUnits.EtCo2);
 					SelectedScale = SelectBestMatchingScale(co2MinInMmHg, co2MaxInMmHg);
 					return;
 				case ScalableSignalType.IP:
 					double pressureMinInMmHg;
 					double pressureMaxInMmHg;
 					_viewerProxy.GetSignalRange(Lead_Type.LEAD_IP, out pressureMinInMmHg, out pressureMaxInMmHg);
-					pressureMinInMmHg = PressureConverter.Convert(pressureMinInMmHg, BP_UNITS.UNITS_MMHG, measurementUnits.Pressure);
-					pressureMaxInMmHg = PressureConverter.Convert(pressureMaxInMmHg, BP_UNITS.UNITS_MMHG, measurementUnits.Pressure);
+					pressureMinInMmHg = PressureConverter.Convert(pressureMinInMmHg, BP_UNITS.BP_UNITS_MMHG, measurementUnits.Pressure);
+					pressureMaxInMmHg = PressureConverter.Convert(pressureMaxInMmHg, BP_UNITS.BP_UNITS_MMHG, measurementUnits.Pressure);
 					SelectedScale = SelectBestMatchingScale(pressureMinInMmHg, pressureMaxInMmHg);
 					return;
 				case ScalableSignalType.Depth:

@@ -1,7 +1,6 @@
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.Common.Presentation.UISettings;
-using ObroRo.Interop.LifeNetStaticViewCtrlLib;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.UI.Controls.BusinessLogic;
 using ObroRo.CodeStatDataModel.Entities;
@@ -15,7 +14,6 @@ using ObroRo.CSS.ToolBox.DebugUtils;
 using ObroRo.CSS.ToolBox.EventArgs;
 using ObroRo.CSS.ToolBox.Exceptions;
 using System.Windows;
-using Enums = ObroRo.Interop.LifenetInterfaceDefs.Enums;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 {

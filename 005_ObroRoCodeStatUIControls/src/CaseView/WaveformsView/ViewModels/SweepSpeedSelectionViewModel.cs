@@ -81,10 +81,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
         /// <returns>Array of localized sweep speed options</returns>
         private static EnumLocalizer<SweepSpeed>[] GetSweepSpeedOptions()
         {
-            // Index 0 holds the largest speed because the list is sorted descending, and SS_Error
+            // Index 0 holds the largest speed because the list is sorted descending, and SWEEP_SPEED_UNKNOWN
             // is left out. Zoom depends on this order.
             return Enum.GetValues(typeof(SweepSpeed)).Cast<SweepSpeed>()
-                .Where(ss => ss != SweepSpeed.SS_Error)
+                .Where(ss => ss != SweepSpeed.SWEEP_SPEED_UNKNOWN)
                 .OrderByDescending(ss => ss)
                 .Select(ss => new EnumLocalizer<SweepSpeed>(ss, ss.ToLocalizedString()))
                 .ToArray();
@@ -123,7 +123,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             {
                 SweepSpeed currentValue = this.SweepSpeed;
                 // This yields null when the current speed is not among the options, for example
-                // SS_Error.
+                // SWEEP_SPEED_UNKNOWN.
                 return this.SweepSpeedOptions.FirstOrDefault(localized => localized.Value == currentValue);
             }
 

@@ -1,7 +1,6 @@
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.Common.Presentation.UISettings;
-using ObroRo.Interop.LifeNetTrendViewLib;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.UI.Controls.BusinessLogic;
 using ObroRo.CodeStatDataModel.Entities;

@@ -93,7 +93,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                     // The first power-on event sets the start, and the last power-off event sets
                     // the end. Timeline bounds are set only when the power-on has a device time
                     // and a power-off exists.
-                    var powerOnEvents = reportEntity.SelectBoundEvents().SelectByType(EventType.PowerOn);
+                    var powerOnEvents = reportEntity.SelectBoundEvents().SelectByType(EventType.eSYSALIOPwrOn);
                     if (powerOnEvents.Count > 0)
                     {
                         _powerOnEvent = powerOnEvents[0];
@@ -101,7 +101,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                             _visibleWaveformStartTime = _powerOnEvent.DeviceTime.Value;
                     }
 
-                    var powerOffEvents = reportEntity.SelectBoundEvents().SelectByType(EventType.PowerOff);
+                    var powerOffEvents = reportEntity.SelectBoundEvents().SelectByType(EventType.eSYSALIOPwrOff);
                     if (powerOffEvents.Count > 0)
                     {
                         _powerOffEvent = powerOffEvents[powerOffEvents.Count - 1];
@@ -125,8 +125,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                         .Cast<CompressionRateScale>()
                         .Select(s => new EnumLocalizer<CompressionRateScale>(s, s.ToLocalizedString()))
                         .ToArray();
-                    // CPR100 is the initial rate scale.
-                    _selectedRateScale = RateScaleOptions.FirstOrDefault(scale => scale.Value == CompressionRateScale.CPR100);
+                    // RateScale50to150cpm is the initial rate scale.
+                    _selectedRateScale = RateScaleOptions.FirstOrDefault(scale => scale.Value == CompressionRateScale.RateScale50to150cpm);
                     _waveformMenuCommand = new DelegateCommand<WaveformMenuItem>(MenuItemCommand);
 
                     InitializeViewer();
@@ -295,11 +295,11 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                 return;
 
             _viewer = new TrueCPRViewer();
-            // CPRMarkers is hidden once here. Unlike the other channels, it is not reapplied on
+            // PauseIndication is hidden once here. Unlike the other channels, it is not reapplied on
             // each render.
-            _viewer.SetChannelVisibility(TrueCPRChannel.CPRMarkers, false);
+            _viewer.SetChannelVisibility(TrueCPRChannel.PauseIndication, false);
             _viewer.AttachPDO(DeviceEpisode.Value);
-            _viewer.SweepSpeed = SweepSpeed.SweepSpeed180000;
+            _viewer.SweepSpeed = SweepSpeed.SWEEP_50mmPerSec;
         }
 
         private void TimelineViewModelTimelineNavigation(object sender, TimelineNavigationEventArgs e)
@@ -362,16 +362,16 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             // Channel visibility, time adjustment and rate scale are pushed to the viewer at the
             // start of every render, so the selection view model is the source of truth while
             // drawing.
-            _viewer.SetChannelVisibility(TrueCPRChannel.RecoilBar, _trueCprChannelSelectionViewModel.RecoilBarVisible);
+            _viewer.SetChannelVisibility(TrueCPRChannel.RecoilIndication, _trueCprChannelSelectionViewModel.RecoilBarVisible);
             _viewer.SetChannelVisibility(TrueCPRChannel.Depth, _trueCprChannelSelectionViewModel.DepthWaveformVisible);
             _viewer.SetChannelVisibility(TrueCPRChannel.Rate, _trueCprChannelSelectionViewModel.RateWaveformVisible);
             _viewer.SetChannelVisibility(TrueCPRChannel.Force, _trueCprChannelSelectionViewModel.ForceWaveformVisible);
-            _viewer.SetChannelVisibility(TrueCPRChannel.ChestHeightWaveformInMeterUnitForHMethod, _trueCprChannelSelectionViewModel.ChestHeightHMethodWaveformVisible);
-            _viewer.SetChannelVisibility(TrueCPRChannel.ChestHeightWaveformInMeterUnitForXDimension, _trueCprChannelSelectionViewModel.ChestHeightXDimensionWaveformVisible);
-            _viewer.SetChannelVisibility(TrueCPRChannel.PeakChestHeightWaveformInMeterUnitForHMethod, _trueCprChannelSelectionViewModel.ChestHeightPeakHMethodWaveformVisible);
-            _viewer.SetChannelVisibility(TrueCPRChannel.PeakChestHeightWaveformInMeterUnitForXDimension, _trueCprChannelSelectionViewModel.ChestHeightPeakXDimensionWaveformVisible);
-            _viewer.SetChannelVisibility(TrueCPRChannel.ChestHeightRatioWaveformForHMethod, _trueCprChannelSelectionViewModel.ChestHeightRatioHMethodWaveformVisible);
-            _viewer.SetChannelVisibility(TrueCPRChannel.ChestHeightRatioWaveformForXDimension, _trueCprChannelSelectionViewModel.ChestHeightRatioXDimensionWaveformVisible);
+            _viewer.SetChannelVisibility(TrueCPRChannel.ChestHeight_Hmethod, _trueCprChannelSelectionViewModel.ChestHeightHMethodWaveformVisible);
+            _viewer.SetChannelVisibility(TrueCPRChannel.ChestHeight_Xdimension, _trueCprChannelSelectionViewModel.ChestHeightXDimensionWaveformVisible);
+            _viewer.SetChannelVisibility(TrueCPRChannel.ChestHeightPeaks_Hmethod, _trueCprChannelSelectionViewModel.ChestHeightPeakHMethodWaveformVisible);
+            _viewer.SetChannelVisibility(TrueCPRChannel.ChestHeightPeaks_Xdimension, _trueCprChannelSelectionViewModel.ChestHeightPeakXDimensionWaveformVisible);
+            _viewer.SetChannelVisibility(TrueCPRChannel.ChestHeightPeaksAmpRatio_Hmethod, _trueCprChannelSelectionViewModel.ChestHeightRatioHMethodWaveformVisible);
+            _viewer.SetChannelVisibility(TrueCPRChannel.ChestHeightPeaksAmpRatio_Xdimension, _trueCprChannelSelectionViewModel.ChestHeightRatioXDimensionWaveformVisible);
             _viewer.DateTimeAdjustmentDays = TimeAdjustment.TotalDays;
             _viewer.CompressionRateScale = SelectedRateScale.Value;
 
@@ -613,7 +613,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             // Custom scaling opens a popup, and the menu item is still passed to the viewer
             // immediately below. When the popup finishes without cancelling, its menu item is
             // processed a second time.
-            if (menuItem.Command == WaveformCommand.SetCustomScaling)
+            if (menuItem.Command == WaveformCommand.ScaleByCustomParameters)
             {
                 var popupViewModel = new CustomScalingViewModel(menuItem);
                 popupViewModel.Finished += CustomScalingPopupFinished;
@@ -624,10 +624,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             // the next render does not overwrite it.
             switch (menuItem.Command)
             {
-                case WaveformCommand.ToggleVisibility:
+                case WaveformCommand.Hide:
                     RefreshVisibleStatuses();
                     break;
-                case WaveformCommand.SetAutoScaling:
+                case WaveformCommand.ScaleByEnum:
                     RefreshScalingStatuses();
                     break;
             }
@@ -654,7 +654,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 
         private void RefreshVisibleStatuses()
         {
-            _trueCprChannelSelectionViewModel.RecoilBarVisible = _viewer.GetChannelVisibility(TrueCPRChannel.RecoilBar);
+            _trueCprChannelSelectionViewModel.RecoilBarVisible = _viewer.GetChannelVisibility(TrueCPRChannel.RecoilIndication);
             _trueCprChannelSelectionViewModel.DepthWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.Depth);
             _trueCprChannelSelectionViewModel.RateWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.Rate);
             // The force and chest-height channels are read back only when the physio-only view is
@@ -662,12 +662,12 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             if (_trueCprChannelSelectionViewModel.IsPhysioOnlyViewEnabled)
             {
                 _trueCprChannelSelectionViewModel.ForceWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.Force);
-                _trueCprChannelSelectionViewModel.ChestHeightHMethodWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.ChestHeightWaveformInMeterUnitForHMethod);
-                _trueCprChannelSelectionViewModel.ChestHeightXDimensionWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.ChestHeightWaveformInMeterUnitForXDimension);
-                _trueCprChannelSelectionViewModel.ChestHeightPeakHMethodWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.PeakChestHeightWaveformInMeterUnitForHMethod);
-                _trueCprChannelSelectionViewModel.ChestHeightPeakXDimensionWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.PeakChestHeightWaveformInMeterUnitForXDimension);
-                _trueCprChannelSelectionViewModel.ChestHeightRatioHMethodWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.ChestHeightRatioWaveformForHMethod);
-                _trueCprChannelSelectionViewModel.ChestHeightRatioXDimensionWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.ChestHeightRatioWaveformForXDimension);
+                _trueCprChannelSelectionViewModel.ChestHeightHMethodWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.ChestHeight_Hmethod);
+                _trueCprChannelSelectionViewModel.ChestHeightXDimensionWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.ChestHeight_Xdimension);
+                _trueCprChannelSelectionViewModel.ChestHeightPeakHMethodWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.ChestHeightPeaks_Hmethod);
+                _trueCprChannelSelectionViewModel.ChestHeightPeakXDimensionWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.ChestHeightPeaks_Xdimension);
+                _trueCprChannelSelectionViewModel.ChestHeightRatioHMethodWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.ChestHeightPeaksAmpRatio_Hmethod);
+                _trueCprChannelSelectionViewModel.ChestHeightRatioXDimensionWaveformVisible = _viewer.GetChannelVisibility(TrueCPRChannel.ChestHeightPeaksAmpRatio_Xdimension);
             }
         }
 

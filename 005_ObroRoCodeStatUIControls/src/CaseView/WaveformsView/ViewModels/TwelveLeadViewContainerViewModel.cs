@@ -1,7 +1,6 @@
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.Common.Presentation.UISettings;
-using ObroRo.Interop.LifeNetTwelveLeadViewCtrlLib;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.UI.Controls.BusinessLogic;
 using ObroRo.CodeStat.UI.Controls.CaseView.Resources;
@@ -25,7 +24,6 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Enums = ObroRo.Interop.LifenetInterfaceDefs.Enums;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 {
@@ -52,19 +50,19 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             try
             {
                 // These arrays are the only values the selections can take. The first entry of
-                // each is also the fallback, so reordering them changes the defaults (now STANDARD
-                // and CHANNELS_3x3).
+                // each is also the fallback, so reordering them changes the defaults (now Standard
+                // and TwelveLeadFormat3Channel).
                 _twelveLeadTypes = new[]
                 {
-                    new EnumLocalizer<TwelveLeadType>( TwelveLeadType.STANDARD, LocalizableCaseViewStrings.TwelveLeadTypeStandard ),
-                    new EnumLocalizer<TwelveLeadType>( TwelveLeadType.CABRERA, LocalizableCaseViewStrings.TwelveLeadTypeCabrera )
+                    new EnumLocalizer<TwelveLeadType>( TwelveLeadType.Standard, LocalizableCaseViewStrings.TwelveLeadTypeStandard ),
+                    new EnumLocalizer<TwelveLeadType>( TwelveLeadType.Cabrera, LocalizableCaseViewStrings.TwelveLeadTypeCabrera )
                 };
                 _twelveLeadFormats = new[]
                 {
-                    new EnumLocalizer<TwelveLeadFormat>( TwelveLeadFormat.CHANNELS_3x3, LocalizableCaseViewStrings.TwelveLeadFormat3Channel ),
-                    new EnumLocalizer<TwelveLeadFormat>( TwelveLeadFormat.CHANNELS_3x4, LocalizableCaseViewStrings.TwelveLeadFormat4Channel ),
-                    new EnumLocalizer<TwelveLeadFormat>( TwelveLeadFormat.CHANNELS_12, LocalizableCaseViewStrings.TwelveLeadFormat12Channel ),
-                    new EnumLocalizer<TwelveLeadFormat>( TwelveLeadFormat.MEASUREMENT_GRID, LocalizableCaseViewStrings.TwelveLeadFormatMeasurementMatrix )
+                    new EnumLocalizer<TwelveLeadFormat>( TwelveLeadFormat.TwelveLeadFormat3Channel, LocalizableCaseViewStrings.TwelveLeadFormat3Channel ),
+                    new EnumLocalizer<TwelveLeadFormat>( TwelveLeadFormat.TwelveLeadFormat4Channel, LocalizableCaseViewStrings.TwelveLeadFormat4Channel ),
+                    new EnumLocalizer<TwelveLeadFormat>( TwelveLeadFormat.TwelveLeadFormat12Channel, LocalizableCaseViewStrings.TwelveLeadFormat12Channel ),
+                    new EnumLocalizer<TwelveLeadFormat>( TwelveLeadFormat.TwelveLeadMeasurementMatrix, LocalizableCaseViewStrings.TwelveLeadFormatMeasurementMatrix )
                 };
 
                 // The starting selections come from the twelve-lead viewer configuration. A
@@ -109,7 +107,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
         {
             // Each enum value appears once in the list, so Where yields zero or one item.
             // DefaultIfEmpty turns zero into the first entry, so Single only throws if a value is
-            // ever listed twice. For example, an unlisted type selects STANDARD.
+            // ever listed twice. For example, an unlisted type selects Standard.
             SelectedTwelveLeadType = TwelveLeadTypes.Where( t => t.Value == type ).DefaultIfEmpty( TwelveLeadTypes.First() ).Single();
         }
 
@@ -140,13 +138,13 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
         [DependsOnProperty( "SelectedTwelveLeadType" )]
         public bool IsStandardTypeSelected
         {
-            get { return _selectedTwelveLeadType.Value == TwelveLeadType.STANDARD; }
+            get { return _selectedTwelveLeadType.Value == TwelveLeadType.Standard; }
         }
 
         [DependsOnProperty( "SelectedTwelveLeadType" )]
         public bool IsCabreraTypeSelected
         {
-            get { return _selectedTwelveLeadType.Value == TwelveLeadType.CABRERA; }
+            get { return _selectedTwelveLeadType.Value == TwelveLeadType.Cabrera; }
         }
 
         #endregion
@@ -172,7 +170,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 
         private void SetSelectedTwelveLeadFormat( TwelveLeadFormat format )
         {
-            // Same fallback as the type selection: a format not in the list selects CHANNELS_3x3.
+            // Same fallback as the type selection: a format not in the list selects TwelveLeadFormat3Channel.
             SelectedTwelveLeadFormat = TwelveLeadFormats.Where( f => f.Value == format ).DefaultIfEmpty( TwelveLeadFormats.First() ).Single();
         }
 
@@ -200,25 +198,25 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
         [DependsOnProperty( "SelectedTwelveLeadFormat" )]
         public bool Is3ChannelFormatSelected
         {
-            get { return _selectedTwelveLeadFormat.Value == TwelveLeadFormat.CHANNELS_3x3; }
+            get { return _selectedTwelveLeadFormat.Value == TwelveLeadFormat.TwelveLeadFormat3Channel; }
         }
 
         [DependsOnProperty( "SelectedTwelveLeadFormat" )]
         public bool Is4ChannelFormatSelected
         {
-            get { return _selectedTwelveLeadFormat.Value == TwelveLeadFormat.CHANNELS_3x4; }
+            get { return _selectedTwelveLeadFormat.Value == TwelveLeadFormat.TwelveLeadFormat4Channel; }
         }
 
         [DependsOnProperty( "SelectedTwelveLeadFormat" )]
         public bool Is12ChannelFormatSelected
         {
-            get { return _selectedTwelveLeadFormat.Value == TwelveLeadFormat.CHANNELS_12; }
+            get { return _selectedTwelveLeadFormat.Value == TwelveLeadFormat.TwelveLeadFormat12Channel; }
         }
 
         [DependsOnProperty( "SelectedTwelveLeadFormat" )]
         public bool IsMeasurementMatrixFormatSelected
         {
-            get { return _selectedTwelveLeadFormat.Value == TwelveLeadFormat.MEASUREMENT_GRID; }
+            get { return _selectedTwelveLeadFormat.Value == TwelveLeadFormat.TwelveLeadMeasurementMatrix; }
         }
 
         #endregion

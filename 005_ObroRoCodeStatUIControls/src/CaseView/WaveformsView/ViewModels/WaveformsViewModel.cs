@@ -254,9 +254,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             // otherwise, show a 12 lead report, if available,
             // otherwise, show the event's primary report (if bound to any report),
             // otherwise, show any of the reports.
-            var reportToShow = reportsWithTime.FirstOrDefault(r => r.IsCombinedReport && r.Type == ReportType.Report35) ??
-                               reportsWithTime.FirstOrDefault(r => r.Type == ReportType.Report35) ??
-                               reportsWithTime.FirstOrDefault(r => r.Type == ReportType.Report12) ??
+            var reportToShow = reportsWithTime.FirstOrDefault(r => r.IsCombinedReport && r.Type == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE) ??
+                               reportsWithTime.FirstOrDefault(r => r.Type == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE) ??
+                               reportsWithTime.FirstOrDefault(r => r.Type == ReportType.REPORT_TYPE_TWELVE_LEAD) ??
                                reportsWithTime.FirstOrDefault(selectedEvent.IsPrimaryEventOfReport) ??
                                reportsWithTime.FirstOrDefault();
 

@@ -7,7 +7,6 @@ using ObroRo.Common.Presentation.Extension;
 using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.Common.Presentation.WindowsFormsHosting;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.Interop.CalibrateLib;
 using ObroRo.Interop.LifenetInterfaceDefs;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.Views

@@ -10,7 +10,7 @@ namespace ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations
     public enum SelectionItemCategory
     {
         /// <summary>
-        /// Values run from 0 to 20 with no gaps. COM clients see these numbers, so members keep
+        /// Values run from 0 to 21 with no gaps. COM clients see these numbers, so members keep
         /// their values.
         /// </summary>
         None = 0,
@@ -33,6 +33,7 @@ namespace ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations
         UserAnnotation = 17,
         Destination = 18,
         ReasonCPRStopped = 19,
-        ResponsibleForCPR = 20
+        ResponsibleForCPR = 20,
+        EventData = 21
     }
 }

@@ -22,7 +22,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Templates.Abstract
             get;
         }
 
-        ObroRo.CodeStatDataModel.EventValueUnits VitalUnits
+        ObroRo.CodeStatDataModel.Entities.Templates.EventValueUnits VitalUnits
         {
             get;
         }

@@ -55,7 +55,7 @@ namespace ObroRo.CodeStatDataModel.Utils.ReferenceManager.Accessors
             // Otherwise the in-memory episode is written out.
             if(value == null || !PendingChanges.IsFlagSet(ValuePendingChanges.ValueHasChanges))
             {
-                FileHelper.CopyWithoutAttributes(FilePath, newName);
+                FileHelper.CopyWithoutAttributes(FilePath, newName, true, System.IO.FileAttributes.Normal);
             }
             else
             {
@@ -67,7 +67,7 @@ namespace ObroRo.CodeStatDataModel.Utils.ReferenceManager.Accessors
         {
             if(value == null)
             {
-                FileHelper.CopyWithoutAttributes(FilePath, fileName);
+                FileHelper.CopyWithoutAttributes(FilePath, fileName, true, System.IO.FileAttributes.Normal);
             }
             else
             {

@@ -239,7 +239,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
                                                statistics.CompressionDepth,
                                                statistics.CompressionDepthString,
                                                statistics.CompressionDepthGaugeString +
-                                               (depthUnit == DEPTH_UNITS.DEPTH_UNITS_CENTIMETERS
+                                               (depthUnit == DEPTH_UNITS.DEPTH_UNITS_CM
                                                    ? LocalizableStrings.DepthUnitsCm
                                                    : LocalizableStrings.DepthUnitsInches));
                 }

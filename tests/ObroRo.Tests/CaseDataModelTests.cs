@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Threading;
+using ObroRo.CodeStatDataModel;
+using ObroRo.CodeStatDataModel.BusinessLogic;
+using ObroRo.CodeStatDataModel.Entities;
+using ObroRo.CodeStatDataModel.Entities.Abstract;
+using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
+using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
+using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
+using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
+using ObroRo.CodeStatDataModel.Entities.Enumerations;
+using ObroRo.CodeStatDataModel.Entities.Structures;
+using ObroRo.CodeStatDataModel.Utils.Exceptions;
+using ObroRo.CSS.ToolBox.Exceptions;
+using ObroRo.CSS.ToolBox.ServiceLocator;
+using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
+using ObroRo.Interop.CprAnalysis;
+using ObroRo.Interop.LifenetInterfaceDefs;
+using Xunit;
+
+namespace ObroRo.Tests
+{
+    /// <summary>
+    /// The case data model (021): a case made in memory, as a repository session makes it, formatted for
+    /// display; CPR periods found in a report's CPR data, and the licensed statistics engine refused.
+    /// </summary>
+    [Collection("ApplicationWideServices")]
+    public class CaseDataModelTests
+    {
+        /// <summary>
+        /// The repository session a case lives in (the program has the database and the case-file
+        /// sessions); field definitions are made on first use.
+        /// </summary>
+        private sealed class Session : IRepositorySession, IConfigurationAccessor
+        {
+            private readonly GenericEntityTreeManager _configuration;
+            private readonly Dictionary<DataEntryField, ICustomFieldDefinitionEntity> _customFields = new Dictionary<DataEntryField, ICustomFieldDefinitionEntity>();
+
+            public Session()
+            {
+                _configuration = new GenericEntityTreeManager(this, true);
+            }
+
+            public ICaseDataAccessor CaseDataAccessor { get { return null; } }
+            public IConfigurationAccessor ConfigurationAccessor { get { return this; } }
+            public bool IsRepositoryWritable() { return true; }
+            public string UserFullName { get { return "Tester"; } }
+            public Dispatcher SessionDispatcher { get; } = Dispatcher.CurrentDispatcher;
+            public CaseStorageType StorageType { get { return CaseStorageType.CaseArchive; } }
+
+            public void SynchronizeProviders(SynchronizationOptions options) { }
+            public void SynchronizeFieldDefinitions(SynchronizationOptions options) { }
+            public void SynchronizeSelectionItemList(SelectionItemCategory category, SynchronizationOptions options) { }
+            public void SynchronizeSettings(SynchronizationOptions options) { }
+            public void SynchronizeAll(SynchronizationOptions options) { }
+            public IEventProviderList EventProviders { get { return null; } }
+            public ISettingsEntity Settings { get { return null; } }
+
+            public IPredefinedFieldDefinitionEntity GetPredefinedFieldDefinition(DataEntryField fieldId)
+            {
+                return new PredefinedFieldDefinitionEntity(_configuration, fieldId, true, true, 100);
+            }
+
+            public ICustomFieldDefinitionEntity GetCustomFieldDefinition(DataEntryField fieldId)
+            {
+                ICustomFieldDefinitionEntity definition;
+                if (!_customFields.TryGetValue(fieldId, out definition))
+                    _customFields[fieldId] = definition = new CustomFieldDefinitionEntity(_configuration, fieldId);
+                return definition;
+            }
+
+            public ISelectionItemList GetSelectionItemList(SelectionItemCategory category)
+            {
+                return new SelectionItemList(_configuration, category);
+            }
+        }
+
+        private static CaseEntity NewCase()
+        {
+            return new CaseEntity(new GenericEntityTreeManager(new Session(), true));
+        }
+
+        [Fact]
+        public void CaseWithPatientIncidentAndVitalsIsLabelledAndLocalized()
+        {
+            var @case = NewCase();
+            @case.Patient.Name.FirstName = "Ann";
+            @case.Patient.Name.LastName = "Lee";
+            @case.Patient.Gender = PatientGender.Female;
+            @case.Patient.CustomAge = new PatientAge { AgeValue = 45, Units = AgeUnits.Years };
+            @case.Incident.IncidentLocationName = "Main Street";
+
+            // 0x3003: the device's initial rhythm event.
+            ICaseEventEntity rhythm = @case.Events.CreateNew((EventType)0x3003);
+            rhythm.DeviceTime = new DateTime(2020, 1, 2, 3, 4, 5);
+            IEventVitalEntity etCO2 = rhythm.Vitals.CreateNew(EventValue.EtCO2Numeric);
+            etCO2.RawValue = 35;
+            etCO2.IsValid = true;
+
+            Assert.Equal("45 Years", @case.Patient.EffectiveAge.ToString());
+            Assert.Equal("Female", @case.Patient.Gender.ToLocalizedString());
+            Assert.Equal("Main Street", @case.Incident.IncidentLocationName);
+            Assert.Equal("Initial Rhythm", rhythm.GetFullSingleLineLabel());
+            Assert.Same(etCO2, rhythm.Vitals.ByType(EventValue.EtCO2Numeric));
+            Assert.Equal("mmHg", ETCO2_UNITS.ETCO2_UNITS_MMHG.ToLocalizedString());
+            Assert.Equal("kPa", BP_UNITS.BP_UNITS_KPA.ToLocalizedString());
+            Assert.Equal("°C", TEMPERATURE_UNITS.TEMPERATURE_UNITS_DEGC.ToLocalizedString());
+        }
+
+        [Fact]
+        public void EventTypesAndValuesOutsideTheTemplatesAreRefused()
+        {
+            var @case = NewCase();
+            ICaseEventEntity rhythm = @case.Events.CreateNew((EventType)0x3003);
+
+            // An incident milestone is no case event, and an annotation text is no vital sign.
+            Assert.Throws<DataModelException>(() => @case.Events.CreateNew(EventType.EVENT_TYPE_INCIDENT_DISPATCH));
+            Assert.Throws<DataModelException>(() => rhythm.Vitals.CreateNew(EventValue.String0500));
+            Assert.Equal(1, @case.Events.Count);
+            Assert.Equal(0, rhythm.Vitals.Count);
+        }
+
+        [Fact]
+        public void CprPeriodsAreFoundInTheCompressionsAndTheLicensedStatisticsAreRefused()
+        {
+            var @case = NewCase();
+            IReportEntity report = @case.DevicePatientRecords.CreateNew().Reports.CreateNew(ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY);
+            ICVDACResultEntity cvdac = report.CPRData.CVDACResult;
+            var sampleZero = new DateTime(2020, 5, 1, 10, 0, 0);
+            cvdac.SampleZeroDeviceTime = sampleZero;
+            cvdac.SampleRateHz = 10;
+            cvdac.CDACProcessingStatus = CDACStatus.Successfully;
+
+            // 120 s of valid signal; compressions every 0.6 s from 10 s to 29.8 s and from 70 s to
+            // 89.8 s, so a 40 s pause splits them into two periods.
+            var flags = new CPRSamplePointFlags[1200];
+            for (int i = 0; i < flags.Length; i++)
+                flags[i] = CPRSamplePointFlags.ValidDataStateFlag;
+            foreach (int first in new[] { 100, 700 })
+                for (int sample = first; sample < first + 200; sample += 6)
+                    flags[sample] |= (CPRSamplePointFlags)CPREventCType.CDACGenerated;
+            cvdac.CPRSamplePoints.Load(flags);
+
+            var cprEvents = new CprEvents();
+            CPRPeriodsDetector.DetectCPRPeriods(cprEvents, report);
+
+            var settings = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.CPRAnalysisSettings;
+            double offset = settings.SacSettings.CompressionsBoundaryOffsetTime;
+            var periods = cprEvents.Cast<ICprEvent>()
+                .Where(e => e.Type == CprEventType.CPR_EVENT_USER_CPR_ON || e.Type == CprEventType.CPR_EVENT_USER_CPR_OFF)
+                .Select(e => Tuple.Create(e.Type, Math.Round((e.DateTime - sampleZero).TotalSeconds, 1)))
+                .ToArray();
+            Assert.Equal(new[]
+            {
+                Tuple.Create(CprEventType.CPR_EVENT_USER_CPR_ON, Math.Round(10 - offset, 1)),
+                Tuple.Create(CprEventType.CPR_EVENT_USER_CPR_OFF, Math.Round(29.8 + offset, 1)),
+                Tuple.Create(CprEventType.CPR_EVENT_USER_CPR_ON, Math.Round(70 - offset, 1)),
+                Tuple.Create(CprEventType.CPR_EVENT_USER_CPR_OFF, Math.Round(89.8 + offset, 1)),
+            }, periods);
+            Assert.All(cprEvents.Cast<ICprEvent>(), e => Assert.Equal("True", e.GetEventValue(CprEventValue.EventValue04)));
+
+            // The interval statistics come from the licensed analysis engine, which is refused.
+            CPRStatisticsEntity statistics;
+            Assert.Throws<ResuscitationSuiteException>(() => CPRStatisticsEntity.TryCalculate(report.CPRData, CPRReportType.ByMinute, CPRReportViewMode.Auto, out statistics));
+        }
+    }
+}
