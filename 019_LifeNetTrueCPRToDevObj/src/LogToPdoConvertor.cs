@@ -462,7 +462,7 @@ namespace LifeNetTrueCPRToDevObj
                 logSummary.ActiveDurationCompressionsPercent, logSummary.TotalSessionPoweredOnTime, 
                 logSummary.SessionCompressions, logSummary.BatteryVoltage, logSummary.BatteryTemperature, 
                 logSummary.MinTransmitterCurrentForXCoil, logSummary.MinTransmitterCurrentForYCoil, logSummary.MinTransmitterCurrentForZCoil, 
-                logSummary.MaxTransmitterCurrentForXCoil, logSummary.MaxTransmitterCurrentForYCoil, logSummary.MinTransmitterCurrentForZCoil, 
+                logSummary.MaxTransmitterCurrentForXCoil, logSummary.MaxTransmitterCurrentForYCoil, logSummary.MaxTransmitterCurrentForZCoil, 
                 logSummary.ChestpadTemperature, logSummary.ForceSensorZeroLevel, logSummary.TotalElapsedCompressionEventTime);
 
             // Only while in the session part: the device's powered-on time replaces the duration

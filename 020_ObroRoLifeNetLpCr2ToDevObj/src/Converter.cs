@@ -33,10 +33,9 @@ namespace ObroRo.LifeNetLpCr2ToDevObj
         private const string Namespace = "http://vendor.example/lifenet";
         
         /// <summary>
-        /// This is static, so the settings built from the first instance's _schemaPath are cached
-        /// and reused by every later Converter, even one given a different schema path.
+        /// Built from this instance's _schemaPath on first use and reused for its later files.
         /// </summary>
-        private static XmlReaderSettings _validationSettings;
+        private XmlReaderSettings _validationSettings;
 
         private readonly string _schemaPath;
 

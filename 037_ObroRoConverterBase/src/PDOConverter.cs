@@ -164,8 +164,12 @@ namespace ObroRo.ConverterBase
       foreach(IDeviceEpisode deviceEpisode in DeviceEpisodes)
       {
         // After this call the runtime wrapper of each episode is released, so any other managed
-        // reference to these episodes can no longer be used.
-        Marshal.FinalReleaseComObject(deviceEpisode);
+        // reference to these episodes can no longer be used. A managed episode (a stand-in for the
+        // COM class) has no wrapper to release.
+        if (Marshal.IsComObject(deviceEpisode))
+        {
+          Marshal.FinalReleaseComObject(deviceEpisode);
+        }
       }
       DeviceEpisodes.Clear();
     }

@@ -4,11 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using ObroRo.CodeStatDataModel.BusinessLogic;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.CodeStatDataModel.Enums;
 using ObroRo.CodeStatDataModel.Utils;
 using ObroRo.Interop.ECGFilterLib;
-using ObroRo.LifeNet.AppToolBox;
-using ObroRo.LifeNet.AppToolBox.ClassExtensions;
 
 namespace ECGFilterManager
 {
@@ -288,7 +285,7 @@ namespace ECGFilterManager.Wrappers
         
         #region IEvents Members
 
-        public IEvent Add(eventType eventType, short eventId, DateTime dateTime, short templateIndex, short leadId, int sampleNumber, int sampleRate)
+        public IEvent Add(ObroRo.Interop.LifenetInterfaceDefs.EventType eventType, short eventId, DateTime dateTime, short templateIndex, short leadId, int sampleNumber, int sampleRate)
         {
             // Filters cannot add events through this wrapper.
             throw new NotSupportedException();
@@ -352,7 +349,7 @@ namespace ECGFilterManager.Wrappers
         /// Events are read-only to filters; this method and every setter below throw
         /// NotSupportedException.
         /// </summary>
-        public void AddValue(eventValue valueType, object val)
+        public void AddValue(ObroRo.Interop.LifenetInterfaceDefs.EventValue valueType, object val)
         {
             throw new NotSupportedException();
         }
@@ -377,12 +374,12 @@ namespace ECGFilterManager.Wrappers
             }
         }
 
-        public object GetValue(eventValue valueType)
+        public object GetValue(ObroRo.Interop.LifenetInterfaceDefs.EventValue valueType)
         {
             return _event.GetValue(valueType);
         }
 
-        public void GetValueByIndex(int index, out eventValue valueType, out object retVal)
+        public void GetValueByIndex(int index, out ObroRo.Interop.LifenetInterfaceDefs.EventValue valueType, out object retVal)
         {
             // The value type comes back as the interop enum and is handed on as the filter
             // library's enum.
@@ -451,7 +448,7 @@ namespace ECGFilterManager.Wrappers
             }
         }
 
-        public eventType Type
+        public ObroRo.Interop.LifenetInterfaceDefs.EventType Type
         {
             get
             {

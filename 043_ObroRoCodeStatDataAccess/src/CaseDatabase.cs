@@ -1,11 +1,6 @@
 using System;
 using System.Data.SqlClient;
-using ObroRo.CodeStatDataAccess.Classes.Entities;
-using ObroRo.CodeStatDataAccess.Classes.Settings;
 using ObroRo.CodeStatDataAccess.Helpers;
-using ObroRo.CodeStatDataAccess.Helpers.Builders;
-using ObroRo.CodeStatDataAccess.Helpers.Comparers;
-using ObroRo.CodeStatDataAccess.Helpers.Loggers;
 using ObroRo.CodeStatDataAccess.Helpers.Transaction;
 using ObroRo.CodeStatDataAccess.Reporting;
 using ObroRo.CodeStatDataAccess.Resources;

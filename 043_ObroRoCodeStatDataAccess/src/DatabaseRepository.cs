@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Windows.Threading;
 
 using ObroRo.CodeStatDataAccess.Abstract;
-using ObroRo.CodeStatDataAccess.DataSession;
 using ObroRo.CodeStatDataAccess.Exceptions;
 using ObroRo.CodeStatDataAccess.Helpers;
 using ObroRo.CodeStatDataAccess.Resources;

@@ -3,18 +3,13 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
 using ObroRo.CodeStatDataAccess.Abstract;
-using ObroRo.CodeStatDataAccess.Entities;
-using ObroRo.CodeStatDataAccess.Entities.Serialization;
 using ObroRo.CodeStatDataAccess.Helpers;
-using ObroRo.CodeStatDataAccess.Helpers.DatabaseIdMapping;
 using ObroRo.CodeStatDataAccess.Helpers.Transaction;
 using ObroRo.CodeStatDataAccess.Resources;
-using ObroRo.CodeStatDataAccess.Settings;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.CaseModificationEvents.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
@@ -22,8 +17,6 @@ using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Utils;
 using ObroRo.CodeStatDataModel.Utils.Exceptions;
-using ObroRo.CSS.ToolBox.Business;
-using ObroRo.CSS.ToolBox.Utils;
 
 namespace ObroRo.CodeStatDataAccess
 {

@@ -1,6 +1,5 @@
 using ObroRo.CodeStatDataAccess.Abstract;
 using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
-using ObroRo.CodeStatDataModel.Entities.EntityTreeManager.Abstract;
 
 namespace ObroRo.CodeStatDataAccess
 {
@@ -9,7 +8,6 @@ namespace ObroRo.CodeStatDataAccess
 	using System.Data.SqlClient;
 	using System.Linq;
 
-	using EventLogging;
 	using Helpers;
 	using ObroRo.CodeStat.IncomingDataProcessor;
 	using ObroRo.CodeStatDataAccess.Reporting;

@@ -6,27 +6,13 @@ namespace ObroRo.CodeStatDataAccess
     using System.IO.Compression;
 
     using ObroRo.CodeStatDataAccess.Abstract;
-    using ObroRo.CodeStatDataAccess.Enumerations;
     using ObroRo.CodeStatDataAccess.Helpers;
     using ObroRo.CodeStatDataAccess.Helpers.Transaction;
-    using ObroRo.CodeStatDataAccess.Helpers.XmlValidator;
-    using ObroRo.CodeStatDataAccess.LifepakReportManager;
     using ObroRo.CodeStatDataModel;
     using ObroRo.CodeStatDataModel.Abstract;
     using ObroRo.CodeStatDataModel.Entities.Abstract;
     using ObroRo.CodeStatDataModel.Entities.Enumerations;
-    using ObroRo.CodeStatDataModel.Helpers;
-    using ObroRo.ContractsModel;
-    using ObroRo.Logger;
 
-    using ICaseReference = ObroRo.CodeStatDataAccess.Abstract.ICaseReference;
-    using ICaseStatus = ObroRo.CodeStatDataAccess.LifepakReportManager.ICaseStatus;
-    using ICredential = ObroRo.CodeStatDataAccess.LifepakReportManager.ICredential;
-    using IPHEStatus = ObroRo.CodeStatDataAccess.LifepakReportManager.IPHEStatus;
-    using IRecoverStatus = ObroRo.CodeStatDataAccess.LifepakReportManager.IRecoverStatus;
-    using IUploadStats = ObroRo.CodeStatDataAccess.LifepakReportManager.IUploadStats;
-    using Md5 = ObroRo.CryptoUtils.Md5;
-    using StringTools = ObroRo.StringUtils.StringTools;
 
     #endregion
 

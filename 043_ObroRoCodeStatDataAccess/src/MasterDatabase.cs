@@ -1,8 +1,6 @@
 using System;
 using System.Data.SqlClient;
 using ObroRo.CodeStatDataAccess.Helpers;
-using ObroRo.CodeStatDataAccess.Helpers.Builders;
-using ObroRo.CodeStatDataAccess.Utils.Extensions;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.Database.Abstract;

@@ -180,6 +180,8 @@ namespace ObroRo.CodeStat.CaseMerge
             #endregion
         }
 
+        // Another version of ProcessEntity (names MergeLogAttribute, which exists nowhere): out of the build.
+#if OTHER_MERGE_ENGINE_VERSION
         /// <summary>
         /// Enumerates things like
         /// patient information, treatments, etc... data to be merged.
@@ -244,6 +246,7 @@ namespace ObroRo.CodeStat.CaseMerge
                          (c, v) => s.a.a.p.SetValue(targetEntityGetter(c), v, null))).ToArray();
             return mergeActions;
         }
+#endif
 
         /// <summary>
         /// Enumerates data of custom fields to be merged.

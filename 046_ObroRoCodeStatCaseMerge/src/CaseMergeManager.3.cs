@@ -264,7 +264,7 @@ namespace ObroRo.CodeStat.CaseMerge
 		/// <param name="entityGetter">Entity getter.</param>
 		/// <param name="excludedFields">Fields, which should be excluded.</param>
 		/// <returns>A collection of merge actions, which processes a specified entity.</returns>
-		private static IEnumerable<ICaseField> ProcessEntity<TEntity>(string category, ICaseEntity case1, ICaseEntity case2, Func<ICaseEntity, TEntity> entityGetter, params PropertyInfo[] excludedFields) where TEntity : IWritableEntity
+		private static IEnumerable<ICaseField> ProcessEntity<TEntity>(string category, ICaseEntity case1, ICaseEntity case2, Func<ICaseEntity, TEntity> entityGetter, params PropertyInfo[] excludedFields) where TEntity : class, IWritableEntity
 		{
 			return ProcessEntity(category, entityGetter(case1), entityGetter(case2), entityGetter, false, excludedFields);
 		}
@@ -279,7 +279,7 @@ namespace ObroRo.CodeStat.CaseMerge
 		/// <param name="doNotResolveLabels">False to transform field names into labels, true otherwise.</param>
 		/// <param name="excludedFields">Fields, which should be excluded.</param>
 		/// <returns>A collection of merge actions, which processes a specified entity.</returns>
-		private static IEnumerable<ICaseField> ProcessEntity<TEntity>(string category, TEntity sourceEntity1, TEntity sourceEntity2, Func<ICaseEntity, TEntity> targetEntityGetter, bool doNotResolveLabels = false, params PropertyInfo[] excludedFields) where TEntity : IWritableEntity 
+		private static IEnumerable<ICaseField> ProcessEntity<TEntity>(string category, TEntity sourceEntity1, TEntity sourceEntity2, Func<ICaseEntity, TEntity> targetEntityGetter, bool doNotResolveLabels = false, params PropertyInfo[] excludedFields) where TEntity : class, IWritableEntity 
 		{
 			// The query is deferred: property values are read through reflection only when the
 			// result is enumerated. Properties without a label are dropped.

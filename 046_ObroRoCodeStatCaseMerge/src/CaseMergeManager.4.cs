@@ -127,7 +127,7 @@ namespace ObroRo.CodeStat.CaseMerge
 
             if (entity.ResponderNumber != ResponderNumber.Unspecified)
             {
-                foreach (var ie in entity.ParentIncident.IncidentEvents.SelectByResponderNumber(entity.ResponderNumber))
+                foreach (IIncidentEventEntity ie in entity.ParentIncident.IncidentEvents.SelectByResponderNumber(entity.ResponderNumber))
                 {
                     // Adds a line break only between entries, so the label never starts with an
                     // empty line.
@@ -247,16 +247,17 @@ namespace ObroRo.CodeStat.CaseMerge
             IEnumerable<ICaseEventEntity> events1,
             IEnumerable<ICaseEventEntity> events2)
         {
-            // Pairs two events when they share a non-negative NumberInReport or a non-default
-            // ReferenceId. A case-1 event with neither usable key is never paired. One event can
-            // still pair with several events on the other side. Distinct only drops repeated
+            // Pairs two events when they share a non-negative DeviceEventId or a non-default
+            // runtime id (a copy keeps the runtime id of its original). A case-1 event with
+            // neither usable key is never paired. One event can still pair with several events
+            // on the other side. Distinct only drops repeated
             // identical pairs, which arise when the same event object appears twice in an input.
             foreach (var pair in
                (from e1 in events1
-                where e1.NumberInReport >= 0 || e1.ReferenceId != ICaseEventEntity.DefaultSerialized
+                where e1.DeviceEventId >= 0 || e1.Id.Runtime != EntityId.Empty.Runtime
                 from e2 in events2
-                where (e1.NumberInReport == e2.NumberInReport && e1.NumberInReport >= 0 && e2.NumberInReport >= 0) ||
-                      (e1.ReferenceId == e2.ReferenceId && e1.ReferenceId != ICaseEventEntity.DefaultSerialized)
+                where (e1.DeviceEventId == e2.DeviceEventId && e1.DeviceEventId >= 0 && e2.DeviceEventId >= 0) ||
+                      (e1.Id.Runtime == e2.Id.Runtime && e1.Id.Runtime != EntityId.Empty.Runtime)
                 select new { Event1 = e1, Event2 = e2 })
                 .Distinct())
             {

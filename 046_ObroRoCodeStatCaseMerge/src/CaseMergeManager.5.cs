@@ -29,7 +29,7 @@ namespace ObroRo.CodeStat.CaseMerge
             // in. Every action built here must run against the same target case. That case must
             // hold an event with event1's ApplicationKey and SequenceNumber, or First throws.
             Func<ICaseEntity, ICaseEventEntity> targetEventGetter = c => targetEvent ?? (targetEvent = c.Events.First(
-                e => e.ApplicationKey == event1.ApplicationKey && e.SequenceNumber == event1.SequenceNumber));
+                e => e.Type == event1.Type && e.DeviceEventId == event1.DeviceEventId));
 
             var fieldMergeActions = ProcessEntity(
                     category,
@@ -60,7 +60,7 @@ namespace ObroRo.CodeStat.CaseMerge
                     c => MergeEventReports(c, event1, event2, pairedReports, entityIdMap),
                     event1.ReportBindings.Any(
                         rebbi1 => pairedReports.Any(
-                            pr => pr.Item1.Key == rebbi1.EntityId))));
+                            pr => pr.Item1.Id == rebbi1))));
 
             // One action per value type found in either event. Each side contributes only its
             // first value of that type. If both sides hold one, the result is Discrepant whether
@@ -166,7 +166,7 @@ namespace ObroRo.CodeStat.CaseMerge
                 var captureIncidentEvent = incidentEvent;
                 yield return new FieldMergeAction(
                     category,
-                    captureIncidentEvent.GetFullLabel(),
+                    captureIncidentEvent.GetLabel(),
                     captureIncidentEvent.DateTime,
                     null,
                     ComparisonResult.FirstCasePrioritized,
@@ -184,7 +184,7 @@ namespace ObroRo.CodeStat.CaseMerge
                 var captureIncidentEvent = incidentEvent;
                 yield return new FieldMergeAction(
                     category,
-                    captureIncidentEvent.GetFullLabel(),
+                    captureIncidentEvent.GetLabel(),
                     null,
                     captureIncidentEvent.DateTime,
                     ComparisonResult.SecondCasePrioritized,

@@ -123,7 +123,7 @@ namespace ObroRo.CodeStat.CaseMerge
                     object.ReferenceEquals(report.ParentDevicePatientRecord, dpr1));
             var mergeActionsOfPairedReports =
                 from p in pairedReports
-                from a in ProcessPairedReports(targetDprGetter, p.Item1, p.Item2, pairedReports, entityIdMap)
+                from a in ProcessEveryCprField(targetDprGetter, p.Item1, p.Item2, pairedReports, entityIdMap)
                 select a;
 
             // Unpaired report actions come before paired ones.

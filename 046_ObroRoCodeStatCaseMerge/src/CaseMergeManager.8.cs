@@ -320,7 +320,7 @@ namespace ObroRo.CodeStat.CaseMerge
             // Reports from every device patient record are gathered first. The reference check
             // below spans the whole case, not just one record.
             var reports = caseEntity.DevicePatientRecords.SelectMany(dpr => dpr.Reports).ToArray();
-            foreach (var dpr in caseEntity.DevicePatientRecords)
+            foreach (IDevicePatientRecordEntity dpr in caseEntity.DevicePatientRecords)
             {
                 // Examine each Continuous report 
                 var continuousReports = dpr.Reports.Where(r => r.Type == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE).ToArray();
@@ -403,7 +403,7 @@ namespace ObroRo.CodeStat.CaseMerge
                     audio.PrimaryEventId = ReferencingEntityId.Empty;
 
                     // Remove all events and constituent bindings that are bound to only the Audio report
-                    foreach (var audioEvent in audio.SelectBoundEvents())
+                    foreach (ICaseEventEntity audioEvent in audio.SelectBoundEvents())
                     {
                         if (audioEvent.ReportBindings.Count == 1)
                         {   // Delete events that are ONLY bound to the Audio event

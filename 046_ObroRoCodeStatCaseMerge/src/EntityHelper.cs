@@ -78,11 +78,11 @@ namespace ObroRo.CodeStat.CaseMerge
             // A field counts as blank when its localized string is null or empty. Nested CaseField
             // and MetaDataEntity properties are checked recursively through their declared
             // property type, and the same exclusions apply at every level.
-            var comparisonResults = ListEntityProperties(entityType, EntityPropertyCategory.Field)
+            var comparisonResults = ListEntityProperties(entityType, EntityPropertyCategory.Primary)
                 .Except(excludedFields)
                 .Select(f => String.IsNullOrEmpty(f.GetValue(first, null).ToLocalizedStringAuto()))
                 .Concat(
-                    ListEntityProperties(entityType, EntityPropertyCategory.CaseField, EntityPropertyCategory.MetaDataEntity)
+                    ListEntityProperties(entityType, EntityPropertyCategory.ChildEntity, EntityPropertyCategory.PartialEntity)
                         .Select(f => IsEntityBlank(f.PropertyType, f.GetValue(first, null), excludedFields))
                 )
                 .Distinct()
@@ -137,11 +137,11 @@ namespace ObroRo.CodeStat.CaseMerge
             // Plain fields go to GenericFieldComparer, and nested entities recurse with the same
             // exclusions. Only the set of results matters to the merge, so Distinct does not
             // change the outcome.
-            var comparisonResults = ListEntityProperties(entityType, EntityPropertyCategory.Field)
+            var comparisonResults = ListEntityProperties(entityType, EntityPropertyCategory.Primary)
                 .Except(excludedFields)
                 .Select(f => GenericFieldComparer.CompareFields(f.GetValue(first, null), f.GetValue(second, null)))
                 .Concat(
-                    ListEntityProperties(entityType, EntityPropertyCategory.CaseField, EntityPropertyCategory.MetaDataEntity)
+                    ListEntityProperties(entityType, EntityPropertyCategory.ChildEntity, EntityPropertyCategory.PartialEntity)
                         .Select(f => CompareEntities(f.PropertyType, f.GetValue(first, null), f.GetValue(second, null), excludedFields))
                 )
                 .Distinct()
@@ -255,7 +255,7 @@ namespace ObroRo.CodeStat.CaseMerge
             // and fields with an empty value string are skipped. The format call uses the current
             // culture.
             IEnumerable<String> labelStrings =
-                from property in ListEntityProperties(typeof(TEntity), EntityPropertyCategory.Field).Except(excludedFields)
+                from property in ListEntityProperties(typeof(TEntity), EntityPropertyCategory.Primary).Except(excludedFields)
                 let label = ResolveFieldLabel(null, property)
                 where label != null
                 let valueString = property.GetValue(entity, null).ToLocalizedStringAuto()

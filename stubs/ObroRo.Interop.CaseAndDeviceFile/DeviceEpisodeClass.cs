@@ -1,19 +1,28 @@
 // Stand-in for ObroRo.Interop.CaseAndDeviceFile (interop of the native case-file and device-episode component):
-// the device episode (device, report with waveforms, segments and streams, events, region mappings, TrueCPR data).
-// Not finished: the report, device, events, templates and patient parts and the file format (Load / SaveAs /
-// SaveCopyAs / Compare) are still to be written.
+// the device episode (device, report with waveforms, segments and streams, events, event templates, region
+// mappings, TrueCPR data, patient). It is a managed object held in memory; Load reads and SaveAs / SaveCopyAs
+// write the stand-in's own plain XML format (see PlainFormat), not the native file format.
 using System;
+using System.Xml.Linq;
 using ObroRo.Interop.LifenetInterfaceDefs;
 
 namespace ObroRo.Interop.CaseAndDeviceFile
 {
-    public class DeviceEpisodeClass : DeviceEpisode
+    public class DeviceEpisodeClass : DeviceEpisode, IFileBasedStorage
     {
-        private IReport _report;
-        private IDevice _device;
-        private IEvents _events;
-        private IEventTemplates _eventTemplates;
-        private IPatientInfo _patient;
+        internal const string ElementName = "DeviceEpisode";
+
+        private Report _report;
+        private Device _device;
+        private Events _events;
+        private EventTemplates _eventTemplates;
+        private PatientInfo _patient;
+        private Device _associatedDevice;
+
+        public DeviceEpisodeClass()
+        {
+            Clear();
+        }
 
         public IReport Report()
         {
@@ -40,11 +49,18 @@ namespace ObroRo.Interop.CaseAndDeviceFile
             return _patient;
         }
 
-        public IDevice AssociatedDevice { get; private set; }
+        public IDevice AssociatedDevice
+        {
+            get { return _associatedDevice; }
+        }
 
         public string FileName { get; private set; }
 
-        public string IncidentNumber { get; private set; }
+        /// <summary>The incident the report belongs to.</summary>
+        public string IncidentNumber
+        {
+            get { return _report.IncidentID; }
+        }
 
         public DateTime ConversionUtc { get; set; }
 
@@ -54,19 +70,27 @@ namespace ObroRo.Interop.CaseAndDeviceFile
 
         public void Load(string fileName)
         {
-            throw new NotImplementedException();
+            var root = PlainFormat.Load(fileName, ElementName);
+            Clear();
+            ReadXml(root);
+            FileName = fileName;
         }
 
+        public void LoadEx(string fileName, bool readOnly, bool shareable)
+        {
+            Load(fileName);
+        }
+
+        /// <summary>Empties the episode, as a new one.</summary>
         public void Clear()
         {
-            _report = null;
-            _device = null;
-            _events = null;
-            _eventTemplates = null;
-            _patient = null;
-            AssociatedDevice = null;
+            _report = new Report();
+            _device = new Device();
+            _events = new Events();
+            _eventTemplates = new EventTemplates();
+            _patient = new PatientInfo();
+            _associatedDevice = new Device();
             FileName = null;
-            IncidentNumber = null;
             ConversionUtc = default(DateTime);
             ConverterID = null;
             ConverterVersion = null;
@@ -74,17 +98,51 @@ namespace ObroRo.Interop.CaseAndDeviceFile
 
         public void SaveAs(string fileName, bool overwrite)
         {
-            throw new NotImplementedException();
+            PlainFormat.Save(ToXml(), fileName, overwrite);
+            FileName = fileName;
         }
 
         public void SaveCopyAs(string fileName, bool overwrite)
         {
-            throw new NotImplementedException();
+            PlainFormat.Save(ToXml(), fileName, overwrite);
         }
 
+        /// <summary>0 when both episodes hold the same data, otherwise a nonzero order.</summary>
         public void Compare(IDeviceEpisode other, out int result)
         {
-            throw new NotImplementedException();
+            result = Math.Sign(string.CompareOrdinal(ToXml().ToString(), ((DeviceEpisodeClass)other).ToXml().ToString()));
+        }
+
+        internal XElement ToXml()
+        {
+            var element = PlainFormat.WriteProperties(this, new XElement(ElementName));
+            element.Add(
+                _device.ToXml("Device"),
+                _associatedDevice.ToXml("AssociatedDevice"),
+                PlainFormat.WriteProperties(_patient, new XElement("Patient")),
+                _report.ToXml(),
+                _events.ToXml(),
+                _eventTemplates.ToXml());
+            return element;
+        }
+
+        internal void ReadXml(XElement element)
+        {
+            PlainFormat.ReadProperties(this, element);
+            _device.ReadXml(element.Element("Device"));
+            _associatedDevice.ReadXml(element.Element("AssociatedDevice"));
+            var patient = element.Element("Patient");
+            if (patient != null)
+            {
+                PlainFormat.ReadProperties(_patient, patient);
+            }
+            var report = element.Element("Report");
+            if (report != null)
+            {
+                _report = CaseAndDeviceFile.Report.FromXml(report);
+            }
+            _events.ReadXml(element.Element("Events"));
+            _eventTemplates.ReadXml(element.Element("EventTemplates"));
         }
     }
 }

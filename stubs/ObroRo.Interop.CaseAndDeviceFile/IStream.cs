@@ -9,5 +9,7 @@ namespace ObroRo.Interop.CaseAndDeviceFile
         void RemoteWrite(ref byte pv, uint cb, ref uint pcbWritten);
 
         void RemoteSeek(_LARGE_INTEGER dlibMove, uint dwOrigin, ref _ULARGE_INTEGER plibNewPosition);
+
+        void Commit(uint grfCommitFlags);
     }
 }

@@ -10,6 +10,7 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
         string FileName { get; }
         void Load(string fileName, bool loadXml);
         void Clear();
+        void Save();
         void SaveAs(string fileName, bool overwrite);
         void SaveCopyAs(string fileName, bool overwrite);
     }

@@ -18,6 +18,7 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
         string ReportGUID { get; set; }
         short ReportEventID { get; set; }
         string IncidentID { get; set; }
+        string InHospitalLocation { get; set; }
         string PatientRecordID { get; set; }
         string DisplayedPatientRecordID { get; set; }
         DateTime PowerOnDateTime { get; set; }

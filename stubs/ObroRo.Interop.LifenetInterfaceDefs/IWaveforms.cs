@@ -8,7 +8,7 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
     {
         int Count { get; }
         IWaveform this[int index] { get; }
-        IWaveform Add(short leadId, short sampleSize, int sampleRate, int countsPerUnit, int baseLineCutoff, int lowPassCutoff, bool dataIsFiltered);
+        IWaveform Add(short leadId, short sampleSize, int countsPerUnit, int sampleRate, int baseLineCutoff, int lowPassCutoff, bool dataIsFiltered);
         bool FindLead(short leadId, out IWaveform waveform);
     }
 }

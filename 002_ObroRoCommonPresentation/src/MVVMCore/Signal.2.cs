@@ -80,8 +80,8 @@ namespace ObroRo.Common.Presentation.MVVMCore
             // Both flags are computed before the fields are assigned, because they compare against
             // the old values.
             var stateChanged = this.IsSet != isSet;
-            // From null to CancelClicked, the HasValue flags differ, so this is a change. From
-            // OkClicked to OkClicked, the values are equal, so it is not a change. From null to
+            // From null to DialogResultIsFalse, the HasValue flags differ, so this is a change. From
+            // DialogResultIsTrue to DialogResultIsTrue, the values are equal, so it is not a change. From null to
             // null is not a change either.
             var processingResultChanged = !(this.ProcessingResult.HasValue && processingResult.HasValue 
                 ? this.ProcessingResult.Value.Equals(processingResult)

@@ -434,7 +434,7 @@ namespace ObroRo.Common.Presentation.MVVMCore
         /// <summary>
         /// A fresh set for each top-level change means each name is raised at most once per change.
         /// </summary>
-        protected void NotifyPropertyChanged(string propertyName) { NotifyPropertyChanged(PropertyChanged, propertyName, new HashSet<string>()); }
+        protected void NotifyPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null) { NotifyPropertyChanged(PropertyChanged, propertyName, new HashSet<string>()); }
         void NotifyPropertyChanged(PropertyChangedEventHandler handler, string propertyName, HashSet<string> alreadyNotifiedSet)
         {
             // Raise the event for the name of the property that has changed.

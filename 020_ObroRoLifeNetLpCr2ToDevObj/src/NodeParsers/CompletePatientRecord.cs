@@ -211,6 +211,30 @@ namespace ObroRo.LifeNetLpCr2ToDevObj.NodeParsers
 
 
         /// <summary>
+        /// Writes the segment's samples at the end of its lead's waveform stream (the waveform is
+        /// created on first use). Segments come in lead and sample order, so each lead's bytes lie
+        /// where SaveSegmentInfo records its runs.
+        /// </summary>
+        private void SaveSegmentToWaveform(WaveformSegment waveformSegment)
+        {
+            byte[] samples = waveformSegment.BinarySamplesBuffer;
+            if (samples.Length == 0)
+            {
+                return;
+            }
+
+            IWaveform waveform = GetWaveform(waveformSegment.LeadType, GetLeadData(waveformSegment.LeadType).SampleSize);
+            var stream = (ObroRo.Interop.CaseAndDeviceFile.IStream)waveform.Stream();
+            // Origin 2 seeks from the end of the data written so far.
+            var newPosition = new ObroRo.Interop.CaseAndDeviceFile._ULARGE_INTEGER();
+            stream.RemoteSeek(new ObroRo.Interop.CaseAndDeviceFile._LARGE_INTEGER(), 2, ref newPosition);
+            uint bytesWritten = 0;
+            stream.RemoteWrite(ref samples[0], (uint)samples.Length, ref bytesWritten);
+            stream.Commit(0);
+        }
+
+
+        /// <summary>
         /// Appends one merged run at the current end of the lead's stream. With 2-byte samples,
         /// runs of 1000 and 500 samples land at positions 0 (2000 bytes) and 2000 (1000 bytes),
         /// leaving StreamLength at 3000.

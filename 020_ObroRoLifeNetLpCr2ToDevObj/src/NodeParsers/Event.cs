@@ -1,5 +1,4 @@
 using System.Xml;
-using ObroRo.Common.MemoryUtilities;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.LifeNetLpCr2ToDevObj.Enumerations;
 using ObroRo.LifeNetLpCr2ToDevObj.XmlHelpers;

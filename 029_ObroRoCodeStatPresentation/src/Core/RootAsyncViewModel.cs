@@ -213,7 +213,7 @@ namespace ObroRo.CodeStat.Presentation.Core
 
 			// Only records the request; the behavior bound to WindowCloseRequest performs the
 			// actual close.
-			WindowCloseRequest = WindowCloseRequest.NormalWindowClose;
+			WindowCloseRequest = WindowCloseRequest.CloseWindow;
 		}
 
         #endregion // WindowCloseRequest Property

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ObroRo.Interop.CprAnalysis;
 using ObroRo.ReportsDataModel.Entities.Abstract;
-using ObroRo.ReportsDataModel.Entities.Templates;
 using ObroRo.ReportsDataModel.Helpers;
 
 using ObroRo.ReportsDataModel.Resources;
@@ -13,8 +12,6 @@ using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Templates;
 using ObroRo.CodeStatDataModel.BusinessLogic;
-using ObroRo.CodeStatDataModel.Helpers;
-using ObroRo.Interop.LifenetInterfaceDefsLib;
 
 namespace ObroRo.ReportsDataModel.Entities
 {

@@ -4,7 +4,6 @@ using ObroRo.CodeStat.Presentation.Converters;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
-using ObroRo.CodeStatDataModel.Extensions;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.ReportsDataModel.Entities.Abstract;
 using ObroRo.ReportsDataModel.Extensions;

@@ -6,7 +6,6 @@ using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.ReportsDataModel.Entities;
 using ObroRo.ReportsDataModel.Entities.Abstract;
 using ObroRo.ReportsDataModel.Enumerations;
-using ObroRo.ReportsDataModel.Interfaces;
 using ObroRo.ReportsDataModel.ReportData.Abstract;
 using ObroRo.ReportsDataModel.ReportDataConfig;
 using ObroRo.ReportsDataModel.ReportDataConfig.Abstract;

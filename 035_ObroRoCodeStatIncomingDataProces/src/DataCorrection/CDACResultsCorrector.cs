@@ -67,9 +67,9 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
         private static void UpdateCDACEventsToVer4 (IReportEntity reportEntity, ref string strCurrentCaseComment)
         {
             ICPRSamplePointsEntity samplePoints = reportEntity.CPRData.CVDACResult.CPRSamplePoints;
-            // Every flag is copied with its event types reset to CType1/Normal; non-default events
+            // Every flag is copied with its event types reset to NoEvent; non-default events
             // are merged back below.
-            CPRSamplePointFlags[] newFlags = samplePoints.Select(f => f.GetCopyWithChangedCType(CPREventCType.CType1).GetCopyWithChangedVType(CPREventVType.Normal) ).ToArray();
+            CPRSamplePointFlags[] newFlags = samplePoints.Select(f => f.GetCopyWithChangedCType(CPREventCType.NoEvent).GetCopyWithChangedVType(CPREventVType.NoEvent) ).ToArray();
 
             double rateSec = samplePoints.RatePerSec;
             double zeroTime = samplePoints.SampleZeroDateTime.ToOADate();
@@ -78,7 +78,7 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
             // skipped.
             for (int i = samplePoints.Count - 1; i > 0 ; --i)
             {
-                if (samplePoints[i].ExtractEventCType() == CPREventCType.CType1 && samplePoints[i].ExtractEventVType() == CPREventVType.Normal)
+                if (samplePoints[i].ExtractEventCType() == CPREventCType.NoEvent && samplePoints[i].ExtractEventVType() == CPREventVType.NoEvent)
                     continue;
                 // probably the low sampling rate (1Hz) used in "CPR_Cv5_3_140520FS_PrivateWas2_0_8" so it may skip even seconds. Restore in the new format whatever seconds possible, not wasting the space.
                 double time = zeroTime + (double) i / (((int)Math.Round(rateSec, 0 )) * 86400);

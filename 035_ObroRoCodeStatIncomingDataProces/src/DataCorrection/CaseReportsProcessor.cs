@@ -2,7 +2,6 @@ using System;
 using System.Configuration;
 using System.Linq;
 using System.Threading;
-using ObroRo.CodeStat.CPRAnalysis;
 using ObroRo.CodeStat.CprAnalysis;
 using ObroRo.CodeStatDataModel.BusinessLogic;
 using ObroRo.CodeStatDataModel.Entities.Abstract;

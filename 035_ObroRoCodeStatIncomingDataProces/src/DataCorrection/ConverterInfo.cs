@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using ObroRo.CodeStat.CPRAnalysis;
 using ObroRo.CodeStat.CprAnalysis;
 using ObroRo.CodeStatDataModel.BusinessLogic;
 using ObroRo.CodeStatDataModel.Entities.Abstract;

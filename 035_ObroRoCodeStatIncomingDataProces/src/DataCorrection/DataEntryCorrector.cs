@@ -21,8 +21,8 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
                 ) 
             {                                                                   
                 /* fix Data Entry bug that set "SurvivedToAdmission" for "CsrKb" case */
-                caseEntity.Outcome.SurvivedToAdmission                      = OutcomeSurvivedToAdmission.NotToED;
-                caseEntity.Outcome.SurvivedToED                             = OutcomeSurvivedToED.Unknown;
+                caseEntity.Outcome.SurvivedToAdmission                      = OutcomeSurvivedToAdmission.No;
+                caseEntity.Outcome.SurvivedToED                             = OutcomeSurvivedToED.Unspecified;
             }
 
             if  (   caseEntity.RepositorySession.StorageType == CaseStorageType.Gateway

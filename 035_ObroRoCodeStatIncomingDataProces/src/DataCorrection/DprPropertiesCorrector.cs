@@ -17,7 +17,7 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
         #region ICaseProcessor implementation
         public void ProcessCase(ICaseEntity caseEntity)
         {
-            foreach (var dpr in caseEntity.DevicePatientRecords)
+            foreach (IDevicePatientRecordEntity dpr in caseEntity.DevicePatientRecords)
             {
                 LoadDevicePatientRecordPropertiesFromReports(dpr);
             }

@@ -1,7 +1,6 @@
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.CodeStatDataModel.BusinessLogic;
-using ObroRo.CodeStatDataModel.Entities.Enumerations.Parameters;
 
 namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
 {

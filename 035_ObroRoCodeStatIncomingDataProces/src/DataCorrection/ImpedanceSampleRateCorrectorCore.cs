@@ -254,15 +254,15 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
             // The copy keeps every other flag but clears the event types. The events are then
             // placed again at their shifted positions.
             CPRSamplePointFlags[] newCprSamplePoints = oldCPRSamplePoints
-                .Select(f => f.GetCopyWithChangedCType(CPREventCType.CT_Null).GetCopyWithChangedVType(CPREventVType.VT_Null))
+                .Select(f => f.GetCopyWithChangedCType(CPREventCType.NoEvent).GetCopyWithChangedVType(CPREventVType.NoEvent))
                 .ToArray();
 
             // Going downward lets one delta lookup be reused while the scaled index stays at or
             // above the start of the current interval. int.MaxValue forces the first lookup.
             for (int index = oldCPRSamplePoints.Count - 1; index > 0; index--)
             {
-                if (oldCPRSamplePoints[index].ExtractEventCType() != CPREventCType.CT_Null ||
-                    oldCPRSamplePoints[index].ExtractEventVType() != CPREventVType.VT_Null)
+                if (oldCPRSamplePoints[index].ExtractEventCType() != CPREventCType.NoEvent ||
+                    oldCPRSamplePoints[index].ExtractEventVType() != CPREventVType.NoEvent)
                 {
                     // there is a new event at this sample point
                     var newIndex = (int) Math.Round(index*resamplingFactor);

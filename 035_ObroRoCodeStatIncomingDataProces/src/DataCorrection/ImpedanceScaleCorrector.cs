@@ -3,9 +3,7 @@ using System.Linq;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Utils.ReferenceManager.COMAdapters;
-using ObroRo.CodeStatDataModel.Utils.ReferenceManager.LifenetStructWrappers;
 using ObroRo.Interop.LifenetInterfaceDefs;
-using ObroRo.CodeStatDataModel.Entities.Extensions;
 
 namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
 {
@@ -47,18 +45,18 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
             // Models not listed return here, so they are neither scaled nor marked.
             switch (DeviceModelHelper.GetDeviceModel(deviceEpisode.Value.Device()))
             {
-                case DeviceModel.LifePakCr:
-                case DeviceModel.LifePakCrplus:
-                case DeviceModel.Lp1000:
+                case DeviceModel.LPCR:
+                case DeviceModel.LPCRP:
+                case DeviceModel.LP1000:
                     scaleFactor = 1.9985358711566616d;
                     break;
-                case DeviceModel.LifePak20:
+                case DeviceModel.LP20:
                     scaleFactor = 2d;
                     break;
-                case DeviceModel.Lp1000v2:
+                case DeviceModel.LP1000V2:
                     scaleFactor = 1.599337748344371d;
                     break;
-                case DeviceModel.Lp500:
+                case DeviceModel.LP500:
                     scaleFactor = 1.177142857142857d;
                     break;
                 default:

@@ -15,13 +15,13 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
         private const int BandwidthHigherFrequency = 1000000;
 
         /// <summary>
-        /// Only records whose device model is LifePak11 are used.
+        /// Only records whose device model is LP11 are used.
         /// </summary>
         public void ProcessCase(ICaseEntity caseEntity)
         {
             // filter devices
             var reports = caseEntity.DevicePatientRecords
-                                    .Where(dpr => dpr.DeviceModel == DeviceModel.LifePak11)
+                                    .Where(dpr => dpr.DeviceModel == DeviceModel.LP11)
                                     .SelectMany(dpr => dpr.Reports)
                                     .Where(IsReportAffected);
 
@@ -79,9 +79,9 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
         {
             switch ((LeadId) waveform.LeadID)
             {
-                case LeadId.Lead1:
-                case LeadId.Lead2:
-                case LeadId.Lead3:
+                case LeadId.I:
+                case LeadId.II:
+                case LeadId.III:
                 case LeadId.AVR:
                 case LeadId.AVL:
                 case LeadId.AVF:
@@ -91,7 +91,7 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
                 case LeadId.V4:
                 case LeadId.V5:
                 case LeadId.V6:
-                case LeadId.Defib:
+                case LeadId.PaddlesGeneric:
                     // Waveforms already at both cutoffs are skipped, so a repeat run changes
                     // nothing and flags nothing.
                     return waveform.BaseLineCutoff != BandwidthLowerFrequency || waveform.LowPassCutoff != BandwidthHigherFrequency;

@@ -12,22 +12,22 @@ namespace ECGFilterManager.Wrappers
     {
         /// <summary>
         /// Casts by numeric value, so both CprEventType enums must keep matching underlying values.
-        /// UnknownType has no counterpart and throws InvalidCastException.
+        /// CPR_EVENT_NULL_DELETED has no counterpart and throws InvalidCastException.
         /// </summary>
         public static CprEventType GetMappedValue(CprAnalysis.CprEventType value)
         {
-            if (value == CprAnalysis.CprEventType.UnknownType)
+            if (value == CprAnalysis.CprEventType.CPR_EVENT_NULL_DELETED)
                 throw new InvalidCastException();
             return (CprEventType)value;
         }
 
         /// <summary>
-        /// Same rule for value types: the numbers must match, and UnknownValueType throws
+        /// Same rule for value types: the numbers must match, and CPR_EVENT_VALUE_RESULTS_UNKNOWN throws
         /// InvalidCastException.
         /// </summary>
         public static CprEventValue GetMappedValue(CprAnalysis.CprEventValue value)
         {
-            if (value == CprAnalysis.CprEventValue.UnknownValueType)
+            if (value == CprAnalysis.CprEventValue.CPR_EVENT_VALUE_RESULTS_UNKNOWN)
                 throw new InvalidCastException();
             return (CprEventValue)value;
         }

@@ -28,7 +28,7 @@ namespace ECGFilterManager.Wrappers
                 // index counts only the events that get added, so the first added event gets 1.
                 if (!caseEvent.DeviceTime.HasValue) continue;
                 var eventType = caseEvent.GetCPRMeaning().ToCPREventType();
-                if (eventType == ObroRo.Interop.CprAnalysis.CprEventType.CprEventTypeNotApplicable) continue;
+                if (eventType == ObroRo.Interop.CprAnalysis.CprEventType.CPR_EVENT_NULL_DELETED) continue;
                 var values = LoadCprEventValue(caseEvent);
                 ItemCollection.Add(new CprEventWrapper(
                     CprEventEnumConverter.GetMappedValue(eventType), caseEvent.DeviceTime.Value, eventIndex++, values));
@@ -40,7 +40,7 @@ namespace ECGFilterManager.Wrappers
         private static Dictionary<CprEventValue, string> LoadCprEventValue(ICaseEventEntity caseEvent)
         {
             var result = new Dictionary<CprEventValue, string>();
-            foreach (var valueTemplate in caseEvent.Template.Values)
+            foreach (ObroRo.CodeStatDataModel.Entities.Templates.Abstract.IEventValueEntityTemplate valueTemplate in caseEvent.Template.Values)
             {
                 LoadCprEventValueInt(result, caseEvent, valueTemplate);
             }
@@ -52,7 +52,7 @@ namespace ECGFilterManager.Wrappers
         {
             var cprValueType = valueTemplate.ValueType.ToCPREventValueType();
             // Value types with no CPR mapping are left out of the dictionary.
-            if (cprValueType == ObroRo.Interop.CprAnalysis.CprEventValue.CprEventValueNotApplicable) return;
+            if (cprValueType == ObroRo.Interop.CprAnalysis.CprEventValue.CPR_EVENT_VALUE_RESULTS_UNKNOWN) return;
             var value = caseEvent.Values.ByType(valueTemplate.ValueType);
             object obj;
             if (value != null)
@@ -62,17 +62,17 @@ namespace ECGFilterManager.Wrappers
             else
             {
                 // A missing value gets a default by data type. Int becomes "0", Boolean becomes
-                // "False", and Enumeration becomes the empty string. Any other data type throws,
+                // "False", and String becomes the empty string. Any other data type throws,
                 // which fails construction of the whole collection.
                 switch (valueTemplate.DataType)
                 {
-                    case EventValueDataType.Int:
+                    case EventValueDataType.Int32:
                         obj = 0;
                         break;
                     case EventValueDataType.Boolean:
                         obj = false;
                         break;
-                    case EventValueDataType.Enumeration:
+                    case EventValueDataType.String:
                         obj = null;
                         break;
                     default:
@@ -91,9 +91,9 @@ namespace ECGFilterManager.Wrappers
 
         private void AddVEvents(ICPRDataEntity cprData)
         {
-            // Only samples with mechanical-CPR events are taken. Each sample number is converted
+            // Only samples with V (ventilation) events are taken. Each sample number is converted
             // to a device time.
-            var vAidSamples = cprData.CVDACResult.CPRSamplePoints.SelectSamplesWithEvents(CPREventFilter.MechanicalCpr);
+            var vAidSamples = cprData.CVDACResult.CPRSamplePoints.SelectSamplesWithEvents(CPREventFilter.EventsV);
             ItemCollection.AddRange(from sampleNumber in vAidSamples
                                     select new CprEventWrapper(CprEventType.CprEventVashVentilation, cprData.CVDACResult.SampleNumberToDeviceTime(sampleNumber, true)));
         }

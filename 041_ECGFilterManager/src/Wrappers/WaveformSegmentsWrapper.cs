@@ -11,7 +11,7 @@ namespace ECGFilterManager.Wrappers
     /// <summary>
     /// WaveformSegment implementation.
     /// </summary>
-    internal class WaveformSegmentWrapper : IWaveformSegment
+    internal partial class WaveformSegmentWrapper : IWaveformSegment
     {
         #region Data
 
@@ -80,8 +80,8 @@ namespace ECGFilterManager.Wrappers
             // the position is absolute, and the resulting position is ignored.
             _LARGE_INTEGER streamPos;
             streamPos.QuadPart = _segment.StreamPosition;
-            _ULARGE_INTEGER placeHolder;
-            stream.RemoteSeek(streamPos, 0, out placeHolder);
+            _ULARGE_INTEGER placeHolder = new _ULARGE_INTEGER();
+            stream.RemoteSeek(streamPos, 0, ref placeHolder);
         }
     }
     #endregion

@@ -7,7 +7,6 @@ using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Utils;
-using ObroRo.CodeStatDataAccess.Database.Export;
 
 namespace ObroRo.CodeStatDataAccess.Helpers
 {

@@ -12,7 +12,6 @@ using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
-using ObroRo.CodeStatDataModel.EntityChangeset;
 using ObroRo.ReportsDataModel.Entities;
 using ObroRo.ReportsDataModel.ReportData;
 using ObroRo.ReportsDataModel.ReportData.Abstract;
@@ -24,17 +23,9 @@ using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.CodeStatDataAccess.Abstract;
 using CSEntity = ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataAccess.Resources;
-using ObroRo.ReportsDataModel.Enumerations.Abstract;
-using ObroRo.CodeStatDataModel.Entities.Enumerations.Abstract;
 using LifenetInterfaceDefs = ObroRo.Interop.LifenetInterfaceDefs;
-using CSEntityOTDI = ObroRo.CodeStatDataModel.EntityChangeset;
 
-using ObroRo.CodeStatDataAccess.Abstract.DataAccessToModel;
-using ObroRo.CodeStatDataModel.Extensions;
-using ObroRo.ReportsDataModel.SystemUse;
 using System.Collections;
-using ObroRo.ReportsDataModel.Enumerations.Helper;
-using ObroRo.ReportsDataModel.SummaryReports.Entities.Abstract;
 using ObroRo.CodeStatDataAccess.Reporting;
 
 

@@ -75,6 +75,12 @@ namespace ObroRo.CodeStat.CaseMerge.Actions
             }
         }
 
+        // ReSharper disable once StyleCop.SA1650
+        public CompositeMergeAction(string fieldCategory, string fieldName, string firstEntityLabel, string secondEntityLabel, params IMergeAction[] fieldMergeActions)
+            : this(fieldCategory, fieldName, firstEntityLabel, secondEntityLabel, (IEnumerable<IMergeAction>)fieldMergeActions)
+        {
+        }
+
         public override Resolution Resolution
         {
             get

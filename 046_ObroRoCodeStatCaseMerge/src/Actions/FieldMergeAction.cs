@@ -1,7 +1,9 @@
 namespace ObroRo.CodeStat.CaseMerge.Actions
 {
     using System;
+    using System.Reflection;
     using CodeStat.CaseMerge.Resources;
+    using CodeStatDataModel.Abstract;
     using CodeStatDataModel.Entities.Abstract;
     using CSS.ToolBox.Localization;
 
@@ -79,6 +81,32 @@ namespace ObroRo.CodeStat.CaseMerge.Actions
         public FieldMergeAction(string fieldCategory, string fieldName, object firstValue, object secondValue, ComparisonResult comparisonResult, Action<ICaseEntity, object> valueSetter)
             : this(fieldCategory, fieldName, firstValue, secondValue, comparisonResult, valueSetter, valueSetter)
         {
+        }
+
+        // ReSharper disable once StyleCop.SA1650
+        public FieldMergeAction(string fieldCategory, string fieldName, object firstValue, object secondValue, ComparisonResult comparisonResult, Action<ICaseEntity> firstAction, Action<ICaseEntity> secondAction)
+            : this(fieldCategory, fieldName, firstValue, secondValue, comparisonResult, (c, v) => firstAction(c), (c, v) => (secondAction ?? firstAction)(c))
+        {
+            // A missing second action means the first one serves both choices, as with a single setter.
+        }
+
+        // ReSharper disable once StyleCop.SA1650
+        public FieldMergeAction(string fieldCategory, string fieldName, object firstValue, object secondValue, ComparisonResult comparisonResult, Action<ICaseEntity> action)
+            : this(fieldCategory, fieldName, firstValue, secondValue, comparisonResult, action, action)
+        {
+        }
+
+        // ReSharper disable once StyleCop.SA1650
+        public FieldMergeAction(string fieldCategory, string fieldName, object firstValue, object secondValue, PropertyInfo property, Func<ICaseEntity, IWritableEntity> targetEntityGetter)
+            : this(fieldCategory, fieldName, firstValue, secondValue, GenericFieldComparer.CompareFields(firstValue, secondValue), (c, v) => property.SetValue(targetEntityGetter(c), v, null))
+        {
+        }
+
+        // ReSharper disable once StyleCop.SA1650
+        public FieldMergeAction(string fieldCategory, string fieldName, string firstLabel, object firstValue, string secondLabel, object secondValue, string firstValueString, string secondValueString)
+            : this(fieldCategory, fieldName, firstValue, firstValueString, secondValue, secondValueString, GenericFieldComparer.CompareFields(firstValue, secondValue), (c, v) => { })
+        {
+            // The values are compared and shown; the call hands over no setter, so nothing is written.
         }
 
         /// <summary>

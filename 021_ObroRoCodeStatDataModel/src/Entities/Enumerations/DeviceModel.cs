@@ -30,6 +30,9 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         FM610 = 14,
         FM710 = 15,
         TrueCPR = 16,
-        LPCR2 = 17
+        LPCR2 = 17,
+        LPCR = 18,
+        LP1000V2 = 19,
+        AED3 = 20
     }
 }

@@ -12,6 +12,7 @@ using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.LifeNetSettings.ConfigurationBag.Components.Abstract;
+using ApplicationId = ObroRo.LifeNetSettings.ConfigurationBag.Components.Abstract.ApplicationId;
 
 namespace ObroRo.CodeStat.Presentation.Popups.ViewModels
 {
@@ -326,7 +327,7 @@ namespace ObroRo.CodeStat.Presentation.Popups.ViewModels
         /// <returns>True if the launch application can be run.</returns>
         private bool CanShowEventLogCommand()
         {
-            return _applicationsLauncher.CanRunApplication(ApplicationId.EventLogViewer);
+            return _applicationsLauncher.CanRunApplication(ApplicationId.EventViewer);
         }
 
         /// <summary>
@@ -338,7 +339,7 @@ namespace ObroRo.CodeStat.Presentation.Popups.ViewModels
             if (!CanShowEventLogCommand())
                 throw new InvalidOperationException();
 
-            _applicationsLauncher.RunApplication(ApplicationId.EventLogViewer);
+            _applicationsLauncher.RunApplication(ApplicationId.EventViewer);
         }
 
         #endregion // Commands

@@ -99,7 +99,7 @@ namespace ObroRo.CodeStat.Presentation.Popups.ViewModels
                         {
                             DisplayName = _operationFailedLabel;
                         }
-                        SetFinished();
+                        SetFinished(false);
 
                         // The popup stays open while there are logged errors so that they remain visible
                         if (!HasLogMessages)
@@ -108,7 +108,7 @@ namespace ObroRo.CodeStat.Presentation.Popups.ViewModels
                         }
                     }
                 },
-                waitInProgress: true);
+                invokeTaskCompletedHandlerIfTaskFailed: true);
         }
 
         #endregion

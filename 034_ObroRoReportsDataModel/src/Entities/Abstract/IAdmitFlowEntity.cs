@@ -1,6 +1,5 @@
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.ReportsDataModel.Entities.Abstract;
-using ObroRo.Resources.Abstract;
 namespace ObroRo.ReportsDataModel.Entities.Abstract {
     /// <summary>
     /// Admission and efforts-ceased figures of a flow report, already formatted as text, plus the

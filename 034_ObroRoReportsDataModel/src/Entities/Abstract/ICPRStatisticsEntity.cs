@@ -1,4 +1,3 @@
-using ObroRo.ReportsDataModel.ReportData.Statuses.Generic;
 
 namespace ObroRo.ReportsDataModel.Entities.Abstract {
     /// <summary>

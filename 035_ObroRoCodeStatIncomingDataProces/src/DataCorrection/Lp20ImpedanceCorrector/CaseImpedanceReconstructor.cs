@@ -4,7 +4,6 @@ using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.Interop.CaseAndDeviceFile;
 using ObroRo.Interop.LifenetInterfaceDefs;
-using ObroRo.CodeStatDataModel.Utils.FileReferences.Exceptions;
 
 namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection.Lp20ImpedanceCorrector
 {

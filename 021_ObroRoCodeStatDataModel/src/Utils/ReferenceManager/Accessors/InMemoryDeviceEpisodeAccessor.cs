@@ -29,7 +29,8 @@ namespace ObroRo.CodeStatDataModel.Utils.ReferenceManager.Accessors
                 {
                     lock (LockContext)
                     {
-                        System.Runtime.InteropServices.Marshal.FinalReleaseComObject(Value);
+                        if (System.Runtime.InteropServices.Marshal.IsComObject(Value))
+                            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(Value);
                     }
                 }
             }
