@@ -199,7 +199,7 @@ namespace ObroRo.CodeStat.CprAnalysis
         {
             var autoCreated = report.SelectBoundEvents()
                 .Where(e => e.GetCPRMeaning() == EventCPRMeaning.CPRPeriodStart || e.GetCPRMeaning() == EventCPRMeaning.CPRPeriodStop)
-                .Where(e => e.GetBooleanEventValueOrDefault(EventValue.AutoCreated, false))
+                .Where(e => e.GetBooleanEventValueOrDefault(EventValue.Boolean0505, false))
                 .ToArray();
 
             foreach (ICaseEventEntity caseEvent in autoCreated)
@@ -223,15 +223,15 @@ namespace ObroRo.CodeStat.CprAnalysis
                 {
                     case CprEventType.CPR_EVENT_STOP_CPR:
                         meaning = EventCPRMeaning.Stop;
-                        autoCreatedValue = EventValue.evValStopReport;
+                        autoCreatedValue = EventValue.Boolean0505;
                         break;
                     case CprEventType.CPR_EVENT_USER_CPR_ON:
                         meaning = EventCPRMeaning.CPRPeriodStart;
-                        autoCreatedValue = EventValue.AutoCreated;
+                        autoCreatedValue = EventValue.Boolean0505;
                         break;
                     case CprEventType.CPR_EVENT_USER_CPR_OFF:
                         meaning = EventCPRMeaning.CPRPeriodStop;
-                        autoCreatedValue = EventValue.AutoCreated;
+                        autoCreatedValue = EventValue.Boolean0505;
                         break;
                     default:
                         throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture,
@@ -239,8 +239,8 @@ namespace ObroRo.CodeStat.CprAnalysis
                 }
 
                 ICaseEventEntity caseEvent = report.ParentDevicePatientRecord.ParentCase.Events.CreateNewReportBound(
-                    EventType.EVENT_TYPE_DEVICE_ANALYSIS_END_NO_SHOCK, report, cprEvent.DateTime);
-                caseEvent.Values.GetByTypeOrCreateNew(EventValue.EVENT_VALUE_ANNOTATION_TYPE).ValueString = meaning.GetAlias();
+                    EventType.eIECPRAnnotationText, report, cprEvent.DateTime);
+                caseEvent.Values.GetByTypeOrCreateNew(EventValue.String0500).ValueString = meaning.GetAlias();
                 caseEvent.Values.GetByTypeOrCreateNew(autoCreatedValue).ValueBoolean = true;
             }
         }

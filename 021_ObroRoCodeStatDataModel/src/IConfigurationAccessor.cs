@@ -23,9 +23,9 @@ namespace ObroRo.CodeStatDataModel
 
         void SynchronizeSelectionItemList(SelectionItemCategory category, SynchronizationOptions options);
 
-        void SynchronizeSettings(SynchronizationOptions options);
+        void SynchronizeSettings(SynchronizationOptions options = SynchronizationOptions.Default);
 
-        void SynchronizeAll(SynchronizationOptions options);
+        void SynchronizeAll(SynchronizationOptions options = SynchronizationOptions.Default);
 
         IEventProviderList EventProviders { get; }
 

@@ -41,7 +41,10 @@ namespace ObroRo.CodeStatDataModel
         CasesFromLNRS,
         /// <summary>Used to filter out cases with CPR data (either NLR or CPR-D device).</summary>
         CPRCases,
-        ContainsEvents
+        ContainsEvents,
+        CasesWithOnlyKnownDevices,
+        CasesWithStartedStopEvents,
+        CasesWithShockEvents
     }
     #endregion
 

@@ -21,6 +21,8 @@ namespace ObroRo.CodeStatDataModel
         OnErrorRejectLocalChanges = 0x2,
         /// <summary>As the last thing, curently changed entities are rejected ie. <see cref="ObroRo.CodeStatDataModel.Abstract.IChangeable.MarkAsSaved"/> is called.</summary>
         RejectChanges = 0x4,
+        /// <summary>The changes are written without a database transaction of their own.</summary>
+        NoTransaction = 0x8,
     }
     #endregion
 }

@@ -9,13 +9,10 @@ using ObroRo.CSS.Renderer.ComTypes;
 using ObroRo.CSS.ToolBox;
 using ObroRo.Common.Presentation.Core;
 using ObroRo.Interop.LifenetInterfaceDefs;
-using ObroRo.LNAdapters;
-using ObroRo.LNToolBox;
-using ObroRo.Log.TrueCPRData;
-using ObroRo.LN.Common;
 using ObroRo.TrueCPRStatistics;
 using ObroRo.TrueCPRViewCtrl.Properties;
 using Point = System.Drawing.PointF;
+using RectangleF = ObroRo.CSS.Renderer.ComTypes.RectangleF;
 
 namespace ObroRo.TrueCPRViewCtrl
 {
@@ -224,7 +221,7 @@ namespace ObroRo.TrueCPRViewCtrl
             get
             {
                 return _labelFont ?? (_labelFont = _gdiObjectsFactory.CreateFontFamilyFStyleGUnit(LabelFontFamily, _parameters.LabelFontSize,
-                    (int)LabelFontStyle, ComGraphicsUnit.UnitWorld));
+                    (int)LabelFontStyle, ComGraphicsUnit.World));
             }
         }
 
@@ -234,7 +231,7 @@ namespace ObroRo.TrueCPRViewCtrl
             get
             {
                 return _smallLabelFont ?? (_smallLabelFont = _gdiObjectsFactory.CreateFontFamilyFStyleGUnit(LabelFontFamily, _parameters.SmallLabelFontSize, (int)LabelFontStyle,
-                    ComGraphicsUnit.UnitWorld));
+                    ComGraphicsUnit.World));
             }
         }
 

@@ -47,7 +47,7 @@ namespace ObroRo.TrueCPRViewCtrl
                     // Looked up only on the first request to show; later requests reuse the cached
                     // result for the life of this grid.
                     var featureKeyInfo = Parameters.Settings.FeatureInfo.FeatureKeyInfo;
-                    _isRecoilFeatureOn = featureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.Recoil);
+                    _isRecoilFeatureOn = featureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.DisplayRecoilData);
                 }
 
                 // With the feature off, a request to show is ignored and Visible stays false.

@@ -57,7 +57,7 @@ namespace ObroRo.TrueCPRViewCtrl
 		/// Field initialisers run before the constructor body, so the constructor can already read
 		/// Settings.
 		/// </summary>
-		private readonly IFeatureSpecificSettings _settings = ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings;
+		private readonly IFeatureSpecificSettings _settings = CSS.ToolBox.ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings;
 
 		internal ViewerParameters()
 		{
@@ -124,54 +124,54 @@ namespace ObroRo.TrueCPRViewCtrl
 
 		internal Color DepthWaveformColor
 		{
-			get { return ColorScheme.GetColor(Lead_Type.LEAD_DEPTH); }
+			get { return ColorScheme.GetColor(Lead_Type.LEADTYPE_DEPTH); }
 		}
 
 		internal float DepthWaveformWidth
 		{
 			// Scheme widths are multiples of BasePenWidth: a scheme width of 2 gives a 50-unit
 			// pen.
-			get { return ColorScheme.GetWidth(Lead_Type.LEAD_DEPTH) * BasePenWidth; }
+			get { return ColorScheme.GetWidth(Lead_Type.LEADTYPE_DEPTH) * BasePenWidth; }
 		}
 
 		internal Color RateWaveformColor
 		{
-			get { return ColorScheme.GetColor(Lead_Type.LEAD_RATE); }
+			get { return ColorScheme.GetColor(Lead_Type.COMPRESSION_RATE); }
 		}
 
 		internal float RateWaveformWidth
 		{
-			get { return ColorScheme.GetWidth(Lead_Type.LEAD_RATE) * BasePenWidth; }
+			get { return ColorScheme.GetWidth(Lead_Type.COMPRESSION_RATE) * BasePenWidth; }
 		}
 
 		internal Color ForceWaveformColor
 		{
-			get { return ColorScheme.GetColor(Lead_Type.LEAD_FORCE); }
+			get { return ColorScheme.GetColor(Lead_Type.LEADTYPE_FORCE); }
 		}
 
 		internal float ForceWaveformWidth
 		{
-			get { return ColorScheme.GetWidth(Lead_Type.LEAD_FORCE) * BasePenWidth; }
+			get { return ColorScheme.GetWidth(Lead_Type.LEADTYPE_FORCE) * BasePenWidth; }
 		}
 
 		internal Color ChestHeightXDimensionWaveformColor
 		{
-			get { return ColorScheme.GetColor(Lead_Type.LEAD_CH); }
+			get { return ColorScheme.GetColor(Lead_Type.LEADTYPE_XCOMPRESSION); }
 		}
 
 		internal float ChestHeightXDimensionWaveformWidth
 		{
-			get { return ColorScheme.GetWidth(Lead_Type.LEAD_CH) * BasePenWidth; }
+			get { return ColorScheme.GetWidth(Lead_Type.LEADTYPE_XCOMPRESSION) * BasePenWidth; }
 		}
 
 		internal Color ChestHeightHMethodWaveformColor
 		{
-			get { return ColorScheme.GetColor(Lead_Type.LEAD_CH_H); }
+			get { return ColorScheme.GetColor(Lead_Type.LEADTYPE_HOMELINE); }
 		}
 
 		internal float ChestHeightHMethodWaveformWidth
 		{
-			get { return ColorScheme.GetWidth(Lead_Type.LEAD_CH_H) * BasePenWidth; }
+			get { return ColorScheme.GetWidth(Lead_Type.LEADTYPE_HOMELINE) * BasePenWidth; }
 		}
 
 		internal Color GridColor

@@ -13,6 +13,7 @@ using ObroRo.TrueCPRPerformanceReport.Abstract;
 using ObroRo.TrueCPRPerformanceReport.Properties;
 using ObroRo.TrueCPRStatistics;
 using ObroRo.TrueCPRViewCtrl;
+using StringAlignment = System.Drawing.StringAlignment;
 
 namespace ObroRo.TrueCPRPerformanceReport
 {
@@ -39,7 +40,7 @@ namespace ObroRo.TrueCPRPerformanceReport
         /// </summary>
         private const uint GridDuration = 900; // 15 minutes
         private const string FontFamily = "MS Shell Dlg";
-        private const int FontStyle = (int) Gdi.FontStyle.FontNormal; // Normal
+        private const int FontStyle = (int) System.Drawing.FontStyle.Regular; // Normal
 
         //Print area heights and widths in hundredths of a millimeter
         private const int HeadingHeightHm = 800;
@@ -138,7 +139,7 @@ namespace ObroRo.TrueCPRPerformanceReport
                 // Built once on first use with the factor current at that moment. BeginPrinting
                 // does not clear it, so a later factor change does not resize it.
                 return _labelFont ?? (_labelFont = _gdiObjectsFactory.CreateFontFamilyFStyleGUnit(FontFamily,
-                                                            (float) (400*_sizeCorrectionFactor), FontStyle, ComGraphicsUnit.UnitUser));
+                                                            (float) (400*_sizeCorrectionFactor), FontStyle, ComGraphicsUnit.World));
             }
         }
 
@@ -147,7 +148,7 @@ namespace ObroRo.TrueCPRPerformanceReport
             get
             {
                 return _boldLabelFont ?? (_boldLabelFont = _gdiObjectsFactory.CreateFontFamilyFStyleGUnit(FontFamily,
-                                                                (float) (400*_sizeCorrectionFactor), (int) Gdi.FontStyle.FontBold, ComGraphicsUnit.UnitUser));
+                                                                (float) (400*_sizeCorrectionFactor), (int) System.Drawing.FontStyle.Bold, ComGraphicsUnit.World));
             }
         }
 
@@ -156,7 +157,7 @@ namespace ObroRo.TrueCPRPerformanceReport
             get
             {
                 return _smallLabelFont ?? (_smallLabelFont = _gdiObjectsFactory.CreateFontFamilyFStyleGUnit(FontFamily,
-                                                                (float) (320*_sizeCorrectionFactor), FontStyle, ComGraphicsUnit.UnitUser));
+                                                                (float) (320*_sizeCorrectionFactor), FontStyle, ComGraphicsUnit.World));
             }
         }
 
@@ -165,7 +166,7 @@ namespace ObroRo.TrueCPRPerformanceReport
             get
             {
                 return _headingFont ?? (_headingFont = _gdiObjectsFactory.CreateFontFamilyFStyleGUnit(FontFamily,
-                                                                   (float) (500*_sizeCorrectionFactor), FontStyle, ComGraphicsUnit.UnitUser));
+                                                                   (float) (500*_sizeCorrectionFactor), FontStyle, ComGraphicsUnit.World));
             }
         }
 
@@ -231,7 +232,7 @@ namespace ObroRo.TrueCPRPerformanceReport
                 if (!_isRecoilFeatuerOn.HasValue)
                 {
                     IFeatureKeyInfo trueCprFKI = _configurationService.Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo;
-                    _isRecoilFeatuerOn = trueCprFKI.IsEnabled(TraitTypeEnum.Rs10IsCompressionRecoilEnabled);
+                    _isRecoilFeatuerOn = trueCprFKI.IsEnabled(TraitTypeEnum.DisplayRecoilData);
                 }
                 return _isRecoilFeatuerOn.Value;
             }
@@ -414,7 +415,7 @@ namespace ObroRo.TrueCPRPerformanceReport
             {
                 SizeF size =
                     _graphics.MeasureCharCount(substr.Substring(start), LabelFont, labelWidth, StringHeight,
-                                               new StringFormat {Trimming = StringTrimming.Word}, ref charsFitted);
+                                               new StringFormat {Trimming = StringTrimming.Word}, out charsFitted);
                 _graphics.DrawString2F(substr.Substring(start, charsFitted), LabelFont, Brushes.Black, pos.X, top);
                 start += charsFitted;
                 lastStr = start == substr.Length;
@@ -642,7 +643,7 @@ namespace ObroRo.TrueCPRPerformanceReport
             AbstractGraphicsState state = graphics.Save();
             try
             {
-                graphics.SetMapMode(MappingModes.MM_HIMETRIC);
+                graphics.SetMapMode(MappingModes.Himetric);
                 _dial = null;
                 InitializeSizes(graphics);
                 // Cleared so the viewer is rebuilt against the new graphics and sizes.
@@ -682,7 +683,7 @@ namespace ObroRo.TrueCPRPerformanceReport
         private void PrintPage(IGraphics graphics, int pageNumber)
         {
             _graphics = graphics;
-            if (pageNumber <= 0 && pageNumber > PageCount)
+            if (pageNumber <= 0 || pageNumber > PageCount)
             {
                 throw new ArgumentOutOfRangeException("pageNumber");
             }
@@ -691,8 +692,8 @@ namespace ObroRo.TrueCPRPerformanceReport
             {
                 // BeginPrinting restored the caller's mapping mode, so it is set again before
                 // drawing.
-                _graphics.SetMapMode(MappingModes.MM_HIMETRIC);
-                _graphics.SetSmoothingMode(SmoothingMode.SMOOTHING_MODE_ANTI_ALIAS);
+                _graphics.SetMapMode(MappingModes.Himetric);
+                _graphics.SetSmoothingMode(SmoothingMode.AntiAlias);
                 if (pageNumber == 1)
                 {
                     PrintPerformancePage();
@@ -712,8 +713,8 @@ namespace ObroRo.TrueCPRPerformanceReport
         {
             BeginPrinting(graphics, top, left, bottom, right);
             AbstractGraphicsState state = _graphics.Save();
-            _graphics.SetMapMode(MappingModes.MM_HIMETRIC);
-            _graphics.SetSmoothingMode(SmoothingMode.SMOOTHING_MODE_ANTI_ALIAS);
+            _graphics.SetMapMode(MappingModes.Himetric);
+            _graphics.SetSmoothingMode(SmoothingMode.AntiAlias);
             PrintPerformancePage();
             // The content bottom is converted back to device units so the waveforms start right
             // below the performance page.
@@ -754,7 +755,7 @@ namespace ObroRo.TrueCPRPerformanceReport
             float res;
             try
             {
-                graphics.SetMapMode(MappingModes.MM_HIMETRIC);
+                graphics.SetMapMode(MappingModes.Himetric);
                 int sweepSpeedMMpSec = IsRecoilFeatuerOn ? 6250 : 5750;
                 // Height in HIMETRIC units, e.g. 6250 × 3 × 1.0 = 18750, which is 187.5 mm.
                 var point = new PointF(0, (float)(sweepSpeedMMpSec * sections * calibrationFactor));

@@ -1239,7 +1239,7 @@ namespace ObroRo.ZalleNo
                 case DataEntryField.IncidentLocationType:
                     return LocalizableStrings.DataEntryField_IncidentLocationType;
                 case DataEntryField.IncidentGeographicCode:
-                    return StorageType == CaseStorageType.EMSCase ? LocalizableStrings.DataEntryField_IncidentGeographicCode_EMS : LocalizableStrings.DataEntryField_IncidentGeographicCode_Hospital;
+                    return StorageType == CaseStorageType.EMS ? LocalizableStrings.DataEntryField_IncidentGeographicCode_EMS : LocalizableStrings.DataEntryField_IncidentGeographicCode_Hospital;
                 case DataEntryField.IncidentLocationFacilityType:
                     return LocalizableStrings.DataEntryField_LocationInsideFacility;
                 case DataEntryField.IncidentAddressCity:
@@ -1247,7 +1247,7 @@ namespace ObroRo.ZalleNo
                 case DataEntryField.IncidentAddressState:
                     return LocalizableStrings.DataEntryField_StateOrProvince;
                 case DataEntryField.IncidentAddressPostalCode:
-                    return StorageType == CaseStorageType.EMSCase ? LocalizableStrings.DataEntryField_PostalCode_EMS : LocalizableStrings.DataEntryField_PostalCode_Hospital;
+                    return StorageType == CaseStorageType.EMS ? LocalizableStrings.DataEntryField_PostalCode_EMS : LocalizableStrings.DataEntryField_PostalCode_Hospital;
                 case DataEntryField.IncidentAddressCountry:
                     return LocalizableStrings.DataEntryField_Country;
                 case DataEntryField.IncidentAddressCounty:
@@ -1265,7 +1265,7 @@ namespace ObroRo.ZalleNo
                 case DataEntryField.OutcomeDestination:
                     return LocalizableStrings.DataEntryField_Destination;
                 case DataEntryField.ResponseResponderVehicle:
-                    return StorageType == CaseStorageType.EMSCase ? LocalizableStrings.DataEntryField_ResponseVehicle_EMS : LocalizableStrings.DataEntryField_ResponseVehicle_Hospital;
+                    return StorageType == CaseStorageType.EMS ? LocalizableStrings.DataEntryField_ResponseVehicle_EMS : LocalizableStrings.DataEntryField_ResponseVehicle_Hospital;
                 case DataEntryField.ResponseResponderTransportVehicle:
                     return LocalizableStrings.DataEntryField_TransportVehicle;
                 default:

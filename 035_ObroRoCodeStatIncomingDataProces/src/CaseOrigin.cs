@@ -21,5 +21,15 @@ namespace ObroRo.CodeStat.IncomingDataProcessor
         /// case from the old DB.
         /// </summary>
         OutdatedDatabase = 2,
+
+        /// <summary>
+        /// The case was read from a case file.
+        /// </summary>
+        DeviceFile = 3,
+
+        /// <summary>
+        /// The case was updated by hand and stored again.
+        /// </summary>
+        ManualUpdate = 4,
     }
 }

@@ -119,7 +119,7 @@ namespace ObroRo.CodeStatDataAccess
         return selectionItemList;
 
       // This is the first time this selection item list is requested.
-      SynchronizeSelectionItemList(category, SynchronizationOptions.None);
+      SynchronizeSelectionItemList(category, SynchronizationOptions.Default);
       return _selectionItems[category];
     }
 
@@ -133,7 +133,7 @@ namespace ObroRo.CodeStatDataAccess
       {
         // Null means not yet loaded; the first read fetches settings from the database.
         if (_settings == null)
-          SynchronizeSettings(SynchronizationOptions.None);
+          SynchronizeSettings(SynchronizationOptions.Default);
         return _settings;
       }
     }
@@ -152,7 +152,7 @@ namespace ObroRo.CodeStatDataAccess
       bool ok = true;
 
       // Push changes to the database.
-      if (_eventProviders != null && _eventProviders.IsChanged() && (options & SynchronizationOptions.RetrieveOnly) == 0)
+      if (_eventProviders != null && _eventProviders.IsChanged() && (options & SynchronizationOptions.RejectChanges) == 0)
       {
         CheckAuthentication();
         SqlTransaction sqlTransaction = null;
@@ -199,7 +199,7 @@ namespace ObroRo.CodeStatDataAccess
       }
 
       // Retrieve changes from the database.
-      if (!ok || (options & SynchronizationOptions.LocalOnly) == 0)
+      if (!ok || (options & SynchronizationOptions.DoNotReload) == 0)
       {
         CheckAuthentication();
         _eventProviders = DatabaseHelper.ListEventProviders(connection, sessionId, new GenericEntityTreeManager(this, IsAuthorized(DatabaseAccessLevel.ReadWrite)));
@@ -217,7 +217,7 @@ namespace ObroRo.CodeStatDataAccess
 
       // Push changes to the database.
       
-      if ((options & SynchronizationOptions.RetrieveOnly) == 0)
+      if ((options & SynchronizationOptions.RejectChanges) == 0)
       {
         CheckAuthentication();
         SqlTransaction sqlTransaction = null;
@@ -250,7 +250,7 @@ namespace ObroRo.CodeStatDataAccess
 
       // Retrieve changes from the database.
       
-      if (!ok || (options & SynchronizationOptions.LocalOnly) == 0)
+      if (!ok || (options & SynchronizationOptions.DoNotReload) == 0)
       {
         CheckAuthentication();
         IEnumerable<ICustomFieldDefinitionEntity> customFieldDefinitionEntities =
@@ -286,7 +286,7 @@ namespace ObroRo.CodeStatDataAccess
       SelectionItemList selectionItemList;
       _selectionItems.TryGetValue(category, out selectionItemList);
 
-      if (selectionItemList!=null && selectionItemList.IsChanged() && (options & SynchronizationOptions.RetrieveOnly) == 0)
+      if (selectionItemList!=null && selectionItemList.IsChanged() && (options & SynchronizationOptions.RejectChanges) == 0)
       {
         CheckAuthentication();
         SqlTransaction sqlTransaction = null;
@@ -323,7 +323,7 @@ namespace ObroRo.CodeStatDataAccess
       }
 
       // Retrieve changes from the database.
-      if (!ok || (options & SynchronizationOptions.LocalOnly) == 0)
+      if (!ok || (options & SynchronizationOptions.DoNotReload) == 0)
       {
         CheckAuthentication();
         // On first load the list is created. Afterwards the existing instance is reloaded rather
@@ -346,7 +346,7 @@ namespace ObroRo.CodeStatDataAccess
 
       // Push changes to the database.
       
-      if (_settings != null && _settings.IsEntityDirty() && (options & SynchronizationOptions.RetrieveOnly) == 0)
+      if (_settings != null && _settings.IsEntityDirty() && (options & SynchronizationOptions.RejectChanges) == 0)
       {
         CheckAuthentication();
         // Settings are a single entity, so this overload runs with no transaction and no
@@ -356,7 +356,7 @@ namespace ObroRo.CodeStatDataAccess
 
       // Retrieve changes from the database.
       
-      if (!ok || (options & SynchronizationOptions.LocalOnly) == 0)
+      if (!ok || (options & SynchronizationOptions.DoNotReload) == 0)
       {
         CheckAuthentication();
         _settings = DatabaseHelper.GetSettings(connection, sessionId, new GenericEntityTreeManager(this, IsAuthorized(DatabaseAccessLevel.Administrator)));
@@ -372,6 +372,39 @@ namespace ObroRo.CodeStatDataAccess
       // Adapts a helper that takes no transaction; the null transaction passed in is dropped here.
       return TrySynchronizeConfigurationEntity(connection, null, sessionId, null, entity, options,
                                               (c, t, id, e) => { synchronize(c, id, e); });
+    }
+
+    private static bool TrySynchronizeConfigurationEntity<TEntity>(SqlConnection connection,
+                                                                   SqlTransaction transaction,
+                                                                   IPermanentId sessionId,
+                                                                   TransactionContext context,
+                                                                   TEntity entity, SynchronizationOptions options,
+                                                                   Action<SqlConnection, SqlTransaction, IPermanentId, TEntity> synchronize)
+      where TEntity : IWritableEntity, IEntityWithRevision
+    {
+      // The rollback commands take the revision and id before the helper replaces them, so a
+      // context disposed without Commit gives the entity back its earlier values.
+      if (context != null)
+      {
+        context.PushCommand(new RollbackEntityRevisionCommand(entity));
+        var entityWithId = entity as IEntityWithId;
+        if (entityWithId != null)
+          context.PushCommand(new RollbackEntityIdCommand(entityWithId));
+      }
+
+      try
+      {
+        synchronize(connection, transaction, sessionId, entity);
+        return true;
+      }
+      catch (SqlException)
+      {
+        // With OnErrorRejectLocalChanges a failed item only gives false, and the caller reloads
+        // the stored rows over the local changes; otherwise the error ends the synchronization.
+        if ((options & SynchronizationOptions.OnErrorRejectLocalChanges) == 0)
+          throw;
+        return false;
+      }
     }
 
     #endregion synchronization methods

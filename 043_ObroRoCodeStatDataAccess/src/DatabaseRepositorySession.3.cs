@@ -54,7 +54,7 @@ namespace ObroRo.CodeStatDataAccess
 				ISelectionItemEntity referencedArrestWitnessedBy = caseEntity.RepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.ArrestWitnessedBy).ByText(caseEntity.Cardiac.ArrestWitnessedBy);
 				ISelectionItemEntity referencedRace = caseEntity.RepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.Race).ByText(caseEntity.Patient.Race);
 				var referencedResponderType = from r in caseEntity.Incident.Responders
-											  select new { r, responderType = caseEntity.RepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.UnitType).ByText(r.ResponderType) }
+											  select new { r, responderType = caseEntity.RepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.ResponderType).ByText(r.ResponderType) }
 												  into a
 												  where a.responderType != null
 												  select a.responderType;
@@ -91,33 +91,33 @@ namespace ObroRo.CodeStatDataAccess
 				{
 					if (markNew)
 					{
-						db.Status = CaseStatus.Active;
+						db.Status = CaseStatus.New;
 					}
 					FillCaseIdentifiers(db);
 					// Items with a non-removable id are matched between databases by that id, not
 					// by text, and the stored text is replaced with this database's text for the
 					// same id. Single throws unless this list holds exactly one item with that id.
-					if (referencedRace != null && referencedRace.NonRemovableItemId != NonRemovableSelectionItemId.NotSpecified)
+					if (referencedRace != null && referencedRace.NonRemovableItemId != NonRemovableSelectionItemId.None)
 					{
 						db.Patient.Race = GetSelectionItemList(SelectionItemCategory.Race).Single(item => item.NonRemovableItemId == referencedRace.NonRemovableItemId).Text;
 					}
-					if (referencedInitialRhythm != null && referencedInitialRhythm.NonRemovableItemId != NonRemovableSelectionItemId.NotSpecified)
+					if (referencedInitialRhythm != null && referencedInitialRhythm.NonRemovableItemId != NonRemovableSelectionItemId.None)
 					{
 						db.Cardiac.InitialRhythm = GetSelectionItemList(SelectionItemCategory.InitialRhythm).Single(item => item.NonRemovableItemId == referencedInitialRhythm.NonRemovableItemId).Text;
 					}
-					if (referencedArrestWitnessedBy != null && referencedArrestWitnessedBy.NonRemovableItemId != NonRemovableSelectionItemId.NotSpecified)
+					if (referencedArrestWitnessedBy != null && referencedArrestWitnessedBy.NonRemovableItemId != NonRemovableSelectionItemId.None)
 					{
 						db.Cardiac.ArrestWitnessedBy = GetSelectionItemList(SelectionItemCategory.ArrestWitnessedBy).Single(item => item.NonRemovableItemId == referencedArrestWitnessedBy.NonRemovableItemId).Text;
 					}
-					if (referencedTypeOfIntervention != null && referencedTypeOfIntervention.NonRemovableItemId != NonRemovableSelectionItemId.NotSpecified)
+					if (referencedTypeOfIntervention != null && referencedTypeOfIntervention.NonRemovableItemId != NonRemovableSelectionItemId.None)
 					{
 						db.Cardiac.TypeOfIntervention = GetSelectionItemList(SelectionItemCategory.TypeOfIntervention).Single(item => item.NonRemovableItemId == referencedTypeOfIntervention.NonRemovableItemId).Text;
 					}
 
 					DefaultCaseValuesHelper.FillCase(db);
-					CodeStat.IncomingDataProcessor.IncomingDataProcessor.ProcessCase(db, CaseOrigin.ManualUpdate);
+					CodeStat.IncomingDataProcessor.IncomingDataProcessor.ProcessCase(db, CaseOrigin.External);
 
-					SynchronizeAll(SynchronizationOptions.All);
+					SynchronizeAll(SynchronizationOptions.Default);
 
 					ICaseEntity resultingCase;
 					bool isDuplicate;
@@ -240,7 +240,7 @@ namespace ObroRo.CodeStatDataAccess
 			ISelectionItemList list = GetSelectionItemList(foreignItem.Category);
 			// Items with a non-removable id are mapped by id when the case is copied, so only
 			// NotSpecified items are added, and only when no item with the same text exists.
-			if (foreignItem.NonRemovableItemId == NonRemovableSelectionItemId.NotSpecified && !list.ContainsItem(foreignItem.Text))
+			if (foreignItem.NonRemovableItemId == NonRemovableSelectionItemId.None && !list.ContainsItem(foreignItem.Text))
 			{
 				list.AddCopy(foreignItem, true);
 			}
@@ -317,7 +317,7 @@ namespace ObroRo.CodeStatDataAccess
 					ICaseEntity cognateCase;
 					try
 					{
-						cognateCase = LoadCase(findMatchingChainResult.CasePersistentId, EntityLoadMode.SavedTemporaryOrForeignKeyOnly);
+						cognateCase = LoadCase(findMatchingChainResult.CasePersistentId, EntityLoadMode.WritableWithLock);
 					}
 					catch (EntityDoesNotExistException)
 					{

@@ -83,7 +83,7 @@ namespace ObroRo.CodeStatDataAccess
                 // device's LocationInfo and AssociatedDevice are assumed present.
                 if (incidentEntity.Responders != null)
                 {
-                    foreach (var responderEntity in incidentEntity.Responders)
+                    foreach (IResponderEntity responderEntity in incidentEntity.Responders)
                     {
                         DatabaseHelper.AddIncidentResponder(transaction, LoggedUser.SessionId, responderEntity);
                     }
@@ -91,7 +91,7 @@ namespace ObroRo.CodeStatDataAccess
 
                 if (incidentEntity.IncidentEvents != null)
                 {
-                    foreach (var incidentEventEntity in incidentEntity.IncidentEvents)
+                    foreach (IIncidentEventEntity incidentEventEntity in incidentEntity.IncidentEvents)
                     {
                         entityChangeTransaction.PushCommand(new RollbackEntityIdCommand(incidentEventEntity));
                         // The case identifier is read through the incident's ParentCase, not from
@@ -112,7 +112,7 @@ namespace ObroRo.CodeStatDataAccess
 
             if (@case.Comments != null)
             {
-                foreach (var caseCommentEntity in @case.Comments)
+                foreach (ICaseCommentEntity caseCommentEntity in @case.Comments)
                 {
                     entityChangeTransaction.PushCommand(new RollbackEntityIdCommand(caseCommentEntity));
                     DatabaseHelper.AddCaseComment(
@@ -125,7 +125,7 @@ namespace ObroRo.CodeStatDataAccess
 
             if (@case.Attachments != null)
             {
-                foreach (var caseAttachmentEntity in @case.Attachments)
+                foreach (ICaseAttachmentEntity caseAttachmentEntity in @case.Attachments)
                 {
                     entityChangeTransaction.PushCommand(new RollbackEntityIdCommand(caseAttachmentEntity));
                     DatabaseHelper.AddCaseAttachment(
@@ -142,7 +142,7 @@ namespace ObroRo.CodeStatDataAccess
 
             if (@case.DevicePatientRecords != null)
             {
-                foreach (var device in @case.DevicePatientRecords)
+                foreach (IDevicePatientRecordEntity device in @case.DevicePatientRecords)
                 {
                     entityChangeTransaction.PushCommand(new RollbackEntityIdCommand(device));
                     DatabaseHelper.AddDevicePatientRecord(transaction, LoggedUser.SessionId, device);
@@ -155,7 +155,7 @@ namespace ObroRo.CodeStatDataAccess
                         DatabaseHelper.AddOrUpdateLocation(transaction, LoggedUser.SessionId, device.LocationInfo);
                     }
 
-                    if (device.AssociatedDevice.DeviceModel != DeviceModel.NotSpecified)
+                    if (device.AssociatedDevice.DeviceModel != DeviceModel.Unspecified)
                     {
                         DatabaseHelper.AddOrUpdateAssociatedDevice(
                             transaction,
@@ -167,14 +167,14 @@ namespace ObroRo.CodeStatDataAccess
 
             if (@case.Events != null)
             {
-                foreach (var caseEvent in @case.Events)
+                foreach (ICaseEventEntity caseEvent in @case.Events)
                 {
                     entityChangeTransaction.PushCommand(new RollbackEntityIdCommand(caseEvent));
                     DatabaseHelper.AddCaseEvent(transaction, LoggedUser.SessionId, caseEvent);
 
                     if (caseEvent.Values != null)
                     {
-                        foreach (var eventValue in caseEvent.Values)
+                        foreach (IEventValueEntity eventValue in caseEvent.Values)
                         {
                             entityChangeTransaction.PushCommand(new RollbackEntityIdCommand(eventValue));
                             DatabaseHelper.AddEventValue(transaction, LoggedUser.SessionId, eventValue);
@@ -183,7 +183,7 @@ namespace ObroRo.CodeStatDataAccess
 
                     if (caseEvent.Vitals != null)
                     {
-                        foreach (var eventVital in caseEvent.Vitals)
+                        foreach (IEventVitalEntity eventVital in caseEvent.Vitals)
                         {
                             entityChangeTransaction.PushCommand(new RollbackEntityIdCommand(eventVital));
                             DatabaseHelper.AddEventVital(transaction, LoggedUser.SessionId, eventVital);
@@ -196,7 +196,7 @@ namespace ObroRo.CodeStatDataAccess
             // been written. They are not added inside the first device loop.
             if (@case.DevicePatientRecords != null)
             {
-                foreach (var device in @case.DevicePatientRecords)
+                foreach (IDevicePatientRecordEntity device in @case.DevicePatientRecords)
                 {
                     if (device.Reports != null)
                     {
@@ -210,7 +210,7 @@ namespace ObroRo.CodeStatDataAccess
             // before their reports exist.
             if (@case.Events != null)
             {
-                foreach (var ev in @case.Events)
+                foreach (ICaseEventEntity ev in @case.Events)
                 {
                     // A null or empty binding list skips the call, so events without bindings
                     // cause no database round trip.
@@ -228,11 +228,11 @@ namespace ObroRo.CodeStatDataAccess
             // added.
             if (@case.DevicePatientRecords != null)
             {
-                foreach (var device in @case.DevicePatientRecords)
+                foreach (IDevicePatientRecordEntity device in @case.DevicePatientRecords)
                 {
                     if (device.Reports != null)
                     {
-                        foreach (var report in device.Reports)
+                        foreach (IReportEntity report in device.Reports)
                         {
                             if (report.SecondaryReportBindings != null && report.SecondaryReportBindings.Count > 0)
                             {

@@ -263,7 +263,7 @@ namespace ObroRo.CodeStatDataAccess
 					// whether or not it is dirty.
 					if (caseEvent.Values != null)
 					{
-						foreach (var eventValue in caseEvent.Values)
+						foreach (IEventValueEntity eventValue in caseEvent.Values)
 						{
 							entityChangeTransaction.PushCommand(new RollbackEntityIdCommand(eventValue));
 							DatabaseHelper.AddEventValue(transaction, LoggedUser.SessionId, eventValue);
@@ -272,7 +272,7 @@ namespace ObroRo.CodeStatDataAccess
 
 					if (caseEvent.Vitals != null)
 					{
-						foreach (var eventVital in caseEvent.Vitals)
+						foreach (IEventVitalEntity eventVital in caseEvent.Vitals)
 						{
 							entityChangeTransaction.PushCommand(new RollbackEntityIdCommand(eventVital));
 							DatabaseHelper.AddEventVital(transaction, LoggedUser.SessionId, eventVital);
@@ -285,7 +285,7 @@ namespace ObroRo.CodeStatDataAccess
 			// rows written below can refer to all of them.
 			if (devicePatientRecords != null)
 			{
-				foreach (var devicePatientRecord in devicePatientRecords)
+				foreach (IDevicePatientRecordEntity devicePatientRecord in devicePatientRecords)
 				{
 					var deviceReports = devicePatientRecord.Reports;
 					if (deviceReports != null)
@@ -302,7 +302,7 @@ namespace ObroRo.CodeStatDataAccess
 
 			if (events != null)
 			{
-				foreach (var evdevice in events)
+				foreach (ICaseEventEntity evdevice in events)
 				{
 					var bindings = evdevice.ReportBindings;
 					if (bindings != null && bindings.IsChanged())
@@ -321,12 +321,12 @@ namespace ObroRo.CodeStatDataAccess
 			// and has its id.
 			if (devicePatientRecords != null)
 			{
-				foreach (var devicePatientRecord in devicePatientRecords)
+				foreach (IDevicePatientRecordEntity devicePatientRecord in devicePatientRecords)
 				{
 					var deviceReports = devicePatientRecord.Reports;
 					if (deviceReports != null)
 					{
-						foreach (var devReport in deviceReports)
+						foreach (IReportEntity devReport in deviceReports)
 						{
 							var bindings = devReport.SecondaryReportBindings;
 							if (bindings != null && bindings.IsChanged())

@@ -262,7 +262,7 @@ namespace ObroRo.CodeStatDataAccess
         /// up here without changes. The order is selection lists, field definitions, providers,
         /// then settings.
         /// </summary>
-        public void SynchronizeAll(SynchronizationOptions options)
+        public void SynchronizeAll(SynchronizationOptions options = SynchronizationOptions.Default)
         {
             // Note that we don't synchronize responders or SelectionItemCategory.None here, since they're lazy-loaded and can be 
             // quite large
@@ -290,7 +290,7 @@ namespace ObroRo.CodeStatDataAccess
             {
                 if (_eventProviders == null)
                 {
-                    SynchronizeProviders(SynchronizationOptions.None);
+                    SynchronizeProviders(SynchronizationOptions.Default);
                 }
                 return _eventProviders;
             }
@@ -306,7 +306,7 @@ namespace ObroRo.CodeStatDataAccess
             // definitions, every lookup synchronizes again. A field that is not in the cache
             // returns null rather than throwing.
             if (_predefinedFieldDefinitions.Count == 0)
-                SynchronizeFieldDefinitions(SynchronizationOptions.None);
+                SynchronizeFieldDefinitions(SynchronizationOptions.Default);
             
             IPredefinedFieldDefinitionEntity result;
             _predefinedFieldDefinitions.TryGetValue(fieldId, out result);
@@ -322,7 +322,7 @@ namespace ObroRo.CodeStatDataAccess
             // Uses the same emptiness test as the predefined lookup. An empty custom set reloads
             // on every call.
             if (_customFieldDefinitions.Count == 0)
-                SynchronizeFieldDefinitions(SynchronizationOptions.None);
+                SynchronizeFieldDefinitions(SynchronizationOptions.Default);
 
             ICustomFieldDefinitionEntity result;
             _customFieldDefinitions.TryGetValue(fieldId, out result);

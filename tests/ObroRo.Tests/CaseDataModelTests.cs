@@ -48,7 +48,7 @@ namespace ObroRo.Tests
             public bool IsRepositoryWritable() { return true; }
             public string UserFullName { get { return "Tester"; } }
             public Dispatcher SessionDispatcher { get; } = Dispatcher.CurrentDispatcher;
-            public CaseStorageType StorageType { get { return CaseStorageType.CaseArchive; } }
+            public CaseStorageType StorageType { get { return CaseStorageType.Hospital; } }
 
             public void SynchronizeProviders(SynchronizationOptions options) { }
             public void SynchronizeFieldDefinitions(SynchronizationOptions options) { }

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -6,6 +7,7 @@ using ObroRo.CSS.ToolBox.ColorConfig;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
+using ObroRo.Interop.LifenetInterfaceDefs;
 using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
 using ObroRo.LifeNetSettings.ConfigurationBag.Abstract;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas.Abstract;
@@ -28,21 +30,19 @@ namespace ObroRo.Tests
             var colorSchemas = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.ColorSchemas;
             var configured = colorSchemas.Select(s => s.Name).ToArray();
             var originalName = configured[0];
+            var originalLeadColor = colorSchemas.First().GetColor(Lead_Type.LEAD_II);
             var newName = "Renamed " + Guid.NewGuid().ToString("N");
             string[] listed = null;
             var editorCount = 0;
             var settingsChanged = false;
-            // Only the scheme-wide colour editors: 024's lead table holds none of the configurable ECG leads yet,
-            // so saving their colours fails (reported as open).
-            var visibility = new ControlsVisibilityManager();
-            visibility.SetAllLeadsVisibility(false);
+            var leadColor = Color.FromArgb(12, 34, 56);
             Exception failure = null;
 
             var ui = new Thread(() =>
             {
                 try
                 {
-                    using (var form = new ColorConfigForm(colorSchemas, visibility))
+                    using (var form = new ColorConfigForm(colorSchemas, new ControlsVisibilityManager()))
                     {
                         var schemes = (ComboBox)form.Controls.Find("cbSchemas", true).Single();
                         listed = schemes.Items.Cast<IColorScheme>().Select(s => s.Name).ToArray();
@@ -63,6 +63,10 @@ namespace ObroRo.Tests
                             else if (rename == null && renameAnswered)
                             {
                                 timer.Stop();
+                                // The lead II editor gets a new trace colour before OK saves the scheme.
+                                var leadII = form.Controls.Find("panelLeadConfigs", true).Single().Controls.Cast<Control>()
+                                    .Single(c => c.GetType().Name == "LeadConfigControl" && (Lead_Type)c.GetType().GetProperty("LeadType").GetValue(c) == Lead_Type.LEAD_II);
+                                leadII.GetType().GetProperty("WaveformColor").SetValue(leadII, leadColor);
                                 ((Button)form.Controls.Find("buttonOK", true).Single()).PerformClick();
                             }
                         };
@@ -94,6 +98,7 @@ namespace ObroRo.Tests
                 ((ISettingsBag)colorSchemas).Reload();
                 Assert.Contains(newName, colorSchemas.Select(s => s.Name));
                 Assert.DoesNotContain(originalName, colorSchemas.Select(s => s.Name));
+                Assert.Equal(leadColor.ToArgb(), colorSchemas.Single(s => s.Name == newName).GetColor(Lead_Type.LEAD_II).ToArgb());
             }
             finally
             {
@@ -101,6 +106,7 @@ namespace ObroRo.Tests
                 if (renamed != null)
                 {
                     renamed.Name = originalName;
+                    renamed.SetColor(Lead_Type.LEAD_II, originalLeadColor);
                     ((ISettingsBag)colorSchemas).Save();
                 }
             }

@@ -40,8 +40,8 @@ namespace ObroRo.Common.Presentation.WaveformViewer
             var leadType = waveform.LeadId.ToLeadType();
             switch (leadType)
             {
-                case Lead_Type.LEAD_ECG_I:
-                case Lead_Type.LEAD_ECG_II:
+                case Lead_Type.LEADTYPE_ECG:
+                case Lead_Type.LEADTYPE_PADDLES:
                     var min = (short)Math.Round(-0.001*waveform.CountsPerUnit);
                     var max = (short)Math.Round(0.002*waveform.CountsPerUnit);
                     return new SignalRange(min, max);

@@ -46,7 +46,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
             // ToArray copies the bindings, so later changes to the entity's collection cannot
             // alter this snapshot.
             _initialBoundReportIds = _eventEntity.ReportBindings.ToArray();
-            _initialIsAutoCreated = _eventEntity.GetBooleanEventValueOrDefault(ObroRo.Interop.LifenetInterfaceDefs.EventValue.AutoCreated, false);
+            _initialIsAutoCreated = _eventEntity.GetBooleanEventValueOrDefault(ObroRo.Interop.LifenetInterfaceDefs.EventValue.Boolean0505, false);
         }
         
         //Events

@@ -222,9 +222,9 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
 
       using (events.ParentCase.EntityTreeManager.StartEditing())
       {
-        ICaseEventEntity result = events.CreateNewReportBound(EventType.AnnotationUser, ReportEntity, deviceTime);
+        ICaseEventEntity result = events.CreateNewReportBound(EventType.eIEAnnotationText, ReportEntity, deviceTime);
 
-        IEventValueEntity eventValue = result.Values.GetByTypeOrCreateNew(EventValue.CPRAnnotationText);
+        IEventValueEntity eventValue = result.Values.GetByTypeOrCreateNew(EventValue.String0500);
         eventValue.ValueString = annotationText;
         return result;
       }
@@ -580,7 +580,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
         ClearEventCPRSpecificValues(context.InitialStopCPREventOfAffectedPeriod);
       }
 
-      if (context.EventEntity.Type == EventType.AnnotationCPR)
+      if (context.EventEntity.Type == EventType.eIECPRAnnotationText)
       {
         HandleCPRAnnotationCreated(context.EventEntity);
       }
@@ -782,11 +782,11 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
       using (parentCase.EntityTreeManager.StartEditing())
       {
         eventEntity = parentCase.Events.CreateNewReportBound(
-          EventType.AnnotationCPR, ReportEntity, eventDeviceTime);
+          EventType.eIECPRAnnotationText, ReportEntity, eventDeviceTime);
 
 
         IEventValueEntity eventValueEntity = eventEntity.Values.GetByTypeOrCreateNew(
-          EventValue.CPRAnnotationText);
+          EventValue.String0500);
         // The CPR meaning is stored only as its alias in the annotation text.
         eventValueEntity.ValueString = cprMeaning.GetAlias();
 

@@ -36,7 +36,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         /// The boolean event value that marks a CPR event as created by the CPR time interval
         /// detection rather than by the user.
         /// </summary>
-        internal const EventValue CprTimeIntervalEventValue = EventValue.AutoCreated;
+        internal const EventValue CprTimeIntervalEventValue = EventValue.Boolean0505;
 
         private static ICprEvents TransformCaseEventsToCPREvents(IReportEntity report)
         {
@@ -409,9 +409,9 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             if (cprStopEvent == null)
                 throw new DataModelException(Resources.NonLocalizableStrings.EventWasNotFoundByItsIdException);
 
-            interval.ReasonCPRStopped = cprStopEvent.GetStringEventValueOrDefault(EventValue.ReasonForCPRStop, string.Empty);
-            interval.ResponsibleForCPR = cprStopEvent.GetStringEventValueOrDefault(EventValue.CPRRescuer, string.Empty);
-            interval.Comments = cprStopEvent.GetStringEventValueOrDefault(EventValue.CaseDescription, string.Empty);
+            interval.ReasonCPRStopped = cprStopEvent.GetStringEventValueOrDefault(EventValue.Int32_0502, string.Empty);
+            interval.ResponsibleForCPR = cprStopEvent.GetStringEventValueOrDefault(EventValue.Int32_0503, string.Empty);
+            interval.Comments = cprStopEvent.GetStringEventValueOrDefault(EventValue.Int32_0504, string.Empty);
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
     /// Detects CPR Periods on the Event-Level.
     /// <para>
     /// Detect Stop-Work-Boundaries on 
-    /// <see cref="ObroRo.Interop.LifenetInterfaceDefs.EventType.EVENT_TYPE_DEVICE_ANALYSIS_END_NO_SHOCK"/> Events with the value <see cref="EventCPRMeaning.Stop"/>.
+    /// <see cref="ObroRo.Interop.LifenetInterfaceDefs.EventType.eIECPRAnnotationText"/> Events with the value <see cref="EventCPRMeaning.Stop"/>.
     /// </para>
     /// </summary>
     /// <exception cref="ArgumentNullException">Thrown if the given Report ist NULL.
@@ -63,13 +63,13 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 return; // Don't set any Auto-Generated Stop Event if no CPR Data
             }
             var existingCprStopEvents = report.SelectBoundEvents()
-                .Where(e => e.Type == EventType.EVENT_TYPE_DEVICE_ANALYSIS_END_NO_SHOCK)
+                .Where(e => e.Type == EventType.eIECPRAnnotationText)
                 .Where(e => e.GetCPRMeaning() == EventCPRMeaning.Stop);
 
             // Without forceLimit, any existing stop event blocks detection. With forceLimit, only
-            // stop events whose evValStopReport value is false or missing block it, so events
+            // stop events whose Boolean0505 value is false or missing block it, so events
             // flagged true are deleted and recreated.
-            if (existingCprStopEvents.Any(e => !forceLimit || !e.GetBooleanEventValueOrDefault(EventValue.evValStopReport, false)))
+            if (existingCprStopEvents.Any(e => !forceLimit || !e.GetBooleanEventValueOrDefault(EventValue.Boolean0505, false)))
             {
                 return; // There exist a Stop CPR report event by clinicians. We do not auto-stop the report.
             }
@@ -263,7 +263,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             // ToArray takes a snapshot, so deleting events does not alter the sequence being
             // enumerated.
             var stopEvents = report.SelectBoundEvents()
-                .Where(e => e.Type == EventType.EVENT_TYPE_DEVICE_ANALYSIS_END_NO_SHOCK)
+                .Where(e => e.Type == EventType.eIECPRAnnotationText)
                 .Where(e => e.GetCPRMeaning() == EventCPRMeaning.Stop)
                 .ToArray();
 

@@ -26,7 +26,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         private static readonly Regex EndROSCRegex = new Regex(@"^\s*END\s*ROSC\s*$", RegexOptions.IgnoreCase);
         
         /// <summary>
-        /// Handles EVENT_VALUE_ANNOTATION_TYPE of a cpr annotation event.
+        /// Handles String0500 of a cpr annotation event.
         /// </summary>
         /// <param name="caseEvent">
         /// Event.
@@ -38,7 +38,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         {
             // The annotation type value is converted straight to EventCPRMeaning. With no value,
             // the meaning is None.
-            IEventValueEntity annotationType = caseEvent.Values.ByType(EventValue.EVENT_VALUE_ANNOTATION_TYPE);
+            IEventValueEntity annotationType = caseEvent.Values.ByType(EventValue.String0500);
             if (annotationType != null)
             {
                 return annotationType.ToEnum<ObroRo.CodeStatDataModel.Entities.Enumerations.EventCPRMeaning>();
@@ -52,7 +52,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         private static bool IsDisableEventBehaviorValueSet(ICaseEventEntity caseEvent)
         {
             // A missing disable value reads as false, so the CPR meaning stays active by default.
-            return caseEvent.GetBooleanEventValueOrDefault(EventValue.EVENT_VALUE_DISABLE_BEHAVIOR, false);
+            return caseEvent.GetBooleanEventValueOrDefault(EventValue.Boolean0501, false);
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         /// </returns>
         private static EventCPRMeaning GetOperatorAnnotationCPRMeaning(ICaseEventEntity caseEvent)
         {
-            IEventValueEntity ev = caseEvent.Values.ByType(EventValue.EVENT_VALUE_ANNOTATION_TYPE);
+            IEventValueEntity ev = caseEvent.Values.ByType(EventValue.String0500);
             
             if (ev != null)
             {
@@ -117,12 +117,12 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             // there reaches the throw.
             switch (eventType)
             {
-                case EventType.EVENT_TYPE_COMMON_ANNOTATION_PANEL:
+                case EventType.eSYSALIODeviceAnnotation:
                 case EventType.EVENT_TYPE_DEFIB_SHOCK:
-                case EventType.EVENT_TYPE_DEVICE_ANALYSIS_END_NO_SHOCK:
-                case EventType.EVENT_TYPE_DEVICE_INITIAL_RHYTHM:
+                case EventType.eIECPRAnnotationText:
+                case EventType.eSYSALIOInitialRhythm:
                 case EventType.EVENT_TYPE_MEDICATION_ADMIN_CPR_SHOCK:
-                case EventType.EVENT_TYPE_TRUE_CPR_POWERON:
+                case EventType.eSYSALIOPwrOn:
                     return true;
 
                 default:
@@ -149,22 +149,22 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
 
             switch (caseEvent.Type)
             {
-                case EventType.EVENT_TYPE_TRUE_CPR_POWERON:
+                case EventType.eSYSALIOPwrOn:
                     return EventCPRMeaning.PowerOn;
 
-                case EventType.EVENT_TYPE_DEVICE_INITIAL_RHYTHM:
+                case EventType.eSYSALIOInitialRhythm:
                     return EventCPRMeaning.InitialRhythm;
 
                 case EventType.EVENT_TYPE_DEFIB_SHOCK:
                     return EventCPRMeaning.Shock;
 
-                case EventType.EVENT_TYPE_COMMON_ANNOTATION_PANEL:
+                case EventType.eSYSALIODeviceAnnotation:
                     return GetOperatorAnnotationCPRMeaning(caseEvent);
 
                 case EventType.EVENT_TYPE_MEDICATION_ADMIN_CPR_SHOCK:
                     return EventCPRMeaning.UserEnteredShock;
 
-                case EventType.EVENT_TYPE_DEVICE_ANALYSIS_END_NO_SHOCK:
+                case EventType.eIECPRAnnotationText:
                     // On this path only the annotation type value decides the meaning. The disable
                     // flag is not read.
                     return GetCPRAnnotationCPRMeaning(caseEvent);
@@ -180,7 +180,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         public static bool CanDisableCPRMeaning(ICaseEventEntity caseEvent)
         {
             // An event can never be disabled if its template does not declare the disable value.
-            if (caseEvent.Template.Values.Contains(EventValue.EVENT_VALUE_DISABLE_BEHAVIOR) == false)
+            if (caseEvent.Template.Values.Contains(EventValue.Boolean0501) == false)
             {
                 return false;
             }
@@ -204,7 +204,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                             "CanDisableCPRMeaning"));
             }
             
-            var disableValue = caseEvent.Values.GetByTypeOrCreateNew(EventValue.EVENT_VALUE_DISABLE_BEHAVIOR);
+            var disableValue = caseEvent.Values.GetByTypeOrCreateNew(EventValue.Boolean0501);
             disableValue.ValueBoolean = disable;
         }
     }

@@ -84,9 +84,9 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         {
             switch (storageType)
             {
-                case CaseStorageType.CaseArchive:
+                case CaseStorageType.Hospital:
                     return "Hospital";
-                case CaseStorageType.PatientDataCard:
+                case CaseStorageType.EMS:
                     return "EMS";
                 default:
                     throw new ArgumentOutOfRangeException("storageType");

@@ -129,7 +129,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                         // CPR summary events with start or stop meanings get no copy, so the
                         // merged report never has them. The originals stay on the continuous
                         // report.
-                        if (boundEvent.Type == EventType.CPRSummary)
+                        if (boundEvent.Type == EventType.eIECPRAnnotationText)
                         {
                             var cprMeaning = boundEvent.GetCPRMeaning();
                             if (cprMeaning == EventCPRMeaning.Start || cprMeaning == EventCPRMeaning.Stop ||

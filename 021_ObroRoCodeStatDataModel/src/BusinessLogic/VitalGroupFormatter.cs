@@ -134,7 +134,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 throw new ArgumentNullException("caseEvent");
             }
 
-            var hr = caseEvent.GetFormattedEventVitalOrDefault(EventValue.VR_HR_, string.Empty);
+            var hr = caseEvent.GetFormattedEventVitalOrDefault(EventValue.SpCO2Numeric, string.Empty);
             return hr;
         }
 
@@ -145,8 +145,8 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 throw new ArgumentNullException("caseEvent");
             }
 
-            var spo2 = caseEvent.GetFormattedEventVitalOrDefault(EventValue.VR_SPO2_, String.Empty);
-            var pr = caseEvent.GetFormattedEventVitalOrDefault(EventValue.VR_PR_, String.Empty);
+            var spo2 = caseEvent.GetFormattedEventVitalOrDefault(EventValue.IPMisc, String.Empty);
+            var pr = caseEvent.GetFormattedEventVitalOrDefault(EventValue.SpO2Numeric, String.Empty);
 
             // A missing SpO2 or pulse rate leaves its slot in the template empty. Only when both
             // are missing is the result empty.
@@ -164,7 +164,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 throw new ArgumentNullException("caseEvent");
             }
 
-            var spCO = caseEvent.GetFormattedEventVitalOrDefault(EventValue.VR_SPCO, String.Empty);
+            var spCO = caseEvent.GetFormattedEventVitalOrDefault(EventValue.SpMetNumeric, String.Empty);
             return spCO;
         }
 
@@ -175,7 +175,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 throw new ArgumentNullException("caseEvent");
             }
 
-            var spMet = caseEvent.GetFormattedEventVitalOrDefault(EventValue.VR_SPMET, String.Empty);
+            var spMet = caseEvent.GetFormattedEventVitalOrDefault(EventValue.SpCO2Smoothed, String.Empty);
             return spMet;
         }
         
@@ -187,8 +187,8 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 throw new ArgumentNullException("caseEvent");
             }
 
-            var etCO2 = caseEvent.GetFormattedEventVitalOrDefault(EventValue.VR_ETCO2_, String.Empty);
-            var rr = caseEvent.GetFormattedEventVitalOrDefault(EventValue.VR_RR_, String.Empty);
+            var etCO2 = caseEvent.GetFormattedEventVitalOrDefault(EventValue.EtCO2Numeric, String.Empty);
+            var rr = caseEvent.GetFormattedEventVitalOrDefault(EventValue.IPPleth, String.Empty);
 
             // This follows the same rule as SpO2: either EtCO2 or respiration rate alone fills the
             // template.
@@ -208,8 +208,8 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
 
             // Passing Unspecified forces the full systolic/diastolic/mean branch, whatever lead an
             // IP channel uses.
-            var nibp = FormatPressure(caseEvent, IPLead.Unspecified, EventValue.VR_NIBP_SYSTOLIC_, EventValue.VR_NIBP_DIASTOLIC_, EventValue.VR_NIBP_MEAN_);
-            var pulse = caseEvent.GetFormattedEventVitalOrDefault(EventValue.VR_NIBP_PULSE_, String.Empty);
+            var nibp = FormatPressure(caseEvent, IPLead.Unspecified, EventValue.IPScanWhisperFail, EventValue.IPSTSmall, EventValue.IPSTOpposite);
+            var pulse = caseEvent.GetFormattedEventVitalOrDefault(EventValue.ECGWaveform, String.Empty);
             if (!String.IsNullOrEmpty(nibp) || !String.IsNullOrEmpty(pulse))
             {
                 return String.Format(LocalizableStrings.EventListVitalNIBPFormatString, nibp, pulse);
@@ -231,15 +231,15 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 return caseEvent.GetFormattedEventValueOrDefault(EventValue.AED_EVREPLY_PRESSURELABEL, string.Empty);
             }
 
-            var leadVital = caseEvent.Vitals.ByType(EventValue.VR_IP1_LEAD);
+            var leadVital = caseEvent.Vitals.ByType(EventValue.IPLeadName);
             // A missing lead vital is treated as raw value 0 before the cast.
             var lead = (IPLead)(leadVital != null ? leadVital.RawValue : 0);
             
             return FormatPressure(caseEvent, 
                                   lead, 
-                                  EventValue.VR_IP1_SYSTOLIC_, 
-                                  EventValue.VR_IP1_DIASTOLIC_, 
-                                  EventValue.VR_IP1_MEAN_);
+                                  EventValue.IPSystolic, 
+                                  EventValue.IPMeanArterial, 
+                                  EventValue.IPDiastolic);
         }
 
         public static string FormatIP2Group(ICaseEventEntity caseEvent)
@@ -254,13 +254,13 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 return caseEvent.GetFormattedEventValueOrDefault(EventValue.AED_EVREPLY_PRESSURELABEL, string.Empty);
             }
             
-            var leadVital = caseEvent.Vitals.ByType(EventValue.VR_IP2_LEAD);
+            var leadVital = caseEvent.Vitals.ByType(EventValue.IPLeadNumeric);
             var lead = (IPLead)(leadVital != null ? leadVital.RawValue : 0);
             return FormatPressure(caseEvent, 
                                   lead, 
-                                  EventValue.VR_IP2_SYSTOLIC_, 
-                                  EventValue.VR_IP2_DIASTOLIC_, 
-                                  EventValue.VR_IP2_MEAN_);
+                                  EventValue.IPScanWhisperData, 
+                                  EventValue.IPScanWhisperNoData, 
+                                  EventValue.IPScanWhisperDone);
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 return caseEvent.GetFormattedEventValueOrDefault(EventValue.AED_EVREPLY_TEMPLABEL, string.Empty);
             }
 
-            var temperature = caseEvent.GetFormattedEventVitalOrDefault(EventValue.VR_TEMP_1_, string.Empty);
+            var temperature = caseEvent.GetFormattedEventVitalOrDefault(EventValue.TemperatureNumeric, string.Empty);
             return temperature;
         }
 
@@ -304,7 +304,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
                 return caseEvent.GetFormattedEventValueOrDefault(EventValue.AED_EVREPLY_TEMPLABEL, string.Empty);
             }
 
-            var temperature = caseEvent.GetFormattedEventVitalOrDefault(EventValue.VR_TEMP_2_, string.Empty);
+            var temperature = caseEvent.GetFormattedEventVitalOrDefault(EventValue.TemperatureMessage, string.Empty);
             return temperature;
         }
 

@@ -68,6 +68,36 @@ namespace ObroRo.CodeStatDataModel.Entities
 		{ }
 
 		/// <summary>
+		/// Reads a stored patient row (the columns dbo.GetPatient returns). Backing fields are
+		/// assigned directly, so the loaded patient is not dirty. A null column becomes an empty
+		/// string or Unspecified.
+		/// </summary>
+		public PatientEntity(ICaseEntity parentCase, IDataRecord dataRecord) :
+			this(parentCase, p => new PersonNameEntity(p, dataRecord))
+		{
+			if (dataRecord == null)
+			{
+				throw new ArgumentNullException("dataRecord");
+			}
+
+			_userEnteredPatientId = dataRecord["UserEnteredPatientID"].GetNullableDataField(String.Empty);
+			_gender = dataRecord["GenderID"].GetNullableDataField(PatientGender.Unspecified);
+			_age = new PatientAge
+				{
+					AgeValue = dataRecord["Age"].GetNullableDataField<int?>(null),
+					Units = dataRecord["AgeUnitsID"].GetNullableDataField(AgeUnits.Unspecified)
+				};
+			_birthDate = dataRecord["BirthDate"].GetNullableDataField<DateTime?>(null);
+			_race = dataRecord["Race"].GetNullableDataField(String.Empty);
+			_nationalId = dataRecord["NationalID"].GetNullableDataField(String.Empty);
+			_phoneNumber = dataRecord["PhoneNumber"].GetNullableDataField(String.Empty);
+
+			_customFields[CustomPatientField.Field1].SetValueWithoutMarkingChanged(dataRecord["CustomField1"].GetNullableDataField(String.Empty));
+			_customFields[CustomPatientField.Field2].SetValueWithoutMarkingChanged(dataRecord["CustomField2"].GetNullableDataField(String.Empty));
+			_customFields[CustomPatientField.Field3].SetValueWithoutMarkingChanged(dataRecord["CustomField3"].GetNullableDataField(String.Empty));
+		}
+
+		/// <summary>
 		/// One value per CustomPatientField member except Unspecified, so GetCustomField with
 		/// Unspecified throws KeyNotFoundException.
 		/// </summary>

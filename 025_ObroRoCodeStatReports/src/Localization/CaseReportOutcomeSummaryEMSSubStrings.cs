@@ -14,10 +14,10 @@ namespace ObroRo.CodeStat.Reports.Localization
         /// <summary>
         /// Initializes a new instance of the <see cref="CaseReportOutcomeSummaryEMSSubStrings"/> class.
         /// </summary>
-        public CaseReportOutcomeSummaryEMSSubStrings() : base(CaseStorageType.Original)
+        public CaseReportOutcomeSummaryEMSSubStrings() : base(CaseStorageType.EMS)
         {
-            // The storage type is always Original here. CaseReport uses this class only for
-            // Original cases and adds this one label to the base strings.
+            // The storage type is always EMS here. CaseReport uses this class only for
+            // EMS cases and adds this one label to the base strings.
             EffortsCeasedLabel = LocalizableStrings.EffortsCeased;
         }
 

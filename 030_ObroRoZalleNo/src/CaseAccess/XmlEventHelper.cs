@@ -701,31 +701,31 @@ namespace ObroRo.ZalleNo.CaseAccess
         {
             return new Dictionary<EventValue, VitalXmlTemplate>
             {
-                {EventValue.eV_LIP1L, new VitalXmlTemplate("P1-L")},
-                {EventValue.eV_LIP2L, new VitalXmlTemplate("P2-L")},
-                {EventValue.eV_LIT1L, new VitalXmlTemplate("T1-L")},
-                {EventValue.eV_LIT2L, new VitalXmlTemplate("T2-L")},
-                {EventValue.eV_LIP1S, new VitalXmlTemplate("P1-S")},
-                {EventValue.eV_LIP1D, new VitalXmlTemplate("P1-D")},
-                {EventValue.eV_LIP1M, new VitalXmlTemplate("P1-M")},
-                {EventValue.eV_LIP2S, new VitalXmlTemplate("P2-S")},
-                {EventValue.eV_LIP2D, new VitalXmlTemplate("P2-D")},
-                {EventValue.eV_LIP2M, new VitalXmlTemplate("P2-M")},
-                {EventValue.eV_NIBPS, new VitalXmlTemplate("NIBP-S")},
-                {EventValue.eV_NIBPD, new VitalXmlTemplate("NIBP-D")},
-                {EventValue.eV_NIBPM, new VitalXmlTemplate("NIBP-M")},
-                {EventValue.eV_LIP1PR, new VitalXmlTemplate("P1-PR")},
-                {EventValue.eV_LIP2PR, new VitalXmlTemplate("P2-PR")},
-                {EventValue.eV_NIBPPR, new VitalXmlTemplate("NIBP-PR")},
-                {EventValue.eV_RR, new VitalXmlTemplate("RR")},
-                {EventValue.eV_SPO2, new VitalXmlTemplate("SPO2")},
-                {EventValue.eV_SPO2PR, new VitalXmlTemplate("SPO2-PR")},
-                {EventValue.eV_HR1PR, new VitalXmlTemplate("HR-PR")},
-                {EventValue.eV_SpCO, new VitalXmlTemplate("SPCO")},
-                {EventValue.eV_CO2, new VitalXmlTemplate("CO2")},
-                {EventValue.eV_SpMET, new VitalXmlTemplate("SPMET")},
-                {EventValue.eV_LIT1, new VitalXmlTemplate("T1")},
-                {EventValue.eV_LIT2, new VitalXmlTemplate("T2")}
+                {EventValue.IPLeadName, new VitalXmlTemplate("P1-L")},
+                {EventValue.IPLeadNumeric, new VitalXmlTemplate("P2-L")},
+                {EventValue.TemperatureLeadNumeric, new VitalXmlTemplate("T1-L")},
+                {EventValue.TemperatureMessageLead, new VitalXmlTemplate("T2-L")},
+                {EventValue.IPSystolic, new VitalXmlTemplate("P1-S")},
+                {EventValue.IPMeanArterial, new VitalXmlTemplate("P1-D")},
+                {EventValue.IPDiastolic, new VitalXmlTemplate("P1-M")},
+                {EventValue.IPScanWhisperData, new VitalXmlTemplate("P2-S")},
+                {EventValue.IPScanWhisperNoData, new VitalXmlTemplate("P2-D")},
+                {EventValue.IPScanWhisperDone, new VitalXmlTemplate("P2-M")},
+                {EventValue.IPScanWhisperFail, new VitalXmlTemplate("NIBP-S")},
+                {EventValue.IPSTSmall, new VitalXmlTemplate("NIBP-D")},
+                {EventValue.IPSTOpposite, new VitalXmlTemplate("NIBP-M")},
+                {EventValue.IPCapnoWave, new VitalXmlTemplate("P1-PR")},
+                {EventValue.CO2Waveform, new VitalXmlTemplate("P2-PR")},
+                {EventValue.ECGWaveform, new VitalXmlTemplate("NIBP-PR")},
+                {EventValue.IPPleth, new VitalXmlTemplate("RR")},
+                {EventValue.IPMisc, new VitalXmlTemplate("SPO2")},
+                {EventValue.SpO2Numeric, new VitalXmlTemplate("SPO2-PR")},
+                {EventValue.SpCO2Numeric, new VitalXmlTemplate("HR-PR")},
+                {EventValue.SpMetNumeric, new VitalXmlTemplate("SPCO")},
+                {EventValue.EtCO2Numeric, new VitalXmlTemplate("CO2")},
+                {EventValue.SpCO2Smoothed, new VitalXmlTemplate("SPMET")},
+                {EventValue.TemperatureNumeric, new VitalXmlTemplate("T1")},
+                {EventValue.TemperatureMessage, new VitalXmlTemplate("T2")}
             };
         }
 
@@ -753,7 +753,7 @@ namespace ObroRo.ZalleNo.CaseAccess
             VitalTemplates = CreateEventVitalTemplates().AsReadOnly();
             // Built the same way as XmlEventTypes, so a repeated vital name throws
             // ArgumentException during type initialization. Keys are case-sensitive. For example,
-            // {eV_LIT1, "T1"} yields XmlVitalTypes["T1"] == eV_LIT1.
+            // {TemperatureNumeric, "T1"} yields XmlVitalTypes["T1"] == TemperatureNumeric.
             XmlVitalTypes = VitalTemplates.ToDictionary(vitalTemplate => vitalTemplate.Value.TypeName,
                                                         vitalTemplate => vitalTemplate.Key);
         }
@@ -845,7 +845,7 @@ namespace ObroRo.ZalleNo.CaseAccess
         /// <summary>
         /// Only the EventValue members listed in CreateEventVitalTemplates count as vitals. Any
         /// other EventValue, eVUnknown included, throws CaseXmlException with the ValueIsNotVital
-        /// message. For example, eV_NIBPS returns "NIBP-S".
+        /// message. For example, IPScanWhisperFail returns "NIBP-S".
         /// </summary>
         public static string ToXmlString(this EventValue vitalType)
         {
@@ -868,7 +868,7 @@ namespace ObroRo.ZalleNo.CaseAccess
         /// <summary>
         /// The vital counterpart of ToDataModelEventType. An unknown name gives eVUnknown, the
         /// match is exact and case-sensitive, and null throws ArgumentNullException. "NIBP-S" gives
-        /// eV_NIBPS, but "nibp-s" gives eVUnknown. eVUnknown has no template, so passing it back to
+        /// IPScanWhisperFail, but "nibp-s" gives eVUnknown. eVUnknown has no template, so passing it back to
         /// ToXmlString throws.
         /// </summary>
         public static EventValue ToDataModelVitalType(this string xmlVitalType)

@@ -19,40 +19,40 @@ namespace ObroRo.ReportsDataModel.Entities
 		/// <returns>false if effort ceased else true</returns>
 		public bool Find(CaseStorageType caseStorageType, IDataRecord dataRecord)
 		{
-			// UNKNOWN is supplied as the fallback for each column. Counters accumulate across
+			// Unspecified / Unknown is supplied as the fallback for each column. Counters accumulate across
 			// calls on one instance and are never reset.
-			var outcomeSurvivedToED = DataFieldHelper.GetNullableDataField(dataRecord["SurvivedToED"], OutcomeSurvivedToED.UNKNOWN);
-			var outcomeSurvivedToAdmission = DataFieldHelper.GetNullableDataField(dataRecord["SurvivedToAdmission"], OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_UNKNOWN);
+			var outcomeSurvivedToED = DataFieldHelper.GetNullableDataField(dataRecord["SurvivedToED"], OutcomeSurvivedToED.Unspecified);
+			var outcomeSurvivedToAdmission = DataFieldHelper.GetNullableDataField(dataRecord["SurvivedToAdmission"], OutcomeSurvivedToAdmission.Unknown);
 
 			// These combinations apply to incidents only. The first three count and return true.
 			// The efforts-ceased case does not return, so that record is counted again in the
 			// checks below.
 			if (caseStorageType == CaseStorageType.CaseStorageType_Incident)
 			{
-				if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_YES &&
-				    (outcomeSurvivedToED == OutcomeSurvivedToED.UNKNOWN || outcomeSurvivedToED == OutcomeSurvivedToED.ADMITTED_TO_HOSPITAL))
+				if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.Yes &&
+				    (outcomeSurvivedToED == OutcomeSurvivedToED.Unspecified || outcomeSurvivedToED == OutcomeSurvivedToED.Yes))
 				{
 					AdmittedAdmittedCount++;
 					return true;
 				}
-				if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_NO &&
-				    outcomeSurvivedToED == OutcomeSurvivedToED.REFUSED_MEDICAL_TRANSPORT)
+				if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.No &&
+				    outcomeSurvivedToED == OutcomeSurvivedToED.NotTransported)
 				{
 					AdmittedNotTransportedCount++;
 					return true;
 				}
-				if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_YES_TRANSPORTED_TO_ICU &&
-				    outcomeSurvivedToED == OutcomeSurvivedToED.ADMITTED_TO_HOSPITAL)
+				if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.TransportedToICU &&
+				    outcomeSurvivedToED == OutcomeSurvivedToED.Yes)
 				{
 					AdmittedTransportedToICUCount++;
 					return true;
 				}
-				if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_NO &&
-				    (outcomeSurvivedToED == OutcomeSurvivedToED.ADMITTED_TO_HOSPITAL ||
-				     outcomeSurvivedToED == OutcomeSurvivedToED.EXPIRED_IN_FIELD))
+				if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.No &&
+				    (outcomeSurvivedToED == OutcomeSurvivedToED.Yes ||
+				     outcomeSurvivedToED == OutcomeSurvivedToED.No))
 				{
-					// This falls through. ADMITTED_TO_HOSPITAL then also adds to
-					// EffortsCeasedExpiredInEDCount, and EXPIRED_IN_FIELD adds to
+					// This falls through. ED Yes then also adds to
+					// EffortsCeasedExpiredInEDCount, and ED No adds to
 					// EffortsCeasedExpiredInFieldCount; both end by returning false.
 					EffortsCeasedCount++;
 				}
@@ -60,33 +60,33 @@ namespace ObroRo.ReportsDataModel.Entities
 
 			// YES with any ED value returns true. ED values not matched above are not counted
 			// anywhere.
-			if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_YES)
+			if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.Yes)
 			{
 				return true;
 			}
-			if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.OUTCOME_SURVIVED_TO_ADMISSION_NO)
+			if (outcomeSurvivedToAdmission == OutcomeSurvivedToAdmission.No)
 			{
-				if (outcomeSurvivedToED == OutcomeSurvivedToED.ADMITTED_TO_HOSPITAL)
+				if (outcomeSurvivedToED == OutcomeSurvivedToED.Yes)
 				{
 					EffortsCeasedExpiredInEDCount++;
 					return false;
 				}
-				if (outcomeSurvivedToED == OutcomeSurvivedToED.EXPIRED_IN_FIELD)
+				if (outcomeSurvivedToED == OutcomeSurvivedToED.No)
 				{
 					EffortsCeasedExpiredInFieldCount++;
 					return false;
 				}
 				// Outside incidents, a refused transport is counted here and returns false. For
 				// incidents it was already counted above and returned true.
-				if (outcomeSurvivedToED == OutcomeSurvivedToED.REFUSED_MEDICAL_TRANSPORT)
+				if (outcomeSurvivedToED == OutcomeSurvivedToED.NotTransported)
 				{
 					AdmittedNotTransportedCount++;
 					return false;
 				}
 				return false;
 			}
-			// UNKNOWN and every other admission value return false without counting. This includes
-			// YES_TRANSPORTED_TO_ICU outside the incident ICU combination.
+			// Unknown and every other admission value return false without counting. This includes
+			// TransportedToICU outside the incident ICU combination.
 			return false;
 		}
 

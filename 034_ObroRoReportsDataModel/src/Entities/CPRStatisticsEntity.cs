@@ -84,7 +84,7 @@ namespace ObroRo.ReportsDataModel.Entities
             // Depth is converted to the configured units only here. The aggregate constructor
             // takes medians of values already converted, so it must not convert again.
             CompressionDepth = statistics.CompressionDepthMedian > 0
-                                   ? UnitConverter.FromRaw(statistics.CompressionDepthMedian, EventValueUnits.Centimeters, _measurementUnits)
+                                   ? UnitConverter.FromRaw(statistics.CompressionDepthMedian, EventValueUnits.Depth, _measurementUnits)
                                    : Double.NaN;
 
             // 100.0 keeps the division in floating point even if the counts are integers. Example:

@@ -34,12 +34,12 @@ namespace ObroRo.ReportsDataModel.Entities
     private readonly AdmitionFinder _admitFinder = new AdmitionFinder();
 
     /// <summary>
-    /// Unknown is rejected because the selection must pick either the Yes or the No bystander CPR
+    /// Unspecified is rejected because the selection must pick either the Yes or the No bystander CPR
     /// branch. Any value other than Yes selects the No counters.
     /// </summary>
     internal CardiacArrestFlowEntity(int populationServed, InitialRhythmType initialRhythm, CardiacBystanderCPR bystanderCPR, CaseStorageType storageType)
     {
-      if (bystanderCPR == CardiacBystanderCPR.Unknown)
+      if (bystanderCPR == CardiacBystanderCPR.Unspecified)
       {
         throw new System.ArgumentException("bystanderCPR");
       }
@@ -218,7 +218,7 @@ namespace ObroRo.ReportsDataModel.Entities
     {
       ++_confirmedArrestCount;
 
-      var resuscitationAttempted = dataRecord["ResuscitationAttempted"].GetNullableDataField(CardiacResuscitationAttempted.Unknown);
+      var resuscitationAttempted = dataRecord["ResuscitationAttempted"].GetNullableDataField(CardiacResuscitationAttempted.Unspecified);
 
       if (resuscitationAttempted != CardiacResuscitationAttempted.Yes)
       {
@@ -227,37 +227,37 @@ namespace ObroRo.ReportsDataModel.Entities
 
       ++_resuscitationsAttemptedCount;
 
-      var etiology = dataRecord["EtiologyFlag"].GetNullableDataField(CardiacEtiologyFlag.Unknown);
+      var etiology = dataRecord["EtiologyFlag"].GetNullableDataField(CardiacEtiologyFlag.Unspecified);
 
-      if (etiology != CardiacEtiologyFlag.Yes)
+      if (etiology != CardiacEtiologyFlag.Cardiac)
       {
         return;
       }
 
       ++_cardiacEtiologyCount;
 
-      var witnessId = dataRecord["ArrestWitnessedByID"].GetNullableDataField(NonRemovableSelectionItemId.Unknown);
+      var witnessId = dataRecord["ArrestWitnessedByID"].GetNullableDataField(NonRemovableSelectionItemId.None);
 
       // EMS-witnessed arrests stop here. Only bystander-witnessed cases go on to the rhythm stage.
-      if(witnessId == NonRemovableSelectionItemId.EMSProvider)
+      if(witnessId == NonRemovableSelectionItemId.ArrestWitnessedByEMSPersonnel)
       {
         ++_witnessedEMSCount;
         return;
       }
 
-      if (witnessId != NonRemovableSelectionItemId.Bystander)
+      if (witnessId != NonRemovableSelectionItemId.ArrestWitnessedByBystander)
       {
         return;
       }
 
       ++_witnessedBystanderCount;
 
-      var initialRhythmId = dataRecord["InitialRhythmID"].GetNullableDataField(NonRemovableSelectionItemId.Unknown);
+      var initialRhythmId = dataRecord["InitialRhythmID"].GetNullableDataField(NonRemovableSelectionItemId.None);
 
       // VFVT accepts either VF or VT. VF and VT each accept only their own rhythm.
-      var isNotExpectedInitialRhythm = (!(_initialRhythm == InitialRhythmType.VF && initialRhythmId == NonRemovableSelectionItemId.Vf)
-                                        && !(_initialRhythm == InitialRhythmType.VT && initialRhythmId == NonRemovableSelectionItemId.Vt)
-                                        && !(_initialRhythm == InitialRhythmType.VFVT && (initialRhythmId == NonRemovableSelectionItemId.Vf || initialRhythmId == NonRemovableSelectionItemId.Vt)));
+      var isNotExpectedInitialRhythm = (!(_initialRhythm == InitialRhythmType.VF && initialRhythmId == NonRemovableSelectionItemId.InitialRhythmVentricularFibrillation)
+                                        && !(_initialRhythm == InitialRhythmType.VT && initialRhythmId == NonRemovableSelectionItemId.InitialRhythmVentricularTachycardia)
+                                        && !(_initialRhythm == InitialRhythmType.VFVT && (initialRhythmId == NonRemovableSelectionItemId.InitialRhythmVentricularFibrillation || initialRhythmId == NonRemovableSelectionItemId.InitialRhythmVentricularTachycardia)));
 
       if (isNotExpectedInitialRhythm)
       {
@@ -266,8 +266,8 @@ namespace ObroRo.ReportsDataModel.Entities
 
       ++_initialRhythmCount;
 
-      // Both Yes and No are tallied for the CPR split. Unknown ends the record here, before ROSC.
-      var bystanderCpr = dataRecord["BystanderCPR"].GetNullableDataField(CardiacBystanderCPR.Unknown);
+      // Both Yes and No are tallied for the CPR split. Unspecified ends the record here, before ROSC.
+      var bystanderCpr = dataRecord["BystanderCPR"].GetNullableDataField(CardiacBystanderCPR.Unspecified);
 
       switch (bystanderCpr)
       {
@@ -281,7 +281,7 @@ namespace ObroRo.ReportsDataModel.Entities
           return;
       }
 
-      var roscStatus = dataRecord["ROSC"].GetNullableDataField(CardiacROSC.Unknown);
+      var roscStatus = dataRecord["ROSC"].GetNullableDataField(CardiacROSC.Unspecified);
 
       if (roscStatus != CardiacROSC.Yes)
       {

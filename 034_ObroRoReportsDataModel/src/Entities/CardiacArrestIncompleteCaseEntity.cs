@@ -29,12 +29,12 @@ namespace ObroRo.ReportsDataModel.Entities
             // Each default passed to the helper is the same sentinel the result is compared
             // against, so an item counts as available only when its value differs from that
             // not-recorded, unknown or not-applicable marker.
-            ResuscitationAttemptedIsAvailable = DataFieldHelper.GetNullableDataField(dataRecord["ResuscitationAttempted"], CardiacResuscitationAttempted.NotApplicable) != CardiacResuscitationAttempted.NotApplicable;
-            CardiacEtiologyIsAvailable = DataFieldHelper.GetNullableDataField(dataRecord["EtiologyFlag"], CardiacEtiologyFlag.Unknown) != CardiacEtiologyFlag.Unknown;
-            ArrestWitnessedIsAvailable = DataFieldHelper.GetNullableDataField(dataRecord["ArrestWitnessedByID"], NonRemovableSelectionItemId.Unknown) != NonRemovableSelectionItemId.Unknown;
-            InitialRhythmIsAvailable = DataFieldHelper.GetNullableDataField(dataRecord["InitialRhythmID"], NonRemovableSelectionItemId.Unknown) != NonRemovableSelectionItemId.Unknown;
-            BystanderCPRIsAvailable = DataFieldHelper.GetNullableDataField(dataRecord["BystanderCPR"], CardiacBystanderCPR.BystanderCPRNotRecorded) != CardiacBystanderCPR.BystanderCPRNotRecorded;
-            ROSCIsAvailable = DataFieldHelper.GetNullableDataField(dataRecord["ROSC"], CardiacROSC.ROSCNotRecorded) != CardiacROSC.ROSCNotRecorded;
+            ResuscitationAttemptedIsAvailable = DataFieldHelper.GetNullableDataField(dataRecord["ResuscitationAttempted"], CardiacResuscitationAttempted.Unspecified) != CardiacResuscitationAttempted.Unspecified;
+            CardiacEtiologyIsAvailable = DataFieldHelper.GetNullableDataField(dataRecord["EtiologyFlag"], CardiacEtiologyFlag.Unspecified) != CardiacEtiologyFlag.Unspecified;
+            ArrestWitnessedIsAvailable = DataFieldHelper.GetNullableDataField(dataRecord["ArrestWitnessedByID"], NonRemovableSelectionItemId.None) != NonRemovableSelectionItemId.None;
+            InitialRhythmIsAvailable = DataFieldHelper.GetNullableDataField(dataRecord["InitialRhythmID"], NonRemovableSelectionItemId.None) != NonRemovableSelectionItemId.None;
+            BystanderCPRIsAvailable = DataFieldHelper.GetNullableDataField(dataRecord["BystanderCPR"], CardiacBystanderCPR.Unspecified) != CardiacBystanderCPR.Unspecified;
+            ROSCIsAvailable = DataFieldHelper.GetNullableDataField(dataRecord["ROSC"], CardiacROSC.Unspecified) != CardiacROSC.Unspecified;
         }
 
         public string IncidentId { get; private set; }

@@ -50,7 +50,7 @@ namespace ObroRo.ReportsDataModel.Entities
             _caseStorageType                     = storageType;
             InterventionLabel                    = _selectionItemEntity.Text;
             // The Other item is the catch-all row, so it is reported as not selected.
-            IsInterventionSelected               = _selectionItemEntity.NonRemovableItemId != NonRemovableSelectionItemId.Other;
+            IsInterventionSelected               = _selectionItemEntity.NonRemovableItemId != NonRemovableSelectionItemId.None;
         }
 
         /// <summary>
@@ -65,8 +65,8 @@ namespace ObroRo.ReportsDataModel.Entities
         {
             // Records not marked as a confirmed possible MI are ignored entirely and appear in no
             // count, including EpisodesNumberTotal.
-            var bPossibleMI = DataFieldHelper.GetNullableDataField( dataRecord["PossibleMI"], CardiacPossibleMI.NotSet );
-            if( bPossibleMI != CardiacPossibleMI.MIConfirmed )
+            var bPossibleMI = DataFieldHelper.GetNullableDataField( dataRecord["PossibleMI"], CardiacPossibleMI.Unspecified );
+            if( bPossibleMI != CardiacPossibleMI.Yes )
             {
                 return;
             }
@@ -76,8 +76,8 @@ namespace ObroRo.ReportsDataModel.Entities
 
             // A missing ST elevation stops the record after it is counted as treated, so the Yes
             // and No counts together can be less than _treatedAsMI.
-            var stEMtpl = DataFieldHelper.GetNullableDataField( dataRecord["STElevation"], CardiacSTElevation.NotSet );
-            if( stEMtpl == CardiacSTElevation.NotSet )
+            var stEMtpl = DataFieldHelper.GetNullableDataField( dataRecord["STElevation"], CardiacSTElevation.Unspecified );
+            if( stEMtpl == CardiacSTElevation.Unspecified )
             {
                 return;
             }
@@ -108,8 +108,8 @@ namespace ObroRo.ReportsDataModel.Entities
 
             // OtherCardiac and NonCardiac stop the record here; only CardiacMI goes on to the
             // intervention step.
-            var confirmedMI = DataFieldHelper.GetNullableDataField( dataRecord["ConfirmedMI"], CardiacConfirmedMI.NotSet );
-            if( CardiacConfirmedMI.NotSet == confirmedMI )
+            var confirmedMI = DataFieldHelper.GetNullableDataField( dataRecord["ConfirmedMI"], CardiacConfirmedMI.Unspecified );
+            if( CardiacConfirmedMI.Unspecified == confirmedMI )
             {
                 return;
             }
@@ -123,7 +123,7 @@ namespace ObroRo.ReportsDataModel.Entities
                 ++_nonCardiacEtiology;
                 return;
             }
-            if( confirmedMI == CardiacConfirmedMI.CardiacMI )
+            if( confirmedMI == CardiacConfirmedMI.Yes )
             {
                 ++_confirmedMI;
             }
@@ -138,8 +138,8 @@ namespace ObroRo.ReportsDataModel.Entities
             // A missing intervention type reads as Other. Such a record counts as no therapy
             // unless this entity is itself the Other row, in which case it goes on to the
             // InterventionID check.
-            var interventionType = DataFieldHelper.GetNullableDataField( dataRecord["TypeOFInterventionID"], NonRemovableSelectionItemId.Other );
-            if( _selectionItemEntity.NonRemovableItemId != interventionType && interventionType == NonRemovableSelectionItemId.Other )
+            var interventionType = DataFieldHelper.GetNullableDataField( dataRecord["TypeOFInterventionID"], NonRemovableSelectionItemId.None );
+            if( _selectionItemEntity.NonRemovableItemId != interventionType && interventionType == NonRemovableSelectionItemId.None )
             {
                 ++_noTherapy;
                 return;

@@ -15,10 +15,10 @@ namespace ObroRo.ReportsDataModel.Entities
         {
             IncidentId                   = dataRecord["UserEnteredIncidentID"] as string; 
             PatientId                    = dataRecord["UserEnteredPatientID"] as string; 
-            IsSTElevationAvailable       = DataFieldHelper.GetNullableDataField( dataRecord["STElevation"], CardiacSTElevation.NotSet ) != CardiacSTElevation.NotSet;
-            IsConfirmedMIAvailable       = DataFieldHelper.GetNullableDataField( dataRecord["ConfirmedMI"], CardiacConfirmedMI.NotSet ) != CardiacConfirmedMI.NotSet;
-            var survivedToAdmission      = DataFieldHelper.GetNullableDataField( dataRecord["SurvivedToAdmission"], OutcomeSurvivedToAdmission.NotSet );
-            IsAdmitedAvailable           = survivedToAdmission != OutcomeSurvivedToAdmission.NotSet;
+            IsSTElevationAvailable       = DataFieldHelper.GetNullableDataField( dataRecord["STElevation"], CardiacSTElevation.Unspecified ) != CardiacSTElevation.Unspecified;
+            IsConfirmedMIAvailable       = DataFieldHelper.GetNullableDataField( dataRecord["ConfirmedMI"], CardiacConfirmedMI.Unspecified ) != CardiacConfirmedMI.Unspecified;
+            var survivedToAdmission      = DataFieldHelper.GetNullableDataField( dataRecord["SurvivedToAdmission"], OutcomeSurvivedToAdmission.Unspecified );
+            IsAdmitedAvailable           = survivedToAdmission != OutcomeSurvivedToAdmission.Unspecified;
             // Efforts ceased applies whenever the patient is not known to survive to admission,
             // including when that field is unset. When it does not apply, IsEffortsCeasedAvailable
             // stays false.
@@ -29,7 +29,7 @@ namespace ObroRo.ReportsDataModel.Entities
             else
             {
                 IsEffortsCeasedApplicable    = true;
-                IsEffortsCeasedAvailable     = DataFieldHelper.GetNullableDataField( dataRecord["SurvivedToED"], OutcomeSurvivedToED.NotSet ) != OutcomeSurvivedToED.NotSet;
+                IsEffortsCeasedAvailable     = DataFieldHelper.GetNullableDataField( dataRecord["SurvivedToED"], OutcomeSurvivedToED.Unspecified ) != OutcomeSurvivedToED.Unspecified;
             }
             
             

@@ -72,7 +72,7 @@ namespace ObroRo.ReportsDataModel.Entities
 
             // The ArrestWitness field definition supplies the label and visibility for
             // ArrestWitnessedBy.
-            var witness = cardiacEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.ArrestWitness);
+            var witness = cardiacEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.ArrestWitnessedBy);
             ArrestWitnessedLabel = witness.Label;
             IsArrestWitnessedByVisible = !witness.IsHidden;
         }

@@ -73,7 +73,7 @@ namespace ObroRo.ReportsDataModel.Entities
             if (shockWaveform != null)
             {
                 var value = shockWaveform.ToEnum<ShockWaveformType>();
-                this.IsBiphasicShockEvent = value == ShockWaveformType.Biphasic || value == ShockWaveformType.Monophasic;
+                this.IsBiphasicShockEvent = value == ShockWaveformType.BiphasicTruncatedExponential || value == ShockWaveformType.BiphasicGervich || value == ShockWaveformType.Edmark;
             }
             this.IsRosettaAnalysisEvent = caseEventEntity.Type.IsRosettaAnalysisEvent();
 

@@ -38,10 +38,10 @@ namespace ObroRo.ReportsDataModel.Entities
             // passed in is therefore the base for both in-hospital percentages.
             _countOfParent = itemCountInParentNode;
 
-            // A null field falls back to No_Not_Applicable, so records with a missing value are
+            // A null field falls back to Unspecified, so records with a missing value are
             // discarded along with those that do not apply.
-            var survivedToDischarge = DataFieldHelper.GetNullableDataField<OutcomeSurvivedToDischarge>(dataRecord["SurvivedToDischarge"], OutcomeSurvivedToDischarge.No_Not_Applicable);
-            if(survivedToDischarge == OutcomeSurvivedToDischarge.No_Not_Applicable || survivedToDischarge == OutcomeSurvivedToDischarge.Unknown)
+            var survivedToDischarge = DataFieldHelper.GetNullableDataField<OutcomeSurvivedToDischarge>(dataRecord["SurvivedToDischarge"], OutcomeSurvivedToDischarge.Unspecified);
+            if(survivedToDischarge == OutcomeSurvivedToDischarge.Unspecified || survivedToDischarge == OutcomeSurvivedToDischarge.Unknown)
             {
                 return false;
             }
@@ -55,11 +55,11 @@ namespace ObroRo.ReportsDataModel.Entities
                 _expiredInHospital++;
             }
 
-            var survivedToOneYear = DataFieldHelper.GetNullableDataField<OutcomeSurvivedToOneYear>(dataRecord["SurvivedToOneYear"], OutcomeSurvivedToOneYear.No_Not_Applicable);
+            var survivedToOneYear = DataFieldHelper.GetNullableDataField<OutcomeSurvivedToOneYear>(dataRecord["SurvivedToOneYear"], OutcomeSurvivedToOneYear.Unspecified);
             // A false return here does not mean nothing was counted. A death in hospital has
             // already been added to _expiredInHospital. A discharge with an unknown one-year
             // outcome has already been added to _dischargedAliveCount.
-            if( survivedToOneYear == OutcomeSurvivedToOneYear.No_Not_Applicable ||
+            if( survivedToOneYear == OutcomeSurvivedToOneYear.Unspecified ||
                 survivedToOneYear == OutcomeSurvivedToOneYear.Unknown ||
                 survivedToDischarge == OutcomeSurvivedToDischarge.No)
             {

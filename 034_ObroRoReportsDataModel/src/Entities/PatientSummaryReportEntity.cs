@@ -52,27 +52,27 @@ namespace ObroRo.ReportsDataModel.Entities
 
             // Each label and flag comes from the configured data-entry field definition, so the
             // report uses the same heading as that field and hides it when the field is hidden.
-            var cityFieldDefinition = patientEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.PatientCity);
+            var cityFieldDefinition = patientEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.City);
             CityLabel = cityFieldDefinition.Label;
             IsCityVisible = !cityFieldDefinition.IsHidden;
 
-            var raceFieldDefinition = patientEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.PatientRace);
+            var raceFieldDefinition = patientEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.Race);
             RaceLabel = raceFieldDefinition.Label;
             IsRaceVisible = !raceFieldDefinition.IsHidden;
 
-            var stateFieldDefinition = patientEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.PatientState);
+            var stateFieldDefinition = patientEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.StateOrProvince);
             StateLabel = stateFieldDefinition.Label;
             IsStateVisible = !stateFieldDefinition.IsHidden;
 
-            var postalCodeFieldDefinition = patientEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.PatientPostalCode);
+            var postalCodeFieldDefinition = patientEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.PostalCode);
             PostalCodeLabel = postalCodeFieldDefinition.Label;
             IsPostalCodeVisible = !postalCodeFieldDefinition.IsHidden;
 
-            var countryFieldDefinition = patientEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.PatientCountry);
+            var countryFieldDefinition = patientEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.Country);
             CountryLabel = countryFieldDefinition.Label;
             IsCountryVisible = !countryFieldDefinition.IsHidden;
 
-            var countyFieldDefinition = patientEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.PatientCounty);
+            var countyFieldDefinition = patientEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.CountyOrRegion);
             CountyLabel = countyFieldDefinition.Label;
             IsCountyVisible = !countyFieldDefinition.IsHidden;
         }

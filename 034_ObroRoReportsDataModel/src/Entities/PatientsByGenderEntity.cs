@@ -59,18 +59,18 @@ namespace ObroRo.ReportsDataModel.Entities
 
             // Unknown and None tie with each other and sort after every other gender. The rest
             // follow the PatientGender enum order.
-            if ((this.Gender == PatientGender.Unknown || this.Gender == PatientGender.None) &&
-                (byGenderEntity.Gender == PatientGender.Unknown || byGenderEntity.Gender == PatientGender.None))
+            if ((this.Gender == PatientGender.Unknown || this.Gender == PatientGender.Unspecified) &&
+                (byGenderEntity.Gender == PatientGender.Unknown || byGenderEntity.Gender == PatientGender.Unspecified))
             {
                 return 0;
             }
 
-            if (this.Gender == PatientGender.Unknown || this.Gender == PatientGender.None)
+            if (this.Gender == PatientGender.Unknown || this.Gender == PatientGender.Unspecified)
             {
                 return 1;
             }
 
-            if (byGenderEntity.Gender == PatientGender.Unknown || byGenderEntity.Gender == PatientGender.None)
+            if (byGenderEntity.Gender == PatientGender.Unknown || byGenderEntity.Gender == PatientGender.Unspecified)
             {
                 return -1;
             }

@@ -35,7 +35,7 @@ namespace ObroRo.ReportsDataModel.Entities
 
             // Labels and visibility come from the session's field configuration. A field hidden
             // there is reported as not visible.
-            var locationType = incidentEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.LocationType);
+            var locationType = incidentEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.IncidentLocationType);
             LocationTypeLabel = locationType.Label;
             IsLocationTypeVisible = !locationType.IsHidden;
 

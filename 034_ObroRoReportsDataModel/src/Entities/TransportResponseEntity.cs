@@ -35,7 +35,7 @@ namespace ObroRo.ReportsDataModel.Entities
 
             // Label and visibility come from the configured destination picker field, not from an
             // event, so they are set even when no destination event exists.
-            IPredefinedFieldDefinitionEntity definition = incidentEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.DestinationPickerField);
+            IPredefinedFieldDefinitionEntity definition = incidentEntity.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.Destination);
             DestinationLabel = definition.Label;
             IsDestinationVisible = !definition.IsHidden;
         }

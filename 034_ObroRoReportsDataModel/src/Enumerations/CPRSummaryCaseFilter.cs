@@ -23,6 +23,11 @@ namespace ObroRo.ReportsDataModel.Enumerations
         /// <summary>
         /// Accept only cases that do not match CPR Summary criteria
         /// </summary>
-        DoNotMatchCriteria
+        DoNotMatchCriteria,
+
+        /// <summary>
+        /// Accept cases without CPR
+        /// </summary>
+        WithoutCPR
     }
 }

@@ -71,6 +71,12 @@ namespace ObroRo.ReportsDataModel.Enumerations
         /// <summary>
         /// The compressions with full recoil.
         /// </summary>
-        CompressionsWithFullRecoil = 2048
+        CompressionsWithFullRecoil = 2048,
+
+        /// <summary>
+        /// All the statistics of the CPR summary.
+        /// </summary>
+        CPRSummary = CPRRatio | PromptedCPRRatio | CompressionsRatio | PromptedCompressionsRatio | CompressionRate | CompressionsPerMinute
+                     | VentilationRate | VentilationsPerMinute | CompressionDepth | ComressionDepthInTarget | GoodCompressions | CompressionsWithFullRecoil
     }
 }

@@ -14,7 +14,7 @@ namespace ObroRo.ReportsDataModel.ReportData
 {
   /// <summary>
   /// Report data for the cardiac arrest summary. The constructor throws ArgumentException when
-  /// bystanderCPR is Unknown, because the entity rejects it.
+  /// bystanderCPR is Unspecified, because the entity rejects it.
   /// </summary>
   public class CardiacArrestFlowReportData : SummaryReportData, ICardiacArrestFlowReportData
   {

@@ -154,8 +154,8 @@ namespace ObroRo.ReportsDataModel.ReportData
                 // this branch never returns false.
                 case SurvivedTo.ArriveDestination:
                     // 1st way
-                    var survivedToED = dataRecord["SurvivedToED"].GetNullableDataField<OutcomeSurvivedToED>(OutcomeSurvivedToED.Unknown);
-                    if (survivedToED != OutcomeSurvivedToED.Unknown)
+                    var survivedToED = dataRecord["SurvivedToED"].GetNullableDataField<OutcomeSurvivedToED>(OutcomeSurvivedToED.Unspecified);
+                    if (survivedToED != OutcomeSurvivedToED.Unspecified)
                     {
                         if (survivedToED == OutcomeSurvivedToED.Yes)
                             return true;
@@ -184,19 +184,19 @@ namespace ObroRo.ReportsDataModel.ReportData
                     }
                     else
                     {
-                        // For LifeNet storage, NA counts as survived, and values other than Yes,
-                        // No or NA leave the outcome unknown.
+                        // For LifeNet storage, TransportedToICU counts as survived, and values other than Yes,
+                        // No or TransportedToICU leave the outcome unknown.
                         if (admission == OutcomeSurvivedToAdmission.Yes || admission == OutcomeSurvivedToAdmission.No 
-                            || admission == OutcomeSurvivedToAdmission.NA)
+                            || admission == OutcomeSurvivedToAdmission.TransportedToICU)
                         {
-                            if (admission == OutcomeSurvivedToAdmission.Yes || admission == OutcomeSurvivedToAdmission.NA)
+                            if (admission == OutcomeSurvivedToAdmission.Yes || admission == OutcomeSurvivedToAdmission.TransportedToICU)
                                 return true;
                             if (admission == OutcomeSurvivedToAdmission.No)
                             {
-                                var survivedToED = dataRecord["SurvivedToED"]
-                                    .GetNullableDataField<OutcomeSurvivedToED>(OutcomeSurvivedToED.Unknown);
+                                survivedToED = dataRecord["SurvivedToED"]
+                                    .GetNullableDataField<OutcomeSurvivedToED>(OutcomeSurvivedToED.Unspecified);
 
-                                return (survivedToED == OutcomeSurvivedToED.Died);
+                                return (survivedToED == OutcomeSurvivedToED.No);
                             }
 
                             return false;

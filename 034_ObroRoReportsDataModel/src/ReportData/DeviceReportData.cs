@@ -45,7 +45,7 @@ namespace ObroRo.ReportsDataModel.ReportData
     																 SweepSpeed trueCPRSweepSpeed,
     																 object trueCPRViewer)
     	{
-    		return new DeviceReportData(lnDeviceReportType, reportEntity, trueCPRChannels, trueCPRSweepSpeed, trueCPRViewer);
+    		return new DeviceReportData(lnDeviceReportType, reportEntity, selectedTrueCPRChannels: trueCPRChannels, sweepSpeed: trueCPRSweepSpeed, trueCPRViewer: trueCPRViewer);
     	}
     
     	/// <summary>
@@ -152,7 +152,7 @@ namespace ObroRo.ReportsDataModel.ReportData
     				// are none or several.
     				string gainText = scaleInfos == null
     									  ? ((report.ReportGain / 1000)).ToString("x0.0")
-    									  : scaleInfos.Where(it => it.LeadType == Lead_Type.LEAD_TYPE_ECG).Single().GetLabel();
+    									  : scaleInfos.Where(it => it.LeadType == Lead_Type.LEADTYPE_ECG).Single().GetLabel();
     
     	            sb.AppendFormat(LocalizableStrings.SweepSpeedAndGainFormat, sweepSpeed.ToLocalizedString(), gainText);
                     Speed = sb.ToString();
@@ -169,10 +169,10 @@ namespace ObroRo.ReportsDataModel.ReportData
     
                         // When several waveforms share a lead type, the last one in the sequence
                         // decides the cutoffs.
-                        foreach (var waveform in report.Waveforms())
+                        foreach (IWaveform waveform in report.Waveforms())
                         {
                             var leadType = ((LeadId)waveform.LeadID).ToLeadType();
-                            if (leadType == Lead_Type.LEAD_TYPE_ECG)
+                            if (leadType == Lead_Type.LEADTYPE_ECG)
                             {
                                 // BaseLineCutoff is the lower edge of the band and LowPassCutoff
                                 // the upper edge, matching the argument order FormatBandwidth
@@ -180,7 +180,7 @@ namespace ObroRo.ReportsDataModel.ReportData
                                 highPass = waveform.BaseLineCutoff;
                                 lowPass = waveform.LowPassCutoff;
                             }
-                            if (leadType == Lead_Type.LEAD_TYPE_ICD)
+                            if (leadType == Lead_Type.LEADTYPE_PADDLES)
                             {
                                 paddlesHighPass = waveform.BaseLineCutoff;
                                 paddlesLowPass = waveform.LowPassCutoff;
@@ -239,12 +239,12 @@ namespace ObroRo.ReportsDataModel.ReportData
 
     		// Determine remarks used
     		TimeAdjustmentType timeAdjustmentTypeUsed = reportEntity.ParentDevicePatientRecord.TimeAdjustmentType;
-    		// User-only or both counts as adjusted. The user flag is set only for user-only, and
-    		// the system flag only for both. Any other value leaves all three flags false.
-    		IsTimeAdjustmentUsed = timeAdjustmentTypeUsed == TimeAdjustmentType.BothUserAndSystemAdjustmentUsed ||
-    							   timeAdjustmentTypeUsed == TimeAdjustmentType.UserAdjustmentUsed;
-    		IsUserTimeAdjustmentUsed = timeAdjustmentTypeUsed == TimeAdjustmentType.UserAdjustmentUsed;
-    		IsSystemTimeAdjustmentUsed = timeAdjustmentTypeUsed == TimeAdjustmentType.BothUserAndSystemAdjustmentUsed;
+    		// User or System counts as adjusted. The user flag is set only for User, and
+    		// the system flag only for System. Any other value leaves all three flags false.
+    		IsTimeAdjustmentUsed = timeAdjustmentTypeUsed == TimeAdjustmentType.System ||
+    							   timeAdjustmentTypeUsed == TimeAdjustmentType.User;
+    		IsUserTimeAdjustmentUsed = timeAdjustmentTypeUsed == TimeAdjustmentType.User;
+    		IsSystemTimeAdjustmentUsed = timeAdjustmentTypeUsed == TimeAdjustmentType.System;
     	}
     
     	/// <summary>

@@ -20,7 +20,7 @@ namespace ObroRo.ReportsDataModel.ReportData
             // first device with a non-CPR report. Otherwise the last device's result stands, and a
             // device with no reports counts as having no non-CPR report.
             var hasNonCPRReport = true;
-            foreach (var device in caseEntity.DevicePatientRecords)
+            foreach (IDevicePatientRecordEntity device in caseEntity.DevicePatientRecords)
             {
                 hasNonCPRReport = device.Reports.Any(rpt => rpt.Type != ReportType.CPRAnalysisReport &&
                                        rpt.Type != ReportType.CPRAnalysisReport2);

@@ -85,9 +85,9 @@ namespace ObroRo.ReportsDataModel.ReportData
                 var gender = (PatientGender)genders.GetValue(i);
 
                 // Count the "Not Available" gender option as unknown
-                if (gender == PatientGender.NOT_AVAILABLE)
+                if (gender == PatientGender.Unspecified)
                 {
-                    gender = PatientGender.UNKNOWN;
+                    gender = PatientGender.Unknown;
                 }
 
                 if (!_patientByGenderDistribution.Exists(entity => entity.Gender == gender) &&

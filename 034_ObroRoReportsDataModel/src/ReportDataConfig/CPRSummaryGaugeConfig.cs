@@ -102,16 +102,16 @@ namespace ObroRo.ReportsDataModel.ReportDataConfig
                     LabelInterval = cprConfiguration.CprConfigurationHelper.VentilationsMinuteUpper > 100 ? 40 : 20;
                     break;
                 // Depth is the only gauge whose values are unit-converted. All four bounds are
-                // converted from raw using EventValueUnits.In and measurementUnits, then rounded
+                // converted from raw using EventValueUnits.Depth and measurementUnits, then rounded
                 // to one decimal. Convert and round all four the same way so the limits and the
                 // scale stay in one unit.
                 case GaugeType.CompressionDepth:
                     IsVisible = trueCprConfiguration.IsCompressionDepthGaugeVisible;
-                    MinValue = Math.Round(UnitConverter.FromRaw(trueCprConfiguration.CompressionDepthMin, EventValueUnits.In, measurementUnits), 1);
-                    MaxValue = Math.Round(UnitConverter.FromRaw(trueCprConfiguration.CompressionDepthMax, EventValueUnits.In, measurementUnits), 1);
+                    MinValue = Math.Round(UnitConverter.FromRaw(trueCprConfiguration.CompressionDepthMin, EventValueUnits.Depth, measurementUnits), 1);
+                    MaxValue = Math.Round(UnitConverter.FromRaw(trueCprConfiguration.CompressionDepthMax, EventValueUnits.Depth, measurementUnits), 1);
                     IsGoalVisible = trueCprConfiguration.IsCompressionDepthGoalVisible;
-                    MinScaleValue = Math.Round(UnitConverter.FromRaw(trueCprConfiguration.TrueCprConfigurationHelper.CompressionDepthLower, EventValueUnits.In, measurementUnits), 1);
-                    MaxScaleValue = Math.Round(UnitConverter.FromRaw(trueCprConfiguration.TrueCprConfigurationHelper.CompressionDepthUpper, EventValueUnits.In, measurementUnits), 1);
+                    MinScaleValue = Math.Round(UnitConverter.FromRaw(trueCprConfiguration.TrueCprConfigurationHelper.CompressionDepthLower, EventValueUnits.Depth, measurementUnits), 1);
+                    MaxScaleValue = Math.Round(UnitConverter.FromRaw(trueCprConfiguration.TrueCprConfigurationHelper.CompressionDepthUpper, EventValueUnits.Depth, measurementUnits), 1);
                     // Fixed at 2.0 whatever the scale bounds are, unlike every other gauge.
                     LabelInterval = 2.0;
                     break;

@@ -24,7 +24,7 @@ namespace ObroRo.ReportsDataModel.ReportDataConfig
             _regionVisibilityMap = new Dictionary<RegionId, bool>();
             foreach (RegionId regionId in Enum.GetValues(typeof(RegionId)))
             {
-                if (regionId != RegionId.Unknown)
+                if (regionId != RegionId.Undefined)
                 {
                     _regionVisibilityMap.Add(regionId, false);
                 }

@@ -50,7 +50,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                 // An output parameter the procedure leaves unset or NULL comes back as
                 // DBNull.Value, not null. That is why the value goes through the nullable helper
                 // rather than a direct cast. A null result is possible here.
-                return DataFieldHelper.GetNullableDataField<int?>(userIdParameter.Value);
+                return DataFieldHelper.GetNullableDataField<int?>(userIdParameter.Value, null);
             }
         }
 
@@ -683,12 +683,12 @@ namespace ObroRo.CodeStatDataAccess.Helpers
 
 				// The same rule applies to each category below. An Unknown value is never sent, so
 				// the parameter is missing from the call rather than carrying a value.
-				if (outcome.CPCAtDischarge != OutcomePerformanceCategory.Unknown)
+				if (outcome.CPCAtDischarge != OutcomePerformanceCategory.Unspecified)
 				{
 					command.Parameters.Add(new SqlParameter("@CPCAtDischarge", (Int32)outcome.CPCAtDischarge));
 				}
 
-				if (outcome.OPCAtDischarge != OutcomePerformanceCategory.Unknown)
+				if (outcome.OPCAtDischarge != OutcomePerformanceCategory.Unspecified)
 				{
 					command.Parameters.Add(new SqlParameter("@OPCAtDischarge", (Int32)outcome.OPCAtDischarge));
 				}
@@ -708,7 +708,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
 					command.Parameters.Add(new SqlParameter("@SurvivedToAdmission", (Int32)outcome.SurvivedToAdmission));
 				}
 
-				if (outcome.SurvivedToED != OutcomeSurvivedToED.Unknown)
+				if (outcome.SurvivedToED != OutcomeSurvivedToED.Unspecified)
 				{
 					command.Parameters.Add(new SqlParameter("@SurvivedToED", (Int32)outcome.SurvivedToED));
 				}
@@ -794,43 +794,43 @@ namespace ObroRo.CodeStatDataAccess.Helpers
 				
 				// As with the outcome categories, an Unknown value means the parameter is left out
 				// of the call entirely.
-				if (cardiac.PossibleMI != CardiacPossibleMI.Unknown)
+				if (cardiac.PossibleMI != CardiacPossibleMI.Unspecified)
 				{
 					command.Parameters.Add(new SqlParameter("@PossibleMI", (Int32)cardiac.PossibleMI));
 				}
 
-				if (cardiac.ConfirmedMI != CardiacConfirmedMI.Unknown)
+				if (cardiac.ConfirmedMI != CardiacConfirmedMI.Unspecified)
 				{
 					command.Parameters.Add(new SqlParameter("@ConfirmedMI", (Int32)cardiac.ConfirmedMI));
 				}
 
-				if (cardiac.STElevation != CardiacSTElevation.Unknown)
+				if (cardiac.STElevation != CardiacSTElevation.Unspecified)
 				{
 					command.Parameters.Add(new SqlParameter("@STElevation", (Int32)cardiac.STElevation));
 				}
 
 
-                if (cardiac.ROSC != CardiacROSC.Unknown)
+                if (cardiac.ROSC != CardiacROSC.Unspecified)
 				{
 					command.Parameters.Add(new SqlParameter("@ROSC", (Int32)cardiac.ROSC));
 				}
 
-				if (cardiac.BystanderCPR != CardiacBystanderCPR.Unknown)
+				if (cardiac.BystanderCPR != CardiacBystanderCPR.Unspecified)
 				{
 					command.Parameters.Add(new SqlParameter("@BystanderCPR", (Int32)cardiac.BystanderCPR));
 				}
 
-				if (cardiac.ResuscitationAttempted != CardiacResuscitationAttempted.Unknown)
+				if (cardiac.ResuscitationAttempted != CardiacResuscitationAttempted.Unspecified)
 				{
 					command.Parameters.Add(new SqlParameter("@ResuscitationAttempted", (Int32)cardiac.ResuscitationAttempted));
 				}
 
-				if (cardiac.EtiologyFlag != CardiacEtiologyFlag.Unknown)
+				if (cardiac.EtiologyFlag != CardiacEtiologyFlag.Unspecified)
 				{
 					command.Parameters.Add(new SqlParameter("@EtiologyFlag", (Int32)cardiac.EtiologyFlag));
 				}
 
-				if (cardiac.ConfirmedArrest != CardiacConfirmedArrest.Unknown)
+				if (cardiac.ConfirmedArrest != CardiacConfirmedArrest.Unspecified)
 				{
 					command.Parameters.Add(new SqlParameter("@ConfirmedArrest", (Int32)cardiac.ConfirmedArrest));
 				}             

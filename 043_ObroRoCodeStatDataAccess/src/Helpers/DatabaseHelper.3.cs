@@ -54,13 +54,13 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                 AddOptionalStringParameter(command.Parameters, "@MiddleName", patient.Name.MiddleName);
                 // NotSet is not sent at all, so the procedure receives no @GenderID and applies
                 // its own handling for an absent value.
-                if (patient.Gender != ObroRo.CodeStatDataModel.Entities.Enumerations.PatientGender.NotSet)
+                if (patient.Gender != ObroRo.CodeStatDataModel.Entities.Enumerations.PatientGender.Unspecified)
                 {
                     command.Parameters.Add(new SqlParameter("@GenderID", (int)patient.Gender));                    
                 }
                 // Age and its units are sent as a pair, and only when units are set. A value
                 // without units would be ambiguous, so neither is sent in that case.
-                if (patient.CustomAge.Units != ObroRo.CodeStatDataModel.Entities.Enumerations.AgeUnits.NotSet)
+                if (patient.CustomAge.Units != ObroRo.CodeStatDataModel.Entities.Enumerations.AgeUnits.Unspecified)
                 {
                     command.Parameters.Add(new SqlParameter("@Age", (int?)patient.CustomAge.AgeValue)); 
                     command.Parameters.Add(new SqlParameter("@AgeUnitsID", (int)patient.CustomAge.Units));
@@ -69,9 +69,9 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                 AddOptionalStringParameter(command.Parameters, "@Race", patient.Race);
                 AddOptionalStringParameter(command.Parameters, "@NationalID", patient.NationalId);
                 AddOptionalStringParameter(command.Parameters, "@PhoneNumber", patient.PhoneNumber);
-                AddOptionalStringParameter(command.Parameters, "@CustomField1", patient.GetCustomField(ObroRo.CodeStatDataModel.Entities.Enumerations.CustomPatientField.CustomField1).Value);
-                AddOptionalStringParameter(command.Parameters, "@CustomField2", patient.GetCustomField(ObroRo.CodeStatDataModel.Entities.Enumerations.CustomPatientField.CustomField2).Value);
-                AddOptionalStringParameter(command.Parameters, "@CustomField3", patient.GetCustomField(ObroRo.CodeStatDataModel.Entities.Enumerations.CustomPatientField.CustomField3).Value);
+                AddOptionalStringParameter(command.Parameters, "@CustomField1", patient.GetCustomField(ObroRo.CodeStatDataModel.Entities.Enumerations.CustomPatientField.Field1).Value);
+                AddOptionalStringParameter(command.Parameters, "@CustomField2", patient.GetCustomField(ObroRo.CodeStatDataModel.Entities.Enumerations.CustomPatientField.Field2).Value);
+                AddOptionalStringParameter(command.Parameters, "@CustomField3", patient.GetCustomField(ObroRo.CodeStatDataModel.Entities.Enumerations.CustomPatientField.Field3).Value);
 
                 command.ExecuteNonQuery();
             }
@@ -111,9 +111,9 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                 command.Parameters.Add(new SqlParameter("@IncidentLocationType", incident.IncidentLocationType ));
                 command.Parameters.Add(new SqlParameter("@IncidentLocationName", incident.IncidentLocationName ));
                 command.Parameters.Add(new SqlParameter("@LocationInsideFacility", incident.LocationInsideFacility));
-                AddOptionalStringParameter(command.Parameters, "@CustomField1", incident.GetCustomField(ObroRo.CodeStatDataModel.Entities.Enumerations.CustomResponseField.CustomField1).Value);
-                AddOptionalStringParameter(command.Parameters, "@CustomField2", incident.GetCustomField(ObroRo.CodeStatDataModel.Entities.Enumerations.CustomResponseField.CustomField2).Value);
-                AddOptionalStringParameter(command.Parameters, "@CustomField3", incident.GetCustomField(ObroRo.CodeStatDataModel.Entities.Enumerations.CustomResponseField.CustomField3).Value);
+                AddOptionalStringParameter(command.Parameters, "@CustomField1", incident.GetCustomField(ObroRo.CodeStatDataModel.Entities.Enumerations.CustomResponseField.Field1).Value);
+                AddOptionalStringParameter(command.Parameters, "@CustomField2", incident.GetCustomField(ObroRo.CodeStatDataModel.Entities.Enumerations.CustomResponseField.Field2).Value);
+                AddOptionalStringParameter(command.Parameters, "@CustomField3", incident.GetCustomField(ObroRo.CodeStatDataModel.Entities.Enumerations.CustomResponseField.Field3).Value);
 
                 command.ExecuteNonQuery();
             }
@@ -156,7 +156,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                 command.Parameters.Add(new SqlParameter("@DateTime", SqlDbType.DateTime2){Value = incidentEvent.DateTime});
                 // Responder number None means the event has no responder, so the parameter is left
                 // out.
-                if (incidentEvent.ResponderNumber != ObroRo.CodeStatDataModel.Entities.Enumerations.ResponderNumber.None)
+                if (incidentEvent.ResponderNumber != ObroRo.CodeStatDataModel.Entities.Enumerations.ResponderNumber.Unspecified)
                 {
                     command.Parameters.Add(new SqlParameter("@ResponderNumber", incidentEvent.ResponderNumber));
                 }
@@ -178,7 +178,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                 // event's type or its case. Those are fixed when the event is added.
                 command.Parameters.Add(new SqlParameter("@IncidentEventID", incidentEvent.Id.Persistent));
                 command.Parameters.Add(new SqlParameter("@DateTime", SqlDbType.DateTime2){Value = incidentEvent.DateTime});
-                if (incidentEvent.ResponderNumber != ObroRo.CodeStatDataModel.Entities.Enumerations.ResponderNumber.None)
+                if (incidentEvent.ResponderNumber != ObroRo.CodeStatDataModel.Entities.Enumerations.ResponderNumber.Unspecified)
                 {
                     command.Parameters.Add(new SqlParameter("@ResponderNumber", incidentEvent.ResponderNumber));
                 }
@@ -288,7 +288,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                 AddOptionalStringParameter(command.Parameters, "@DeviceID", devicePatientRecord.DeviceId);
                 AddOptionalStringParameter(command.Parameters, "@DeviceSerialNumber", devicePatientRecord.DeviceSerialNumber);
                 // TimeAdjustmentType NotSet is omitted rather than sent as its numeric value.
-                if ( devicePatientRecord.TimeAdjustmentType != ObroRo.CodeStatDataModel.Entities.Enumerations.TimeAdjustmentType.NotSet)
+                if ( devicePatientRecord.TimeAdjustmentType != ObroRo.CodeStatDataModel.Entities.Enumerations.TimeAdjustmentType.None)
                 {
                     command.Parameters.Add(new SqlParameter("@TimeAdjustmentType", (int) devicePatientRecord.TimeAdjustmentType));
                 }
@@ -323,7 +323,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                 command.Parameters.Add(new SqlParameter("@DeviceModelID", (int)devicePatientRecord.DeviceModel));
                 AddOptionalStringParameter(command.Parameters, "@DeviceID", devicePatientRecord.DeviceId);
                 AddOptionalStringParameter(command.Parameters, "@DeviceSerialNumber", devicePatientRecord.DeviceSerialNumber);
-                if (devicePatientRecord.TimeAdjustmentType != ObroRo.CodeStatDataModel.Entities.Enumerations.TimeAdjustmentType.NotSet)
+                if (devicePatientRecord.TimeAdjustmentType != ObroRo.CodeStatDataModel.Entities.Enumerations.TimeAdjustmentType.None)
                 {
                     command.Parameters.Add(new SqlParameter("@TimeAdjustmentType", (int) devicePatientRecord.TimeAdjustmentType));
                 }

@@ -386,7 +386,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                 // shared by all three procedures.
                 switch (eventValue.Template.DataType)
                 {
-                    case EventValueDataType.Numeric:
+                    case EventValueDataType.Int32:
                         // Each procedure takes the same @Value name with a different SQL type. The
                         // parameter type comes from the CLR type of the value passed.
                         command.CommandText = "dbo.AddEventValueInt";
@@ -442,7 +442,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                 // procedure runs.
                 switch (eventValue.Template.DataType)
                 {
-                    case EventValueDataType.Numeric:
+                    case EventValueDataType.Int32:
                         command.CommandText = "dbo.UpdateEventValueInt";
                         command.Parameters.Add(new SqlParameter("@Value", eventValue.ValueInt32Raw));
                         break;

@@ -271,7 +271,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
         {
             // describePatient holds the IsHidden flag of the Patient field definition, and it also
             // decides below whether race data is queried.
-            bool describePatient = repositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.Patient).IsHidden;
+            bool describePatient = repositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.Race).IsHidden;
             string database = repositorySession.DatabaseName;
             PatientsSummaryReportData reportData = new PatientsSummaryReportData(describePatient, false, false, caseFilter,
                                                                     organizationName, database, totalDatabaseCaseCount,

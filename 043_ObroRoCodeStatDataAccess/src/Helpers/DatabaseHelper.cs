@@ -206,12 +206,12 @@ namespace ObroRo.CodeStatDataAccess.Helpers
             {
                 if (filter != null)
                 {
-                    if (filter.PrimaryFilterType != PrimaryFilterType.None)
+                    if (filter.PrimaryFilterType != PrimaryFilterType.Undefined)
                     {
                         switch (filter.PrimaryFilterType)
                         {
-                            case PrimaryFilterType.NonDeletedCases:
-                            case PrimaryFilterType.DeletedCases:
+                            case PrimaryFilterType.ByStatus:
+                            case PrimaryFilterType.WithStatusOtherThanSpecified:
                                 // Deleted and non-deleted cases are filtered only when a concrete
                                 // status is given. With CaseStatus.Unspecified, neither parameter
                                 // is added.
@@ -221,7 +221,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                                     command.Parameters.Add(new SqlParameter("@CaseStatus", (int)filter.CaseStatus));
                                 }
                                 break;
-                            case PrimaryFilterType.CasesStartedWithinTimeRange:
+                            case PrimaryFilterType.ByStartTime:
                                 // At least one bound is required. The missing bound is passed
                                 // through AddOptionalDateTime2Parameter, so either end of the
                                 // range can stay open.
@@ -232,7 +232,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                                     AddOptionalDateTime2Parameter(command.Parameters, "@StartedBefore", filter.StartedBefore);
                                 }
                                 break;
-                            case PrimaryFilterType.XMostRecentCases:
+                            case PrimaryFilterType.RecentCases:
                                 // A count of zero or less sends no primary filter at all. It does
                                 // not mean an empty list.
                                 if (filter.CaseCount > 0)
@@ -243,17 +243,17 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                                 break;
                             // This filter carries no criteria, so the type is always sent on its
                             // own.
-                            case PrimaryFilterType.OpenCasesOnly:
+                            case PrimaryFilterType.NeedsAssistance:
                                 command.Parameters.Add(new SqlParameter("@PrimaryFilter", (int)filter.PrimaryFilterType));
                                 break;
-                            case PrimaryFilterType.CasesWithDprLengthRange:
+                            case PrimaryFilterType.ByDprDuration:
                                 if (filter.DprLongerThan.HasValue || filter.DprShorterThan.HasValue)
                                 {
                                     command.Parameters.Add(new SqlParameter("@PrimaryFilter", (int)filter.PrimaryFilterType));
                                     // The TimeSpan bounds are sent as a number of days. For
                                     // example, 36 hours would be 1.5 days.
-                                    AddOptionalTimeSpanTotalDaysParameter(command.Parameters, "@DprLongerThanInDays", filter.DprLongerThan);
-                                    AddOptionalTimeSpanTotalDaysParameter(command.Parameters, "@DprShorterThanInDays", filter.DprShorterThan);
+                                    AddOptionalTimeSpanTotalDaysParameter(command.Parameters, "@DprLongerThanInDays", (TimeSpan?)filter.DprLongerThan);
+                                    AddOptionalTimeSpanTotalDaysParameter(command.Parameters, "@DprShorterThanInDays", (TimeSpan?)filter.DprShorterThan);
                                 }
                                 break;
                             // Only the listed enum values are accepted. Any other value, including
@@ -264,12 +264,12 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                         }
                     }
 
-                    if (filter.SecondaryFilterType != SecondaryFilterType.None)
+                    if (filter.SecondaryFilterType != SecondaryFilterType.Undefined)
                     {
                         switch (filter.SecondaryFilterType)
                         {
-                            case SecondaryFilterType.CasesWithReportTypes:
-                            case SecondaryFilterType.CasesWithOutReportTypes:
+                            case SecondaryFilterType.ContainsReports:
+                            case SecondaryFilterType.DoesNotContainReports:
                                 if (filter.ReportTypes.Count > 0)
                                 {
                                     command.Parameters.Add(new SqlParameter("@SecondaryFilter", (int)filter.SecondaryFilterType));
@@ -280,7 +280,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                                     command.Parameters.Add(PrepareTableValueParameter("ReportTypes", reportTypes));
                                 }
                                 break;
-                            case SecondaryFilterType.CasesWithEventTypes:
+                            case SecondaryFilterType.ContainsEvents:
                                 if (filter.EventTypes.Count > 0)
                                 {
                                     command.Parameters.Add(new SqlParameter("@SecondaryFilter", (int)filter.SecondaryFilterType));
@@ -292,7 +292,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                                 break;
                             case SecondaryFilterType.CasesWithOnlyKnownDevices:
                             case SecondaryFilterType.CasesWithStartedStopEvents:
-                            case SecondaryFilterType.CasesWithCprEvents:
+                            case SecondaryFilterType.CPRCases:
                             case SecondaryFilterType.CasesWithShockEvents:
                                 // These secondary filters carry no criteria, so only the filter
                                 // type is sent.

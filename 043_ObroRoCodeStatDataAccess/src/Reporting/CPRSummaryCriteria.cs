@@ -11,7 +11,7 @@ namespace ObroRo.CodeStatDataAccess.Reporting
         /// </summary>
         public CPRSummaryCriteria()
         {
-            CaseFilter = CPRSummaryCaseFilter.AllCases;
+            CaseFilter = CPRSummaryCaseFilter.All;
             StatisticsToEvaluate = StatisticsToEvaluate.CPRSummary;
         }
 

@@ -43,13 +43,13 @@ namespace ObroRo.CodeStatDataAccess.Reporting
         {
             switch (_criteria.CaseFilter)
             {
-                case CPRSummaryCaseFilter.WithAndWithoutCPR:
+                case CPRSummaryCaseFilter.All:
                 case CPRSummaryCaseFilter.WithoutCPR:
                     return true;
-                case CPRSummaryCaseFilter.MatchingStatistics:
+                case CPRSummaryCaseFilter.MatchCriteria:
                     return CheckStatisticValues(statistics, _criteria.StatisticsToEvaluate);
 
-                case CPRSummaryCaseFilter.NotMatchingStatistics:
+                case CPRSummaryCaseFilter.DoNotMatchCriteria:
                     // A NaN statistic fails its range check, so a case with such a value counts as
                     // not matching and is accepted here.
                     return !CheckStatisticValues(statistics, _criteria.StatisticsToEvaluate);
@@ -66,7 +66,7 @@ namespace ObroRo.CodeStatDataAccess.Reporting
         /// </summary>
         private bool CheckStatisticValues(ICPRStatisticsEntity statistics, StatisticsToEvaluate statisticsToEvaluate)
         {
-            if ((statisticsToEvaluate & StatisticsToEvaluate.CprRatio) == StatisticsToEvaluate.CprRatio)
+            if ((statisticsToEvaluate & StatisticsToEvaluate.CPRRatio) == StatisticsToEvaluate.CPRRatio)
             {
                 if (!IsValueSatisfy(statistics.CPRRatio, _cprSettings.CPRRatioMin, _cprSettings.CPRRatioMax))
                 {
@@ -74,7 +74,7 @@ namespace ObroRo.CodeStatDataAccess.Reporting
                 }
             }
 
-            if ((statisticsToEvaluate & StatisticsToEvaluate.PromtedCprRatio) == StatisticsToEvaluate.PromtedCprRatio)
+            if ((statisticsToEvaluate & StatisticsToEvaluate.PromptedCPRRatio) == StatisticsToEvaluate.PromptedCPRRatio)
             {
                 if (!IsValueSatisfy(statistics.PromptedCPRRatio, _cprSettings.PromptedCPRRatioMin, _cprSettings.PromptedCPRRatioMax))
                 {
@@ -90,7 +90,7 @@ namespace ObroRo.CodeStatDataAccess.Reporting
                 }
             }
 
-            if ((statisticsToEvaluate & StatisticsToEvaluate.PromtedCompressionsRatio) == StatisticsToEvaluate.PromtedCompressionsRatio)
+            if ((statisticsToEvaluate & StatisticsToEvaluate.PromptedCompressionsRatio) == StatisticsToEvaluate.PromptedCompressionsRatio)
             {
                 if (!IsValueSatisfy(statistics.PromptedCompressionsRatio, _cprSettings.PromptedCompressionsRatioMin, _cprSettings.PromptedCompressionsRatioMax))
                 {
@@ -98,7 +98,7 @@ namespace ObroRo.CodeStatDataAccess.Reporting
                 }
             }
 
-            if ((statisticsToEvaluate & StatisticsToEvaluate.CompressionsRate) == StatisticsToEvaluate.CompressionsRate)
+            if ((statisticsToEvaluate & StatisticsToEvaluate.CompressionRate) == StatisticsToEvaluate.CompressionRate)
             {
                 if (!IsValueSatisfy(statistics.CompressionRate, _cprSettings.CompressionRateMin, _cprSettings.CompressionRateMax))
                 {
@@ -106,7 +106,7 @@ namespace ObroRo.CodeStatDataAccess.Reporting
                 }
             }
 
-            if ((statisticsToEvaluate & StatisticsToEvaluate.CompressionsMinute) == StatisticsToEvaluate.CompressionsMinute)
+            if ((statisticsToEvaluate & StatisticsToEvaluate.CompressionsPerMinute) == StatisticsToEvaluate.CompressionsPerMinute)
             {
                 if (!IsValueSatisfy(statistics.CompressionsPerMinute, _cprSettings.CompressionsMinuteMin, _cprSettings.CompressionsMinuteMax))
                 {
@@ -114,7 +114,7 @@ namespace ObroRo.CodeStatDataAccess.Reporting
                 }
             }
 
-            if ((statisticsToEvaluate & StatisticsToEvaluate.VentilationsRate) == StatisticsToEvaluate.VentilationsRate)
+            if ((statisticsToEvaluate & StatisticsToEvaluate.VentilationRate) == StatisticsToEvaluate.VentilationRate)
             {
                 if (!IsValueSatisfy(statistics.VentilationRate, _cprSettings.VentilationRateMin, _cprSettings.VentilationRateMax))
                 {
@@ -122,7 +122,7 @@ namespace ObroRo.CodeStatDataAccess.Reporting
                 }
             }
 
-            if ((statisticsToEvaluate & StatisticsToEvaluate.VentilationsMinute) == StatisticsToEvaluate.VentilationsMinute)
+            if ((statisticsToEvaluate & StatisticsToEvaluate.VentilationsPerMinute) == StatisticsToEvaluate.VentilationsPerMinute)
             {
                 if (!IsValueSatisfy(statistics.VentilationsPerMinute, _cprSettings.VentilationsMinuteMin, _cprSettings.VentilationsMinuteMax))
                 {
@@ -140,7 +140,7 @@ namespace ObroRo.CodeStatDataAccess.Reporting
                 }
             }
 
-            if ((statisticsToEvaluate & StatisticsToEvaluate.InTargetDepthCompressions) == StatisticsToEvaluate.InTargetDepthCompressions)
+            if ((statisticsToEvaluate & StatisticsToEvaluate.ComressionDepthInTarget) == StatisticsToEvaluate.ComressionDepthInTarget)
             {
                 if (!IsValueSatisfy(statistics.InTargetDepthCompressions, _trueCprSettings.CompressionDepthPercentageInTargetMin, _trueCprSettings.CompressionDepthPercentageInTargetMax))
                 {
@@ -156,7 +156,7 @@ namespace ObroRo.CodeStatDataAccess.Reporting
                 }
             }
 
-            if ((statisticsToEvaluate &  StatisticsToEvaluate.FullRecoilCompressions) ==  StatisticsToEvaluate.FullRecoilCompressions)
+            if ((statisticsToEvaluate &  StatisticsToEvaluate.CompressionsWithFullRecoil) ==  StatisticsToEvaluate.CompressionsWithFullRecoil)
             {
                 if (!IsValueSatisfy(statistics.FullRecoilCompressions, _trueCprSettings.CompressionsWithFullRecoilMin, _trueCprSettings.CompressionsWithFullRecoilMax))
                 {

@@ -166,11 +166,11 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
                     // items.
                     if (caseEvent.Template.Category == EventCategory.CPRAnnotation)
                     {
-                        var s = caseEvent.GetStringEventValueOrDefault(EventValue.UserAnnot_AnnTxt, String.Empty);
+                        var s = caseEvent.GetStringEventValueOrDefault(EventValue.String0500, String.Empty);
                         var meaning = EnumParser.ParseByAlias<EventCPRMeaning>(s);
                         return meaning.ToLocalizedString();
                     }
-                    return caseEvent.GetStringEventValueOrDefault(EventValue.UserAnnot_AnnTxt, String.Empty);
+                    return caseEvent.GetStringEventValueOrDefault(EventValue.String0500, String.Empty);
 
                 // For all other events use the type of the event
                 default:
@@ -188,7 +188,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
             // The current annotation comes first, so it stays selectable even when it is not
             // configured. Distinct keeps the first occurrence, so a configured duplicate does not
             // move it from the top.
-            return _eventEditor.OriginalEvent.GetFormattedEventValueOrDefault(EventValue.UserAnnot_AnnTxt, string.Empty).ToSingleElementEnumerable().
+            return _eventEditor.OriginalEvent.GetFormattedEventValueOrDefault(EventValue.String0500, string.Empty).ToSingleElementEnumerable().
                 Concat(_eventEditor.OriginalEvent.RepositorySession.ConfigurationAccessor.
                         GetSelectionItemList(SelectionItemCategory.CommonUserAnnotations).Select(x => x.Text).
                         Where(t => !string.IsNullOrEmpty(t)).OrderBy(txt => txt)).Distinct();
@@ -201,7 +201,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
         /// <returns>Enumeration of subcategories</returns>
         private IEnumerable<EventSubCategoryItem> EnumerateSubCategories(EventCategory category)
         {
-            // All CPR items share EventType.CPR_Quality and differ only in alias. Meanings without
+            // All CPR items share EventType.eIECPRAnnotationText and differ only in alias. Meanings without
             // an alias are skipped.
             if (category == EventCategory.CPRAnnotation)
             {
@@ -209,7 +209,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
                 // in the EventTemplate-structure. Instead we'll use the EventCPRMeaning-enumeration
                  return Enum.GetValues(typeof (EventCPRMeaning)).Cast<EventCPRMeaning>().
                     Select(m => new {Meaning = m, Alias = m.GetAlias()}).Where(p => !String.IsNullOrEmpty(p.Alias)).
-                    Select(p => new EventSubCategoryItem(EventType.CPR_Quality, p.Meaning.ToLocalizedString(), p.Alias));
+                    Select(p => new EventSubCategoryItem(EventType.eIECPRAnnotationText, p.Meaning.ToLocalizedString(), p.Alias));
             }
 
             IEventEntityTemplateList eventList = EntityTemplates.EventTemplates.SelectByCategory(category).
@@ -232,7 +232,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
             _eventValues.Clear();
 
             // No eventvalues for technical comments
-            if (eventType == EventType.TCM_Manual_Annotation || eventType == EventType.CPR_Quality)
+            if (eventType == EventType.TCM_Manual_Annotation || eventType == EventType.eIECPRAnnotationText)
                 return;
 
             IEventEntityTemplate template = EntityTemplates.EventTemplates.ByType(eventType);
@@ -277,7 +277,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
         {
             // The annotation is stored on every edit. The value fields are rebuilt only when the
             // type actually changes.
-            _eventEditor.ModifyEventValue(EventValue.UserAnnot_AnnTxt, userAnnotation);
+            _eventEditor.ModifyEventValue(EventValue.String0500, userAnnotation);
 
             if (_eventEditor.EventType != EventType.TCM_Manual_Annotation)
             {
@@ -305,13 +305,13 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
                 case EventType.TCM_Manual_Annotation:
                     // When entering a pre-made standard user-annotation we should store this (known) annotation
                     // into the event.
-                    _eventEditor.ModifyEventValue(EventValue.UserAnnot_AnnTxt, subCategory.ToString());
+                    _eventEditor.ModifyEventValue(EventValue.String0500, subCategory.ToString());
                     break;
 
-                case EventType.CPR_Quality:
+                case EventType.eIECPRAnnotationText:
                     // CPR items share one type, so the selected meaning is recorded as annotation
                     // text. GetEventSubCategoryString reads it back with ParseByAlias.
-                    _eventEditor.ModifyEventValue(EventValue.UserAnnot_AnnTxt, subCategory.AnnotationText);
+                    _eventEditor.ModifyEventValue(EventValue.String0500, subCategory.AnnotationText);
                     break;
             }
 

@@ -28,7 +28,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
             }
         }
 
-        public static SweepSpeed MmPerSecToSweepSpeed(double mmPerSec)
+        public static SweepSpeed MmPerSecToSweepSpeed(this double mmPerSec)
         {
             double speed = mmPerSec * 3600;
             // The speed is rounded away from zero: 12.5 mm/s gives 45000 mm/h. The cast does not

@@ -86,9 +86,9 @@ namespace ObroRo.CodeStat.Reports.Reports.CaseReports
             report.LoadSubreportDefinition(CaseReportResponseSummary,
                 ReportsConfigurationHelper.GetResourceStream(CaseReportResponseSummaryPath));
 
-            // Original cases use the EMS responders layout; every other storage type uses the
+            // EMS cases use the EMS responders layout; every other storage type uses the
             // hospital one. The matching strings are chosen in PrepareRespondersEntities.
-            if (_reportData.StorageType == CaseStorageType.Original)
+            if (_reportData.StorageType == CaseStorageType.EMS)
             {
                 report.LoadSubreportDefinition(RespondersEntities,
                     ReportsConfigurationHelper.GetResourceStream(RespondersEMSSubPath));
@@ -107,10 +107,10 @@ namespace ObroRo.CodeStat.Reports.Reports.CaseReports
                 ReportsConfigurationHelper.GetResourceStream(CaseReportCardiacSummaryPath));
             report.LoadSubreportDefinition(CardiacSummaryCustomFields,
                 ReportsConfigurationHelper.GetResourceStream(CaseReportCustomFieldsPath));
-            // Same split as the responders layout: Original cases use the EMS outcome template,
+            // Same split as the responders layout: EMS cases use the EMS outcome template,
             // all others the hospital template.
             report.LoadSubreportDefinition(CaseReportOutcomeSummary,
-                _reportData.StorageType == CaseStorageType.Original ?
+                _reportData.StorageType == CaseStorageType.EMS ?
                     ReportsConfigurationHelper.GetResourceStream(CaseReportOutcomeEMSSummaryPath) :
                     ReportsConfigurationHelper.GetResourceStream(CaseReportOutcomeHospitalSummaryPath));
             report.LoadSubreportDefinition(OutcomeSummaryCustomFields,
@@ -185,9 +185,9 @@ namespace ObroRo.CodeStat.Reports.Reports.CaseReports
             // are, one row per item.
             dataSources.Add(new ReportDataSource("OutcomeSummaryDataSet", new []{ reportData.OutcomeSummaryDetails }));
             var caseStorageType = reportData.StorageType;
-            // For Original cases the EMS strings add the efforts ceased label. Other storage types
+            // For EMS cases the EMS strings add the efforts ceased label. Other storage types
             // get the base strings built for that type.
-            if (caseStorageType == CaseStorageType.Original)
+            if (caseStorageType == CaseStorageType.EMS)
             {
                 // The dataset names "Strings", "CustomFields" and those ending in DataSet must
                 // match the dataset names in the templates; a different name leaves that dataset
@@ -227,7 +227,7 @@ namespace ObroRo.CodeStat.Reports.Reports.CaseReports
             // Responders are a collection, so unlike the summary sections there is one row per
             // responder.
             dataSources.Add(new ReportDataSource("ResponderSummaryDataSet", reportData.RespondersDetails));
-            if (reportData.StorageType == CaseStorageType.Original)
+            if (reportData.StorageType == CaseStorageType.EMS)
             {
                 dataSources.Add(new ReportDataSource("Strings", new[] { new RespondersEmsSubStrings() }));
             }

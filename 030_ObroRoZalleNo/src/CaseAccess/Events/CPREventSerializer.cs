@@ -37,7 +37,7 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
             LoadDeviceData(dataElement);
             LoadProvider(dataElement);
             // Text is read as required, so an element without it cannot be loaded.
-            LoadRequiredStringValue(dataElement, TextElement, EventValue.Text);
+            LoadRequiredStringValue(dataElement, TextElement, EventValue.String0500);
         }
 
 
@@ -52,7 +52,7 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
             AddProviderElement(dataElement);
             // Text is always written, with an empty string as the default, so saved output passes
             // the required read in Load.
-            AddRequiredValueElement(dataElement, TextElement, EventValue.Text, string.Empty);
+            AddRequiredValueElement(dataElement, TextElement, EventValue.String0500, string.Empty);
             return dataElement;
         }
     }

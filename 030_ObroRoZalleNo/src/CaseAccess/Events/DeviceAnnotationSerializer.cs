@@ -38,9 +38,9 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
             LoadDeviceData(dataElement);
             LoadProvider(dataElement);
             // Text is required when loading.
-            LoadRequiredStringValue(dataElement, TextElement, EventValue.Text);
+            LoadRequiredStringValue(dataElement, TextElement, EventValue.String0500);
             // DisableEventBehavior is optional and is read as a boolean.
-            LoadOptionalBooleanValue(dataElement, DisableEventBehaviorElement, EventValue.DisableEventBehavior);
+            LoadOptionalBooleanValue(dataElement, DisableEventBehaviorElement, EventValue.Boolean0501);
         }
 
 
@@ -55,12 +55,12 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
             AddProviderElement(dataElement);
             // Text is always written, empty if the value is missing, so the output passes the
             // required read in Load.
-            AddRequiredValueElement(dataElement, TextElement, EventValue.Text, string.Empty);
+            AddRequiredValueElement(dataElement, TextElement, EventValue.String0500, string.Empty);
             // The element is omitted when the event has no DisableEventBehavior value.
             AddOptionalValueElement(
                 dataElement,
                 DisableEventBehaviorElement,
-                EventValue.DisableEventBehavior);
+                EventValue.Boolean0501);
             return dataElement;
         }
     }

@@ -37,7 +37,7 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
             LoadDeviceData(dataElement);
             LoadProvider(dataElement);
             // Text must be present when loading.
-            LoadRequiredStringValue(dataElement, TextElement, EventValue.Text);
+            LoadRequiredStringValue(dataElement, TextElement, EventValue.String0500);
         }
 
 
@@ -52,7 +52,7 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
             AddProviderElement(dataElement);
             // Text is always written, falling back to an empty string, so the output can always
             // pass the required read in Load.
-            AddRequiredValueElement(dataElement, TextElement, EventValue.Text, string.Empty);
+            AddRequiredValueElement(dataElement, TextElement, EventValue.String0500, string.Empty);
             return dataElement;
         }
     }

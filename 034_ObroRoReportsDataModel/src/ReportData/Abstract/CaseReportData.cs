@@ -59,10 +59,10 @@ namespace ObroRo.ReportsDataModel.ReportData.Abstract
                 PatientName = nameStr.ToString();
             }
 
-            // True if any device record's time was adjusted as Original or Verified.
+            // True if any device record's time was adjusted by the user or the system.
             IsTimeAdjustmentUsed = caseEntity.DevicePatientRecords.Any(
-                dprid => dprid.TimeAdjustmentType == TimeAdjustmentType.Original ||
-                                            dprid.TimeAdjustmentType == TimeAdjustmentType.Verified);
+                dprid => dprid.TimeAdjustmentType == TimeAdjustmentType.User ||
+                                            dprid.TimeAdjustmentType == TimeAdjustmentType.System);
             var age = caseEntity.Patient.EffectiveAge;
             // Gives the age value and then its localized unit, separated by one space.
             PatientAge = String.Format("{0} {1}", age.AgeValue, age.Units.ToLocalizedString());

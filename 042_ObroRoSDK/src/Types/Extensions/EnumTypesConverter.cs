@@ -307,17 +307,17 @@ namespace ObroRo.SDK.Types.Extensions
     {
       switch (leadType)
       {
-        case Lead_Type.ECG:
+        case Lead_Type.LEADTYPE_ECG:
           return SdkLeadType.ECG;
-        case Lead_Type.IMPEDANCE:
+        case Lead_Type.LEADTYPE_IMPEDANCE:
           return SdkLeadType.Impedance;
-        case Lead_Type.CO2:
+        case Lead_Type.LEADTYPE_CO2:
           return SdkLeadType.CO2;
-        case Lead_Type.IP:
+        case Lead_Type.LEADTYPE_IP:
           return SdkLeadType.IP;
         case Lead_Type.SP02:
           return SdkLeadType.SP02;
-        case Lead_Type.COMPRESSION_DEPTH:
+        case Lead_Type.LEADTYPE_DEPTH:
           return SdkLeadType.CompressionDepth;
         case Lead_Type.COMPRESSION_RATE:
           return SdkLeadType.CompressionRate;
@@ -331,17 +331,17 @@ namespace ObroRo.SDK.Types.Extensions
       switch (sdkLeadType)
       {
         case SdkLeadType.ECG:
-          return Lead_Type.ECG;
+          return Lead_Type.LEADTYPE_ECG;
         case SdkLeadType.Impedance:
-          return Lead_Type.IMPEDANCE;
+          return Lead_Type.LEADTYPE_IMPEDANCE;
         case SdkLeadType.CO2:
-          return Lead_Type.CO2;
+          return Lead_Type.LEADTYPE_CO2;
         case SdkLeadType.IP:
-          return Lead_Type.IP;
+          return Lead_Type.LEADTYPE_IP;
         case SdkLeadType.SP02:
           return Lead_Type.SP02;
         case SdkLeadType.CompressionDepth:
-          return Lead_Type.COMPRESSION_DEPTH;
+          return Lead_Type.LEADTYPE_DEPTH;
         case SdkLeadType.CompressionRate:
           return Lead_Type.COMPRESSION_RATE;
         default:

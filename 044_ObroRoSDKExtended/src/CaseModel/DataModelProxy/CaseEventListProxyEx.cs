@@ -30,14 +30,14 @@ namespace ObroRo.SDK.Extended.CaseModel.DataModelProxy {
         }
 
         public ICaseEvent AddUserAnnotation(DateTime eventDeviceDateTime, string annotationText, IReport boundReport = null) {
-            return CreateAnnotationEvent(eventDeviceDateTime, Interop.LifenetInterfaceDefs.EventType.OTHER_USER_ANNOTATION, annotationText, boundReport);
+            return CreateAnnotationEvent(eventDeviceDateTime, Interop.LifenetInterfaceDefs.EventType.eIEAnnotationText, annotationText, boundReport);
         }
 
         /// <summary>
         /// The CPR meaning is stored as its alias text.
         /// </summary>
         public ICaseEvent AddCprAnnotation(DateTime eventDeviceDateTime, SdkEventCPRMeaning cprMeaning, IReport boundReport = null) {
-            return CreateAnnotationEvent(eventDeviceDateTime, Interop.LifenetInterfaceDefs.EventType.OTHER_CPR_ANNOTATION,
+            return CreateAnnotationEvent(eventDeviceDateTime, Interop.LifenetInterfaceDefs.EventType.eIECPRAnnotationText,
                 cprMeaning.ToOriginalType().GetAlias(), boundReport);
         }
 

@@ -47,23 +47,23 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 			switch (signalType)
 			{
 				case ScalableSignalType.Impedance:
-					_scaleOptions = getScaleInfos(Lead_Type.LEAD_RESP, Units.UNITS_OHMS);
+					_scaleOptions = getScaleInfos(Lead_Type.LEADTYPE_IMPEDANCE, Units.UNITS_OHMS);
 					break;
 				case ScalableSignalType.ECG:
-					_scaleOptions = getScaleInfos(Lead_Type.LEAD_ECG, Units.UNITS_MM_M);
+					_scaleOptions = getScaleInfos(Lead_Type.LEADTYPE_ECG, Units.UNITS_MM_M);
 					// Throws unless exactly one ECG option has a YScale of 1. That option is the
 					// standard gain.
 					_standardScale = _scaleOptions.Single(s => Math.Abs(s.Value.YScale - 1f) < 1.401e-42f).Value;
 					_isGainScale = true;
 					break;
 				case ScalableSignalType.CO2:
-					_scaleOptions = getScaleInfos(Lead_Type.LEAD_CAPNOGRAM, measurementUnits.EtCo2.ToViewerConfigUnits());
+					_scaleOptions = getScaleInfos(Lead_Type.LEADTYPE_CO2, measurementUnits.EtCo2.ToViewerConfigUnits());
 					break;
 				case ScalableSignalType.IP:
-					_scaleOptions = getScaleInfos(Lead_Type.LEAD_IP, measurementUnits.Pressure.ToViewerConfigUnits());
+					_scaleOptions = getScaleInfos(Lead_Type.LEADTYPE_IP, measurementUnits.Pressure.ToViewerConfigUnits());
 					break;
 				case ScalableSignalType.Depth:
-					_scaleOptions = getScaleInfos(Lead_Type.LEAD_DEPTH, measurementUnits.Depth.ToViewerConfigUnits());
+					_scaleOptions = getScaleInfos(Lead_Type.LEADTYPE_DEPTH, measurementUnits.Depth.ToViewerConfigUnits());
 					break;
 				default:
 					throw new ArgumentOutOfRangeException("signalType");
@@ -126,7 +126,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 				case ScalableSignalType.CO2:
 					double co2MinInMmHg;
 					double co2MaxInMmHg;
-					_viewerProxy.GetSignalRange(Lead_Type.LEAD_CAPNOGRAM, out co2MinInMmHg, out co2MaxInMmHg);
+					_viewerProxy.GetSignalRange(Lead_Type.LEADTYPE_CO2, out co2MinInMmHg, out co2MaxInMmHg);
 					// Converted from mmHg into the user's EtCO2 units, the same units the CO2
 					// options were built in.
 					co2MinInMmHg = CO2Converter.Convert(co2MinInMmHg, ETCO2_UNITS.ETCO2_UNITS_MMHG, measurementUnits.EtCo2);
@@ -136,7 +136,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 				case ScalableSignalType.IP:
 					double pressureMinInMmHg;
 					double pressureMaxInMmHg;
-					_viewerProxy.GetSignalRange(Lead_Type.LEAD_IP, out pressureMinInMmHg, out pressureMaxInMmHg);
+					_viewerProxy.GetSignalRange(Lead_Type.LEADTYPE_IP, out pressureMinInMmHg, out pressureMaxInMmHg);
 					pressureMinInMmHg = PressureConverter.Convert(pressureMinInMmHg, BP_UNITS.BP_UNITS_MMHG, measurementUnits.Pressure);
 					pressureMaxInMmHg = PressureConverter.Convert(pressureMaxInMmHg, BP_UNITS.BP_UNITS_MMHG, measurementUnits.Pressure);
 					SelectedScale = SelectBestMatchingScale(pressureMinInMmHg, pressureMaxInMmHg);

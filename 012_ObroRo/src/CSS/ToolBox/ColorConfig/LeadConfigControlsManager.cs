@@ -281,7 +281,7 @@ namespace ObroRo.CSS.ToolBox.ColorConfig
                               }
                           }
                           // Impedance needs its own feature flag, regardless of the view setting.
-                          if (!isImpedanceEnabled && leadType == Lead_Type.Lead_Type_Impedance)
+                          if (!isImpedanceEnabled && leadType == Lead_Type.LEADTYPE_IMPEDANCE)
                               return false;
                           return true;
                       })

@@ -9,7 +9,7 @@ namespace ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract
     [ComVisible(true)]
     [Guid("5174B041-9F4A-4E13-9951-40044E7883BD")]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    public interface IEventProviderEntity : IWritableEntity, IEntityWithId
+    public interface IEventProviderEntity : IWritableEntity, IEntityWithId, IEntityWithRevision
     {
         /// <summary>
         /// The copy belongs to the given entity tree manager.

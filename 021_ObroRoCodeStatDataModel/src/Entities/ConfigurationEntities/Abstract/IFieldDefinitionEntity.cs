@@ -11,7 +11,7 @@ namespace ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract
     [ComVisible(true)]
     [Guid("7446FA81-F229-4751-B1FB-19DD243DEB34")]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    public interface IFieldDefinitionEntity : IWritableEntity
+    public interface IFieldDefinitionEntity : IWritableEntity, IEntityWithRevision
     {
         [EntityProperty(EntityPropertyCategory.Primary)]
         DataEntryField FieldId { get; }

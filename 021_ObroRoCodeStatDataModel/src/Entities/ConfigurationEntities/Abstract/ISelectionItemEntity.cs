@@ -11,7 +11,7 @@ namespace ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract
     [ComVisible(true)]
     [Guid("1A43132A-6E44-4C6F-952D-582FE8D2715B")]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    public interface ISelectionItemEntity : IWritableEntity, ISelectionItemEntityEvents, IEntityWithId
+    public interface ISelectionItemEntity : IWritableEntity, ISelectionItemEntityEvents, IEntityWithId, IEntityWithRevision
     {
         /// <summary>
         /// The copy belongs to the given tree manager; createRemovableCopy sets whether it is

@@ -9,7 +9,7 @@ namespace ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract
     [ComVisible(true)]
     [Guid("5EC94646-E68B-4E96-9233-0FCD0FC453FF")]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    public interface ISettingsEntity : IWritableEntity
+    public interface ISettingsEntity : IWritableEntity, IEntityWithRevision
     {
         int PopulationServed { get; set; }
         string SiteId { get; set; }

@@ -46,7 +46,8 @@ namespace ObroRo.CodeStatDataModel.Utils.ReferenceManager.Accessors
         protected override void OnReleaseValue(IDeviceEpisode value)
         {
             value.Clear();
-            Marshal.FinalReleaseComObject(value);
+            if (Marshal.IsComObject(value))
+                Marshal.FinalReleaseComObject(value);
         }
 
         protected override void OnSaveCopy(IDeviceEpisode value, string newName)

@@ -123,7 +123,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas
                     {
                         // RESP - RGB(128,0,128),
                         Color = Color.FromArgb(128,0,128),
-                        LeadType = Lead_Type.LEAD_RESP,
+                        LeadType = Lead_Type.LEADTYPE_IMPEDANCE,
                         Width = 1
                     },
 
@@ -215,7 +215,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas
                     {
                         // RESP - RGB(128,0,128),
                         Color = Color.FromArgb(128,0,128),
-                        LeadType = Lead_Type.LEAD_RESP,
+                        LeadType = Lead_Type.LEADTYPE_IMPEDANCE,
                         Width = 1
                     },
 
@@ -308,7 +308,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas
                     {
                         // RESP - RGB(128,0,128),
                         Color = Color.FromArgb(128,0,128),
-                        LeadType = Lead_Type.LEAD_RESP,
+                        LeadType = Lead_Type.LEADTYPE_IMPEDANCE,
                         Width = 1
                     },
 
@@ -400,7 +400,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas
                     {
                         // RESP - RGB(128,0,128),
                         Color = Color.FromArgb(128,0,128),
-                        LeadType = Lead_Type.LEAD_RESP,
+                        LeadType = Lead_Type.LEADTYPE_IMPEDANCE,
                         Width = 1
                     },
 
@@ -492,7 +492,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas
                     {
                         // RESP - RGB(128,0,128),
                         Color = Color.FromArgb(128,0,128),
-                        LeadType = Lead_Type.LEAD_RESP,
+                        LeadType = Lead_Type.LEADTYPE_IMPEDANCE,
                         Width = 1
                     },
 

@@ -34,24 +34,24 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas
         /// </summary>
         private static readonly LeadTypeInfo[] LeadsDefault =
         {
-            new LeadTypeInfo { LeadType = Lead_Type.LEAD_DEFAULT, Color = DefaultLeadColor, Width = DefaultLeadWidth },
-            new LeadTypeInfo { LeadType = Lead_Type.LEAD_E, Color = Color.FromArgb(0, 185, 0), Width = DefaultLeadWidth },
-            new LeadTypeInfo { LeadType = Lead_Type.LEAD_II, Color = Color.FromArgb(176, 176, 00), Width = DefaultLeadWidth },
-            new LeadTypeInfo { LeadType = Lead_Type.LEAD_IIIs, Color = Color.FromArgb(83, 83, 255), Width = DefaultLeadWidth },
-            new LeadTypeInfo { LeadType = Lead_Type.LEAD_PADDLE, Color = Color.FromArgb(0, 0, 255), Width = DefaultLeadWidth },
-            new LeadTypeInfo { LeadType = Lead_Type.LEAD_PRECORDIAL, Color = Color.FromArgb(176, 0, 0), Width = DefaultLeadWidth },
-            new LeadTypeInfo { LeadType = Lead_Type.LEAD_TRANS_RIGHT_ARM, Color = Color.FromArgb(0, 128, 0), Width = DefaultLeadWidth },
-            new LeadTypeInfo { LeadType = Lead_Type.LEAD_V3, Color = Color.FromArgb(128, 0, 128), Width = DefaultLeadWidth },
-            new LeadTypeInfo { LeadType = Lead_Type.LEAD_V4, Color = Color.FromArgb(0, 128, 128), Width = DefaultLeadWidth },
-            new LeadTypeInfo { LeadType = Lead_Type.LEAD_SPO2, Color = Color.FromArgb(255, 117, 51), Width = DefaultLeadWidth }
+            new LeadTypeInfo { LeadType = Lead_Type.LEAD_MONITOR, Color = DefaultLeadColor, Width = DefaultLeadWidth },
+            new LeadTypeInfo { LeadType = Lead_Type.LEAD_II, Color = Color.FromArgb(0, 185, 0), Width = DefaultLeadWidth },
+            new LeadTypeInfo { LeadType = Lead_Type.LEAD_I, Color = Color.FromArgb(176, 176, 00), Width = DefaultLeadWidth },
+            new LeadTypeInfo { LeadType = Lead_Type.LEAD_V, Color = Color.FromArgb(83, 83, 255), Width = DefaultLeadWidth },
+            new LeadTypeInfo { LeadType = Lead_Type.LEAD_ICP, Color = Color.FromArgb(0, 0, 255), Width = DefaultLeadWidth },
+            new LeadTypeInfo { LeadType = Lead_Type.LEAD_SPO2RED, Color = Color.FromArgb(176, 0, 0), Width = DefaultLeadWidth },
+            new LeadTypeInfo { LeadType = Lead_Type.LEAD_SPO2IR, Color = Color.FromArgb(0, 128, 0), Width = DefaultLeadWidth },
+            new LeadTypeInfo { LeadType = Lead_Type.LEADTYPE_IMPEDANCE, Color = Color.FromArgb(128, 0, 128), Width = DefaultLeadWidth },
+            new LeadTypeInfo { LeadType = Lead_Type.LEAD_NIBP, Color = Color.FromArgb(0, 128, 128), Width = DefaultLeadWidth },
+            new LeadTypeInfo { LeadType = Lead_Type.LEAD_III, Color = Color.FromArgb(255, 117, 51), Width = DefaultLeadWidth }
         };
 
         // Lead types that share the color schema of another lead type.
         private static readonly Dictionary<Lead_Type, Lead_Type> LeadTypeAliasMap = new Dictionary<Lead_Type, Lead_Type>
                                                                                       {
-                                                                                          { Lead_Type.LEAD_SPARE, Lead_Type.LEAD_DEFAULT },
-                                                                                          { Lead_Type.LEAD_AVF, Lead_Type.LEAD_II },
-                                                                                          { Lead_Type.LEAD_IIIa, Lead_Type.LEAD_IIIs }
+                                                                                          { Lead_Type.LEAD_SPARE, Lead_Type.LEAD_MONITOR },
+                                                                                          { Lead_Type.LEAD_AVF, Lead_Type.LEAD_I },
+                                                                                          { Lead_Type.LEAD_IIIa, Lead_Type.LEAD_V }
                                                                                       };
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas
         }
 
         /// <summary>
-        /// Maps an alias such as LEAD_AVF to the lead type whose entry it shares, here LEAD_II.
+        /// Maps an alias such as LEAD_AVF to the lead type whose entry it shares, here LEAD_I.
         /// Other types are looked up as given. Returns false when the resolved type has no entry,
         /// which can happen with the caller-supplied constructor.
         /// </summary>

@@ -5,22 +5,22 @@ using ObroRo.LifeNetSettings.Helpers;
 namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemasConfig
 {
     /// <summary>
-    /// Fixed set of ECG leads whose colours can be configured; V3 and V4 are not in it.
+    /// Fixed set of leads whose colours can be configured: the leads of the stock colour schemes.
     /// </summary>
     public static class ConfigurableLeads
     {
         private static readonly IEnumerable<Lead_Type> LeadTypesToConfigureEnum = new[]
         {
-            Lead_Type.Lead_I,
-            Lead_Type.Lead_II,
-            Lead_Type.Lead_III,
-            Lead_Type.Lead_aVR,
-            Lead_Type.Lead_aVL,
-            Lead_Type.Lead_aVF,
-            Lead_Type.Lead_V1,
-            Lead_Type.Lead_V2,
-            Lead_Type.Lead_V5,
-            Lead_Type.Lead_V6,
+            Lead_Type.LEAD_I,
+            Lead_Type.LEAD_II,
+            Lead_Type.LEAD_III,
+            Lead_Type.LEAD_MONITOR,
+            Lead_Type.LEAD_V,
+            Lead_Type.LEAD_ICP,
+            Lead_Type.LEAD_SPO2RED,
+            Lead_Type.LEAD_SPO2IR,
+            Lead_Type.LEADTYPE_IMPEDANCE,
+            Lead_Type.LEAD_NIBP,
         };
 
         public static IEnumerable<Lead_Type> LeadTypesToConfigure
