@@ -38,8 +38,9 @@ namespace ObroRo.CodeStat.CprAnalysis
 
         /*-------------------------------------------------------------------*/
         /// <summary>
-        /// A CDAC failure is recorded in the CVDAC result's status, not thrown. The ventilation
-        /// (VDAC) and ROSC annotations have no detector here and keep their existing data.
+        /// A CDAC failure is recorded in the CVDAC result's status, not thrown; only an unexpected
+        /// one is logged. The ventilation (VDAC) and ROSC annotations have no detector here and keep
+        /// their existing data.
         /// </summary>
         public static void RecalculateCPRData(
             IReportEntity report,
@@ -139,14 +140,12 @@ namespace ObroRo.CodeStat.CprAnalysis
                     cvdacResult.CDACProcessingStatus = CDACStatus.Successfully;
                 }
             }
-            catch (ImpedanceDataException e)
+            catch (ImpedanceDataException)
             {
-                LogHelper.Logger.LogError(e);
                 cvdacResult.CDACProcessingStatus = CDACStatus.InadequateImpedance;
             }
-            catch (DeviceModelException e)
+            catch (DeviceModelException)
             {
-                LogHelper.Logger.LogError(e);
                 cvdacResult.CDACProcessingStatus = CDACStatus.UnsupportedModel;
             }
             catch (Exception e)

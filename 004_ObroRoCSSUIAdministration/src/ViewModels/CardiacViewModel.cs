@@ -48,9 +48,9 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 
             // Once the field settings are saved, the selection lists behind the three predefined
             // fields are written with ApplyChanges.
-            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ArrestWitnessedBy, SynchronizationOptions.ApplyChanges);
-            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.InitialRhythms, SynchronizationOptions.ApplyChanges);
-            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Interventions, SynchronizationOptions.ApplyChanges);
+            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ArrestWitnessedBy, SynchronizationOptions.Default);
+            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.InitialRhythms, SynchronizationOptions.Default);
+            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Interventions, SynchronizationOptions.Default);
         }
 
         /// <inheritdoc/>
@@ -58,9 +58,9 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
         {
             // Discarding reloads the same three lists that SaveChanges applies, so unsaved list
             // edits are dropped.
-            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ArrestWitnessedBy, SynchronizationOptions.Reload);
-            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.InitialRhythms, SynchronizationOptions.Reload);
-            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Interventions, SynchronizationOptions.Reload);
+            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ArrestWitnessedBy, SynchronizationOptions.RejectChanges);
+            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.InitialRhythms, SynchronizationOptions.RejectChanges);
+            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Interventions, SynchronizationOptions.RejectChanges);
         }
     }
 }

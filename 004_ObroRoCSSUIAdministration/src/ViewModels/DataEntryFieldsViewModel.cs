@@ -119,7 +119,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 			foreach (var pageViewModel in Pages)
 				pageViewModel.SaveChanges();
 
-			_dbRepositorySession.ConfigurationAccessor.SynchronizeFieldDefinitions(ObroRo.CodeStatDataModel.SynchronizationOptions.SaveChanges);
+			_dbRepositorySession.ConfigurationAccessor.SynchronizeFieldDefinitions(ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
 		}
 
 		/// <summary>
@@ -136,7 +136,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 
 		private void RefreshFieldDefinitions()
 		{
-			_dbRepositorySession.ConfigurationAccessor.SynchronizeFieldDefinitions(ObroRo.CodeStatDataModel.SynchronizationOptions.Refresh);
+			_dbRepositorySession.ConfigurationAccessor.SynchronizeFieldDefinitions(ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 		}
 
 		#endregion

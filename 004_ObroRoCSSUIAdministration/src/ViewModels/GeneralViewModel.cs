@@ -626,7 +626,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             // Refresh local settings
             if (AreDatabaseSettingsVisible)
             {
-                DatabaseSettings.DbRepositorySession.ConfigurationAccessor.SynchronizeSettings(SynchronizationOptions.ResetSettings);
+                DatabaseSettings.DbRepositorySession.ConfigurationAccessor.SynchronizeSettings(SynchronizationOptions.RejectChanges);
             }
         }
         #endregion

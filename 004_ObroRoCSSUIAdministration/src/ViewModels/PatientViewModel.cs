@@ -114,27 +114,27 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             // Make the Patient lists consistent.
             DbRepositorySession.ConfigurationAccessor
                 .SynchronizeSelectionItemList(SelectionItemCategory.FieldCity, 
-                    CodeStatDataModel.SynchronizationOptions.Update);
+                    CodeStatDataModel.SynchronizationOptions.Default);
 
             DbRepositorySession.ConfigurationAccessor
                 .SynchronizeSelectionItemList(SelectionItemCategory.FieldCountry, 
-                    CodeStatDataModel.SynchronizationOptions.Update);
+                    CodeStatDataModel.SynchronizationOptions.Default);
 
             DbRepositorySession.ConfigurationAccessor
                 .SynchronizeSelectionItemList(SelectionItemCategory.FieldCountyOrRegion, 
-                    CodeStatDataModel.SynchronizationOptions.Update);
+                    CodeStatDataModel.SynchronizationOptions.Default);
 
             DbRepositorySession.ConfigurationAccessor
                 .SynchronizeSelectionItemList(SelectionItemCategory.FieldPostalCode,
-                    CodeStatDataModel.SynchronizationOptions.Update);
+                    CodeStatDataModel.SynchronizationOptions.Default);
 
             DbRepositorySession.ConfigurationAccessor
                 .SynchronizeSelectionItemList(SelectionItemCategory.FieldRace, 
-                    CodeStatDataModel.SynchronizationOptions.Update);
+                    CodeStatDataModel.SynchronizationOptions.Default);
 
             DbRepositorySession.ConfigurationAccessor
                 .SynchronizeSelectionItemList(SelectionItemCategory.FieldStateOrProvince, 
-                    CodeStatDataModel.SynchronizationOptions.Update);
+                    CodeStatDataModel.SynchronizationOptions.Default);
 
         }
 
@@ -147,30 +147,30 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             // Reset the Patient lists
             DbRepositorySession.ConfigurationAccessor
                 .SynchronizeSelectionItemList(SelectionItemCategory.FieldCity,
-                    CodeStatDataModel.SynchronizationOptions.Reset);
+                    CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
             // These Reset calls cover the same six categories as the Update calls in SaveChanges.
             // A new list category needs an entry in both methods.
             DbRepositorySession.ConfigurationAccessor
                 .SynchronizeSelectionItemList(SelectionItemCategory.FieldCountry,
-                    CodeStatDataModel.SynchronizationOptions.Reset);
+                    CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
             DbRepositorySession.ConfigurationAccessor
                 .SynchronizeSelectionItemList(SelectionItemCategory.FieldCountyOrRegion,
-                    CodeStatDataModel.SynchronizationOptions.Reset);
+                    CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
             DbRepositorySession.ConfigurationAccessor
                 .SynchronizeSelectionItemList(SelectionItemCategory.FieldPostalCode,
-                    CodeStatDataModel.SynchronizationOptions.Reset);
+                    CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
             DbRepositorySession.ConfigurationAccessor
                 .SynchronizeSelectionItemList(SelectionItemCategory.FieldRace,
-                    CodeStatDataModel.SynchronizationOptions.Reset);
+                    CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
             // Cancelling never clears custom field values. Only SaveChanges does that.
             DbRepositorySession.ConfigurationAccessor
                 .SynchronizeSelectionItemList(SelectionItemCategory.FieldStateOrProvince,
-                    CodeStatDataModel.SynchronizationOptions.Reset);
+                    CodeStatDataModel.SynchronizationOptions.RejectChanges);
         }
     }
 }

@@ -223,12 +223,12 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
         /// </summary>
         public override void SaveChanges()
         {
-            _dbRepositorySession.ConfigurationAccessor.SynchronizeProviders(SynchronizationOptions.PushToRepository);
+            _dbRepositorySession.ConfigurationAccessor.SynchronizeProviders(SynchronizationOptions.Default);
         }
 
         public override void CancelChanges()
         {
-            _dbRepositorySession.ConfigurationAccessor.SynchronizeProviders(SynchronizationOptions.PullFromRepository);
+            _dbRepositorySession.ConfigurationAccessor.SynchronizeProviders(SynchronizationOptions.RejectChanges);
         }
 
         /// <summary>

@@ -119,14 +119,14 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 			// Saves eight selection list categories whatever the storage type. This includes
 			// Destination and VehicleType even when those fields are not offered. CancelChanges
 			// refreshes the same eight, so add or remove a category in both places.
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Responder, ObroRo.CodeStatDataModel.SynchronizationOptions.SaveChanges);
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.IncidentType, ObroRo.CodeStatDataModel.SynchronizationOptions.SaveChanges);
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ResponderType, ObroRo.CodeStatDataModel.SynchronizationOptions.SaveChanges);
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.LocationType, ObroRo.CodeStatDataModel.SynchronizationOptions.SaveChanges);
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.VehicleType, ObroRo.CodeStatDataModel.SynchronizationOptions.SaveChanges);
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ResponseVehicleId, ObroRo.CodeStatDataModel.SynchronizationOptions.SaveChanges);
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Destination, ObroRo.CodeStatDataModel.SynchronizationOptions.SaveChanges);
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.StatusAtDispatch, ObroRo.CodeStatDataModel.SynchronizationOptions.SaveChanges);
+			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Responder, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
+			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.IncidentType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
+			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ResponderType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
+			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.LocationType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
+			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.VehicleType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
+			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ResponseVehicleId, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
+			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Destination, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
+			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.StatusAtDispatch, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
 		}
 
 		public override void CancelChanges()
@@ -134,28 +134,28 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 			// Reloads only the selection lists. Field definition edits are discarded by
 			// DataEntryFieldsViewModel after every page has cancelled.
 			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.Responder, ObroRo.CodeStatDataModel.SynchronizationOptions.Refresh);
+				.SynchronizeSelectionItemList(SelectionItemCategory.Responder, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.IncidentType, ObroRo.CodeStatDataModel.SynchronizationOptions.Refresh);
+				.SynchronizeSelectionItemList(SelectionItemCategory.IncidentType, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.ResponderType, ObroRo.CodeStatDataModel.SynchronizationOptions.Refresh);
+				.SynchronizeSelectionItemList(SelectionItemCategory.ResponderType, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.LocationType, ObroRo.CodeStatDataModel.SynchronizationOptions.Refresh);
+				.SynchronizeSelectionItemList(SelectionItemCategory.LocationType, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.VehicleType, ObroRo.CodeStatDataModel.SynchronizationOptions.Refresh);
+				.SynchronizeSelectionItemList(SelectionItemCategory.VehicleType, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.ResponseVehicleId, ObroRo.CodeStatDataModel.SynchronizationOptions.Refresh);
+				.SynchronizeSelectionItemList(SelectionItemCategory.ResponseVehicleId, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.Destination, ObroRo.CodeStatDataModel.SynchronizationOptions.Refresh);
+				.SynchronizeSelectionItemList(SelectionItemCategory.Destination, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.StatusAtDispatch, ObroRo.CodeStatDataModel.SynchronizationOptions.Refresh);
+				.SynchronizeSelectionItemList(SelectionItemCategory.StatusAtDispatch, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 		}
 	}
 }

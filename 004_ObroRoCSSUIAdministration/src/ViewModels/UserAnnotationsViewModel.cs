@@ -160,7 +160,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels {
         public override void SaveChanges() {
             // Renames are pushed into the entities first so the synchronization includes them.
             IntermediateSave();
-            _dbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.UserAnnotations, SynchronizationOptions.PreserveChanges);
+            _dbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.UserAnnotations, SynchronizationOptions.Default);
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels {
         }
 
         public override void CancelChanges() {
-            _dbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.UserAnnotations, SynchronizationOptions.SkipChanges);
+            _dbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.UserAnnotations, SynchronizationOptions.RejectChanges);
         }
 
         #endregion OKCancel

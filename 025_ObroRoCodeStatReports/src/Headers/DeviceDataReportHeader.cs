@@ -3,10 +3,7 @@ using ObroRo.CodeStat.Reports.Resources;
 using ObroRo.ReportsDataModel.ReportData.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStat.Reports.Reports.Abstract;
-using ObroRo.CSS.Shared.DataService.Abstract;
-using ObroRo.CSS.Shared.DeviceModel;
 using ObroRo.CSS.ToolBox.ServiceLocator;
-using ObroRo.Diamond.Shared.DataModel;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 

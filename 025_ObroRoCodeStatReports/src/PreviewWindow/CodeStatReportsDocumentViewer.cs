@@ -4,7 +4,6 @@ using System.IO;
 using System.Printing;
 using System.Windows;
 using System.Windows.Controls;
-using ObroRo.CodeStat.Reports.PreviewWindow.Views.Abstract;
 using ObroRo.CSS.ToolBox;
 using ObroRo.CSS.ToolBox.PrintingSupport;
 using ObroRo.CSS.ToolBox.ServiceLocator;

@@ -123,7 +123,7 @@ namespace ObroRo.CodeStat.Reports.PreviewWindow.Views
             var printDocument = _printPreviewControlWrapper.PrintDocument;
             foreach (var doc in ViewModel.PrintDocuments)
             {
-                doc.Value.PrinterSettings = ServiceLocator.ApplicationWideServices.Lookup<IPrintingSettingsService>().DefaultApplicationPrinterSettings;
+                doc.Value.PrinterSettings = ApplicationWideServices.Lookup<IPrintingSettingsService>().DefaultApplicationPrinterSettings;
             }
             _printPreviewControlWrapper.Child.Document = null;
             _printPreviewControlWrapper.Child.Document = printDocument;

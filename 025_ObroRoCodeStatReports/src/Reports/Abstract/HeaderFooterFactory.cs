@@ -1,10 +1,7 @@
 using System;
 using System.Drawing;
-using Common.Presentation.Converters;
 using ObroRo.CodeStat.Reports.Headers.Abstract;
 using ObroRo.CodeStat.Reports.Resources;
-using ObroRo.CSS.Shared.DeviceModel;
-using NumericExtenders;
 using ObroRo.Interop.LifenetInterfaceDefs;
 
 namespace ObroRo.CodeStat.Reports.Reports.Abstract

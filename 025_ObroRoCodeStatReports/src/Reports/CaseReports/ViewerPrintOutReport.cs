@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Runtime.InteropServices;
-using Common.Presentation.Converters;
 using ObroRo.CodeStat.Reports.Headers;
 using ObroRo.CodeStat.Reports.Reports.Abstract;
 using ObroRo.CodeStatDataModel.BusinessLogic.RegionAllocation;

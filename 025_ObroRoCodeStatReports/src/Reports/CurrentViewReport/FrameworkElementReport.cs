@@ -14,7 +14,6 @@ using System.Windows.Xps.Packaging;
 using ObroRo.CodeStat.Reports.Enumerations;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
-using ObroRo.CodeStat.Reports.Extentions;
 using ObroRo.CodeStat.Reports.PreviewWindow;
 using ObroRo.CodeStat.Reports.PreviewWindow.Views;
 using ObroRo.CodeStat.Reports.Reports.Abstract;

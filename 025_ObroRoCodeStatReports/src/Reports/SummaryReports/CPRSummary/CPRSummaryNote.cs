@@ -24,11 +24,11 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
             Boolean appendStTypeList = false;
             switch (caseFilter)
             {
-                case CPRSummaryCaseFilter.MeetSelected:
+                case CPRSummaryCaseFilter.MatchCriteria:
                     builder.Append(Resources.LocalizableStrings.CPRSummarSelectionCriteriaMeetNote);
                     appendStTypeList = true;
                     break;
-                case CPRSummaryCaseFilter.DontMeetSelected:
+                case CPRSummaryCaseFilter.DoNotMatchCriteria:
                     builder.Append(Resources.LocalizableStrings.CPRSummarSelectionCriteriaDontMeetNote);
                     appendStTypeList = true;
                     break;
@@ -45,8 +45,8 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
                 for (Int32 statTypeIndex = 0; statTypeIndex < allStatisticsTypesCount; statTypeIndex++)
                 {
                     var statTypeCurr = (StatisticsToEvaluate)allStatisticsTypes.GetValue(statTypeIndex);
-                    // None is skipped because masking with zero would always match.
-                    if (statTypeCurr != StatisticsToEvaluate.None && (statisticsToEvaluate & statTypeCurr) == statTypeCurr)
+                    // Unspecified is skipped because masking with zero would always match.
+                    if (statTypeCurr != StatisticsToEvaluate.Unspecified && (statisticsToEvaluate & statTypeCurr) == statTypeCurr)
                     {
                         selectedStatisticsLocalisations.Add(statTypeCurr.ToLocalizedString());
                     }

@@ -175,7 +175,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
         {
             switch (gauge)
             {
-                case GaugeType.CompressionFraction:
+                case GaugeType.CPRRatio:
                     return new GaugeEntityImpl(CreateGaugeTitle(LocalizableStrings.CPRRatio, LocalizableStrings.TotalTimeDevisor),
                                                statistics.CPRRatio,
                                                statistics.CPRRatioString,
@@ -190,17 +190,17 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
                                                    ? statistics.CompressionRateGaugeString
                                                    : statistics.CompressionRateGaugeString +
                                                      LocalizableStrings.MinuteDevisor);
-                case GaugeType.InterruptionFraction:
+                case GaugeType.PromptedCompressionsRatio:
                     return new GaugeEntityImpl(CreateGaugeTitle(LocalizableStrings.PromptedCompressionsRatio, LocalizableStrings.PromptedCPRTimeDevisor),
                                                statistics.PromptedCompressionsRatio,
                                                statistics.PromptedCompressionRatioString,
                                                statistics.PromptedCompressionsRatioGaugeString + DataModelStrings.PercentSign);
-                case GaugeType.PromptedCompressionFraction:
+                case GaugeType.PromptedCPRRatio:
                     return new GaugeEntityImpl(CreateGaugeTitle(LocalizableStrings.PromptedCPRRatio, LocalizableStrings.PromptedCPRTimeDevisor),
                                                statistics.PromptedCPRRatio,
                                                statistics.PromptedCPRRatioString,
                                                statistics.PromptedCPRRatioGaugeString + DataModelStrings.PercentSign);
-                case GaugeType.PromptedCompressionRate:
+                case GaugeType.CompressionsPerMin:
                     return new GaugeEntityImpl(LocalizableStrings.CompressionsPerMin,
                                                statistics.CompressionsPerMinute,
                                                statistics.CompressionsPerMinuteString,
@@ -208,7 +208,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
                                                    ? statistics.CompressionsPerMinuteGaugeString
                                                    : statistics.CompressionsPerMinuteGaugeString +
                                                      LocalizableStrings.MinuteDevisor);
-                case GaugeType.PromptedVentilationRate:
+                case GaugeType.VentilationRate:
                     return new GaugeEntityImpl(LocalizableStrings.VentilationRate,
                                                statistics.VentilationRate,
                                                statistics.VentilationRateString,
@@ -216,7 +216,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
                                                    ? statistics.VentilationRateGaugeString
                                                    : statistics.VentilationRateGaugeString +
                                                      LocalizableStrings.MinuteDevisor);
-                case GaugeType.PromptedVentilationsRate:
+                case GaugeType.VentilationsPerMin:
                     return new GaugeEntityImpl(LocalizableStrings.VentilationsPerMin,
                                                statistics.VentilationsPerMinute,
                                                statistics.VentilationsPerMinuteString,
@@ -224,7 +224,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
                                                    ? statistics.VentilationsPerMinuteGaugeString
                                                    : statistics.VentilationsPerMinuteGaugeString +
                                                      LocalizableStrings.MinuteDevisor);
-                case GaugeType.VentilationFraction:
+                case GaugeType.CompressionsRatio:
                     return new GaugeEntityImpl(CreateGaugeTitle(LocalizableStrings.CompressionsRatio, LocalizableStrings.TotalTimeDevisor),
                                                statistics.CompressionsRatio,
                                                statistics.CompressionRatioString,
@@ -243,17 +243,17 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
                                                    ? LocalizableStrings.DepthUnitsCm
                                                    : LocalizableStrings.DepthUnitsInches));
                 }
-                case GaugeType.InTargetDepthCompression:
+                case GaugeType.InTargetDepthCompressions:
                     return new GaugeEntityImpl(LocalizableStrings.InTargetDepthCompr,
                                                statistics.InTargetDepthCompressions,
                                                statistics.InTargetDepthCompressionsString,
                                                statistics.InTargetDepthCompressionsGaugeString + DataModelStrings.PercentSign);
-                case GaugeType.FullRecoilCompression:
+                case GaugeType.FullRecoilCompressions:
                     return new GaugeEntityImpl(LocalizableStrings.FullRecoilCompr,
                                                statistics.FullRecoilCompressions,
                                                statistics.FullRecoilCompressionsString,
                                                statistics.FullRecoilCompressionsGaugeString + DataModelStrings.PercentSign);
-                case GaugeType.GoodCompression:
+                case GaugeType.GoodCompressions:
                     return new GaugeEntityImpl(LocalizableStrings.GoodCompr, statistics.GoodCompressions, statistics.GoodCompressionsString, statistics.GoodCompressionsGaugeString + DataModelStrings.PercentSign);
 
                 // Also reached for an int cast from the template that is not a defined GaugeType.

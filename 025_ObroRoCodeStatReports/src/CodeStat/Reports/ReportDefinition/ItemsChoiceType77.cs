@@ -1,0 +1,20 @@
+namespace CodeStat.Reports.ReportDefinition
+{
+    using System.Xml.Serialization;
+
+    /// <summary>
+    /// Names of the children of Page held in PageType.Items.
+    /// </summary>
+    [System.SerializableAttribute()]
+    [XmlTypeAttribute(Namespace = "http://schemas.microsoft.com/sqlserver/reporting/2008/01/reportdefinition", IncludeInSchema = false)]
+    public enum ItemsChoiceType77
+    {
+        /// <summary>An element the classes here don't model; it is kept as it was read.</summary>
+        [XmlEnumAttribute("##any:")]
+        Item,
+
+        PageHeight,
+
+        PageWidth,
+    }
+}
