@@ -40,6 +40,7 @@ namespace ObroRo.CodeStat.Reports
 
         public PrintPreviewControlWrapper()
         {
+            Child = new PrintPreviewControl();
             DebugHelper.TrackInstanceCreated(this);
         }
         /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.CSS.ToolBox.Exceptions;
-using ObroRo.CSS.UI.Common.Common;
 using ObroRo.CSS.UI.Administration.Resources;
 using ObroRo.CodeStatDataAccess.Abstract;
 using System;

@@ -229,8 +229,8 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
                     <MarginRight>{4}in</MarginRight>
                     <MarginBottom>{5}in</MarginBottom>
                 </DeviceInfo>",
-                reportSize.Width, 
-                reportSize.Height, 
+                reportSize.Width / 100, 
+                reportSize.Height / 100, 
                 0.2,
                 0.2,
                 0.2,

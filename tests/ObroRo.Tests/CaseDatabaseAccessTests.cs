@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using ObroRo.CodeStatDataAccess.Reporting;
+using ObroRo.CSS.ToolBox.ServiceLocator;
+using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
+using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
+using ObroRo.ReportsDataModel.Entities.Abstract;
+using ObroRo.ReportsDataModel.Enumerations;
+using Xunit;
+using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
+
+namespace ObroRo.Tests
+{
+    /// <summary>
+    /// Case database access (043). Its jobs need the database server (a later issue); what runs without one is
+    /// the CPR summary selection: which cases' CPR statistics meet the configured ranges.
+    /// </summary>
+    [Collection("ApplicationWideServices")]
+    public class CaseDatabaseAccessTests : IDisposable
+    {
+        public CaseDatabaseAccessTests()
+        {
+            new StandardCodeStatServices("Case Review", string.Empty, ApplicationContext.CodeStat).RegisterAll();
+        }
+
+        public void Dispose()
+        {
+            new DefaultServices().RegisterAll();
+        }
+
+        /// <summary>A case's CPR statistics: the named values, every other statistic missing (NaN).</summary>
+        private sealed class Statistics : RealProxy
+        {
+            private readonly Dictionary<string, double> _values;
+
+            private Statistics(Dictionary<string, double> values) : base(typeof(ICPRStatisticsEntity))
+            {
+                _values = values;
+            }
+
+            public static ICPRStatisticsEntity Of(double compressionRate, double cprRatio)
+            {
+                var values = new Dictionary<string, double> { { "get_CompressionRate", compressionRate }, { "get_CPRRatio", cprRatio } };
+                return (ICPRStatisticsEntity)new Statistics(values).GetTransparentProxy();
+            }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                double value;
+                object result = _values.TryGetValue(call.MethodName, out value) ? value : double.NaN;
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public void CprSummaryCriteriaSelectCasesByTheConfiguredRanges()
+        {
+            var cpr = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration;
+            var inRange = Statistics.Of(cpr.CompressionRateMax, cpr.CPRRatioMin);
+            var tooFast = Statistics.Of(cpr.CompressionRateMax + 1, cpr.CPRRatioMin);
+            var noRate = Statistics.Of(double.NaN, cpr.CPRRatioMin);
+            const StatisticsToEvaluate rateAndRatio = StatisticsToEvaluate.CompressionRate | StatisticsToEvaluate.CPRRatio;
+
+            var matching = new CPRSummaryCriteriaChecker(new CPRSummaryCriteria { CaseFilter = CPRSummaryCaseFilter.MatchCriteria, StatisticsToEvaluate = rateAndRatio });
+            Assert.True(matching.IsMatch(inRange));
+            Assert.False(matching.IsMatch(tooFast));
+            Assert.False(matching.IsMatch(noRate));
+
+            var notMatching = new CPRSummaryCriteriaChecker(new CPRSummaryCriteria { CaseFilter = CPRSummaryCaseFilter.DoNotMatchCriteria, StatisticsToEvaluate = rateAndRatio });
+            Assert.False(notMatching.IsMatch(inRange));
+            Assert.True(notMatching.IsMatch(tooFast));
+            Assert.True(notMatching.IsMatch(noRate));
+
+            // The default criteria take every case, whatever its statistics.
+            Assert.True(new CPRSummaryCriteriaChecker(new CPRSummaryCriteria()).IsMatch(tooFast));
+        }
+    }
+}
