@@ -1,7 +1,7 @@
 // Part of the Microsoft ReportViewer stand-in: the expressions of a definition. A value that doesn't start with '='
 // is plain text. Served: string and number literals, True/False/Nothing, Fields!X.Value, Parameters!X.Value,
 // Globals!PageNumber/TotalPages, '&' joining, Not, parentheses, and the functions First(expr[, "DataSet"]),
-// Count(expr[, "DataSet"]), IIf(cond, a, b), Format(value, "format") and String.Format(format, args...).
+// Count(expr[, "DataSet"]), CInt(value), IIf(cond, a, b), Format(value, "format") and String.Format(format, args...).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -177,6 +177,8 @@ namespace Microsoft.Reporting.WinForms.Rendering
                                 return dataSet.Rows.Count(row => value(scope.WithRow(dataSet, row)) != null);
                             return dataSet.Rows.Count == 0 ? null : value(scope.WithRow(dataSet, dataSet.Rows[0]));
                         };
+                    case "cint":
+                        return scope => Convert.ToInt32(arguments[0](scope), CultureInfo.InvariantCulture);
                     case "iif":
                         return scope => ToBoolean(arguments[0](scope)) ? arguments[1](scope) : arguments[2](scope);
                     case "format":

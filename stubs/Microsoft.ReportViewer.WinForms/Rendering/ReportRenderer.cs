@@ -201,49 +201,60 @@ namespace Microsoft.Reporting.WinForms.Rendering
         {
             var dataSetName = (string)Child(tablix, "DataSetName");
             var dataSet = dataSetName == null ? scope.CurrentSet : scope.GetDataSet(dataSetName);
+            // A table inside a row of a table over the same data set shows that row only.
+            var inRow = dataSet != null && dataSet == scope.CurrentSet && scope.CurrentRow != null;
+            var dataRows = dataSet == null ? new List<object>() : inRow ? new List<object> { scope.CurrentRow } : dataSet.Rows;
             var tablixBody = Child(tablix, "TablixBody");
             var columnWidths = Descendants(Child(tablixBody, "TablixColumns"), "TablixColumn").Select(column => Size(column, "Width")).ToList();
             var rows = Descendants(Child(tablixBody, "TablixRows"), "TablixRow").ToList();
-            var rowMembers = LeafMembers(Child(Child(tablix, "TablixRowHierarchy"), "TablixMembers"), false).ToList();
+            var rowMembers = LeafMembers(Child(Child(tablix, "TablixRowHierarchy"), "TablixMembers"), null).ToList();
 
             var bands = new List<Band>();
             float top = 0;
-            for (int rowIndex = 0; rowIndex < rows.Count; rowIndex++)
+            int rowIndex = 0;
+            while (rowIndex < rows.Count)
             {
-                var member = rowIndex < rowMembers.Count ? rowMembers[rowIndex] : null;
-                var isDetail = member != null && member.Item2;
-                var instances = isDetail
-                    ? (dataSet == null ? new List<object>() : dataSet.Rows).Select(row => scope.WithRow(dataSet, row)).ToList()
-                    : new List<DataScope> { dataSet == null ? scope : scope.WithRow(dataSet, null) };
+                // The rows under one group member repeat together, once for each data row.
+                var group = rowIndex < rowMembers.Count ? rowMembers[rowIndex].Item2 : null;
+                int runEnd = rowIndex + 1;
+                while (group != null && runEnd < rows.Count && runEnd < rowMembers.Count && rowMembers[runEnd].Item2 == group)
+                    runEnd++;
+                var instances = group != null
+                    ? dataRows.Select(row => scope.WithRow(dataSet, row)).ToList()
+                    : new List<DataScope> { dataSet == null || inRow ? scope : scope.WithRow(dataSet, null) };
                 foreach (var rowScope in instances)
                 {
-                    if (member != null && IsHidden(member.Item1, rowScope))
-                        continue;
-                    var band = LayoutTablixRow(rows[rowIndex], rowScope, left, columnWidths);
-                    band.Top = top;
-                    top += band.Height;
-                    bands.Add(band);
+                    for (int index = rowIndex; index < runEnd; index++)
+                    {
+                        if (index < rowMembers.Count && IsHidden(rowMembers[index].Item1, rowScope))
+                            continue;
+                        var band = LayoutTablixRow(rows[index], rowScope, left, columnWidths);
+                        band.Top = top;
+                        top += band.Height;
+                        bands.Add(band);
+                    }
                 }
+                rowIndex = runEnd;
             }
             return bands;
         }
 
-        /// <summary>The leaf members of a row hierarchy in order, each with whether it (or a parent) repeats per row.</summary>
-        private static IEnumerable<Tuple<XElement, bool>> LeafMembers(XElement members, bool grouped)
+        /// <summary>The leaf members of a row hierarchy in order, each with the member whose group repeats it (null for a static row).</summary>
+        private static IEnumerable<Tuple<XElement, XElement>> LeafMembers(XElement members, XElement group)
         {
             if (members == null)
                 yield break;
             foreach (var member in members.Elements().Where(it => it.Name.LocalName == "TablixMember"))
             {
-                var isGrouped = grouped || Child(member, "Group") != null;
+                var memberGroup = Child(member, "Group") != null ? member : group;
                 var children = Child(member, "TablixMembers");
                 if (children == null)
                 {
-                    yield return Tuple.Create(member, isGrouped);
+                    yield return Tuple.Create(member, memberGroup);
                 }
                 else
                 {
-                    foreach (var leaf in LeafMembers(children, isGrouped))
+                    foreach (var leaf in LeafMembers(children, memberGroup))
                         yield return leaf;
                 }
             }

@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Windows.Threading;
+using ObroRo.CodeStat.CaseMerge;
+using ObroRo.CodeStat.CaseMerge.Actions;
+using ObroRo.CodeStat.CaseMerge.Actions.Abstract;
+using ObroRo.CodeStatDataModel;
+using ObroRo.CodeStatDataModel.Entities;
+using ObroRo.CodeStatDataModel.Entities.Abstract;
+using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
+using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
+using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
+using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
+using ObroRo.CodeStatDataModel.Entities.Enumerations;
+using ObroRo.CSS.ToolBox.Exceptions;
+using ObroRo.Interop.LifenetInterfaceDefs;
+using Xunit;
+
+namespace ObroRo.Tests
+{
+    /// <summary>
+    /// Merging two cases (046): CaseMergeManager.MergeCases lists the fields, CaseMergeContext.Merge applies them.
+    /// The cases are 021 entities in memory, held by a repository session made here.
+    /// </summary>
+    [Collection("ApplicationWideServices")]
+    public class CaseMergeTests
+    {
+        [Fact]
+        public void MergeCases_ListsDiscrepantFields_AndAppliesTheChosenResolutions()
+        {
+            var session = new MergeTestSession(CaseStorageType.CaseStorageFile);
+            var case1 = NewCase(session, "Anna", "Berg", "Notes of the first case");
+            var case2 = NewCase(session, "Hanna", "Berg", "Notes of the second case");
+            case1.Incident.IncidentLocationName = "Main street";
+            case2.Incident.IncidentLocationName = "Harbour";
+            case2.Patient.Name.MiddleName = "Maria";
+
+            var context = CaseMergeManager.MergeCases(case1, case2);
+
+            // Only the two fields whose values differ wait for a choice.
+            var discrepant = context.GetFields().Where(f => !f.IsResolved).ToArray();
+            Assert.Equal(new[] { "Anna/Hanna", "Main street/Harbour" },
+                         discrepant.Select(f => f.FirstValueString + "/" + f.SecondValueString).OrderBy(v => v));
+            // A value only the second case holds is taken without asking.
+            Assert.Equal(Resolution.TakeFromSecondCase, context.GetFields().Single(f => f.SecondValueString == "Maria").Resolution);
+            Assert.False(context.CanMerge());
+
+            discrepant.Single(f => f.FirstValueString == "Anna").Resolution = Resolution.TakeFromSecondCase;
+            discrepant.Single(f => f.FirstValueString == "Main street").Resolution = Resolution.TakeFromFirstCase;
+            Assert.True(context.CanMerge());
+            context.Merge(case1);
+
+            Assert.True(context.HaveCasesBeenMerged);
+            Assert.Equal("Hanna", case1.Patient.Name.FirstName);
+            Assert.Equal("Maria", case1.Patient.Name.MiddleName);
+            Assert.Equal("Main street", case1.Incident.IncidentLocationName);
+            Assert.StartsWith("Notes of the first case" + Environment.NewLine + "Notes of the second case", case1.Notes);
+        }
+
+        [Fact]
+        public void MergeCases_OfACaseFromADevice_FillsANewTargetCase()
+        {
+            var session = new MergeTestSession(CaseStorageType.CaseStorageFile);
+            var deviceCase = NewCase(session, "Anna", "Berg", "Imported");
+            var enteredCase = NewCase(session, "Hanna", "Berg", "Entered");
+            enteredCase.Incident.IncidentLocationName = "Harbour";
+
+            var context = CaseMergeManager.MergeCases(deviceCase, enteredCase, false);
+            context.GetFields().Single(f => !f.IsResolved).Resolution = Resolution.TakeFromFirstCase;
+            var target = new CaseEntity(new GenericEntityTreeManager(session, true));
+            context.Merge(target);
+
+            Assert.Equal("Anna", target.Patient.Name.FirstName);
+            Assert.Equal("Berg", target.Patient.Name.LastName);
+            Assert.Equal("Harbour", target.Incident.IncidentLocationName);
+            Assert.StartsWith("Imported" + Environment.NewLine + "Entered", target.Notes);
+            // Unchanged sources.
+            Assert.Equal("Hanna", enteredCase.Patient.Name.FirstName);
+        }
+
+        [Fact]
+        public void Merge_IsRefusedWhileAFieldIsUnresolved_AndRunsOnlyOnce()
+        {
+            var session = new MergeTestSession(CaseStorageType.CaseStorageFile);
+            var context = CaseMergeManager.MergeCases(NewCase(session, "Anna", "Berg", null), NewCase(session, "Hanna", "Berg", null));
+            var target = context.FirstCase;
+
+            Assert.Throws<InvalidOperationException>(() => context.Merge(target));
+            Assert.Equal("Anna", target.Patient.Name.FirstName);
+
+            context.GetFields().Single(f => !f.IsResolved).Resolution = Resolution.TakeFromFirstCase;
+            context.Merge(target);
+            Assert.Throws<InvalidOperationException>(() => context.Merge(target));
+        }
+
+        [Fact]
+        public void MergeCases_RefusesCasesTheCodeCannotMerge()
+        {
+            // Cases of two storage types.
+            var fileCase = NewCase(new MergeTestSession(CaseStorageType.CaseStorageFile), "Anna", "Berg", null);
+            var databaseCase = NewCase(new MergeTestSession(CaseStorageType.SqlServer), "Anna", "Berg", null);
+            Assert.Throws<NotSupportedException>(() => CaseMergeManager.MergeCases(fileCase, databaseCase));
+
+            // A case whose two responders share a vehicle.
+            var session = new MergeTestSession(CaseStorageType.CaseStorageFile);
+            var case1 = NewCase(session, "Anna", "Berg", null);
+            case1.Incident.Responders.CreateNew(ResponderNumber.Responder1).Vehicle = "Medic 7";
+            case1.Incident.Responders.CreateNew(ResponderNumber.Responder2).Vehicle = "Medic 7";
+            Assert.Throws<ResuscitationSuiteException>(() => CaseMergeManager.MergeCases(case1, NewCase(session, "Anna", "Berg", null)));
+        }
+
+        private static ICaseEntity NewCase(MergeTestSession session, string firstName, string lastName, string notes)
+        {
+            var caseEntity = new CaseEntity(new GenericEntityTreeManager(session, true)) { Status = CaseStatus.New };
+            caseEntity.Patient.Name.FirstName = firstName;
+            caseEntity.Patient.Name.LastName = lastName;
+            caseEntity.Notes = notes;
+            return caseEntity;
+        }
+
+        /// <summary>
+        /// An in-memory repository session: its field definitions are made on first use; it loads nothing.
+        /// </summary>
+        private sealed class MergeTestSession : IRepositorySession, IConfigurationAccessor
+        {
+            private readonly Dictionary<DataEntryField, IPredefinedFieldDefinitionEntity> _predefined = new Dictionary<DataEntryField, IPredefinedFieldDefinitionEntity>();
+            private readonly Dictionary<DataEntryField, ICustomFieldDefinitionEntity> _custom = new Dictionary<DataEntryField, ICustomFieldDefinitionEntity>();
+            private readonly ICaseDataAccessor _caseDataAccessor = (ICaseDataAccessor)new LoadsNothing(typeof(ICaseDataAccessor)).GetTransparentProxy();
+
+            public MergeTestSession(CaseStorageType storageType)
+            {
+                StorageType = storageType;
+            }
+
+            public ICaseDataAccessor CaseDataAccessor { get { return _caseDataAccessor; } }
+            public IConfigurationAccessor ConfigurationAccessor { get { return this; } }
+            public bool IsRepositoryWritable() { return true; }
+            public string UserFullName { get { return "Test User"; } }
+            public Dispatcher SessionDispatcher { get { return Dispatcher.CurrentDispatcher; } }
+            public CaseStorageType StorageType { get; private set; }
+
+            public IPredefinedFieldDefinitionEntity GetPredefinedFieldDefinition(DataEntryField fieldId)
+            {
+                IPredefinedFieldDefinitionEntity definition;
+                if (!_predefined.TryGetValue(fieldId, out definition))
+                {
+                    _predefined[fieldId] = definition = new PredefinedFieldDefinitionEntity(new GenericEntityTreeManager(this, true), fieldId, true, true, 100, false, fieldId.ToString());
+                }
+                return definition;
+            }
+
+            public ICustomFieldDefinitionEntity GetCustomFieldDefinition(DataEntryField fieldId)
+            {
+                ICustomFieldDefinitionEntity definition;
+                if (!_custom.TryGetValue(fieldId, out definition))
+                {
+                    _custom[fieldId] = definition = new CustomFieldDefinitionEntity(new GenericEntityTreeManager(this, true), fieldId, false, fieldId.ToString());
+                }
+                return definition;
+            }
+
+            public IEventProviderList EventProviders { get { throw new NotSupportedException(); } }
+            public ISelectionItemList GetSelectionItemList(SelectionItemCategory category) { throw new NotSupportedException(); }
+            public ISettingsEntity Settings { get { throw new NotSupportedException(); } }
+            public void SynchronizeProviders(SynchronizationOptions options) { throw new NotSupportedException(); }
+            public void SynchronizeFieldDefinitions(SynchronizationOptions options) { throw new NotSupportedException(); }
+            public void SynchronizeSelectionItemList(SelectionItemCategory category, SynchronizationOptions options) { throw new NotSupportedException(); }
+            public void SynchronizeSettings(SynchronizationOptions options) { throw new NotSupportedException(); }
+            public void SynchronizeAll(SynchronizationOptions options) { throw new NotSupportedException(); }
+        }
+
+        /// <summary>
+        /// Case data access for cases that live in memory only: every call is refused.
+        /// </summary>
+        private sealed class LoadsNothing : RealProxy
+        {
+            public LoadsNothing(Type type) : base(type)
+            {
+            }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                return new ReturnMessage(new NotSupportedException(call.MethodName), call);
+            }
+        }
+    }
+}

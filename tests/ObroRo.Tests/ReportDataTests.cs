@@ -1,0 +1,297 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+using System.Windows.Threading;
+using ObroRo.CodeStatDataModel;
+using ObroRo.CodeStatDataModel.Entities;
+using ObroRo.CodeStatDataModel.Entities.Abstract;
+using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
+using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
+using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
+using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
+using ObroRo.CodeStatDataModel.Entities.Enumerations;
+using ObroRo.CSS.ToolBox.ServiceLocator;
+using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
+using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
+using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.Measurement.Abstract;
+using ObroRo.Interop.CaseAndDeviceFile;
+using ObroRo.Interop.CprAnalysis;
+using ObroRo.Interop.LifenetInterfaceDefs;
+using ObroRo.ReportsDataModel.Entities;
+using ObroRo.ReportsDataModel.Entities.Abstract;
+using ObroRo.ReportsDataModel.Enumerations;
+using ObroRo.ReportsDataModel.Helpers;
+using ObroRo.ReportsDataModel.ReportData;
+using ObroRo.ReportsDataModel.ReportData.Abstract;
+using Xunit;
+
+namespace ObroRo.Tests
+{
+    /// <summary>
+    /// Report data (034): summary data filled from database rows, the CPR summary from per-report
+    /// statistics, and device report data from a report entity.
+    /// </summary>
+    [Collection("ApplicationWideServices")]
+    public class ReportDataTests : IDisposable
+    {
+        public ReportDataTests()
+        {
+            new DefaultServices().RegisterAll();
+        }
+
+        public void Dispose()
+        {
+            new DefaultServices().RegisterAll();
+        }
+
+        [Fact]
+        public void CardiacArrestFlow_IsCountedFromTheDataRows()
+        {
+            var rows = new DataTable();
+            foreach (var column in new[] { "ResuscitationAttempted", "EtiologyFlag", "ArrestWitnessedByID", "InitialRhythmID", "BystanderCPR", "ROSC", "SurvivedToED", "SurvivedToAdmission", "SurvivedToDischarge", "SurvivedToOneYear" })
+            {
+                rows.Columns.Add(column, typeof(int));
+            }
+            const int yes = 1, no = 2, cardiac = 1, nonCardiac = 2;
+            int bystander = (int)NonRemovableSelectionItemId.ArrestWitnessedByBystander;
+            int ems = (int)NonRemovableSelectionItemId.ArrestWitnessedByEMSPersonnel;
+            int vf = (int)NonRemovableSelectionItemId.InitialRhythmVentricularFibrillation;
+            int vt = (int)NonRemovableSelectionItemId.InitialRhythmVentricularTachycardia;
+            // Admitted alive, discharged alive, alive after one year.
+            rows.Rows.Add(yes, cardiac, bystander, vf, yes, yes, yes, yes, yes, yes);
+            rows.Rows.Add(no, null, null, null, null, null, null, null, null, null);
+            rows.Rows.Add(yes, cardiac, ems, null, null, null, null, null, null, null);
+            rows.Rows.Add(yes, cardiac, bystander, vt, null, null, null, null, null, null);
+            rows.Rows.Add(yes, nonCardiac, null, null, null, null, null, null, null, null);
+
+            var reportData = new CardiacArrestFlowReportData(null, "Organization", "Database", 10, 6, 0, 1000,
+                                                             InitialRhythmType.VF, CardiacBystanderCPR.Yes, CaseStorageType.CaseStorageFile);
+            using (var reader = rows.CreateDataReader())
+            {
+                while (reader.Read())
+                {
+                    reportData.AddCompleteDataRecord(reader);
+                }
+            }
+            var incomplete = new DataTable();
+            foreach (var column in new[] { "UserEnteredIncidentID", "UserEnteredPatientID", "ResuscitationAttempted", "EtiologyFlag", "ArrestWitnessedByID", "InitialRhythmID", "BystanderCPR", "ROSC" })
+            {
+                incomplete.Columns.Add(column, column.StartsWith("UserEntered") ? typeof(string) : typeof(int));
+            }
+            incomplete.Rows.Add("I-6", "P-6", yes, null, null, null, null, null);
+            using (var reader = incomplete.CreateDataReader())
+            {
+                reader.Read();
+                reportData.AddIncompleteDataRecord(new CardiacArrestIncompleteCaseEntity(reader));
+            }
+
+            var flow = reportData.CardiacArrestFlowEntity;
+            Assert.Equal(6u, flow.EpisodesNumberTotal);
+            Assert.Equal(1u, flow.IncompleteData);
+            Assert.Equal(OutputFormatHelper.GetSingleString(5), flow.EpisodesNumberConfirmed);
+            Assert.Equal(OutputFormatHelper.GetPercentString(4u, 5u), flow.ResuscitationsAttempted);
+            Assert.Equal(OutputFormatHelper.GetPercentString(3u, 4u), flow.CardiacEtiology);
+            Assert.Equal(OutputFormatHelper.GetPercentString(2u, 3u), flow.WitnessedBystander);
+            Assert.Equal(OutputFormatHelper.GetPercentString(1u, 3u), flow.WitnessedEMS);
+            Assert.Equal(OutputFormatHelper.GetPercentString(1u, 2u), flow.InitialRhythm);
+            Assert.Equal(OutputFormatHelper.GetPercentString(1u, 1u), flow.BystanderCPR);
+            Assert.Equal(OutputFormatHelper.GetPercentString(1u, 1u), flow.ROSC);
+            Assert.Equal(OutputFormatHelper.GetPercentString(1u, 1u), flow.Admitted);
+            Assert.True(reportData.IncompleteCases.Single().ResuscitationAttemptedIsAvailable);
+            Assert.False(reportData.IncompleteCases.Single().CardiacEtiologyIsAvailable);
+        }
+
+        [Fact]
+        public void CprSummary_TakesTheMedianOfEachDevicesReports()
+        {
+            // Under Mono the measurement settings can't be read (their default comes from kernel32's
+            // GetLocaleInfo): the configuration is the standard one with metric units put in.
+            var configuration = ApplicationWideServices.Lookup<IConfigurationService>();
+            var units = Forwarding.Create<IMeasurementUnits>(null, new Dictionary<string, object> { { "get_Depth", DEPTH_UNITS.DEPTH_UNITS_CM } });
+            var settings = Forwarding.Create(configuration.Configuration.FeatureSpecificSettings, new Dictionary<string, object> { { "get_MeasurementUnits", units } });
+            var product = Forwarding.Create(configuration.Configuration, new Dictionary<string, object> { { "get_FeatureSpecificSettings", settings } });
+            ApplicationWideServices.Register(Forwarding.Create(configuration, new Dictionary<string, object> { { "get_Configuration", product } }));
+
+            var statistics = new[]
+            {
+                new ReportCPRStatisticsEntity("I-1", new DateTime(2020, 1, 1), DeviceModel.LP15, false, new Figures(300, 400, 100)),
+                new ReportCPRStatisticsEntity("I-2", new DateTime(2020, 1, 2), DeviceModel.LP15, true, new Figures(200, 400, 120)),
+                new ReportCPRStatisticsEntity("I-3", new DateTime(2020, 1, 3), DeviceModel.LP15, false, new Figures(100, 400, 110)),
+                new ReportCPRStatisticsEntity("I-4", null, DeviceModel.LP20, false, new Figures(360, 400, 0)),
+            };
+
+            var summary = new CPRSummaryReportData(statistics, null, null, "Organization", "Database", 10, 4, 0);
+
+            Assert.Equal(4, summary.ByReportsStatistics.Count());
+            Assert.Equal(75.0, summary.ByReportsStatistics.First().Statistics.CPRRatio);
+            var byDevice = summary.ByDeviceStatistics.ToArray();
+            Assert.Equal(new[] { DeviceModel.LP15, DeviceModel.LP20 }, byDevice.Select(d => d.DeviceModel).ToArray());
+            // LP15: CPR ratios 75, 50, 25 and compression rates 100, 120, 110.
+            Assert.Equal(50.0, byDevice[0].CPRRatio);
+            Assert.Equal(110.0, byDevice[0].CompressionRate);
+            // A rate of 0 is no figure, so the LP20 group has none.
+            Assert.Equal(90.0, byDevice[1].CPRRatio);
+            Assert.True(double.IsNaN(byDevice[1].CompressionRate));
+        }
+
+        [Fact]
+        public void DeviceReportData_IsReadFromTheReportEntityAndItsDeviceEpisode()
+        {
+            var caseEntity = new CaseEntity(new GenericEntityTreeManager(new ReportTestSession(), true));
+            caseEntity.Patient.Name.FirstName = "Anna";
+            caseEntity.Patient.Name.LastName = "Berg";
+            var record = caseEntity.DevicePatientRecords.CreateNew();
+            record.DeviceModel = DeviceModel.LP15;
+            record.DeviceSerialNumber = "SN-42";
+            record.DeviceId = "Unit 7";
+            var report = record.Reports.CreateNew(ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY);
+            var episode = new DeviceEpisodeClass();
+            episode.Device().SoftwareRevision = "3.2.1";
+            episode.Device().Configuration().ConfigString = "config";
+            episode.Report().ReportSweepSpeed = 2500;
+            episode.Report().ReportGain = 2000;
+            report.SetDeviceEpisode(episode, true);
+
+            var data = new DeviceReportData(LNPrintedReportType.LN_CODESUMMARY_REPORTS, report);
+
+            Assert.Equal("SN-42", data.DeviceSerialNumber);
+            Assert.Equal("Unit 7", data.DeviceId);
+            Assert.Equal(DeviceModel.LP15.ToLocalizedString(true), data.DeviceType);
+            Assert.Equal("3.2.1", data.SoftwareVersion);
+            Assert.Equal("config", data.DeviceConfiguration);
+            // The sweep speed the report was recorded with (hundredths of mm/s) stands when none is given.
+            Assert.Equal(SweepSpeed.SWEEP_25mmPerSec, data.ReportConfiguration.SweepSpeed);
+            Assert.StartsWith(SweepSpeed.SWEEP_25mmPerSec.ToLocalizedString(), data.Speed);
+            Assert.Equal("Organization", data.OrganizationName);
+            Assert.Same(report, data.ReportEntity);
+        }
+
+        /// <summary>
+        /// Answers the calls named in its table and hands the others to the object it wraps (none: the
+        /// default value).
+        /// </summary>
+        private sealed class Forwarding : RealProxy
+        {
+            private readonly object _target;
+            private readonly IDictionary<string, object> _answers;
+
+            private Forwarding(Type type, object target, IDictionary<string, object> answers) : base(type)
+            {
+                _target = target;
+                _answers = answers;
+            }
+
+            public static T Create<T>(T target, IDictionary<string, object> answers)
+            {
+                return (T)new Forwarding(typeof(T), target, answers).GetTransparentProxy();
+            }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                var method = (MethodInfo)call.MethodBase;
+                object value;
+                if (!_answers.TryGetValue(method.Name, out value))
+                {
+                    value = _target != null ? method.Invoke(_target, call.Args)
+                          : method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+                }
+                return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        /// <summary>
+        /// The figures the CPR analysis gives for one report.
+        /// </summary>
+        private sealed class Figures : ICprStatisticsInterval
+        {
+            public Figures(double cprSeconds, double validSeconds, double medianCompressionRate)
+            {
+                TotalTimeCprDuringValidSec = cprSeconds;
+                TotalTimeValidExSec = validSeconds;
+                TotalTimeValidSec = validSeconds;
+                MedianCompressionRatePerMin = medianCompressionRate;
+            }
+
+            public DateTime StartTime { get; set; }
+            public DateTime EndTime { get; set; }
+            public DateTime CprStarted { get; set; }
+            public DateTime CprStopped { get; set; }
+            public long StopEventRuntimeId { get; set; }
+            public string ReasonCPRStopped { get; set; }
+            public string ResponsibleForCPR { get; set; }
+            public string Comments { get; set; }
+            public double TotalTimeValidSec { get; set; }
+            public double TotalTimeValidExSec { get; set; }
+            public double TotalTimeCprDuringValidSec { get; set; }
+            public double TotalTimePromptedCprSec { get; set; }
+            public double TotalTimeCprDuringPromptedCprSec { get; set; }
+            public double TotalTimeCompressionsDuringValidSec { get; set; }
+            public double TotalTimeCompressionsDuringPromptedCprSec { get; set; }
+            public double MedianCompressionRatePerMin { get; set; }
+            public double AverageCompressionRatePerMin { get; set; }
+            public double MedianVentilationRatePerMin { get; set; }
+            public double AverageVentilationRatePerMin { get; set; }
+            public int TotalCompressionCount { get; set; }
+            public double CompressionLongestPause { get; set; }
+            public int CompressionPauseCount { get; set; }
+            public int ShockCount { get; set; }
+            public bool AnyROSC { get; set; }
+            public short CompressionDepthMedian { get; set; }
+            public int TrueCPRCompressionCount { get; set; }
+            public int InTargetDepthCompressionCount { get; set; }
+            public int FullRecoilCompressionCount { get; set; }
+            public int GoodCompressionCount { get; set; }
+            public short AverageChestHeightHMethod { get; set; }
+            public short AverageChestHeightXDimension { get; set; }
+            public double AverageChestHeightRatioHMethod { get; set; }
+            public double AverageChestHeightRatioXDimension { get; set; }
+        }
+
+        /// <summary>
+        /// The repository session the case of a device report lives in; field definitions are made on first use.
+        /// </summary>
+        private sealed class ReportTestSession : IRepositorySession, IConfigurationAccessor
+        {
+            private readonly Dictionary<DataEntryField, ICustomFieldDefinitionEntity> _custom = new Dictionary<DataEntryField, ICustomFieldDefinitionEntity>();
+
+            public ICaseDataAccessor CaseDataAccessor { get { return null; } }
+            public IConfigurationAccessor ConfigurationAccessor { get { return this; } }
+            public bool IsRepositoryWritable() { return true; }
+            public string UserFullName { get { return "Test User"; } }
+            public Dispatcher SessionDispatcher { get { return Dispatcher.CurrentDispatcher; } }
+            public CaseStorageType StorageType { get { return CaseStorageType.CaseStorageFile; } }
+
+            public IPredefinedFieldDefinitionEntity GetPredefinedFieldDefinition(DataEntryField fieldId)
+            {
+                return new PredefinedFieldDefinitionEntity(new GenericEntityTreeManager(this, true), fieldId, true, true, 100);
+            }
+
+            public ICustomFieldDefinitionEntity GetCustomFieldDefinition(DataEntryField fieldId)
+            {
+                ICustomFieldDefinitionEntity definition;
+                if (!_custom.TryGetValue(fieldId, out definition))
+                {
+                    _custom[fieldId] = definition = new CustomFieldDefinitionEntity(new GenericEntityTreeManager(this, true), fieldId);
+                }
+                return definition;
+            }
+
+            public IEventProviderList EventProviders { get { return null; } }
+            public ISelectionItemList GetSelectionItemList(SelectionItemCategory category) { return null; }
+            public ISettingsEntity Settings
+            {
+                get { return new SettingsEntity(new GenericEntityTreeManager(this, true)) { Organization = "Organization" }; }
+            }
+            public void SynchronizeProviders(SynchronizationOptions options) { }
+            public void SynchronizeFieldDefinitions(SynchronizationOptions options) { }
+            public void SynchronizeSelectionItemList(SelectionItemCategory category, SynchronizationOptions options) { }
+            public void SynchronizeSettings(SynchronizationOptions options) { }
+            public void SynchronizeAll(SynchronizationOptions options) { }
+        }
+    }
+}
