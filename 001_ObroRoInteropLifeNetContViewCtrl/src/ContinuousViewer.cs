@@ -362,6 +362,9 @@ namespace ObroRo.Interop.LifeNetContViewCtrl
 		LineDown,
 		PageUp,
 		PageDown,
+		// Appended for the case view (005): one page towards the start / the end.
+		TopOrLeft,
+		BottomOrRight,
 	}
 
 	[Guid("F9A9E744-5C1C-4A11-94C3-4FDCD3EDF4D2")]
@@ -388,6 +391,10 @@ namespace ObroRo.Interop.LifeNetContViewCtrl
 		PS_EventDetected,
 		PS_DragIsPossible,
 		PS_InDragMode,
+		// Appended for the case view (005), which tells off-waveform, region and channel hits apart.
+		PS_OffWaveform,
+		PS_OnRegion,
+		PS_OnChannelSeparator,
 	}
 
 	[Guid("FBA2000D-E9AE-45B8-BBE3-14E9E73601A3")]
@@ -406,8 +413,9 @@ namespace ObroRo.Interop.LifeNetContViewCtrl
 	public enum ViewMode
 	{
 		/// <summary>
-		/// No member has value 0, so default(ViewMode) is not a named mode.
+		/// Auto (0, the default) leaves the choice of mode to the control.
 		/// </summary>
+		Auto = 0,
 		Continuous = 1,
 		Summary = 2
 	}

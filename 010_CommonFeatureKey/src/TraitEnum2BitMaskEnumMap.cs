@@ -70,7 +70,10 @@ namespace Common.FeatureKey
 
 		public static BitMaskDef GetBitMaskDef(TraitType trait)
         {
-            return BitMaskDictionary[trait];
+            // A trait with no key bit gets an empty mask, so it reads as off.
+            BitMaskDef bitMaskDef;
+            BitMaskDictionary.TryGetValue(trait, out bitMaskDef);
+            return bitMaskDef;
         }
     }
 }

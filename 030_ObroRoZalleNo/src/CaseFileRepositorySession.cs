@@ -21,12 +21,9 @@ using ObroRo.CodeStatDataModel.Utils.Exceptions;
 using ObroRo.CodeStatDataModel.Utils.ReferenceManager;
 using ObroRo.CodeStatDataModel.Utils.ReferenceManager.Accessors;
 using ObroRo.CodeStatDataModel.Utils.ReferenceManager.COMAdapters;
-using ObroRo.CodeStatDataModel.Utils.ReferenceManager.InMemoryValueProviders;
-using ObroRo.CodeStatDataModel.Utils.ReferenceManager.InMemoryValueProviders.Abstract;
 using ObroRo.ZalleNo.CaseAccess;
 using ObroRo.ZalleNo.CaseAccess.CPR;
 using ObroRo.ZalleNo.CaseAccess.Events;
-using ObroRo.ZalleNo.CaseAccess.MOMA;
 using ObroRo.ZalleNo.Exceptions;
 using ObroRo.ZalleNo.Helpers.Extensions;
 using ObroRo.ZalleNo.Resources;
@@ -44,7 +41,7 @@ namespace ObroRo.ZalleNo
     /// Every loader checks that the entity passed in belongs to that case, and builds fresh
     /// entities from the accessor currently in _caseAccessor.
     /// </summary>
-    internal class CaseFileRepositorySession : ICaseFileRepositorySession
+    internal class CaseFileRepositorySession : ICaseFileRepositorySession, ICaseDataAccessor, IConfigurationAccessor
     {
         private readonly Dispatcher _sessionDispatcher;
 
@@ -78,7 +75,7 @@ namespace ObroRo.ZalleNo
                              {
                                  Notes = _caseAccessor.Case.Notes,
                                  Site = _caseAccessor.Case.Site,
-                                 Status = _caseAccessor.Case.IsReviewed ? CaseStatus.Reviewed : CaseStatus.Created,
+                                 Status = _caseAccessor.Case.IsReviewed ? CaseStatus.Completed : CaseStatus.New,
                                  NeedsAssistance = false,
                                  IsFromLNRS = isLnrsApplication
                              };
@@ -142,7 +139,7 @@ namespace ObroRo.ZalleNo
             _selectionItems.Add(SelectionItemCategory.IncidentGeographicCode, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.IncidentGeographicCode), () => ClearSelectionItem(SelectionItemCategory.IncidentGeographicCode)));
             _selectionItems.Add(SelectionItemCategory.LocationInsideFacility, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.LocationInsideFacility), LoadLocationsInsideFacility));
             _selectionItems.Add(SelectionItemCategory.City, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.City), () => ClearSelectionItem(SelectionItemCategory.City)));
-            _selectionItems.Add(SelectionItemCategory.StateOrProvice, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.StateOrProvice), () => ClearSelectionItem(SelectionItemCategory.StateOrProvice)));
+            _selectionItems.Add(SelectionItemCategory.StateOrProvince, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.StateOrProvince), () => ClearSelectionItem(SelectionItemCategory.StateOrProvince)));
             _selectionItems.Add(SelectionItemCategory.PostalCode, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.PostalCode), () => ClearSelectionItem(SelectionItemCategory.PostalCode)));
             _selectionItems.Add(SelectionItemCategory.CountyOrRegion, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.CountyOrRegion), () => ClearSelectionItem(SelectionItemCategory.CountyOrRegion)));
             _selectionItems.Add(SelectionItemCategory.Country, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.Country), () => ClearSelectionItem(SelectionItemCategory.Country)));
@@ -152,8 +149,7 @@ namespace ObroRo.ZalleNo
             _selectionItems.Add(SelectionItemCategory.InitialRhythm, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.InitialRhythm), LoadInitialRhythms));
             _selectionItems.Add(SelectionItemCategory.ArrestWitnessedBy, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.ArrestWitnessedBy), LoadArrestWitnessTypes));
             _selectionItems.Add(SelectionItemCategory.Destination, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.Destination), () => ClearSelectionItem(SelectionItemCategory.Destination)));
-            _selectionItems.Add(SelectionItemCategory.ResponseVehicle, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.ResponseVehicle), () => ClearSelectionItem(SelectionItemCategory.ResponseVehicle)));
-            _selectionItems.Add(SelectionItemCategory.TransportVehicle, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.TransportVehicle), () => ClearSelectionItem(SelectionItemCategory.TransportVehicle)));
+            _selectionItems.Add(SelectionItemCategory.Vehicle, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.Vehicle), () => ClearSelectionItem(SelectionItemCategory.Vehicle)));
             _selectionItems.Add(SelectionItemCategory.Site, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.Site), () => ClearSelectionItem(SelectionItemCategory.Site)));
             _selectionItems.Add(SelectionItemCategory.Organization, new KeyValuePair<ISelectionItemList, Action>(new SelectionItemList(new GenericEntityTreeManager(this, !_isReadOnly), SelectionItemCategory.Organization), () => ClearSelectionItem(SelectionItemCategory.Organization)));
         }
@@ -273,7 +269,7 @@ namespace ObroRo.ZalleNo
                 throw new CaseFileIsReadOnlyException(string.Format(CultureInfo.InvariantCulture, NonLocalizableStrings.RepositoryIsReadOnly));
 
             // Only a Created case moves to Updated. Reviewed and Updated cases keep their status.
-            if (setStatusToUpdatedIfNew && @case.Status == CaseStatus.Created)
+            if (setStatusToUpdatedIfNew && @case.Status == CaseStatus.New)
                 @case.Status = CaseStatus.Updated;
 
             try
@@ -492,7 +488,7 @@ namespace ObroRo.ZalleNo
             // one list item with that id is used. Single throws when no item has the id, for
             // example when the id is not allowed for the current StorageType, or when more than
             // one item has it.
-            if (id == NonRemovableSelectionItemId.Empty)
+            if (id == NonRemovableSelectionItemId.None)
                 return text;
 
             // Calling GetSelectionItemList here may trigger loading of every selection list.
@@ -739,7 +735,7 @@ namespace ObroRo.ZalleNo
                 // ArgumentOutOfRangeException.
                 switch (newValue.Template.DataType)
                 {
-                    case EventValueDataType.Integer:
+                    case EventValueDataType.Int32:
                         newValue.ValueInt32Raw = xValue.IntValue;
                         break;
                     case EventValueDataType.Boolean:
@@ -979,7 +975,7 @@ namespace ObroRo.ZalleNo
                 // linked to an event. The link is the first case event whose primary report key
                 // equals this report's key. If none matches, a trace is logged and PrimaryEventId
                 // stays unset.
-                if (xReport.DeviceEventId > Constants.EmptyPersistentEntityId || xReport.DeviceEventId == -5)
+                if (xReport.DeviceEventId > CodeStatDataModel.Constants.EmptyPersistentEntityId || xReport.DeviceEventId == -5)
                 {
                     // The lambda runs at once inside FirstOrDefault, so it reads this iteration's
                     // report.
@@ -1121,7 +1117,7 @@ namespace ObroRo.ZalleNo
         {
             // OnlyCheckVersion returns without reloading. Any other options rebuild both
             // definition maps.
-            if ((options & SynchronizationOptions.OnlyCheckVersion) != 0)
+            if ((options & SynchronizationOptions.DoNotReload) != 0)
                 return;
 
             LoadCustomFieldDefinitions();
@@ -1143,7 +1139,7 @@ namespace ObroRo.ZalleNo
 
                 CustomFieldDefinitionEntity fieldEntity = new CustomFieldDefinitionEntity(new GenericEntityTreeManager(this, !_isReadOnly), dataEntryField, true, string.Empty)
                                                           {
-                                                              DataType = CustomFieldDataType.String,
+                                                              DataType = CustomFieldDataType.Text,
                                                           };
 
                 fieldEntity.MarkAsSaved();
@@ -1232,7 +1228,7 @@ namespace ObroRo.ZalleNo
         {
             switch (dataEntryField)
             {
-                case DataEntryField.PatientRace:
+                case DataEntryField.Race:
                     return LocalizableStrings.DataEntryField_Race;
                 case DataEntryField.IncidentType:
                     return LocalizableStrings.DataEntryField_IncidentType;
@@ -1240,33 +1236,33 @@ namespace ObroRo.ZalleNo
                     return LocalizableStrings.DataEntryField_IncidentLocationType;
                 case DataEntryField.IncidentGeographicCode:
                     return StorageType == CaseStorageType.EMS ? LocalizableStrings.DataEntryField_IncidentGeographicCode_EMS : LocalizableStrings.DataEntryField_IncidentGeographicCode_Hospital;
-                case DataEntryField.IncidentLocationFacilityType:
+                case DataEntryField.LocationInsideFacility:
                     return LocalizableStrings.DataEntryField_LocationInsideFacility;
-                case DataEntryField.IncidentAddressCity:
+                case DataEntryField.City:
                     return LocalizableStrings.DataEntryField_City;
-                case DataEntryField.IncidentAddressState:
+                case DataEntryField.StateOrProvince:
                     return LocalizableStrings.DataEntryField_StateOrProvince;
-                case DataEntryField.IncidentAddressPostalCode:
+                case DataEntryField.PostalCode:
                     return StorageType == CaseStorageType.EMS ? LocalizableStrings.DataEntryField_PostalCode_EMS : LocalizableStrings.DataEntryField_PostalCode_Hospital;
-                case DataEntryField.IncidentAddressCountry:
+                case DataEntryField.Country:
                     return LocalizableStrings.DataEntryField_Country;
-                case DataEntryField.IncidentAddressCounty:
+                case DataEntryField.CountyOrRegion:
                     return LocalizableStrings.DataEntryField_CountyOrRegion;
-                case DataEntryField.ResponseResponderType:
+                case DataEntryField.ResponderType:
                     return LocalizableStrings.DataEntryField_ResponderType;
-                case DataEntryField.ResponseResponderStatus:
+                case DataEntryField.StatusAtDispatch:
                     return LocalizableStrings.DataEntryField_StatusAtDispatch;
-                case DataEntryField.CardiacTypeOfIntervention:
+                case DataEntryField.TypeOfIntervention:
                     return LocalizableStrings.DataEntryField_TypeOfIntervention;
-                case DataEntryField.CardiacInitialRhythm:
+                case DataEntryField.InitialRhythm:
                     return LocalizableStrings.DataEntryField_InitialRhythm;
-                case DataEntryField.CardiacArrestWitnessedBy:
+                case DataEntryField.ArrestWitnessedBy:
                     return LocalizableStrings.DataEntryField_ArrestWitnessedBy;
-                case DataEntryField.OutcomeDestination:
+                case DataEntryField.Destination:
                     return LocalizableStrings.DataEntryField_Destination;
-                case DataEntryField.ResponseResponderVehicle:
+                case DataEntryField.ResponseVehicle:
                     return StorageType == CaseStorageType.EMS ? LocalizableStrings.DataEntryField_ResponseVehicle_EMS : LocalizableStrings.DataEntryField_ResponseVehicle_Hospital;
-                case DataEntryField.ResponseResponderTransportVehicle:
+                case DataEntryField.TransportVehicle:
                     return LocalizableStrings.DataEntryField_TransportVehicle;
                 default:
                     return String.Empty;
@@ -1280,10 +1276,10 @@ namespace ObroRo.ZalleNo
         /// </summary>
         public void SynchronizeProviders(SynchronizationOptions options)
         {
-            if ((options & SynchronizationOptions.DiscardChanges) == 0)
+            if ((options & SynchronizationOptions.RejectChanges) == 0)
                 SaveProviders();
 
-            if ((options & SynchronizationOptions.OnlyCheckVersion) != 0)
+            if ((options & SynchronizationOptions.DoNotReload) != 0)
                 return;
 
             _eventProviders = new EventProviderList(new GenericEntityTreeManager(this, !_isReadOnly));
@@ -1312,7 +1308,7 @@ namespace ObroRo.ZalleNo
         /// </summary>
         public void SynchronizeSelectionItemList(SelectionItemCategory category, SynchronizationOptions options)
         {
-            if ((options & SynchronizationOptions.OnlyCheckVersion) != 0)
+            if ((options & SynchronizationOptions.DoNotReload) != 0)
                 return;
 
             _selectionItems[category].Value();
@@ -1320,7 +1316,7 @@ namespace ObroRo.ZalleNo
 
         public void SynchronizeSettings(SynchronizationOptions options)
         {
-            if ((options & SynchronizationOptions.OnlyCheckVersion) != 0)
+            if ((options & SynchronizationOptions.DoNotReload) != 0)
                 return;
 
             // Settings come from the application-wide configuration, not from the case file.
@@ -1345,7 +1341,7 @@ namespace ObroRo.ZalleNo
             // Status has no entry in _selectionItems, so it is skipped here. Every other category
             // of the enum must be registered in InitSelectionItems, or the indexer throws
             // KeyNotFoundException.
-            foreach (SelectionItemCategory category in Enum.GetValues(typeof(SelectionItemCategory)).Cast<SelectionItemCategory>().Where(x => x != SelectionItemCategory.Status))
+            foreach (SelectionItemCategory category in Enum.GetValues(typeof(SelectionItemCategory)).Cast<SelectionItemCategory>().Where(x => x != SelectionItemCategory.None))
                 SynchronizeSelectionItemList(category, options);
         }
 
@@ -1357,7 +1353,7 @@ namespace ObroRo.ZalleNo
             get
             {
                 if (_eventProviders == null)
-                    SynchronizeProviders(SynchronizationOptions.ForceSynchronize);
+                    SynchronizeProviders(SynchronizationOptions.Default);
 
                 return _eventProviders;
             }
@@ -1419,7 +1415,7 @@ namespace ObroRo.ZalleNo
             // An empty map counts as not loaded. Synchronizing loads both custom and predefined
             // definitions.
             if (_predefinedFieldDefinitions.Count == 0)
-                SynchronizeFieldDefinitions(SynchronizationOptions.ForceSynchronize);
+                SynchronizeFieldDefinitions(SynchronizationOptions.Default);
 
             return _predefinedFieldDefinitions[fieldId];
         }
@@ -1432,7 +1428,7 @@ namespace ObroRo.ZalleNo
             // An empty map counts as not loaded. Synchronizing loads both custom and predefined
             // definitions.
             if (_customFieldDefinitions.Count == 0)
-                SynchronizeFieldDefinitions(SynchronizationOptions.ForceSynchronize);
+                SynchronizeFieldDefinitions(SynchronizationOptions.Default);
 
             return _customFieldDefinitions[fieldId];
         }
@@ -1457,7 +1453,7 @@ namespace ObroRo.ZalleNo
             get
             {
                 if (_settings == null)
-                    SynchronizeSettings(SynchronizationOptions.ForceSynchronize);
+                    SynchronizeSettings(SynchronizationOptions.Default);
 
                 return _settings;
             }
@@ -1489,13 +1485,13 @@ namespace ObroRo.ZalleNo
             ISelectionItemList items = _selectionItems[SelectionItemCategory.Race].Key;
             items.Erase(x => true);
 
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.AmericanIndian);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.Asian);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.Caucasian);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.AfricanAmerican);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.PacificIslander);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.Middleeastern);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.Unknown);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.RaceAmericanOrAlaskanNative);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.RaceAsian);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.RaceCaucasian);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.RaceAfricanAmerican);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.RaceHispanic);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.RaceOther);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.RaceUnspecified);
 
             // A race from the file that matches no built-in text is added as an extra item, so the
             // patient's stored value stays selectable. The ByText check prevents a duplicate.
@@ -1549,7 +1545,7 @@ namespace ObroRo.ZalleNo
             ISelectionItemList items = _selectionItems[SelectionItemCategory.TypeOfIntervention].Key;
             items.Erase(x => true);
 
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.UnknownIntervention);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.TypeOfInterventionNoIntervention);
 
             if (!string.IsNullOrEmpty(_caseAccessor.Case.Cardiac.TypeOfIntervention))
             {
@@ -1565,15 +1561,15 @@ namespace ObroRo.ZalleNo
             ISelectionItemList items = _selectionItems[SelectionItemCategory.LocationInsideFacility].Key;
             items.Erase(x => true);
 
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.FieldEmergency);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.Hospital);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.HospitalER);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.InHospital);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.NursingHome);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.Office);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.Street);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.UnknownLocation);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.PublicEstablishment);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.LocationInsideFacilityCoronaryCareUnit);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.LocationInsideFacilityDiagnosticOrTreatmentUnit);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.LocationInsideFacilityEmergencyDepartment);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.LocationInsideFacilityGeneralCareFloor);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.LocationInsideFacilityIntensiveCareUnit);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.LocationInsideFacilityOperatingSuite);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.LocationInsideFacilityOtherInHospitalArea);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.LocationInsideFacilityOutpatientEvaluationUnit);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.LocationInsideFacilityPostanestheticRecoveryArea);
 
             items.MarkAsSaved();
         }
@@ -1583,14 +1579,14 @@ namespace ObroRo.ZalleNo
             ISelectionItemList items = _selectionItems[SelectionItemCategory.InitialRhythm].Key;
             items.Erase(x => true);
 
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.Asystole);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.VentricularFibrillation);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.PEA);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.UnknownRhythm);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.InitialRhythmAsystole);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.InitialRhythmVentricularFibrillation);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.InitialRhythmVentricularTachycardia);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.InitialRhythmOther);
 
             // Free text is added only when no built-in rhythm is stored and the text does not
             // match an existing item.
-            if (_caseAccessor.Case.Cardiac.PredefinedInitialRhythm == NonRemovableSelectionItemId.Empty && !string.IsNullOrEmpty(_caseAccessor.Case.Cardiac.OtherInitialRhythm))
+            if (_caseAccessor.Case.Cardiac.PredefinedInitialRhythm == NonRemovableSelectionItemId.None && !string.IsNullOrEmpty(_caseAccessor.Case.Cardiac.OtherInitialRhythm))
             {
                 if (items.ByText(_caseAccessor.Case.Cardiac.OtherInitialRhythm) == null)
                     items.CreateNew(_caseAccessor.Case.Cardiac.OtherInitialRhythm);
@@ -1604,13 +1600,13 @@ namespace ObroRo.ZalleNo
             ISelectionItemList items = _selectionItems[SelectionItemCategory.ArrestWitnessedBy].Key;
             items.Erase(x => true);
 
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.Bystanders);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.NotWitnessed);
-            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.EMSPersonnel);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.ArrestWitnessedByBystander);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.ArrestWitnessedByNone);
+            AddNonRemovableSelectionItem(items, NonRemovableSelectionItemId.ArrestWitnessedByEMSPersonnel);
 
             // Free text is added only when no built-in witness type is stored and the text does
             // not match an existing item.
-            if (_caseAccessor.Case.Cardiac.PredefinedArrestWitnessedBy == NonRemovableSelectionItemId.Empty && !string.IsNullOrEmpty(_caseAccessor.Case.Cardiac.OtherArrestWitnessedBy))
+            if (_caseAccessor.Case.Cardiac.PredefinedArrestWitnessedBy == NonRemovableSelectionItemId.None && !string.IsNullOrEmpty(_caseAccessor.Case.Cardiac.OtherArrestWitnessedBy))
             {
                 if (items.ByText(_caseAccessor.Case.Cardiac.OtherArrestWitnessedBy) == null)
                     items.CreateNew(_caseAccessor.Case.Cardiac.OtherArrestWitnessedBy);

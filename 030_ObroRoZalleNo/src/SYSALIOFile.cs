@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.IO;
 using System.Runtime.InteropServices;
-using Common.Validation;
 using ObroRo.ZalleNo.Exceptions;
 using ObroRo.ZalleNo.Resources;
 using ObroRo.CSS.ToolBox.ServiceLocator;
@@ -119,7 +118,11 @@ namespace ObroRo.ZalleNo
 				// released.
 				_caseFile.Clear();
 
-				Marshal.FinalReleaseComObject(_caseFile);
+				// A managed stand-in for the case file class has no runtime wrapper to release.
+				if (Marshal.IsComObject(_caseFile))
+				{
+					Marshal.FinalReleaseComObject(_caseFile);
+				}
 
 				// Marked disposed before the delete, so a failing delete does not repeat the
 				// release on a later Dispose.

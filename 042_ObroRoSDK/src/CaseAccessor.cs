@@ -5,7 +5,6 @@ using System.Windows.Threading;
 using ObroRo.SDK.CaseModel;
 
 using ObroRo.CSS.ToolBox.DebugUtils;
-using ObroRo.Common.FeatureKey.SerializableSettings;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.ZalleNo;

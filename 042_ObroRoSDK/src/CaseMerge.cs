@@ -85,8 +85,8 @@ namespace ObroRo.SDK
                                 foreach (var unresolvedField in mergeContext.GetFields().Where(f => !f.IsResolved))
                                 {
                                     unresolvedField.Resolution = resolveOption == MergeConflictResolutionPolicy.FirstCaseWins
-                                                                     ? Resolution.FirstCaseWins
-                                                                     : Resolution.SecondCaseWins;
+                                                                     ? Resolution.TakeFromFirstCase
+                                                                     : Resolution.TakeFromSecondCase;
                                 }
 
                                 break;

@@ -10,7 +10,6 @@ using ObroRo.CSS.UI.Administration.ViewModels;
 using ObroRo.CSS.UI.Administration.Views;
 using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.Common.Presentation.UISettings;
-using ObroRo.CSS.ToolBox.Logging;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.Interop.CaseAndDeviceFile;
@@ -19,7 +18,6 @@ using ObroRo.SDK.CaseModel;
 using ObroRo.SDK.Exceptions;
 using ObroRo.SDK.UI;
 using ObroRo.SDK.Utils;
-using ObroRo.Process.ImportProcess;
 using Common.FeatureKey.Abstract;
 
 namespace ObroRo.SDK
@@ -27,7 +25,7 @@ namespace ObroRo.SDK
     /// <summary>
     /// Shows a case from a sysalio file or a case object in the case viewer window.
     /// </summary>
-    [Feature(TraitTypeEnum.TraitTypes1280)]
+    [Feature(TraitTypeEnum.AddOnLifenetCaseViewApp)]
     [Guid("1A931EEE-6628-4055-BE2B-D6FE8543E85F")]
     [ClassInterface(ClassInterfaceType.None)]
     [ComDefaultInterface(typeof(ICaseViewer))]

@@ -28,7 +28,7 @@ namespace ObroRo.SDK
                 throw new SdkNotInitializedException(LocalizableStrings.SdkNotInitializedError);
 
             var featureAttributes = GetType().GetCustomAttributes(typeof(FeatureAttribute), true).OfType<FeatureAttribute>().ToArray();
-            var featureKeyInfo = ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo;
+            var featureKeyInfo = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo;
             // !IsEnabled ^ ShouldBeDisabled negates the rule in IsSdkTypeAllowed, so this throws
             // when any attribute fails. A feature that is off and not marked ShouldBeDisabled
             // gives true ^ false = true.

@@ -1,10 +1,11 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Threading;
-using ObroRo.CSS.ToolBox.Helpers;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.Interop.LifeNetDownloadWizard;
+using ObroRo.SDK.Exceptions;
+using ObroRo.SDK.Resources;
 using ObroRo.SDK.Types;
 using ObroRo.SDK.UI;
 
@@ -35,6 +36,33 @@ namespace ObroRo.SDK
             // before it is read.
             Thread.MemoryBarrier();
             return sdkActionResult;
+        }
+
+        /// <summary>
+        /// Runs the native wizard on the launcher's STA thread. The wizard takes its choices from the
+        /// download wizard and device communication settings that IDownloadWizardConfiguration edits,
+        /// writes each converted record to downloadFolder and reports it through CaseDownloaded. Errors
+        /// reported by the wizard are thrown as a DownloadWizardException.
+        /// </summary>
+        private void ShowWizardInternal(string downloadFolder, out SdkActionResult sdkActionResult)
+        {
+            var featureSpecificSettings = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings;
+            var wizard = new LNDownloadWizardClass();
+            ILNDownloadWizardEvents_DeviceRecordConvertedEventHandler deviceRecordConverted = OnDeviceRecordConverted;
+            wizard.DeviceRecordConverted += deviceRecordConverted;
+            try
+            {
+                var result = wizard.ShowWizard(downloadFolder, featureSpecificSettings.DownloadWizardSettings, featureSpecificSettings.DeviceCommunicationSettings);
+                if (!string.IsNullOrEmpty(wizard.Errors))
+                {
+                    throw new DownloadWizardException(string.Format(LocalizableStrings.ErrorDownloadWizardThrowsException, wizard.Errors));
+                }
+                sdkActionResult = (SdkActionResult)result;
+            }
+            finally
+            {
+                wizard.DeviceRecordConverted -= deviceRecordConverted;
+            }
         }
 
         public event EventHandler<CaseDownloadedEventArgs> CaseDownloaded;

@@ -9,6 +9,7 @@ using ObroRo.SDK.Utils;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
+using IReport = ObroRo.SDK.CaseModel.IReport;
 namespace ObroRo.SDK
 {
     /// <summary>

@@ -95,7 +95,7 @@ namespace ObroRo.SDK
                 // Cleanup and logging use the SDK services, so they run before DefaultServices
                 // replaces them. Logging also runs before the name and version are cleared, so the
                 // message includes them.
-                ServiceLocator.ApplicationWideServices.Lookup<ITempFileService>().CleanupStorage(true);
+                ApplicationWideServices.Lookup<ITempFileService>().CleanupStorage(true);
 
                 LogSdkUninitialized();
 
@@ -123,12 +123,12 @@ namespace ObroRo.SDK
 
         private static void LogIsInitializedChanged(string template)
         {
-            var applicationNameService = ServiceLocator.ApplicationWideServices.Lookup<IApplicationNameService>();
-            string appVersion = ServiceLocator.ApplicationWideServices.Lookup<IProductInfoService>().ProductVersion.ToString();
+            var applicationNameService = ApplicationWideServices.Lookup<IApplicationNameService>();
+            string appVersion = ApplicationWideServices.Lookup<IProductInfoService>().ProductVersion.ToString();
             // Template placeholders: {0} is the caller's application name, {1} its version, {2}
             // the host application name and {3} the product version.
             var message = string.Format(template, _applicationName, _applicationVersion, applicationNameService.ApplicationName, appVersion);
-            ServiceLocator.ApplicationWideServices.Lookup<IEventLoggingService>().EventLogger.LogMessage(AppEventLoggerTypes.ET_DIAGNOSTIC, LogCategory.Sdk, message);
+            ApplicationWideServices.Lookup<IEventLoggingService>().EventLogger.LogMessage(AppEventLoggerTypes.ET_DIAGNOSTIC, LogCategory.Sdk, message);
         }
 
         #endregion

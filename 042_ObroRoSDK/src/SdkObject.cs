@@ -11,9 +11,9 @@ namespace ObroRo.SDK
     /// <summary>
     /// Represents the base non-disposable type for all SDK types.
     /// </summary>
-    [Feature(Common.FeatureKey.Abstract.TraitTypeEnum.ConnectionStrategies, ShouldBeDisabled = true)]
-    [Feature(Common.FeatureKey.Abstract.TraitTypeEnum.NonPersistentConnectionStrategies)]
-    [Feature(Common.FeatureKey.Abstract.TraitTypeEnum.PersistentConnectionStrategies)]
+    [Feature(global::Common.FeatureKey.Abstract.TraitTypeEnum.SpecialIsKeyExpired, ShouldBeDisabled = true)]
+    [Feature(global::Common.FeatureKey.Abstract.TraitTypeEnum.SpecialIsKeyValid)]
+    [Feature(global::Common.FeatureKey.Abstract.TraitTypeEnum.Sdk)]
     public abstract class SdkObject
     {
         /// <summary>
@@ -61,7 +61,7 @@ namespace ObroRo.SDK
                 return false;
 
             var featureAttributes = type.GetCustomAttributes(typeof(FeatureAttribute), true).OfType<FeatureAttribute>().ToArray();
-            var featureKeyInfo = ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo;
+            var featureKeyInfo = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo;
             // Every attribute must hold. An enabled feature passes unless ShouldBeDisabled is set,
             // and a disabled feature passes only when it is set. A type with no attributes is
             // allowed.

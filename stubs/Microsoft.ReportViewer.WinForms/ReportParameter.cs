@@ -12,7 +12,7 @@ namespace Microsoft.Reporting.WinForms
             Values = new StringCollection { value };
         }
 
-        public string Name { get; set; }
+        public string Name { get; private set; }
 
         public StringCollection Values { get; private set; }
     }

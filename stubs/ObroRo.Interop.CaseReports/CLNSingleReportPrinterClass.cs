@@ -1,7 +1,8 @@
 // Stand-in for ObroRo.Interop.CaseReports (interop of the suite's native case report printer, not available here):
 // the creatable printer of one device report's waveform print-out. The native viewers that draw the print-out can't
 // be had: the settings are taken and no print-out page is laid out (BeginPrinting gives 0 pages), so a device report
-// prints its header and footer only.
+// prints its header and footer only, and its page size is 0 by 0.
+using System;
 using ObroRo.CodeStatDataModel.BusinessLogic.RegionAllocation;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.Interop.LifenetInterfaceDefs;
@@ -9,7 +10,7 @@ using ObroRo.Interop.LifeNetViewerConfig;
 
 namespace ObroRo.Interop.CaseReports
 {
-    public class CLNSingleReportPrinterClass : IViewerPrintOut
+    public class CLNSingleReportPrinterClass : IViewerPrintOut, ILNSingleReportPrinter
     {
         public void AttachReportEntity(LNPrintedReportType reportType, IReportEntity reportEntity)
         {
@@ -49,6 +50,30 @@ namespace ObroRo.Interop.CaseReports
 
         public void SetScaleInfos(IScaleInfos scaleInfos)
         {
+        }
+
+        public void SetGridsPerPage(int gridsPerPage)
+        {
+        }
+
+        public void SetDateTimeRange(DateTime startTime, DateTime endTime)
+        {
+        }
+
+        public void SetPrintHeader(bool printHeader)
+        {
+        }
+
+        /// <summary>Width of the laid-out page, in hundredths of a millimetre (no page is laid out here).</summary>
+        public int PageWidth
+        {
+            get { return 0; }
+        }
+
+        /// <summary>Height of the laid-out page, in hundredths of a millimetre (no page is laid out here).</summary>
+        public int PageHeight
+        {
+            get { return 0; }
         }
 
         public void SetSourceTrueCPRViewer(object trueCPRViewer)

@@ -45,7 +45,7 @@ namespace ObroRo.Tests
         /// One compression a peak: the depth rises over three samples to the peak and falls back to 0 four samples
         /// later, where the device flags the compression's end (with a good recoil).
         /// </summary>
-        private static IDeviceEpisode NewTrueCprEpisode(int[] peaks, short[] depths, int sampleCount)
+        internal static IDeviceEpisode NewTrueCprEpisode(int[] peaks, short[] depths, int sampleCount)
         {
             var depth = new short[sampleCount];
             var statuses = Enumerable.Repeat((short)CompressionLogStatuses.DataPresent, sampleCount).ToArray();

@@ -16,7 +16,8 @@ namespace ObroRo.Common.Presentation.Behaviors
         /// </summary>
         Unspecified,
         Integer,
-        Decimal
+        Decimal,
+        PositiveRealNumber
     }
 
     /// <summary>
@@ -29,6 +30,7 @@ namespace ObroRo.Common.Presentation.Behaviors
         /// Setting this property on a TextBox restricts what values can be input in the text box:
         /// * MaskType.Integer - only integer values are accepted.
         /// * MaskType.Decimal - only decimal values are accepted.
+        /// * MaskType.PositiveRealNumber - only decimal values that are not negative are accepted.
         /// </summary>
         public static readonly DependencyProperty MaskProperty = DependencyProperty.RegisterAttached("Mask",
             typeof(MaskType), typeof(TextBoxMaskBehavior), new UIPropertyMetadata(MaskType.Unspecified, MaskChanged));
@@ -140,11 +142,12 @@ namespace ObroRo.Common.Presentation.Behaviors
                     throw new ArgumentException("MaskProperty");
 
                 case MaskType.Decimal:
+                case MaskType.PositiveRealNumber:
                     {
                         double result;
                         // Parsing and formatting both use the current culture, so the accepted
                         // decimal separator follows it.
-                        if (double.TryParse(textToValidate, out result))
+                        if (double.TryParse(textToValidate, out result) && (mask != MaskType.PositiveRealNumber || result >= 0))
                         {
                             // need special handling if input decimal with selection since pending input events
                             // aren't received on every keystroke if there is a selection

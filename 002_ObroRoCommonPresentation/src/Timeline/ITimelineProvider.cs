@@ -16,7 +16,12 @@ namespace ObroRo.Common.Presentation.Timeline
         /// <summary>
         /// Both marker kinds sit at MarkerPosition. Only the kind of line differs.
         /// </summary>
-        PausePosition
+        PausePosition,
+        /// <summary>
+        /// A marker the provider places itself (the TrueCPR view of 005); the navigation timeline
+        /// shows it at the start.
+        /// </summary>
+        Custom
     }	
 	#region Timeline intefaces
 

@@ -35,7 +35,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             DisplayName = String.Format(LocalizableStrings.AdministrationCaption, ApplicationWideServices.Lookup<IApplicationNameService>().ApplicationName);
             _productConfiguration = ApplicationWideServices.Lookup<IConfigurationService>().Configuration;
             // Database-backed pages are read-only unless a session exists and it has write access.
-            bool allowDbChanges = dbRepositorySession != null && dbRepositorySession.IsAuthorized(DatabaseAccessLevel.Write);
+            bool allowDbChanges = dbRepositorySession != null && dbRepositorySession.IsAuthorized(DatabaseAccessLevel.ReadWrite);
             // The General page is built first and pre-selected, so the dialog opens on it.
             _pages = new ObservableCollection<PageViewModel>
                      {

@@ -5,6 +5,7 @@ using ObroRo.CSS.UI.Administration.Resources;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataAccess.Abstract;
+using ObroRo.CodeStatDataModel;
 
 namespace ObroRo.CSS.UI.Administration.ViewModels
 {
@@ -21,12 +22,12 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             // GetCustomFieldDefinition; each option gets the enum member's name as its key.
             List<OptionViewModel<IFieldDefinitionEntity>> records = new List<OptionViewModel<IFieldDefinitionEntity>>
             {
-                new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.ArrestWitnessedByFieldCaption, DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.ArrestWitnessedByField), DataEntryField.ArrestWitnessedByField.ToString()),
+                new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.ArrestWitnessedByFieldCaption, DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.ArrestWitnessedBy), DataEntryField.ArrestWitnessedBy.ToString()),
                 new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.CustomCardiacField1Caption, DbRepositorySession.ConfigurationAccessor.GetCustomFieldDefinition(DataEntryField.CustomCardiacField1), DataEntryField.CustomCardiacField1.ToString()),
                 new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.CustomCardiacField2Caption, DbRepositorySession.ConfigurationAccessor.GetCustomFieldDefinition(DataEntryField.CustomCardiacField2), DataEntryField.CustomCardiacField2.ToString()),
                 new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.CustomCardiacField3Caption, DbRepositorySession.ConfigurationAccessor.GetCustomFieldDefinition(DataEntryField.CustomCardiacField3), DataEntryField.CustomCardiacField3.ToString()),
-                new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.InitialRhythmFieldCaption, DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.InitialRhythmField), DataEntryField.InitialRhythmField.ToString()),
-                new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.InterventionFieldCaption, DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.InterventionField), DataEntryField.InterventionField.ToString())
+                new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.InitialRhythmFieldCaption, DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.InitialRhythm), DataEntryField.InitialRhythm.ToString()),
+                new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.InterventionFieldCaption, DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.TypeOfIntervention), DataEntryField.TypeOfIntervention.ToString())
             };
 
             InitDataEntryFieldsRecords(records);
@@ -49,8 +50,8 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             // Once the field settings are saved, the selection lists behind the three predefined
             // fields are written with ApplyChanges.
             DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ArrestWitnessedBy, SynchronizationOptions.Default);
-            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.InitialRhythms, SynchronizationOptions.Default);
-            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Interventions, SynchronizationOptions.Default);
+            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.InitialRhythm, SynchronizationOptions.Default);
+            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.TypeOfIntervention, SynchronizationOptions.Default);
         }
 
         /// <inheritdoc/>
@@ -59,8 +60,8 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             // Discarding reloads the same three lists that SaveChanges applies, so unsaved list
             // edits are dropped.
             DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ArrestWitnessedBy, SynchronizationOptions.RejectChanges);
-            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.InitialRhythms, SynchronizationOptions.RejectChanges);
-            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Interventions, SynchronizationOptions.RejectChanges);
+            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.InitialRhythm, SynchronizationOptions.RejectChanges);
+            DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.TypeOfIntervention, SynchronizationOptions.RejectChanges);
         }
     }
 }

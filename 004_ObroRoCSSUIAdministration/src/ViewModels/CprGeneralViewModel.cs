@@ -7,6 +7,7 @@ using ObroRo.CSS.UI.Administration.Resources;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.LifeNetSettings.ConfigurationBag.Abstract;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.CPRAnalysis.Abstract;
+using static ObroRo.CSS.ToolBox.ReflectionHelper;
 
 namespace ObroRo.CSS.UI.Administration.ViewModels
 {

@@ -48,7 +48,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 
             // Both feature flags are read once here. The row list is fixed for the life of this
             // instance.
-            bool isVisibleReleaseForEntrance = _productConfiguration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(TraitTypeEnum.TrueCPRReleaseVelocityVisibilityKey);
+            bool isVisibleReleaseForEntrance = _productConfiguration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(TraitTypeEnum.DisplayRecoilData);
             bool isVisibleForPhysioReview = _productConfiguration.FeatureSpecificSettings.FeatureInfo.TrueCPRPhysioOnlyViewEnabled;
 
             // Row order here is also the order within each group in the view.
@@ -166,7 +166,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             /// </summary>
             private bool _isDisplayInIntervalStatisticsEnabled = true;
             private bool _areGoalsEnabled = true;
-            private MaskType _maskForFilteringIncorrectInput = MaskType.RealNumber;
+            private MaskType _maskForFilteringIncorrectInput = MaskType.Decimal;
 
             /// <summary>
             /// Defaults are set before any subclass constructor runs. Rows without a gauge or goal
@@ -1018,7 +1018,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                 MaxGoalLength = 4;
                 Precision = 2;
                 // Depth goals accept only positive real numbers. All other rows keep the base
-                // RealNumber mask.
+                // Decimal mask.
                 MaskForFilteringIncorrectInput = MaskType.PositiveRealNumber;
             }
 
@@ -1092,7 +1092,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             {
                 get
                 {
-                    return Math.Round(UnitConverter.FromRaw(TrueCprConfiguration.CompressionDepthMin, EventValueUnits.Centimeters, _measurementUnits),
+                    return Math.Round(UnitConverter.FromRaw(TrueCprConfiguration.CompressionDepthMin, EventValueUnits.Depth, _measurementUnits),
                                       Precision);
                 }
 
@@ -1104,7 +1104,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 
                     if (_isGoalInRange)
                     {
-                        TrueCprConfiguration.CompressionDepthMin = UnitConverter.ToRaw(value, EventValueUnits.Centimeters, _measurementUnits);                        
+                        TrueCprConfiguration.CompressionDepthMin = UnitConverter.ToRaw(value, EventValueUnits.Depth, _measurementUnits);                        
                     }
                     
                     // Raised even when the value was rejected, so the box re-reads the unchanged
@@ -1118,7 +1118,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             {
                 get
                 {
-                    return Math.Round(UnitConverter.FromRaw(TrueCprConfiguration.CompressionDepthMax, EventValueUnits.Centimeters, _measurementUnits),
+                    return Math.Round(UnitConverter.FromRaw(TrueCprConfiguration.CompressionDepthMax, EventValueUnits.Depth, _measurementUnits),
                                       Precision);
                 }
 
@@ -1130,7 +1130,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                     
                     if (_isGoalInRange)
                     {
-                        TrueCprConfiguration.CompressionDepthMax = UnitConverter.ToRaw(value, EventValueUnits.Centimeters, _measurementUnits);
+                        TrueCprConfiguration.CompressionDepthMax = UnitConverter.ToRaw(value, EventValueUnits.Depth, _measurementUnits);
                     }
 
                     NotifyPropertyChanged("GoalMax");
@@ -1168,9 +1168,9 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                         // becomes 5.1, and that rounded figure is both compared against and shown
                         // in the message.
                         double minValue =
-                            Math.Round(UnitConverter.FromRaw(TrueCprConfigurationHelper.CompressionDepthLower, EventValueUnits.Centimeters, _measurementUnits), 1);
+                            Math.Round(UnitConverter.FromRaw(TrueCprConfigurationHelper.CompressionDepthLower, EventValueUnits.Depth, _measurementUnits), 1);
                         double maxValue =
-                            Math.Round(UnitConverter.FromRaw(TrueCprConfigurationHelper.CompressionDepthUpper, EventValueUnits.Centimeters, _measurementUnits), 1);
+                            Math.Round(UnitConverter.FromRaw(TrueCprConfigurationHelper.CompressionDepthUpper, EventValueUnits.Depth, _measurementUnits), 1);
 
                         // This test runs before the column name is looked at. While the last
                         // entered goal was out of range, every column except the checkbox fails

@@ -53,7 +53,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                                };
             // If the stored 12-lead filter is not in this list, FirstOrDefault yields null and no
             // option is shown selected.
-            _selectedTwelveLeadReportFilter = TwelveLeadReportFilters.FirstOrDefault(currentUnitsViewModel => _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.Filters[FilterType.ECG12LEAD].FilterId.Equals(currentUnitsViewModel.Value));
+            _selectedTwelveLeadReportFilter = TwelveLeadReportFilters.FirstOrDefault(currentUnitsViewModel => _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.Filters[FilterType.TwelveLeadFilter].FilterId.Equals(currentUnitsViewModel.Value));
 
             StaticReportFilters = new List<OptionViewModel<Filter_ID>>
                                {
@@ -63,7 +63,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                                    new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdLp12MonitorFrequencyResponse2, Filter_ID.FILTER_12_LEAD_FR_2),
                                    new OptionViewModel<Filter_ID>(LocalizableStrings.FilterIdUseDeviceDefault, Filter_ID.FILTER_12_LEAD_DEVICE_SETTINGS)
                                };
-            _selectedStaticReportFilter = StaticReportFilters.FirstOrDefault(currentUnitsViewModel => _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.Filters[FilterType.ECG].FilterId.Equals(currentUnitsViewModel.Value));
+            _selectedStaticReportFilter = StaticReportFilters.FirstOrDefault(currentUnitsViewModel => _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.Filters[FilterType.CodeSummaryFilter].FilterId.Equals(currentUnitsViewModel.Value));
 
             // Unlike the pairs above, these are compared separately. A stored speed that is
             // neither 25 nor 50 mm/s leaves both flags false.
@@ -233,7 +233,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                 // filter. Options are compared by reference, not by filter value.
                 if (!ReferenceEquals(_selectedTwelveLeadReportFilter, value) && value != null)
                 {
-                    _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.Filters[FilterType.ECG12LEAD].FilterId = value.Value;
+                    _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.Filters[FilterType.TwelveLeadFilter].FilterId = value.Value;
                     ChangeRefProperty("SelectedTwelveLeadReportFilter", ref _selectedTwelveLeadReportFilter, value);
                 }
             }
@@ -253,7 +253,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                 // overwritten only on a new option.
                 if (!ReferenceEquals(_selectedStaticReportFilter, value) && value != null)
                 {
-                    _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.Filters[FilterType.ECG].FilterId = value.Value;
+                    _productConfiguration.FeatureSpecificSettings.DeviceReportSettings.Filters[FilterType.CodeSummaryFilter].FilterId = value.Value;
                     ChangeRefProperty("SelectedStaticReportFilter", ref _selectedStaticReportFilter, value);
                 }
             }

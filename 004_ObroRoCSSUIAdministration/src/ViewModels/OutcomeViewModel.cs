@@ -19,14 +19,14 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                 {
                     // Custom focused-Outcome definitions.
                     new OptionViewModel<ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract.IFieldDefinitionEntity>(Resources.LocalizableStrings.CustomOutcomeField1Caption, 
-                        DbRepositorySession.ConfigurationAccessor.GetCustomFieldDefinition(DataEntryField.CustomFocussedTransport1), 
-                        DataEntryField.CustomFocussedTransport1.ToString()),
+                        DbRepositorySession.ConfigurationAccessor.GetCustomFieldDefinition(DataEntryField.CustomOutcomeField1), 
+                        DataEntryField.CustomOutcomeField1.ToString()),
                     new OptionViewModel<ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract.IFieldDefinitionEntity>(Resources.LocalizableStrings.CustomOutcomeField2Caption, 
-                        DbRepositorySession.ConfigurationAccessor.GetCustomFieldDefinition(DataEntryField.CustomFocussedTransport2),
-                        DataEntryField.CustomFocussedTransport2.ToString()),
+                        DbRepositorySession.ConfigurationAccessor.GetCustomFieldDefinition(DataEntryField.CustomOutcomeField2),
+                        DataEntryField.CustomOutcomeField2.ToString()),
                     new OptionViewModel<ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract.IFieldDefinitionEntity>(Resources.LocalizableStrings.CustomOutcomeField3Caption, 
-                        DbRepositorySession.ConfigurationAccessor.GetCustomFieldDefinition(DataEntryField.CustomFocussedTransport3),
-                        DataEntryField.CustomFocussedTransport3.ToString())
+                        DbRepositorySession.ConfigurationAccessor.GetCustomFieldDefinition(DataEntryField.CustomOutcomeField3),
+                        DataEntryField.CustomOutcomeField3.ToString())
                 };
             InitDataEntryFieldsRecords(dataEntryFieldsRecords);
         }
@@ -40,14 +40,14 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
         {
             // Each field is checked on its own, so only a field whose definition changed has its
             // stored values cleared. Values for unchanged fields are kept.
-            if (WasCustomFieldChanged(DataEntryField.CustomFocussedTransport1))
-                DbRepositorySession.ClearCustomFieldValues(DataEntryField.CustomFocussedTransport1);
+            if (WasCustomFieldChanged(DataEntryField.CustomOutcomeField1))
+                DbRepositorySession.ClearCustomFieldValues(DataEntryField.CustomOutcomeField1);
 
-            if (WasCustomFieldChanged(DataEntryField.CustomFocussedTransport2))
-                DbRepositorySession.ClearCustomFieldValues(DataEntryField.CustomFocussedTransport2);
+            if (WasCustomFieldChanged(DataEntryField.CustomOutcomeField2))
+                DbRepositorySession.ClearCustomFieldValues(DataEntryField.CustomOutcomeField2);
 
-            if (WasCustomFieldChanged(DataEntryField.CustomFocussedTransport3))
-                DbRepositorySession.ClearCustomFieldValues(DataEntryField.CustomFocussedTransport3);
+            if (WasCustomFieldChanged(DataEntryField.CustomOutcomeField3))
+                DbRepositorySession.ClearCustomFieldValues(DataEntryField.CustomOutcomeField3);
 
             // The base save runs after the clears, so stored values are removed for each changed
             // field before the base class saves.

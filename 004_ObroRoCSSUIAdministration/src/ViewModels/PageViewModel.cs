@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using ApplicationId = ObroRo.LifeNetSettings.ConfigurationBag.Components.Abstract.ApplicationId;
 
 namespace ObroRo.CSS.UI.Administration.ViewModels
 {
@@ -36,7 +37,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             _applicationsLauncher = ApplicationWideServices.Lookup<IApplicationLauncherService>();
             // Availability is read once here. The command's can-execute state never changes during
             // the page's lifetime.
-            _canOpenImporter = _applicationsLauncher.CanRunApplication(ApplicationId.ImportExportApp);
+            _canOpenImporter = _applicationsLauncher.CanRunApplication(ApplicationId.CsImporter);
         }
 
         public bool IsSelected
@@ -144,7 +145,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                 throw new InvalidOperationException();
             }
 
-            _applicationsLauncher.RunApplication(ApplicationId.ImportExportApp);
+            _applicationsLauncher.RunApplication(ApplicationId.CsImporter);
         }
 
     }

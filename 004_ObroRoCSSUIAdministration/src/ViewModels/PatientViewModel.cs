@@ -113,27 +113,27 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 
             // Make the Patient lists consistent.
             DbRepositorySession.ConfigurationAccessor
-                .SynchronizeSelectionItemList(SelectionItemCategory.FieldCity, 
+                .SynchronizeSelectionItemList(SelectionItemCategory.City, 
                     CodeStatDataModel.SynchronizationOptions.Default);
 
             DbRepositorySession.ConfigurationAccessor
-                .SynchronizeSelectionItemList(SelectionItemCategory.FieldCountry, 
+                .SynchronizeSelectionItemList(SelectionItemCategory.Country, 
                     CodeStatDataModel.SynchronizationOptions.Default);
 
             DbRepositorySession.ConfigurationAccessor
-                .SynchronizeSelectionItemList(SelectionItemCategory.FieldCountyOrRegion, 
+                .SynchronizeSelectionItemList(SelectionItemCategory.CountyOrRegion, 
                     CodeStatDataModel.SynchronizationOptions.Default);
 
             DbRepositorySession.ConfigurationAccessor
-                .SynchronizeSelectionItemList(SelectionItemCategory.FieldPostalCode,
+                .SynchronizeSelectionItemList(SelectionItemCategory.PostalCode,
                     CodeStatDataModel.SynchronizationOptions.Default);
 
             DbRepositorySession.ConfigurationAccessor
-                .SynchronizeSelectionItemList(SelectionItemCategory.FieldRace, 
+                .SynchronizeSelectionItemList(SelectionItemCategory.Race, 
                     CodeStatDataModel.SynchronizationOptions.Default);
 
             DbRepositorySession.ConfigurationAccessor
-                .SynchronizeSelectionItemList(SelectionItemCategory.FieldStateOrProvince, 
+                .SynchronizeSelectionItemList(SelectionItemCategory.StateOrProvince, 
                     CodeStatDataModel.SynchronizationOptions.Default);
 
         }
@@ -146,30 +146,30 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
         {
             // Reset the Patient lists
             DbRepositorySession.ConfigurationAccessor
-                .SynchronizeSelectionItemList(SelectionItemCategory.FieldCity,
+                .SynchronizeSelectionItemList(SelectionItemCategory.City,
                     CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
             // These Reset calls cover the same six categories as the Update calls in SaveChanges.
             // A new list category needs an entry in both methods.
             DbRepositorySession.ConfigurationAccessor
-                .SynchronizeSelectionItemList(SelectionItemCategory.FieldCountry,
+                .SynchronizeSelectionItemList(SelectionItemCategory.Country,
                     CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
             DbRepositorySession.ConfigurationAccessor
-                .SynchronizeSelectionItemList(SelectionItemCategory.FieldCountyOrRegion,
+                .SynchronizeSelectionItemList(SelectionItemCategory.CountyOrRegion,
                     CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
             DbRepositorySession.ConfigurationAccessor
-                .SynchronizeSelectionItemList(SelectionItemCategory.FieldPostalCode,
+                .SynchronizeSelectionItemList(SelectionItemCategory.PostalCode,
                     CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
             DbRepositorySession.ConfigurationAccessor
-                .SynchronizeSelectionItemList(SelectionItemCategory.FieldRace,
+                .SynchronizeSelectionItemList(SelectionItemCategory.Race,
                     CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
             // Cancelling never clears custom field values. Only SaveChanges does that.
             DbRepositorySession.ConfigurationAccessor
-                .SynchronizeSelectionItemList(SelectionItemCategory.FieldStateOrProvince,
+                .SynchronizeSelectionItemList(SelectionItemCategory.StateOrProvince,
                     CodeStatDataModel.SynchronizationOptions.RejectChanges);
         }
     }

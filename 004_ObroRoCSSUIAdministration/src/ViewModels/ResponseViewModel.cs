@@ -48,8 +48,8 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
                         DataEntryField.LocationInsideFacility.ToString()),
                         
                     new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.LocationTypeFieldCaption, 
-                        DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.LocationType), 
-                        DataEntryField.LocationType.ToString()),
+                        DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.IncidentLocationType), 
+                        DataEntryField.IncidentLocationType.ToString()),
                         
                     new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.ResponderTypeFieldCaption, 
                         DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.ResponderType), 
@@ -64,12 +64,12 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 			if (dbRepositorySession.StorageType == CaseStorageType.PatientCaseDataStorage)
 			{
 				dataEntryFieldsRecords.Add(new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.GeographicCodeFieldCaption,
-						DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.GeographicCode),
-						DataEntryField.GeographicCode.ToString()));
+						DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.IncidentGeographicCode),
+						DataEntryField.IncidentGeographicCode.ToString()));
 
 				dataEntryFieldsRecords.Add(new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.ResponseVehicleIdFieldCaption,
-						DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.ResponseVehicleId),
-						DataEntryField.ResponseVehicleId.ToString()));
+						DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.ResponseVehicle),
+						DataEntryField.ResponseVehicle.ToString()));
 
 				dataEntryFieldsRecords.Add(new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.DestinationFieldCaption,
 						DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.Destination),
@@ -85,12 +85,12 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 				// call location and responder captions, giving 10 options. Any other storage type
 				// gets only the eight base options.
 				dataEntryFieldsRecords.Add(new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.CallLocationFieldCaption,
-						DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.GeographicCode),
-						DataEntryField.GeographicCode.ToString()));
+						DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.IncidentGeographicCode),
+						DataEntryField.IncidentGeographicCode.ToString()));
 
 				dataEntryFieldsRecords.Add(new OptionViewModel<IFieldDefinitionEntity>(LocalizableStrings.ResponderFieldCaption,
-						DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.ResponseVehicleId),
-						DataEntryField.ResponseVehicleId.ToString()));
+						DbRepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.ResponseVehicle),
+						DataEntryField.ResponseVehicle.ToString()));
 			}
 			
 			// Every option must be in the list before this call.
@@ -117,14 +117,14 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 
 			base.SaveChanges();
 			// Saves eight selection list categories whatever the storage type. This includes
-			// Destination and VehicleType even when those fields are not offered. CancelChanges
+			// Destination and Vehicle even when those fields are not offered. CancelChanges
 			// refreshes the same eight, so add or remove a category in both places.
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Responder, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
+			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ResponderType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
 			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.IncidentType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
 			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ResponderType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.LocationType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.VehicleType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ResponseVehicleId, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
+			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.IncidentLocationType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
+			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Vehicle, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
+			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Vehicle, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
 			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Destination, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
 			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.StatusAtDispatch, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
 		}
@@ -134,7 +134,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 			// Reloads only the selection lists. Field definition edits are discarded by
 			// DataEntryFieldsViewModel after every page has cancelled.
 			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.Responder, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
+				.SynchronizeSelectionItemList(SelectionItemCategory.ResponderType, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
 				.SynchronizeSelectionItemList(SelectionItemCategory.IncidentType, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
@@ -143,13 +143,13 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 				.SynchronizeSelectionItemList(SelectionItemCategory.ResponderType, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.LocationType, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
+				.SynchronizeSelectionItemList(SelectionItemCategory.IncidentLocationType, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.VehicleType, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
+				.SynchronizeSelectionItemList(SelectionItemCategory.Vehicle, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.ResponseVehicleId, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
+				.SynchronizeSelectionItemList(SelectionItemCategory.Vehicle, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
 				.SynchronizeSelectionItemList(SelectionItemCategory.Destination, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);

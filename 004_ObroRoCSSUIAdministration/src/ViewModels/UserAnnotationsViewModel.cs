@@ -26,7 +26,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels {
             : base(LocalizableStrings.UserAnnotationsCaption, allowChanges) {
             _dbRepositorySession = dbRepositorySession;
 
-            var userAnnotationList = _dbRepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.UserAnnotations);
+            var userAnnotationList = _dbRepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.UserAnnotation);
             UserAnnotationRecords = new ObservableCollection<SelectionItemEntityViewModel>();
             SelectionItemEntityViewModel userAnnotationEntityViewModel;
             // Rows start sorted by stored text, and AddUserAnnotationAndSort keeps that order for
@@ -51,7 +51,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels {
             // Pending renames are written first, so every existing row's DisplayName matches its
             // entity's text again before a new entity joins the list.
             IntermediateSave();
-            var selectionItemEntity = _dbRepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.UserAnnotations).CreateNew(UserAnnotationToAdd);
+            var selectionItemEntity = _dbRepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.UserAnnotation).CreateNew(UserAnnotationToAdd);
             var selectionItemEntityViewModel = new SelectionItemEntityViewModel(selectionItemEntity, selectionItemEntity.Text, CheckUserAnnotationEntity, DeleteUserAnnotationEntity, MaxAnnotationLength) {
                 AllowChanges = AllowChanges
             };
@@ -135,8 +135,8 @@ namespace ObroRo.CSS.UI.Administration.ViewModels {
             UserAnnotationRecords.Remove(userAnnotationEntityViewModel);
             // Looked up by DisplayName, the text the entity holds, since a pending EditedName
             // hasn't been written to it yet.
-            var selectionItemEntity = _dbRepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.UserAnnotations).ByText(userAnnotationEntityViewModel.DisplayName);
-            _dbRepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.UserAnnotations).Delete(selectionItemEntity);
+            var selectionItemEntity = _dbRepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.UserAnnotation).ByText(userAnnotationEntityViewModel.DisplayName);
+            _dbRepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.UserAnnotation).Delete(selectionItemEntity);
             // Clears any validation error kept under the removed row's name.
             ValidationSucceeded(SelectionItemEntityViewModel.GetCheckedSelectionItemEntityName(userAnnotationEntityViewModel));
         }
@@ -160,7 +160,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels {
         public override void SaveChanges() {
             // Renames are pushed into the entities first so the synchronization includes them.
             IntermediateSave();
-            _dbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.UserAnnotations, SynchronizationOptions.Default);
+            _dbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.UserAnnotation, SynchronizationOptions.Default);
         }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels {
         private void IntermediateSave() {
             foreach (var userAnnotationEntityViewModel in UserAnnotationRecords) {
                 if (userAnnotationEntityViewModel.DisplayName != userAnnotationEntityViewModel.EditedName) {
-                    var selectionItemEntity = _dbRepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.UserAnnotations).ByText(userAnnotationEntityViewModel.DisplayName);
+                    var selectionItemEntity = _dbRepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.UserAnnotation).ByText(userAnnotationEntityViewModel.DisplayName);
                     selectionItemEntity.SetText(userAnnotationEntityViewModel.EditedName);
                     userAnnotationEntityViewModel.DisplayName = userAnnotationEntityViewModel.EditedName;
                 }
@@ -179,7 +179,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels {
         }
 
         public override void CancelChanges() {
-            _dbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.UserAnnotations, SynchronizationOptions.RejectChanges);
+            _dbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.UserAnnotation, SynchronizationOptions.RejectChanges);
         }
 
         #endregion OKCancel

@@ -6,7 +6,6 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
   using System.Linq;
 
   using CSS.ToolBox.ServiceLocator.Abstract;
-  using CSS.ToolBox.ServiceLocator.ExtensionMethods;
 
   using CodeStatDataModel.BusinessLogic;
   using CodeStatDataModel.BusinessLogic.WaveformParser;
@@ -20,7 +19,6 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
 
   using Resources;
 
-  using LifeNetSettings.ConfigurationBag.ApplicationWide.Abstract;
   using LifeNetSettings.ConfigurationBag.FeatureSpecific.CPRAnalysis.Abstract;
 
   public sealed class WaveformAnnotationHelper : IDisposable
@@ -52,7 +50,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
       _reportEventSet = reportEventSet;
       // This helper owns the episode reference and releases it in Dispose.
       _deviceEpisodeRef = _reportEventSet.ReportEntity.CreateDeviceEpisodeReference();
-      _impedanceWaveform = new LeadWaveform(_deviceEpisodeRef.Value, LeadId.Resistance);
+      _impedanceWaveform = new LeadWaveform(_deviceEpisodeRef.Value, LeadId.Impedance);
 
       ICprAnalysisSettings cprAnalysisSettings =
         CSS.ToolBox.ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>()
@@ -151,7 +149,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
 
       switch (eventToDelete.GetCPRMeaning())
       {
-        case EventCPRMeaning.StartCPREvent:
+        case EventCPRMeaning.Start:
           {
             CPRPeriodInfo leftPeriod, rightPeriod;
             FindCPRPeriodsByStartCPREvent(eventToDelete, out leftPeriod, out rightPeriod);
@@ -179,7 +177,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
             DeleteEventInternal(eventToDelete);
             break;
           }
-        case EventCPRMeaning.StopCPREvent:
+        case EventCPRMeaning.Stop:
           {
             CPRPeriodInfo leftPeriod, rightPeriod;
             FindCPRPeriodsByStopCPREvent(eventToDelete, out leftPeriod, out rightPeriod);
@@ -238,11 +236,11 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
       {
         switch (editingEvent.GetCPRMeaning())
         {
-          case EventCPRMeaning.StartCPREvent:
+          case EventCPRMeaning.Start:
             counterpartEvent = FindFollowingStopCPRByStartCPREvent(editingEvent);
             break;
 
-          case EventCPRMeaning.StopCPREvent:
+          case EventCPRMeaning.Stop:
             CPRPeriodInfo leftPeriod, rightPeriod;
             FindCPRPeriodsByStopCPREvent(editingEvent, out leftPeriod, out rightPeriod);
 
@@ -505,7 +503,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
 
       switch (createdAnnotation.GetCPRMeaning())
       {
-        case EventCPRMeaning.StartCPREvent:
+        case EventCPRMeaning.Start:
           {
             var stopCprEvent = FindFollowingStopCPRByStartCPREvent(createdAnnotation);
             // The next boundary event's pause values are cleared once a start precedes it.
@@ -516,7 +514,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
 
             break;
           }
-        case EventCPRMeaning.StopCPREvent:
+        case EventCPRMeaning.Stop:
           // A new stop begins a pause, so a reason may be requested and the inactive events after
           // it have their pause values cleared.
           RequestCPRPauseReasonIfRequired(createdAnnotation);
@@ -525,10 +523,10 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
             ClearEventCPRSpecificValues(subsequentInactiveEvent);
           }
           break;
-        case EventCPRMeaning.InitialRhythmAnnotation:
+        case EventCPRMeaning.InitialRhythm:
           // Show Initial Rhythm selection dialog only if Initial Rhythm is a visible field
           var initialRhythmFieldDefinition = createdAnnotation.ParentCase.RepositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(
-            DataEntryField.CaseInitialFASRhythm);
+            DataEntryField.InitialRhythm);
           // The request is raised only when the initial rhythm field is not hidden.
           if (!initialRhythmFieldDefinition.IsHidden)
           {
@@ -562,7 +560,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
       EventCPRMeaning eventCPRMeaning = context.EventEntity.GetCPRMeaning();
 
       // Nothing is updated when neither the time nor the meaning changed during editing.
-      if ((context.InitialDeviceTime == context.EventEntity.DeviceTime)
+      if (((ComNullableDateTime)context.InitialDeviceTime == context.EventEntity.DeviceTime)
         && (context.InitialCPRMeaning == eventCPRMeaning))
       {
         return;
@@ -598,7 +596,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
         {
           DeleteEventInternal(cprPeriod.StartEvent);
         }
-        cprPeriod.StartEvent = CreateCPRAnnotationInternal(newTime, EventCPRMeaning.StartCPREvent);
+        cprPeriod.StartEvent = CreateCPRAnnotationInternal(newTime, EventCPRMeaning.Start);
 
         if (cprPeriod.StopEvent != null)
         {
@@ -617,7 +615,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
         {
           DeleteEventInternal(cprPeriod.StopEvent);
         }
-        cprPeriod.StopEvent = CreateCPRAnnotationInternal(newTime, EventCPRMeaning.StopCPREvent);
+        cprPeriod.StopEvent = CreateCPRAnnotationInternal(newTime, EventCPRMeaning.Stop);
       }
     }
 
@@ -627,8 +625,8 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
 
       using (ReportEntity.EntityTreeManager.StartEditing())
       {
-        CreateCPRAnnotationInternal(startTime, EventCPRMeaning.StartCPREvent);
-        cprPauseEvent = CreateCPRAnnotationInternal(stopTime, EventCPRMeaning.StopCPREvent);
+        CreateCPRAnnotationInternal(startTime, EventCPRMeaning.Start);
+        cprPauseEvent = CreateCPRAnnotationInternal(stopTime, EventCPRMeaning.Stop);
       }
 
       RequestCPRPauseReasonIfRequired(cprPauseEvent);
@@ -678,7 +676,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
         // The stop marker is created inside the editing block, but the pause reason is requested
         // only after that block ends. The start marker is added afterwards.
         cprPauseEvent = pauseStartTime.HasValue
-          ? CreateCPRAnnotationInternal(pauseStartTime.Value, EventCPRMeaning.StopCPREvent)
+          ? CreateCPRAnnotationInternal(pauseStartTime.Value, EventCPRMeaning.Stop)
           : null;
       }
 
@@ -689,7 +687,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
 
       if (pauseStopTime != null)
       {
-        CreateCPRAnnotationInternal(pauseStopTime.Value, EventCPRMeaning.StartCPREvent);
+        CreateCPRAnnotationInternal(pauseStopTime.Value, EventCPRMeaning.Start);
       }
     }
 
@@ -797,13 +795,13 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
     private void RequestCPRPauseReasonIfRequired(ICaseEventEntity stopCprEvent)
     {
       // Only stop markers carry a pause reason; any other meaning throws ArgumentException.
-      if (stopCprEvent.GetCPRMeaning() != EventCPRMeaning.StopCPREvent)
+      if (stopCprEvent.GetCPRMeaning() != EventCPRMeaning.Stop)
       {
         string message = string.Format(
           CultureInfo.InvariantCulture,
           NonLocalizableBusinessLogicStrings.InvalidEventCPRMeaningErrorFormatString,
           stopCprEvent.GetCPRMeaning(),
-          EventCPRMeaning.StopCPREvent);
+          EventCPRMeaning.Stop);
         throw new ArgumentException(message);
       }
 
@@ -864,7 +862,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
       return _reportEventSet
         .SelectActiveEventsWithCPRMeaning()
         .Select(e => new { e, meaning = e.GetCPRMeaning() })
-        .Where(a => (a.meaning == EventCPRMeaning.StartCPREvent) || (a.meaning == EventCPRMeaning.StopCPREvent))
+        .Where(a => (a.meaning == EventCPRMeaning.Start) || (a.meaning == EventCPRMeaning.Stop))
         .Select(a => a.e);
     }
 
@@ -877,7 +875,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
       // before it gives a period without a start, and a trailing start gives one without a stop.
       foreach (ICaseEventEntity e in boundaryEvents)
       {
-        if (e.GetCPRMeaning() == EventCPRMeaning.StopCPREvent)
+        if (e.GetCPRMeaning() == EventCPRMeaning.Stop)
         {
           yield return new CPRPeriodInfo(lastStartEvent, e);
         }
@@ -885,7 +883,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
         lastStartEvent = e;
       }
 
-      if (lastStartEvent != null && lastStartEvent.GetCPRMeaning() == EventCPRMeaning.StartCPREvent)
+      if (lastStartEvent != null && lastStartEvent.GetCPRMeaning() == EventCPRMeaning.Start)
       {
         yield return new CPRPeriodInfo(lastStartEvent, null);
       }
@@ -933,7 +931,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
 
     private void FindCPRPeriodsByStartCPREvent(ICaseEventEntity startEvent, out CPRPeriodInfo leftPeriod, out CPRPeriodInfo rightPeriod)
     {
-      if (startEvent.GetCPRMeaning() != EventCPRMeaning.StartCPREvent)
+      if (startEvent.GetCPRMeaning() != EventCPRMeaning.Start)
       {
         throw new InvalidOperationException();
       }
@@ -952,7 +950,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
 
     private ICaseEventEntity FindFollowingStopCPRByStartCPREvent(ICaseEventEntity startEvent)
     {
-      if (startEvent.GetCPRMeaning() != EventCPRMeaning.StartCPREvent)
+      if (startEvent.GetCPRMeaning() != EventCPRMeaning.Start)
       {
         throw new InvalidOperationException();
       }
@@ -975,7 +973,7 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
 
     private void FindCPRPeriodsByStopCPREvent(ICaseEventEntity stopEvent, out CPRPeriodInfo leftPeriod, out CPRPeriodInfo rightPeriod)
     {
-      if (stopEvent.GetCPRMeaning() != EventCPRMeaning.StopCPREvent)
+      if (stopEvent.GetCPRMeaning() != EventCPRMeaning.Stop)
       {
         throw new InvalidOperationException();
       }

@@ -264,7 +264,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView
             set
             {
                 // OnTimeAdjustmentChanged runs only when the value actually changes.
-                if(ChangeValueProperty(ref _timeAdjustment, value))
+                if(ChangeValueProperty("TimeAdjustment", ref _timeAdjustment, value))
                     OnTimeAdjustmentChanged();
             }
         }
@@ -287,7 +287,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView
             }
             protected set
             {
-                ChangeRefProperty(ref _errorText, value);
+                ChangeRefProperty("ErrorText", ref _errorText, value);
             }
         }
 
@@ -310,7 +310,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView
             }
             protected set
             {
-                ChangeRefProperty(ref _quickFixErrorCommand, value);
+                ChangeRefProperty("QuickFixErrorCommand", ref _quickFixErrorCommand, value);
             }
         }
 

@@ -36,7 +36,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit
             Note = caseEvent.Note;
             IncludeWaveform = _caseEvent.IncludeWaveform;
             // The checkbox starts checked only when the event's CPR meaning is currently Ignore.
-            DisableCPRAnnotation = _caseEvent.GetCPRMeaning() == EventCPRMeaning.Ignore;
+            DisableCPRAnnotation = _caseEvent.GetCPRMeaning() == EventCPRMeaning.Disabled;
         }
 
 
@@ -73,10 +73,10 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit
         private static bool CheckIsEventEditable(ICaseEventEntity caseEvent)
         {
             EventCategory category = caseEvent.Template.Category;
-            return ((category == EventCategory.ChangeOfTreatment) ||
-                ((category == EventCategory.DefibShock) ||
-                ((category == EventCategory.BasicLifeSupport) || 
-                (category == EventCategory.Other))));              
+            return ((category == EventCategory.Medication) ||
+                ((category == EventCategory.Procedure) ||
+                ((category == EventCategory.CPRAnnotation) || 
+                (category == EventCategory.UserAnnotation))));              
         }
 
         public void ClearEventValues()
@@ -168,11 +168,12 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit
             if (!string.IsNullOrEmpty(providerid))
             {
                 IConfigurationAccessor configuration = eventToUpdate.RepositorySession.ConfigurationAccessor;
-                // The sync runs with NoFilter before the lookup and CsmsVersionsToFilter after it.
-                // Keep this order so the lookup sees the unfiltered provider list.
-                configuration.SynchronizeProviders(SynchronizationOptions.NoFilter);
+                // The providers are synchronized before the lookup, so it sees the stored list,
+                // and after it, so that a provider it created is stored.
+                configuration.SynchronizeProviders(SynchronizationOptions.Default);
                 providerid = configuration.EventProviders.GetExistingOrCreateNew(ProviderId).ProviderId;
-                configuration.SynchronizeProviders(SynchronizationOptions.CsmsVersionsToFilter);
+                configuration.SynchronizeProviders(SynchronizationOptions.Default);
+
             }
             eventToUpdate.ProviderId = providerid;
             ProviderId = providerid;
@@ -212,7 +213,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit
 
                             // Integer values are converted through double into configured units.
                             // For example, the text "150" becomes 150.0.
-                            case EventValueDataType.Integer:
+                            case EventValueDataType.Int32:
                                 eventValue.ValueInt32InConfiguredUnits = ConvertEventValue<double>(kvp.Value);
                                 break;
 

@@ -17,7 +17,8 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit
         /// as the type name. A template with a higher placeholder index makes string.Format throw
         /// FormatException.
         /// </summary>
-        public static string GetEventTypeName(CaseStorageType storageType, EventType eventType)
+        public static string GetEventTypeName(this CaseStorageType storageType, EventType eventType)
+
         {
             return string.Format(
                 EntityTemplates.GetEventLabelTemplate(storageType, eventType),

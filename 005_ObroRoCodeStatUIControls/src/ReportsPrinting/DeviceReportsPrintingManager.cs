@@ -49,7 +49,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting {
                 throw new ArgumentNullException("caseCaseReportsSettingsHolder");
             }
             // A manager without a print mode is rejected. Every report it sends carries this mode.
-            if (printMode == PrintMode.None) {
+            if (printMode == PrintMode.Unknown) {
                 throw new ArgumentException("caseReportsSettings");
             }
             this._caseCaseReportsSettingsHolder = caseCaseReportsSettingsHolder;

@@ -42,7 +42,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting
             }
 
             // get the appropriate settings from defaults
-            IDeviceReportSettings deviceReportSettings = (ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>()).Configuration.FeatureSpecificSettings.DeviceReportSettings;
+            IDeviceReportSettings deviceReportSettings = (ApplicationWideServices.Lookup<IConfigurationService>()).Configuration.FeatureSpecificSettings.DeviceReportSettings;
             // The configuration service must be registered before this holder is built. Continuous
             // sweep speed, filter and impedance view are not seeded here.
             TwelveLeadSweepSpeed = deviceReportSettings.SweepSpeedEnum;

@@ -39,6 +39,12 @@ namespace Common.FeatureKey.Abstract
 		SpecialIsExpiringKey					= 1538,
 		SpecialEncodedExpDate					= 1539,
 		DisplayRecoilData						= 1540, // uw1DisplayRecoilData
+		EnableCPRAddInFeature					= 1541, // no key bit: never on
+		Events									= 1590, // no key bit: never on
+		CaseRealtimeStorage						= 1542, // no key bit: never on
+		EditResusReports						= 1543, // no key bit: never on
+		ViewCPRSettings							= 1544, // no key bit: never on
+		ENABLE_TRUECPR_SYSALIO_VIEWING			= 1545, // no key bit: never on
 
 	}
 }

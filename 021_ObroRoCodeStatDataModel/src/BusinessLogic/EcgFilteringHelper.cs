@@ -37,7 +37,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         /// Deletes all the ECG Filtering data for the ECG filtered reports of the case.
         /// </summary>
         /// <param name="caseEntity">The case containing the reports.</param>
-        public static void DeleteFilteredReports(ICaseEntity caseEntity)
+        public static void DeleteFilteredReports(this ICaseEntity caseEntity)
         {
             // Only reports of type EcgFilter are touched. Other reports in the case are left
             // alone.
@@ -78,7 +78,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
         /// </summary>
         /// <param name="caseEntity">The case to check.</param>
         /// <returns><c>true</c> if case contains filtered reports; otherwise <c>false</c>.</returns>
-        public static bool ContainsFilteredReports(ICaseEntity caseEntity)
+        public static bool ContainsFilteredReports(this ICaseEntity caseEntity)
         {
             // Any stops at the first report with filtered data. A case with no patient records or
             // no reports gives false.

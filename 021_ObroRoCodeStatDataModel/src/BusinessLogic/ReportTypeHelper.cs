@@ -8,7 +8,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
 {
 	public static class ReportTypeHelper
 	{
-		public static bool IsContinuousCompleteReport(ReportType reportType)
+		public static bool IsContinuousCompleteReport(this ReportType reportType)
 		{
 			return reportType == ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE
 				|| reportType == ReportType.REPORT_TYPE_TYPE85;
@@ -18,13 +18,13 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
 		/// The summary group is a superset of the complete group: both complete types plus
 		/// REPORT_TYPE_CONTINUOUS_SUMMARY.
 		/// </summary>
-		public static bool IsContinuousSummaryReport(ReportType reportType)
+		public static bool IsContinuousSummaryReport(this ReportType reportType)
 		{
 			return IsContinuousCompleteReport(reportType)
 				|| reportType == ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY;
 		}
 
-		public static bool IsStaticReport(ReportType reportType)
+		public static bool IsStaticReport(this ReportType reportType)
 		{
 			return reportType == ReportType.REPORT_TYPE_SHOCK
 				|| reportType == ReportType.REPORT_TYPE_PACE
@@ -37,7 +37,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
 				|| reportType == ReportType.REPORT_TYPE_ANALYSIS_END;
 		}
 
-		public static bool IsTestLogReport(ReportType reportType)
+		public static bool IsTestLogReport(this ReportType reportType)
 		{
 			return reportType == ReportType.REPORT_TYPE_TEST_LOG
 				|| reportType == ReportType.REPORT_TYPE_TRUE_CPR_SYSTEM;

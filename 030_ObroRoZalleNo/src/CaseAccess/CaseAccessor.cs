@@ -11,7 +11,7 @@ using ObroRo.CSS.ToolBox.ComHelpers;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.Interop.CaseAccess;
 using ObroRo.Interop.CaseAndDeviceFile;
-using ObroRo.Toolbox.ServiceLocator.Abstract;
+using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using DeviceEpisode = ObroRo.Interop.CaseAndDeviceFile.DeviceEpisode;
 using DeviceEpisodeClass = ObroRo.Interop.CaseAndDeviceFile.DeviceEpisodeClass;
 using IDeviceEpisode = ObroRo.Interop.LifenetInterfaceDefs.IDeviceEpisode;
@@ -211,7 +211,7 @@ namespace ObroRo.ZalleNo.CaseAccess
                 _caseFile.Attachments.RemoveByIndex(i);
             }
 
-            foreach (var attachment in @case.Attachments)
+            foreach (ICaseAttachmentEntity attachment in @case.Attachments)
             {
                 using (var stream = attachment.CreateAttachmentReference())
                 {

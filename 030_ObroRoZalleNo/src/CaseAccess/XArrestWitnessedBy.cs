@@ -22,7 +22,7 @@ namespace ObroRo.ZalleNo.CaseAccess
         public XArrestWitnessedBy(XName attributeName)
             : base(attributeName)
         {
-            Value = NonRemovableSelectionItemId.Undefined;
+            Value = NonRemovableSelectionItemId.None;
         }
 
         /// <summary>
@@ -44,13 +44,13 @@ namespace ObroRo.ZalleNo.CaseAccess
         {
             switch (value)
             {
-                case NonRemovableSelectionItemId.Bystander:
+                case NonRemovableSelectionItemId.ArrestWitnessedByBystander:
                     return XmlArrestWitnessedByBystander;
-                case NonRemovableSelectionItemId.EMS:
+                case NonRemovableSelectionItemId.ArrestWitnessedByEMSPersonnel:
                     return XmlArrestWitnessedByEMS;
-                case NonRemovableSelectionItemId.None:
+                case NonRemovableSelectionItemId.ArrestWitnessedByNone:
                     return XmlArrestWitnessedByNone;
-                case NonRemovableSelectionItemId.Undefined:
+                case NonRemovableSelectionItemId.None:
                     return XmlArrestWitnessedByOther;
                 default:
                     throw new ArgumentOutOfRangeException("value");
@@ -66,14 +66,14 @@ namespace ObroRo.ZalleNo.CaseAccess
             switch (s)
             {
                 case XmlArrestWitnessedByNone:
-                    return NonRemovableSelectionItemId.None;
+                    return NonRemovableSelectionItemId.ArrestWitnessedByNone;
                 case XmlArrestWitnessedByBystander:
-                    return NonRemovableSelectionItemId.Bystander;
+                    return NonRemovableSelectionItemId.ArrestWitnessedByBystander;
                 case XmlArrestWitnessedByEMS:
-                    return NonRemovableSelectionItemId.EMS;
+                    return NonRemovableSelectionItemId.ArrestWitnessedByEMSPersonnel;
                 case XmlArrestWitnessedByOther:
                 case "":	// So older dlls do not fail
-                    return NonRemovableSelectionItemId.Undefined;
+                    return NonRemovableSelectionItemId.None;
                 default:
                     throw new CaseXmlException(string.Format(CultureInfo.InvariantCulture, NonLocalizableStrings.InvalidXmlArrestWitnessedBy, s));
             }

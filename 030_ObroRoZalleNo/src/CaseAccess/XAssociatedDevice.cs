@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Linq;
-using Common.Validation;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.ZalleNo.CaseAccess.Abstract;
@@ -32,7 +31,7 @@ namespace ObroRo.ZalleNo.CaseAccess
 				throw new ArgumentNullException("dpr");
 			}
 			DevicePatientRecord = dpr;
-			_deviceModel = DeviceModel.DEVICE_NONE;
+			_deviceModel = DeviceModel.None;
 			_serialNumber = new XStringElementEntity(SerialNumberElement);
 			_deviceId = new XStringElementEntity(DeviceIdElement);
 		}
@@ -62,7 +61,7 @@ namespace ObroRo.ZalleNo.CaseAccess
 		/// Only the model decides emptiness; a device with DEVICE_NONE counts as empty even if it
 		/// has a serial number.
 		/// </summary>
-		public override bool IsEmpty { get { return _deviceModel == DeviceModel.DEVICE_NONE; } }
+		public override bool IsEmpty { get { return _deviceModel == DeviceModel.None; } }
 
 		public override XElement ToXmlElement() 
 		{ 

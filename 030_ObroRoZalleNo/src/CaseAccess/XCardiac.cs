@@ -58,14 +58,14 @@ namespace ObroRo.ZalleNo.CaseAccess
 			ParentCase = parentCase;
 
 			_typeOfIntervention = new XStringElementEntity(InterventionElement);
-			ConfirmedMI = CardiacConfirmedMI.Undefined;
+			ConfirmedMI = CardiacConfirmedMI.Unspecified;
 			_stElevation = new XYesNo(STElevationAttribute);
 			_treatedAsMI = new XYesNo(TreatedAsMIAttribute);
 			_arrestConfirmed = new XYesNo(ArrestConfirmedAttribute);
 			_predefinedArrestWitness = new XArrestWitnessedBy(ArrestWitnessAttribute);
 			_otherArrestWitness = new XStringElementEntity(OtherArrestWitnessElement);
 			_bystanderCPR = new XYesNo(BystanderCPRAttribute);
-			EtiologyFlag = CardiacEtiologyFlag.Undefined;
+			EtiologyFlag = CardiacEtiologyFlag.Unspecified;
 			_predefinedInitialRhythm = new XInitialRhythm(InitialRhythmAttribute);
 			_otherInitialRhythm = new XStringElementEntity(OtherInitialRhythmElement);
 			_resuscitationAttempted = new XYesNo(ResuscitationAttemptedAttribute);
@@ -93,7 +93,7 @@ namespace ObroRo.ZalleNo.CaseAccess
 			
 			_typeOfIntervention = XmlHelper.GetOptionalStringElement(element, InterventionElement);
 			XAttribute miEtiologyAttribute = element.Attribute(MIEtiologyAttribute);
-			ConfirmedMI = miEtiologyAttribute == null ? CardiacConfirmedMI.Undefined : XmlHelper.ToCardiacConfirmedMI(miEtiologyAttribute.Value);
+			ConfirmedMI = miEtiologyAttribute == null ? CardiacConfirmedMI.Unspecified : XmlHelper.ToCardiacConfirmedMI(miEtiologyAttribute.Value);
 			_stElevation = XmlHelper.GetOptionalYesNoAttribute(element, STElevationAttribute);
 			_treatedAsMI = XmlHelper.GetOptionalYesNoAttribute(element, TreatedAsMIAttribute);
 			_arrestConfirmed = XmlHelper.GetOptionalYesNoAttribute(element, ArrestConfirmedAttribute);
@@ -106,13 +106,13 @@ namespace ObroRo.ZalleNo.CaseAccess
 			if (!string.IsNullOrEmpty(_otherArrestWitness.Value))
 			{
 				// There must be no value for the predefined value 
-				_predefinedArrestWitness.Value = ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.Undefined;
+				_predefinedArrestWitness.Value = ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.None;
 			}
 			_bystanderCPR = XmlHelper.GetOptionalYesNoAttribute(element, BystanderCPRAttribute);
 			XAttribute cardiacEtiologyAttribute = element.Attribute(CardiacEtiologyAttribute);
 			// Parsing takes the case version, so the same attribute string can map differently
 			// between case versions.
-			EtiologyFlag = cardiacEtiologyAttribute == null ? CardiacEtiologyFlag.Undefined : XmlHelper.ToEtiologyFlag(cardiacEtiologyAttribute.Value, parentCase.Version);
+			EtiologyFlag = cardiacEtiologyAttribute == null ? CardiacEtiologyFlag.Unspecified : XmlHelper.ToEtiologyFlag(cardiacEtiologyAttribute.Value, parentCase.Version);
 			XAttribute initialRhythmAttribute = element.Attribute(InitialRhythmAttribute);
 			_predefinedInitialRhythm = initialRhythmAttribute == null ? new XInitialRhythm(InitialRhythmAttribute) : new XInitialRhythm(initialRhythmAttribute);
 			_otherInitialRhythm = XmlHelper.GetOptionalStringElement(element, OtherInitialRhythmElement);
@@ -121,7 +121,7 @@ namespace ObroRo.ZalleNo.CaseAccess
 			if (!string.IsNullOrEmpty(_otherInitialRhythm.Value))
 			{
 				// There must be no value for the predefined value
-				_predefinedInitialRhythm.Value = ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.Undefined;
+				_predefinedInitialRhythm.Value = ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.None;
 			}
 			_resuscitationAttempted = XmlHelper.GetOptionalYesNoAttribute(element, ResuscitationAttemptedAttribute);
 			_rosc = XmlHelper.GetOptionalYesNoAttribute(element, ROSCAttribute);
@@ -141,14 +141,14 @@ namespace ObroRo.ZalleNo.CaseAccess
 		{
 			get
 			{
-				if (!_stElevation.Value.HasValue) return CardiacSTElevation.Undefined;
+				if (!_stElevation.Value.HasValue) return CardiacSTElevation.Unspecified;
 				return _stElevation.Value.Value ? CardiacSTElevation.Yes : CardiacSTElevation.No;
 			}
 			private set
 			{
 				switch (value)
 				{
-					case CardiacSTElevation.Undefined:
+					case CardiacSTElevation.Unspecified:
 						_stElevation.Value = null;
 						break;
 					case CardiacSTElevation.Yes:
@@ -167,14 +167,14 @@ namespace ObroRo.ZalleNo.CaseAccess
 		{
 			get
 			{
-				if (!_treatedAsMI.Value.HasValue) return CardiacPossibleMI.Undefined;
+				if (!_treatedAsMI.Value.HasValue) return CardiacPossibleMI.Unspecified;
 				return _treatedAsMI.Value.Value ? CardiacPossibleMI.Yes : CardiacPossibleMI.No;
 			}
 			private set
 			{
 				switch (value)
 				{
-					case CardiacPossibleMI.Undefined:
+					case CardiacPossibleMI.Unspecified:
 						_treatedAsMI.Value = null;
 						break;
 					case CardiacPossibleMI.Yes:
@@ -193,14 +193,14 @@ namespace ObroRo.ZalleNo.CaseAccess
 		{
 			get
 			{
-				if (!_arrestConfirmed.Value.HasValue) return CardiacConfirmedArrest.Undefined;
+				if (!_arrestConfirmed.Value.HasValue) return CardiacConfirmedArrest.Unspecified;
 				return _arrestConfirmed.Value.Value ? CardiacConfirmedArrest.Yes : CardiacConfirmedArrest.No;
 			}
 			private set
 			{
 				switch (value)
 				{
-					case CardiacConfirmedArrest.Undefined:
+					case CardiacConfirmedArrest.Unspecified:
 						_arrestConfirmed.Value = null;
 						break;
 					case CardiacConfirmedArrest.Yes:
@@ -222,14 +222,14 @@ namespace ObroRo.ZalleNo.CaseAccess
 		{
 			get
 			{
-				if (!_bystanderCPR.Value.HasValue) return CardiacBystanderCPR.Undefined;
+				if (!_bystanderCPR.Value.HasValue) return CardiacBystanderCPR.Unspecified;
 				return _bystanderCPR.Value.Value ? CardiacBystanderCPR.Yes : CardiacBystanderCPR.No;
 			}
 			private set
 			{
 				switch (value)
 				{
-					case CardiacBystanderCPR.Undefined:
+					case CardiacBystanderCPR.Unspecified:
 						_bystanderCPR.Value = null;
 						break;
 					case CardiacBystanderCPR.Yes:
@@ -252,14 +252,14 @@ namespace ObroRo.ZalleNo.CaseAccess
 		{
 			get
 			{
-				if (!_resuscitationAttempted.Value.HasValue) return CardiacResuscitationAttempted.Undefined;
+				if (!_resuscitationAttempted.Value.HasValue) return CardiacResuscitationAttempted.Unspecified;
 				return _resuscitationAttempted.Value.Value ? CardiacResuscitationAttempted.Yes : CardiacResuscitationAttempted.No;
 			}
 			private set
 			{
 				switch (value)
 				{
-					case CardiacResuscitationAttempted.Undefined:
+					case CardiacResuscitationAttempted.Unspecified:
 						_resuscitationAttempted.Value = null;
 						break;
 					case CardiacResuscitationAttempted.Yes:
@@ -278,14 +278,14 @@ namespace ObroRo.ZalleNo.CaseAccess
 		{
 			get
 			{
-				if (!_rosc.Value.HasValue) return CardiacROSC.Undefined;
+				if (!_rosc.Value.HasValue) return CardiacROSC.Unspecified;
 				return _rosc.Value.Value ? CardiacROSC.Yes : CardiacROSC.No;
 			}
 			private set
 			{
 				switch (value)
 				{
-					case CardiacROSC.Undefined:
+					case CardiacROSC.Unspecified:
 						_rosc.Value = null;
 						break;
 					case CardiacROSC.Yes:
@@ -310,12 +310,12 @@ namespace ObroRo.ZalleNo.CaseAccess
 				return _customFields.All(f => f.Value.IsEmpty)
 				       && _typeOfIntervention.IsEmpty
 				       && _treatedAsMI.IsEmpty
-				       && ConfirmedMI == CardiacConfirmedMI.Undefined
+				       && ConfirmedMI == CardiacConfirmedMI.Unspecified
 				       && _stElevation.IsEmpty
 				       && _treatedAsMI.IsEmpty
 				       && _arrestConfirmed.IsEmpty
 				       && _bystanderCPR.IsEmpty
-				       && EtiologyFlag == CardiacEtiologyFlag.Undefined
+				       && EtiologyFlag == CardiacEtiologyFlag.Unspecified
 				       && IsArrestWithnessedByEmpty()
 				       && IsInitialRhythmEmpty()
 				       && _resuscitationAttempted.IsEmpty
@@ -329,13 +329,13 @@ namespace ObroRo.ZalleNo.CaseAccess
 		/// </summary>
 		private bool IsArrestWithnessedByEmpty()
 		{
-			return _predefinedArrestWitness.Value == ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.Undefined
+			return _predefinedArrestWitness.Value == ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.None
 				&& string.IsNullOrEmpty(_otherArrestWitness.Value);
 		}
 
 		private bool IsInitialRhythmEmpty()
 		{
-			return _predefinedInitialRhythm.Value == ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.Undefined
+			return _predefinedInitialRhythm.Value == ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.None
 				&& string.IsNullOrEmpty(_otherInitialRhythm.Value);
 		}
 
@@ -353,15 +353,15 @@ namespace ObroRo.ZalleNo.CaseAccess
 			XmlHelper.AddOptionalElement(element, _typeOfIntervention);
 			// The text element is written only when no predefined id is set. With both parts
 			// empty, nothing is written.
-			if (!IsArrestWithnessedByEmpty() && _predefinedArrestWitness.Value == ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.Undefined)
+			if (!IsArrestWithnessedByEmpty() && _predefinedArrestWitness.Value == ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.None)
 			{
 				XmlHelper.AddOptionalElement(element, _otherArrestWitness);
 			}
-			if (!IsInitialRhythmEmpty() && _predefinedInitialRhythm.Value == ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.Undefined)
+			if (!IsInitialRhythmEmpty() && _predefinedInitialRhythm.Value == ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.None)
 			{
 				XmlHelper.AddOptionalElement(element, _otherInitialRhythm);
 			}
-			if (ConfirmedMI != CardiacConfirmedMI.Undefined) element.Add(new XAttribute(MIEtiologyAttribute, XmlHelper.ToXmlString(ConfirmedMI)));
+			if (ConfirmedMI != CardiacConfirmedMI.Unspecified) element.Add(new XAttribute(MIEtiologyAttribute, XmlHelper.ToXmlString(ConfirmedMI)));
 			XmlHelper.AddOptionalAttribute(element, _stElevation);
 			XmlHelper.AddOptionalAttribute(element, _treatedAsMI);
 			XmlHelper.AddOptionalAttribute(element, _arrestConfirmed);
@@ -370,7 +370,7 @@ namespace ObroRo.ZalleNo.CaseAccess
 			// Other.
 			if (!IsArrestWithnessedByEmpty()) XmlHelper.AddOptionalAttribute(element, _predefinedArrestWitness);
 			XmlHelper.AddOptionalAttribute(element, _bystanderCPR);
-			if (EtiologyFlag != CardiacEtiologyFlag.Undefined) element.Add(new XAttribute(CardiacEtiologyAttribute, XmlHelper.ToXmlString(EtiologyFlag)));
+			if (EtiologyFlag != CardiacEtiologyFlag.Unspecified) element.Add(new XAttribute(CardiacEtiologyAttribute, XmlHelper.ToXmlString(EtiologyFlag)));
 			if (!IsInitialRhythmEmpty()) XmlHelper.AddOptionalAttribute(element, _predefinedInitialRhythm);
 			XmlHelper.AddOptionalAttribute(element, _resuscitationAttempted);
 			XmlHelper.AddOptionalAttribute(element, _rosc);
@@ -412,13 +412,13 @@ namespace ObroRo.ZalleNo.CaseAccess
 			_customFields.Clear();
 			// Only custom fields with a non-empty value are added. If only Custom2 holds text, the
 			// section ends up with one field.
-			SyncCustomField(cardiacEntity, CustomCardiacField.Custom1);
-			SyncCustomField(cardiacEntity, CustomCardiacField.Custom2);
-			SyncCustomField(cardiacEntity, CustomCardiacField.Custom3);
+			SyncCustomField(cardiacEntity, CustomCardiacField.Field1);
+			SyncCustomField(cardiacEntity, CustomCardiacField.Field2);
+			SyncCustomField(cardiacEntity, CustomCardiacField.Field3);
 			_typeOfIntervention.Value = cardiacEntity.TypeOfIntervention;
 			if (string.IsNullOrEmpty(cardiacEntity.ArrestWitnessedBy))
 			{
-				_predefinedArrestWitness.Value = ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.Undefined;
+				_predefinedArrestWitness.Value = ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.None;
 				_otherArrestWitness.Value = string.Empty;
 			}
 			else
@@ -428,22 +428,22 @@ namespace ObroRo.ZalleNo.CaseAccess
 				// including one that matches an item without such an id, is kept verbatim as the
 				// other value.
 				var itemEntity = cardiacEntity.RepositorySession.ConfigurationAccessor
-					.GetSelectionItemList(ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.SelectionItemCategory.OtherWitness)
+					.GetSelectionItemList(ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.SelectionItemCategory.ArrestWitnessedBy)
 					.ByText(cardiacEntity.ArrestWitnessedBy);
-				if (itemEntity != null && itemEntity.NonRemovableItemId != ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.Undefined)
+				if (itemEntity != null && itemEntity.NonRemovableItemId != ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.None)
 				{
 					_predefinedArrestWitness.Value = itemEntity.NonRemovableItemId;
 					_otherArrestWitness.Value = string.Empty;
 				}
 				else
 				{
-					_predefinedArrestWitness.Value = ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.Undefined;
+					_predefinedArrestWitness.Value = ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.None;
 					_otherArrestWitness.Value = cardiacEntity.ArrestWitnessedBy;
 				}
 			}
 			if (string.IsNullOrEmpty(cardiacEntity.InitialRhythm))
 			{
-				_predefinedInitialRhythm.Value = ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.Undefined;
+				_predefinedInitialRhythm.Value = ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.None;
 				_otherInitialRhythm.Value = string.Empty;
 			}
 			else
@@ -451,16 +451,16 @@ namespace ObroRo.ZalleNo.CaseAccess
 				// Same split for the initial rhythm, checked against the InitialCardiacRhythm
 				// list.
 				var itemEntity = cardiacEntity.RepositorySession.ConfigurationAccessor
-					.GetSelectionItemList(ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.SelectionItemCategory.InitialCardiacRhythm)
+					.GetSelectionItemList(ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.SelectionItemCategory.InitialRhythm)
 					.ByText(cardiacEntity.InitialRhythm);
-				if (itemEntity != null && itemEntity.NonRemovableItemId != ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.Undefined)
+				if (itemEntity != null && itemEntity.NonRemovableItemId != ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.None)
 				{
 					_predefinedInitialRhythm.Value = itemEntity.NonRemovableItemId;
 					_otherInitialRhythm.Value = string.Empty;
 				}
 				else
 				{
-					_predefinedInitialRhythm.Value = ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.Undefined;
+					_predefinedInitialRhythm.Value = ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations.NonRemovableSelectionItemId.None;
 					_otherInitialRhythm.Value = cardiacEntity.InitialRhythm;
 				}
 			}

@@ -434,7 +434,7 @@ namespace ObroRo.ZalleNo.CaseAccess
         internal void Synchronize(ICaseEntity caseEntity)
         {
             // Any status other than Reviewed is written as not reviewed.
-            IsReviewed = caseEntity.Status == CaseStatus.Reviewed;
+            IsReviewed = caseEntity.Status == CaseStatus.Completed;
             StorageType = caseEntity.RepositorySession.StorageType;
 
             Cardiac.Synchronize(caseEntity.Cardiac);

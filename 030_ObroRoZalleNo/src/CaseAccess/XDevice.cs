@@ -140,7 +140,7 @@ namespace ObroRo.ZalleNo.CaseAccess
 				XDevicePatientRecord sameReportsRecord = _devicePatientRecords.FirstOrDefault((XDevicePatientRecord dpr) => dpr.Reports.Count == reports.Count && dpr.Reports[0].Key == reports[0].Key);
 				if (sameReportsRecord != null)
 				{
-					if (reports.All((XReport r) => r.Status != ReportStatus.Modified))
+					if (reports.All((XReport r) => r.Status != ReportStatus.Reviewed))
 					{
 						return;
 					}

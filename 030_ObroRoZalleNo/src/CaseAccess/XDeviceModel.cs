@@ -12,7 +12,7 @@ namespace ObroRo.ZalleNo.CaseAccess
 		public XDeviceModel(XName attributeName)
 			: base(attributeName)
 		{
-			DeviceModel = DeviceModel.DEVICE_NONE;
+			DeviceModel = DeviceModel.None;
 		}
 
 		public XDeviceModel(XAttribute attribute)

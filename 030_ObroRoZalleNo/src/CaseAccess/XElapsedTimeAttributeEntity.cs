@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Xml.Linq;
-using Common.Validation;
 using ObroRo.ZalleNo.CaseAccess.Abstract;
 using ObroRo.ZalleNo.Exceptions;
 using ObroRo.ZalleNo.Resources;

@@ -66,7 +66,7 @@ namespace ObroRo.ZalleNo.CaseAccess
                 ResponderNumber dpr = GetResponderNumber(responderNumber);
                 // A fifth Response element, even an empty one, logs the warning and stops parsing.
                 // All later elements are dropped.
-                if (dpr == ResponderNumber.None)
+                if (dpr == ResponderNumber.Unspecified)
                 {
                     // The responders list supports only 4 responders
                     ApplicationWideServices.Lookup<IEventLoggingService>().EventLogger.LogWarning(Resources.NonLocalizableStrings.AllowedNumberOfRespondersExceeded, LogCategory.DataFlowAndValidation);
@@ -212,9 +212,9 @@ namespace ObroRo.ZalleNo.CaseAccess
             // Must run before the SyncCustomField calls; otherwise ids already present would make
             // AddCustomField throw.
             _customFields.Clear();
-            SyncCustomField(incidentEntity, CustomResponseField.FirstCali1);
-            SyncCustomField(incidentEntity, CustomResponseField.FirstCali2);
-            SyncCustomField(incidentEntity, CustomResponseField.FirstCali3);
+            SyncCustomField(incidentEntity, CustomResponseField.Field1);
+            SyncCustomField(incidentEntity, CustomResponseField.Field2);
+            SyncCustomField(incidentEntity, CustomResponseField.Field3);
             IncidentId = incidentEntity.UserEnteredIncidentId;
             IncidentType = incidentEntity.IncidentType;
             LocationName = incidentEntity.IncidentLocationName;
@@ -223,7 +223,7 @@ namespace ObroRo.ZalleNo.CaseAccess
             // Unlike parsing, this rebuild applies no four-responder limit and keeps empty
             // responders.
             _responders.Clear();
-            foreach (var responder in incidentEntity.Responders)
+            foreach (IResponderEntity responder in incidentEntity.Responders)
             {
                 XResponder xResponder = new XResponder(responder);
                 _responders.Add(xResponder);
@@ -258,7 +258,7 @@ namespace ObroRo.ZalleNo.CaseAccess
                 case 3:
                     return ResponderNumber.Responder4;
             }
-            return ResponderNumber.None;
+            return ResponderNumber.Unspecified;
         }
     }
 }

@@ -22,7 +22,7 @@ namespace ObroRo.ZalleNo.CaseAccess
             : base(attributeName)
         {
             // Undefined is the default until Value is set, and it is written out as "Other".
-            Value = NonRemovableSelectionItemId.Undefined;
+            Value = NonRemovableSelectionItemId.None;
         }
 
         public XInitialRhythm(XAttribute attribute)
@@ -56,16 +56,16 @@ namespace ObroRo.ZalleNo.CaseAccess
         {
             switch (value)
             {
-                case NonRemovableSelectionItemId.Asystole:
+                case NonRemovableSelectionItemId.InitialRhythmAsystole:
                     return XmlInitialRhythmAsystole;
-                case NonRemovableSelectionItemId.Vf:
+                case NonRemovableSelectionItemId.InitialRhythmVentricularFibrillation:
                     return XmlInitialRhythmVf;
-                case NonRemovableSelectionItemId.Vt:
+                case NonRemovableSelectionItemId.InitialRhythmVentricularTachycardia:
                     return XmlInitialRhythmVt;
                 // Undefined has no XML string of its own. It is written as "Other" and reads back
                 // as Other, not Undefined.
-                case NonRemovableSelectionItemId.Undefined:
-                case NonRemovableSelectionItemId.Other:
+                case NonRemovableSelectionItemId.None:
+                case NonRemovableSelectionItemId.InitialRhythmOther:
                     return XmlInitialRhythmOther;
                 default:
                     // Any other NonRemovableSelectionItemId value cannot be written and throws.
@@ -80,15 +80,15 @@ namespace ObroRo.ZalleNo.CaseAccess
             switch (s)
             {
                 case XmlInitialRhythmAsystole:
-                    return NonRemovableSelectionItemId.Asystole;
+                    return NonRemovableSelectionItemId.InitialRhythmAsystole;
                 case XmlInitialRhythmVf:
-                    return NonRemovableSelectionItemId.Vf;
+                    return NonRemovableSelectionItemId.InitialRhythmVentricularFibrillation;
                 case XmlInitialRhythmVt:
-                    return NonRemovableSelectionItemId.Vt;
+                    return NonRemovableSelectionItemId.InitialRhythmVentricularTachycardia;
                 case XmlInitialRhythmOther:
-                    return NonRemovableSelectionItemId.Other;
+                    return NonRemovableSelectionItemId.InitialRhythmOther;
                 case "":
-                    return NonRemovableSelectionItemId.Undefined;
+                    return NonRemovableSelectionItemId.None;
                 default: 
                     throw new CaseXmlException(string.Format(CultureInfo.InvariantCulture, NonLocalizableStrings.InvalidXmlInitialRhythm, s));
             }

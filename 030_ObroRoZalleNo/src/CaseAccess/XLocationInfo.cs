@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Linq;
-using Common.Validation;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.ZalleNo.CaseAccess.Abstract;

@@ -7,7 +7,6 @@ namespace ObroRo.ZalleNo.CaseAccess
     using System.Xml.Linq;
     using CSS.ToolBox.Collections;
     using Abstract;
-    using Common.Helpers;
     using CodeStatDataModel.Entities.Abstract;
     using CodeStatDataModel.Entities.Enumerations;
     using Exceptions;
@@ -182,7 +181,7 @@ namespace ObroRo.ZalleNo.CaseAccess
                 // This is reached when ED is NoResponse and no earlier rule matched. It pairs with
                 // the AliveNoTransport branch in ParseSurvivalStatuses, which sets ED to
                 // NoResponse and admission to No.
-                if (SurvivedToED == OutcomeSurvivedToED.NoResponse)
+                if (SurvivedToED == OutcomeSurvivedToED.NotTransported)
                 {
                     return XSurvivalStatus.AliveNoTransport;
                 }
@@ -241,12 +240,12 @@ namespace ObroRo.ZalleNo.CaseAccess
             {
                 // With no custom fields, All returns true, so only the six outcome values decide.
                 bool allFieldsEmpty = _customFields.All(f => f.Value.IsEmpty);
-                bool outcomesEmpty = CPCAtDischarge == OutcomePerformanceCategory.Undetermined
-                                     && OPCAtDischarge == OutcomePerformanceCategory.Undetermined
-                                     && SurvivedToAdmission == OutcomeSurvivedToAdmission.Undetermined
-                                     && SurvivedToDischarge == OutcomeSurvivedToDischarge.Undetermined
-                                     && SurvivedToED == OutcomeSurvivedToED.Undetermined
-                                     && SurvivedToOneYear == OutcomeSurvivedToOneYear.Undetermined;
+                bool outcomesEmpty = CPCAtDischarge == OutcomePerformanceCategory.Unspecified
+                                     && OPCAtDischarge == OutcomePerformanceCategory.Unspecified
+                                     && SurvivedToAdmission == OutcomeSurvivedToAdmission.Unspecified
+                                     && SurvivedToDischarge == OutcomeSurvivedToDischarge.Unspecified
+                                     && SurvivedToED == OutcomeSurvivedToED.Unspecified
+                                     && SurvivedToOneYear == OutcomeSurvivedToOneYear.Unspecified;
 
                 return allFieldsEmpty && outcomesEmpty;
             }
@@ -262,12 +261,12 @@ namespace ObroRo.ZalleNo.CaseAccess
             var element = new XElement(XmlElementName);
 
             // discharge CPC and OPC
-            if (CPCAtDischarge != OutcomePerformanceCategory.Undetermined)
+            if (CPCAtDischarge != OutcomePerformanceCategory.Unspecified)
             {
                 element.Add(new XElement(DischargeCPCElement, XmlHelper.ToXmlInt(CPCAtDischarge)));
             }
 
-            if (OPCAtDischarge != OutcomePerformanceCategory.Undetermined)
+            if (OPCAtDischarge != OutcomePerformanceCategory.Unspecified)
             {
                 element.Add(new XElement(DischargeOPCElement, XmlHelper.ToXmlInt(OPCAtDischarge)));
             }
@@ -318,10 +317,10 @@ namespace ObroRo.ZalleNo.CaseAccess
             _customFields.Clear();
 
             // sync custom fields
-            SyncCustomField(outcomeEntity, CustomOutcomeField.OutcomeCustomField0);
+            SyncCustomField(outcomeEntity, CustomOutcomeField.Field1);
             // Only these three custom field ids are copied from the entity.
-            SyncCustomField(outcomeEntity, CustomOutcomeField.OutcomeCustomField1);
-            SyncCustomField(outcomeEntity, CustomOutcomeField.OutcomeCustomField2);
+            SyncCustomField(outcomeEntity, CustomOutcomeField.Field2);
+            SyncCustomField(outcomeEntity, CustomOutcomeField.Field3);
 
             // sync survived
             SurvivedToAdmission = outcomeEntity.SurvivedToAdmission;
@@ -433,22 +432,22 @@ namespace ObroRo.ZalleNo.CaseAccess
                     case XSurvivalStatus.DiedInField:
                         SurvivedToED = OutcomeSurvivedToED.No;
                         SurvivedToAdmission = OutcomeSurvivedToAdmission.No;
-                        SurvivedToDischarge = OutcomeSurvivedToDischarge.Undetermined;
-                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Undetermined;
+                        SurvivedToDischarge = OutcomeSurvivedToDischarge.Unspecified;
+                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Unspecified;
                         break;
 
                     case XSurvivalStatus.DiedInED:
                         SurvivedToED = OutcomeSurvivedToED.Yes;
                         SurvivedToAdmission = OutcomeSurvivedToAdmission.No;
-                        SurvivedToDischarge = OutcomeSurvivedToDischarge.Undetermined;
-                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Undetermined;
+                        SurvivedToDischarge = OutcomeSurvivedToDischarge.Unspecified;
+                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Unspecified;
                         break;
 
                     case XSurvivalStatus.DiedInHosp:
                         SurvivedToED = OutcomeSurvivedToED.Yes;
                         SurvivedToAdmission = OutcomeSurvivedToAdmission.Yes;
                         SurvivedToDischarge = OutcomeSurvivedToDischarge.No;
-                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Undetermined;
+                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Unspecified;
                         break;
 
                     case XSurvivalStatus.DiedIn1YrOfHospDisch:
@@ -459,31 +458,31 @@ namespace ObroRo.ZalleNo.CaseAccess
                         break;
 
                     case XSurvivalStatus.AliveNoTransport:
-                        SurvivedToED = OutcomeSurvivedToED.NoResponse;
+                        SurvivedToED = OutcomeSurvivedToED.NotTransported;
                         SurvivedToAdmission = OutcomeSurvivedToAdmission.No;
-                        SurvivedToDischarge = OutcomeSurvivedToDischarge.Undetermined;
-                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Undetermined;
+                        SurvivedToDischarge = OutcomeSurvivedToDischarge.Unspecified;
+                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Unspecified;
                         break;
 
                     case XSurvivalStatus.AliveAtED:
                         SurvivedToED = OutcomeSurvivedToED.Yes;
-                        SurvivedToAdmission = OutcomeSurvivedToAdmission.Undetermined;
-                        SurvivedToDischarge = OutcomeSurvivedToDischarge.Undetermined;
-                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Undetermined;
+                        SurvivedToAdmission = OutcomeSurvivedToAdmission.Unspecified;
+                        SurvivedToDischarge = OutcomeSurvivedToDischarge.Unspecified;
+                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Unspecified;
                         break;
 
                     case XSurvivalStatus.AliveAtHosp:
                         SurvivedToED = OutcomeSurvivedToED.Yes;
                         SurvivedToAdmission = OutcomeSurvivedToAdmission.Yes;
-                        SurvivedToDischarge = OutcomeSurvivedToDischarge.Undetermined;
-                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Undetermined;
+                        SurvivedToDischarge = OutcomeSurvivedToDischarge.Unspecified;
+                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Unspecified;
                         break;
 
                     case XSurvivalStatus.AliveAtHospDisch:
                         SurvivedToED = OutcomeSurvivedToED.Yes;
                         SurvivedToAdmission = OutcomeSurvivedToAdmission.Yes;
                         SurvivedToDischarge = OutcomeSurvivedToDischarge.Yes;
-                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Undetermined;
+                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Unspecified;
                         break;
 
                     case XSurvivalStatus.AliveAt1YrOfHospDisch:
@@ -494,10 +493,10 @@ namespace ObroRo.ZalleNo.CaseAccess
                         break;
 
                     default:
-                        SurvivedToED = OutcomeSurvivedToED.Undetermined;
-                        SurvivedToAdmission = OutcomeSurvivedToAdmission.Undetermined;
-                        SurvivedToDischarge = OutcomeSurvivedToDischarge.Undetermined;
-                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Undetermined;
+                        SurvivedToED = OutcomeSurvivedToED.Unspecified;
+                        SurvivedToAdmission = OutcomeSurvivedToAdmission.Unspecified;
+                        SurvivedToDischarge = OutcomeSurvivedToDischarge.Unspecified;
+                        SurvivedToOneYear = OutcomeSurvivedToOneYear.Unspecified;
                         break;
                 }
             }

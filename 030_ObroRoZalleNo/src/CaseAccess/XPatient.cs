@@ -285,9 +285,9 @@ namespace ObroRo.ZalleNo.CaseAccess
             _customFields.Clear();
             // The dictionary is cleared first so fields from an earlier read or sync do not
             // survive. Only these three fields are refilled, and only those that have a value.
-            SyncCustomField(patientEntity, CustomPatientField.CustomPatientField1);
-            SyncCustomField(patientEntity, CustomPatientField.CustomPatientField2);
-            SyncCustomField(patientEntity, CustomPatientField.CustomPatientField3);
+            SyncCustomField(patientEntity, CustomPatientField.Field1);
+            SyncCustomField(patientEntity, CustomPatientField.Field2);
+            SyncCustomField(patientEntity, CustomPatientField.Field3);
 
             // NationalID
             NationalId = patientEntity.NationalId;

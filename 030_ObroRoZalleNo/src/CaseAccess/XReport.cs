@@ -55,7 +55,7 @@ namespace ObroRo.ZalleNo.CaseAccess
             _type = new XReportType(ReportTypeAttribute) { ReportType = reportType };
             // -1 means no key yet; XDevicePatientRecord.Synchronize assigns the real one.
             _key = new XIntAttributeEntity(ReportKeyAttribute, -1);
-            _deviceEventId = new XIntAttributeEntity(DeviceEventIdAttribute, Constants.EmptyPersistentEntityId);
+            _deviceEventId = new XIntAttributeEntity(DeviceEventIdAttribute, CodeStatDataModel.Constants.EmptyPersistentEntityId);
             // -1 means no origin report; ToXmlElement then omits the attribute, and the loader
             // defaults to -1 when it is absent.
             _originReportKey = new XIntAttributeEntity(OriginReportKeyAttribute, -1);

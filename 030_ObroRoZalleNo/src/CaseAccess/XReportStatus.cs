@@ -16,7 +16,7 @@ namespace ObroRo.ZalleNo.CaseAccess
 		public XReportStatus(XName attributeName)
 			: base(attributeName)
 		{
-			ReportStatus = ReportStatus.NotComplete;
+			ReportStatus = ReportStatus.Blank;
 		}
 
 		public XReportStatus(XAttribute attribute)

@@ -4,7 +4,6 @@ using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.ZalleNo.CaseAccess.Abstract;
 using ObroRo.ZalleNo.CaseAccess.CPR;
 using ObroRo.ZalleNo.CaseAccess.Events;
-using Common.Validation;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 
 namespace ObroRo.ZalleNo.CaseAccess

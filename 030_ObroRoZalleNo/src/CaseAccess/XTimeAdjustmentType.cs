@@ -11,7 +11,7 @@ namespace ObroRo.ZalleNo.CaseAccess
         public XTimeAdjustmentType(XName attributeName)
             : base(attributeName)
         {
-            TimeAdjustmentType = TimeAdjustmentType.NoAdjustment;
+            TimeAdjustmentType = TimeAdjustmentType.None;
         }
 
         public XTimeAdjustmentType(XAttribute attribute)
@@ -24,7 +24,7 @@ namespace ObroRo.ZalleNo.CaseAccess
 
         public override bool IsEmpty
         {
-            get { return (TimeAdjustmentType == TimeAdjustmentType.NoAdjustment); }
+            get { return (TimeAdjustmentType == TimeAdjustmentType.None); }
         }
 
         /// <summary>

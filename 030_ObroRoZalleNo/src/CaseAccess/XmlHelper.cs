@@ -208,15 +208,15 @@ namespace ObroRo.ZalleNo.CaseAccess
             // returns false until it is listed here.
             switch (deviceModel)
             {
-                case DeviceModel.Ldc320:
-                case DeviceModel.Ldc500:
-                case DeviceModel.Ldc600:
-                case DeviceModel.M1722A:
-                case DeviceModel.Om720:
-                case DeviceModel.Srs1:
-                case DeviceModel.Lp7:
-                case DeviceModel.Lp10:
-                case DeviceModel.Cr2:
+                case DeviceModel.LP11:
+                case DeviceModel.LP12:
+                case DeviceModel.LPK12:
+                case DeviceModel.LP15:
+                case DeviceModel.LP20:
+                case DeviceModel.LP500:
+                case DeviceModel.LP1000:
+                case DeviceModel.LPCRP:
+                case DeviceModel.LPCR2:
                     return true;
                 default: break;
             }
@@ -271,12 +271,12 @@ namespace ObroRo.ZalleNo.CaseAccess
             switch (xmlCPRAge)
             {
                 case "Adult":
-                    return CPRMetronomeAge.CPRMetronomeAgeAdult;
+                    return CPRMetronomeAge.Adult;
                 case "Youth":
                     // Files use "Youth" for the pediatric metronome setting, and writing maps
                     // Pediatric back to "Youth". The two mappings must change together so a saved
                     // age reads back unchanged.
-                    return CPRMetronomeAge.CPRMetronomeAgePediatric;
+                    return CPRMetronomeAge.Youth;
                 default:
                     throw new CaseXmlException(string.Format(CultureInfo.InvariantCulture, CultureInfoResources.UnknownCPRAge, xmlCPRAge));
             }
@@ -286,8 +286,8 @@ namespace ObroRo.ZalleNo.CaseAccess
         {
             switch (age)
             {
-                case CPRMetronomeAge.CPRMetronomeAgeAdult: return "Adult";
-                case CPRMetronomeAge.CPRMetronomeAgePediatric: return "Youth";
+                case CPRMetronomeAge.Adult: return "Adult";
+                case CPRMetronomeAge.Youth: return "Youth";
                 default:
                     throw new CaseXmlException(
                         string.Format(CultureInfo.InvariantCulture, CultureInfoResources.InvalidCPRAge, age));
@@ -301,11 +301,11 @@ namespace ObroRo.ZalleNo.CaseAccess
                 // All three airway states, including "Unknown", are real file values; only text
                 // outside them is rejected.
                 case "Secured":
-                    return CPRMetronomeAirway.CPRMetronomeAirwaySecured;
+                    return CPRMetronomeAirway.Airway;
                 case "Unsecured":
-                    return CPRMetronomeAirway.CPRMetronomeAirwayUnsecured;
+                    return CPRMetronomeAirway.NoAirway;
                 case "Unknown":
-                    return CPRMetronomeAirway.CPRMetronomeAirwayUnknown;
+                    return CPRMetronomeAirway.Unknown;
                 default:
                     throw new CaseXmlException(string.Format(CultureInfo.InvariantCulture, CultureInfoResources.UnknownCPRAirway, xmlCPRAirway));
             }
@@ -315,9 +315,9 @@ namespace ObroRo.ZalleNo.CaseAccess
         {
             switch (airway)
             {
-                case CPRMetronomeAirway.CPRMetronomeAirwaySecured: return "Secured";
-                case CPRMetronomeAirway.CPRMetronomeAirwayUnsecured: return "Unsecured";
-                case CPRMetronomeAirway.CPRMetronomeAirwayUnknown: return "Unknown";
+                case CPRMetronomeAirway.Airway: return "Secured";
+                case CPRMetronomeAirway.NoAirway: return "Unsecured";
+                case CPRMetronomeAirway.Unknown: return "Unknown";
                 default:
                     throw new CaseXmlException(
                         string.Format(CultureInfo.InvariantCulture, CultureInfoResources.InvalidCPRAirway, airway));
@@ -330,7 +330,7 @@ namespace ObroRo.ZalleNo.CaseAccess
             {
                 // Each member writes its own name, and ToTimeAdjustmentType below reads the same
                 // three strings.
-                case TimeAdjustmentType.Device: return "Device";
+                case TimeAdjustmentType.System: return "Device";
                 case TimeAdjustmentType.User: return "User";
                 case TimeAdjustmentType.None: return "None";
                 default: throw new ArgumentOutOfRangeException("timeAdjustmentType");
@@ -346,7 +346,7 @@ namespace ObroRo.ZalleNo.CaseAccess
             switch (timeAdjustmentType)
             {
                 case "Device":
-                    return TimeAdjustmentType.Device;
+                    return TimeAdjustmentType.System;
                 case "User":
                     return TimeAdjustmentType.User;
                 case "None":
@@ -368,9 +368,9 @@ namespace ObroRo.ZalleNo.CaseAccess
             {
                 // Produces "Custom_Text1" to "Custom_Text3". An integer cast to the enum outside
                 // these three members throws InvalidEnumArgumentException carrying that number.
-                case CustomPatientField.PatientField1: return string.Format(CultureInfo.InvariantCulture, "Custom_Text{0}", "1");
-                case CustomPatientField.PatientField2: return string.Format(CultureInfo.InvariantCulture, "Custom_Text{0}", "2");
-                case CustomPatientField.PatientField3: return string.Format(CultureInfo.InvariantCulture, "Custom_Text{0}", "3");
+                case CustomPatientField.Field1: return string.Format(CultureInfo.InvariantCulture, "Custom_Text{0}", "1");
+                case CustomPatientField.Field2: return string.Format(CultureInfo.InvariantCulture, "Custom_Text{0}", "2");
+                case CustomPatientField.Field3: return string.Format(CultureInfo.InvariantCulture, "Custom_Text{0}", "3");
                 default: throw new InvalidEnumArgumentException("field", (int)field, field.GetType());
             }
         }
@@ -386,17 +386,17 @@ namespace ObroRo.ZalleNo.CaseAccess
             // equal DynaField1Name.
             if (xmlDynaField == Constants.CaseXml.DynaField1Name)
             {
-                return CustomPatientField.PatientField1;
+                return CustomPatientField.Field1;
             }
 
             if (xmlDynaField == Constants.CaseXml.DynaField2Name)
             {
-                return CustomPatientField.PatientField2;
+                return CustomPatientField.Field2;
             }
 
             if (xmlDynaField == Constants.CaseXml.DynaField3Name)
             {
-                return CustomPatientField.PatientField3;
+                return CustomPatientField.Field3;
             }
 
             throw new CaseXmlException(string.Format(CultureInfo.InvariantCulture,
@@ -542,11 +542,11 @@ namespace ObroRo.ZalleNo.CaseAccess
                 // "Cardiac-NonMI" keeps its hyphen in the file while the enum member drops it. The
                 // writer must return the hyphenated form for the file to read back.
                 case "MI":
-                    return CardiacConfirmedMI.MI;
+                    return CardiacConfirmedMI.Yes;
                 case "Cardiac-NonMI":
-                    return CardiacConfirmedMI.CardiacNonMI;
+                    return CardiacConfirmedMI.OtherCardiac;
                 case "Other":
-                    return CardiacConfirmedMI.Other;
+                    return CardiacConfirmedMI.NonCardiac;
                 default:
                     throw new CaseXmlException(string.Format(
                         CultureInfo.InvariantCulture,
@@ -559,9 +559,9 @@ namespace ObroRo.ZalleNo.CaseAccess
         {
             switch (cardiacConfirmedMI)
             {
-                case CardiacConfirmedMI.MI: return "MI";
-                case CardiacConfirmedMI.Other: return "Other";
-                case CardiacConfirmedMI.CardiacNonMI: return "Cardiac-NonMI";
+                case CardiacConfirmedMI.Yes: return "MI";
+                case CardiacConfirmedMI.NonCardiac: return "Other";
+                case CardiacConfirmedMI.OtherCardiac: return "Cardiac-NonMI";
                 default:
                     throw new ArgumentOutOfRangeException("cardiacConfirmedMI");
             }
@@ -582,9 +582,9 @@ namespace ObroRo.ZalleNo.CaseAccess
                     // meanings. So "Cardiac" in a 9.x file becomes Other, and in a 10.x or later
                     // file it becomes Cardiac. Every major version from 10 up uses the tag as
                     // written.
-                    return sysalioVersion.Major < 10 ? CardiacEtiologyFlag.Other : CardiacEtiologyFlag.Cardiac;
+                    return sysalioVersion.Major < 10 ? CardiacEtiologyFlag.NonCardiac : CardiacEtiologyFlag.Cardiac;
                 case "Other":
-                    return sysalioVersion.Major < 10 ? CardiacEtiologyFlag.Cardiac : CardiacEtiologyFlag.Other;
+                    return sysalioVersion.Major < 10 ? CardiacEtiologyFlag.Cardiac : CardiacEtiologyFlag.NonCardiac;
                 default:
                     throw new CaseXmlException(string.Format(
                         CultureInfo.InvariantCulture,
@@ -606,7 +606,7 @@ namespace ObroRo.ZalleNo.CaseAccess
             {
                 case CardiacEtiologyFlag.Cardiac:
                     return "Cardiac";
-                case CardiacEtiologyFlag.Other:
+                case CardiacEtiologyFlag.NonCardiac:
                     return "Other";
                 default:
                     throw new ArgumentOutOfRangeException("etiology");
@@ -623,7 +623,7 @@ namespace ObroRo.ZalleNo.CaseAccess
             switch (xmlSurvivedToAdmission)
             {
                 case -2:
-                    return OutcomeSurvivedToAdmission.NotReported;
+                    return OutcomeSurvivedToAdmission.Unspecified;
                 case -1:
                     return OutcomeSurvivedToAdmission.No;
                 case 0:
@@ -644,7 +644,7 @@ namespace ObroRo.ZalleNo.CaseAccess
             // rather than a file format error.
             switch (survivedToAdmission)
             {
-                case OutcomeSurvivedToAdmission.NotSelected: return -2;
+                case OutcomeSurvivedToAdmission.Unspecified: return -2;
                 case OutcomeSurvivedToAdmission.No: return -1;
                 case OutcomeSurvivedToAdmission.Yes: return 0;
                 case OutcomeSurvivedToAdmission.ExtendedCare: return -3;
@@ -659,7 +659,7 @@ namespace ObroRo.ZalleNo.CaseAccess
             switch (xmlSurvivedToDischarge)
             {
                 case -2:
-                    return OutcomeSurvivedToDischarge.NotReported;
+                    return OutcomeSurvivedToDischarge.Unspecified;
                 case -1:
                     return OutcomeSurvivedToDischarge.No;
                 case 0:
@@ -679,7 +679,7 @@ namespace ObroRo.ZalleNo.CaseAccess
         {
             switch (survivedToDischarge)
             {
-                case OutcomeSurvivedToDischarge.NotSelected: return -2;
+                case OutcomeSurvivedToDischarge.Unspecified: return -2;
                 case OutcomeSurvivedToDischarge.No: return -1;
                 case OutcomeSurvivedToDischarge.Yes: return 0;
                 case OutcomeSurvivedToDischarge.FatalTraffic: return -3;
@@ -693,7 +693,7 @@ namespace ObroRo.ZalleNo.CaseAccess
             switch (xmlSurvivedToED)
             {
                 case -2:
-                    return OutcomeSurvivedToED.NotReported;
+                    return OutcomeSurvivedToED.Unspecified;
                 case -1:
                     return OutcomeSurvivedToED.No;
                 case 0:
@@ -712,7 +712,7 @@ namespace ObroRo.ZalleNo.CaseAccess
         {
             switch (survivedToED)
             {
-                case OutcomeSurvivedToED.NotSelected: return -2;
+                case OutcomeSurvivedToED.Unspecified: return -2;
                 case OutcomeSurvivedToED.No: return -1;
                 case OutcomeSurvivedToED.Yes: return 0;
                 case OutcomeSurvivedToED.MD_CaseTransferred: return -4;
@@ -726,7 +726,7 @@ namespace ObroRo.ZalleNo.CaseAccess
             switch (xmlSurvivedToOneYear)
             {
                 case -2:
-                    return OutcomeSurvivedToOneYear.NotReported;
+                    return OutcomeSurvivedToOneYear.Unspecified;
                 case -1:
                     return OutcomeSurvivedToOneYear.No;
                 case 0:
@@ -743,7 +743,7 @@ namespace ObroRo.ZalleNo.CaseAccess
         {
             switch (survivedToOneYear)
             {
-                case OutcomeSurvivedToOneYear.NotSelected: return -2;
+                case OutcomeSurvivedToOneYear.Unspecified: return -2;
                 case OutcomeSurvivedToOneYear.No: return -1;
                 case OutcomeSurvivedToOneYear.Yes: return 0;
                 case OutcomeSurvivedToOneYear.FatalTraffic: return -3;
@@ -759,15 +759,15 @@ namespace ObroRo.ZalleNo.CaseAccess
             switch (xmlPerformanceCategory)
             {
                 case 1:
-                    return OutcomePerformanceCategory.CPCControlOfWaist;
+                    return OutcomePerformanceCategory.Category1;
                 case 2:
-                    return OutcomePerformanceCategory.CPCCerebralPerformance;
+                    return OutcomePerformanceCategory.Category2;
                 case 3:
-                    return OutcomePerformanceCategory.CPCModerateDisability;
+                    return OutcomePerformanceCategory.Category3;
                 case 4:
-                    return OutcomePerformanceCategory.CPCSevereCerebralDisability;
+                    return OutcomePerformanceCategory.Category4;
                 case 5:
-                    return OutcomePerformanceCategory.CPCBrainDeathHadArrest;
+                    return OutcomePerformanceCategory.Category5;
                 default:
                     {
                         throw new CaseXmlException(string.Format(CultureInfo.InvariantCulture, 
@@ -782,11 +782,11 @@ namespace ObroRo.ZalleNo.CaseAccess
             // CPCModerateDisability writes 3 and 3 reads back as CPCModerateDisability.
             switch (performanceCategory)
             {
-                case OutcomePerformanceCategory.CPCControlOfWaist: return 1;
-                case OutcomePerformanceCategory.CPCCerebralPerformance: return 2;
-                case OutcomePerformanceCategory.CPCModerateDisability: return 3;
-                case OutcomePerformanceCategory.CPCSevereCerebralDisability: return 4;
-                case OutcomePerformanceCategory.CPCBrainDeathHadArrest: return 5;
+                case OutcomePerformanceCategory.Category1: return 1;
+                case OutcomePerformanceCategory.Category2: return 2;
+                case OutcomePerformanceCategory.Category3: return 3;
+                case OutcomePerformanceCategory.Category4: return 4;
+                case OutcomePerformanceCategory.Category5: return 5;
                 default:
                     {
                         throw new ArgumentOutOfRangeException("performanceCategory");

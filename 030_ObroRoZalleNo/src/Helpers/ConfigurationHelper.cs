@@ -1,5 +1,4 @@
 using Common.FeatureKey.Abstract;
-using ObroRo.CodeStatDataModel.Common;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.Interop.LifenetInterfaceDefs;

@@ -167,7 +167,7 @@ namespace ObroRo.CSS.CPRControls.AutoSuggestion
         {
             // Synchronizes the whole category of this list, not only the items touched through
             // this wrapper.
-            _items.RepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(_items.Category, SynchronizationOptions.None);
+            _items.RepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(_items.Category, SynchronizationOptions.Default);
         }
 
         /// <summary>

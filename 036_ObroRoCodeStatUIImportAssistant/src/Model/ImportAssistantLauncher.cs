@@ -30,7 +30,7 @@ namespace ObroRo.CodeStat.UI.ImportAssistant.Model
 
             // This method owns the loaded case until the Finished handler takes it over. The outer
             // finally disposes it if that hand-over has not happened.
-            var importingCase = repositorySession.CaseDataAccessor.LoadCase(casePersistentId, EntityLoadMode.FullyPopulated);
+            var importingCase = repositorySession.CaseDataAccessor.LoadCase(casePersistentId, EntityLoadMode.WritableWithLock);
             try
             {
                 var cognateCases = repositorySession.FindCognateCases(importingCase).ToArray();
@@ -47,7 +47,7 @@ namespace ObroRo.CodeStat.UI.ImportAssistant.Model
                 if(candidateCases.Length == 0)
                 {
                     importingCase.MarkAsDirty();
-                    importingCase.RepositorySession.CaseDataAccessor.SaveCase(importingCase);
+                    importingCase.RepositorySession.CaseDataAccessor.SaveCase(importingCase, false);
 
                     // BeginInvoke posts the message to the dispatcher's thread and returns without
                     // waiting.
@@ -61,7 +61,7 @@ namespace ObroRo.CodeStat.UI.ImportAssistant.Model
                 var isDuplicatedByPatientAndIncidentIds = candidateCases.All(c => c.MatchByPatientAndIncidentId == true && c.MatchByDprIdOrRecordId != true);
                 // Only the first remaining candidate is loaded and compared. Any further
                 // candidates are not shown.
-                var nonReleased = repositorySession.CaseDataAccessor.LoadCase(candidateCases[0].CasePersistentId, EntityLoadMode.FullyPopulated);
+                var nonReleased = repositorySession.CaseDataAccessor.LoadCase(candidateCases[0].CasePersistentId, EntityLoadMode.WritableWithLock);
                 try
                 {
                     var importAssistantSession = new ImportAssistantSession(repositorySession, importingCase, nonReleased, isDuplicatedByPatientAndIncidentIds);

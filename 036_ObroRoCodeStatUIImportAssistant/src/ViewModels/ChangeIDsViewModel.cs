@@ -91,7 +91,7 @@ namespace ObroRo.CodeStat.UI.ImportAssistant.ViewModels
                                                   _caseEntity.Patient.UserEnteredPatientId = PatientId;
                                                   _caseEntity.Incident.UserEnteredIncidentId = IncidentId;
                                               }
-                                              _caseEntity.RepositorySession.CaseDataAccessor.SaveCase(_caseEntity);
+                                              _caseEntity.RepositorySession.CaseDataAccessor.SaveCase(_caseEntity, false);
                                           },
                                           () => InvokeFinished(true));
 

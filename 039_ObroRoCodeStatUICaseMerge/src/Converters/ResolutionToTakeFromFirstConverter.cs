@@ -10,8 +10,8 @@ using ObroRo.CodeStat.CaseMerge.Actions.Abstract;
 namespace ObroRo.CodeStat.UI.CaseMerge.Converters
 {
     /// <summary>
-    /// Maps TakeFromFirst to true and TakeFromSecond to false. Any other resolution, such as
-    /// Unresolved, becomes null.
+    /// Maps TakeFromFirstCase to true and TakeFromSecondCase to false. Any other resolution, such as
+    /// Unspecified, becomes null.
     /// </summary>
     [ValueConversion(typeof(Resolution), typeof(bool))]
     public class ResolutionToTakeFromFirstConverter : IValueConverter
@@ -22,10 +22,10 @@ namespace ObroRo.CodeStat.UI.CaseMerge.Converters
             bool? result = null;
             switch (resolution)
             {
-                case Resolution.TakeFromFirst:
+                case Resolution.TakeFromFirstCase:
                     result = true;
                     break;
-                case Resolution.TakeFromSecond:
+                case Resolution.TakeFromSecondCase:
                     result = false;
                     break;
             }
@@ -35,12 +35,12 @@ namespace ObroRo.CodeStat.UI.CaseMerge.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // A null value, the third state, maps back to Unresolved. A true or false value maps
+            // A null value, the third state, maps back to Unspecified. A true or false value maps
             // to the matching side.
             var result = (bool?) value;
             if (result == null)
-                return Resolution.Unresolved;
-            return result.Value ? Resolution.TakeFromFirst : Resolution.TakeFromSecond;
+                return Resolution.Unspecified;
+            return result.Value ? Resolution.TakeFromFirstCase : Resolution.TakeFromSecondCase;
         }
     }
 }

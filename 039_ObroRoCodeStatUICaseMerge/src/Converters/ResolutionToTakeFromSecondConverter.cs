@@ -12,14 +12,14 @@ namespace ObroRo.CodeStat.UI.CaseMerge.Converters
             // The unboxing cast throws if the bound value is null or is not a Resolution.
             var sourceValue = (Resolution)value;
 
-            // Starts as null, so Unresolved or any value other than the two below yields null.
+            // Starts as null, so Unspecified or any value other than the two below yields null.
             bool? result = null;
             switch (sourceValue)
             {
-                case Resolution.FirstInSecond:
+                case Resolution.TakeFromFirstCase:
                     result = false;
                     break;
-                case Resolution.SecondInFirst:
+                case Resolution.TakeFromSecondCase:
                     result = true;
                     break;
             }
@@ -29,11 +29,11 @@ namespace ObroRo.CodeStat.UI.CaseMerge.Converters
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             var sourceValue = (bool?)value;
-            // A null check state maps back to Unresolved rather than to either side.
-            if (!sourceValue.HasValue) return Resolution.Unresolved;
+            // A null check state maps back to Unspecified rather than to either side.
+            if (!sourceValue.HasValue) return Resolution.Unspecified;
 
-            // True maps to SecondInFirst and false to FirstInSecond, the reverse of Convert.
-            return sourceValue.Value ? Resolution.SecondInFirst : Resolution.FirstInSecond;
+            // True maps to TakeFromSecondCase and false to TakeFromFirstCase, the reverse of Convert.
+            return sourceValue.Value ? Resolution.TakeFromSecondCase : Resolution.TakeFromFirstCase;
         }
     }
 }

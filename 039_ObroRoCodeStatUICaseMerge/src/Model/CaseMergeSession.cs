@@ -35,6 +35,14 @@ namespace ObroRo.CodeStat.UI.CaseMerge.Model
         }
 
         /// <summary>
+        /// New cases are created and original cases deleted through the target database session.
+        /// </summary>
+        public CaseMergeSession(IDatabaseRepositorySession targetRepositorySession, CaseMergeContext mergeContext)
+            : this(targetRepositorySession, targetRepositorySession.CreateNewCase, targetRepositorySession.DeleteCase, mergeContext)
+        {
+        }
+
+        /// <summary>
         /// The merge context is built from the two cases by CaseMergeManager.MergeCases.
         /// </summary>
         public CaseMergeSession(IDatabaseRepositorySession targetRepositorySession, ICaseEntity firstCase,
@@ -151,7 +159,7 @@ namespace ObroRo.CodeStat.UI.CaseMerge.Model
                                          : LocalizableStrings.DifferentCasesMergedToFirstCase;
 
             var logMessage = string.Format(logMessageTemplate, firstCaseRecordIds, secondCaseRecordIds, newCaseRecordIds);
-            ServiceLocator.ApplicationWideServices.Lookup<IEventLoggingService>().EventLogger.LogInfo(logMessage);
+            ApplicationWideServices.Lookup<IEventLoggingService>().EventLogger.LogInfo(logMessage);
         }
     }
 }

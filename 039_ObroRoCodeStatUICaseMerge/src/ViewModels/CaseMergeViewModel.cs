@@ -231,7 +231,7 @@ namespace ObroRo.CodeStat.UI.CaseMerge.ViewModels
                     // its own titles for progress and for failure.
                     var mergeCasesOperationViewModel = new NonCancellableBlockingOperationViewModel(_callerRootContext, 
                         LocalizableStrings.MergeCasesOperationTitle, LocalizableStrings.MergeCasesOperationFailedTitle,
-                        () =>
+                        dispatcher =>
                             {
                                 _session.Merge();
                                 // This is raised only if Merge returned without throwing.

@@ -42,8 +42,8 @@ namespace ObroRo.CodeStat.UI.CaseMerge.ViewModels
         /// <summary>
         /// All overwrites every listed field, including choices the user already made.
         /// UnresolvedOnly leaves those alone. For example, with three listed fields, one set to
-        /// TakeFromSecond, UnresolvedOnly with the first case selected sets the other two to
-        /// TakeFromFirst.
+        /// TakeFromSecondCase, UnresolvedOnly with the first case selected sets the other two to
+        /// TakeFromFirstCase.
         /// </summary>
         private void ResolveAll()
         {
@@ -53,8 +53,8 @@ namespace ObroRo.CodeStat.UI.CaseMerge.ViewModels
                     ((ResolveAllSettings.ResolveScope == ResolveAllScope.UnresolvedOnly) && !discrepancy.IsResolved))
                 {
                     discrepancy.Resolution = ResolveAllSettings.FirstCaseSummary.IsSelected
-                                                 ? CodeStat.CaseMerge.Actions.Resolution.TakeFromFirst
-                                                 : CodeStat.CaseMerge.Actions.Resolution.TakeFromSecond;
+                                                 ? CodeStat.CaseMerge.Actions.Resolution.TakeFromFirstCase
+                                                 : CodeStat.CaseMerge.Actions.Resolution.TakeFromSecondCase;
                 }
             }
 

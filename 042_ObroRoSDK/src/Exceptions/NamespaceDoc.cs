@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using ObroRo.SDK;
 using ObroRo.SDK.CaseModel;
 using ObroRo.SDK.Configuration;
-using ObroRo.SDK.ImportExport;
 using ObroRo.SDK.Types;
 using ObroRo.SDK.UI;
 using System.Resources;

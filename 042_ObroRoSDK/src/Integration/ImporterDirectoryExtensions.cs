@@ -28,7 +28,7 @@ namespace ObroRo.SDK.Integration
             // A new ConfigurationManager is built on every call. The importer's settings supply
             // all four paths.
             var configManager = new LifeNetSettings.ConfigurationManager();
-            IImportingSettings importingConfig = configManager.GetConfiguration(ApplicationContext.Importer).FeatureSpecificSettings.ImportingSettings;
+            IImportingSettings importingConfig = configManager.GetConfiguration(ApplicationContext.ImportingService).FeatureSpecificSettings.ImportingSettings;
 
             string directoryPath;
             switch (directory)

@@ -179,7 +179,7 @@ namespace ObroRo.SDK.Integration
             // files are never moved while the service runs.
             if (GetServiceStatus() != ServiceControllerStatus.Stopped)
             {
-                throw new InvalidOperationException(Resources.LocalizableStrings.ObjectIsDisposedError);
+                throw new InvalidOperationException();
             }
 
             // Both lookups create their folder if it is missing. They throw

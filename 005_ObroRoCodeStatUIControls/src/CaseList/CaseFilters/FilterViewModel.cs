@@ -34,7 +34,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters
 
     /// <summary>
     /// Base for primary filters. Every option is off by default: the getters return null, 0 or
-    /// CaseStatus.None, and the date and DPR setters throw NotSupportedException. A subclass that
+    /// CaseStatus.Unspecified, and the date and DPR setters throw NotSupportedException. A subclass that
     /// enables an option must override both its CanSet flag and the property.
     /// </summary>
     public abstract class PrimaryFilterViewModel : FilterViewModel
@@ -55,7 +55,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters
         }
 
         public virtual bool CanSetCustomStartDateRange { get { return false; } }
-        public virtual CaseStatus CaseStatus { get { return CaseStatus.None; } }
+        public virtual CaseStatus CaseStatus { get { return CaseStatus.Unspecified; } }
         public virtual int MostRecentCaseCount { get { return 0; } }
         public virtual DateTime? StartDateMin { get { return null; } set { throw new NotSupportedException(); } }
         public virtual DateTime? StartDateMax { get { return null; } set { throw new NotSupportedException(); } }
@@ -79,7 +79,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters
         /// the same either way.
         /// </summary>
         public PrimaryByCaseStatusFilterViewModel(string displayName, bool inversed, CaseStatus caseStatus)
-            : base(displayName, inversed ? PrimaryFilterType.ByCaseStatusInverse : PrimaryFilterType.ByCaseStatus)
+            : base(displayName, inversed ? PrimaryFilterType.WithStatusOtherThanSpecified : PrimaryFilterType.ByStatus)
         {
             _caseStatus = caseStatus;
         }

@@ -10,7 +10,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters
     public class PrimaryAllCasesFilterViewModel : PrimaryFilterViewModel
     {
         public PrimaryAllCasesFilterViewModel( string displayName )
-            : base( displayName, PrimaryFilterType.AllCases )
+            : base( displayName, PrimaryFilterType.Undefined )
         {
         }
     }

@@ -15,7 +15,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters {
         /// uiSettings is required; a null value throws before any state is stored.
         /// </summary>
         public PrimaryByCustomCaseStartDateFilterViewModel(string displayName, DateTime? startDateMin, DateTime? startDateMax, UIPropertyBag uiSettings) :
-            base(displayName, PrimaryFilterType.ByCustomStartDate)
+            base(displayName, PrimaryFilterType.ByStartTime)
         {
             if (uiSettings == null) {
                 throw new ArgumentNullException("uiSettings");

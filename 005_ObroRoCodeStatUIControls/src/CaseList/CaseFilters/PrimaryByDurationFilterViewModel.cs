@@ -23,7 +23,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters
 
         public PrimaryByDurationFilterViewModel( string displayName, bool canSetDprLongerThan, bool canSetDprShorterThan,
                                                  UIPropertyBag uiSettings )
-            : base( displayName, PrimaryFilterType.ByDuration )
+            : base( displayName, PrimaryFilterType.ByDprDuration )
         {
             if( uiSettings == null )
                 throw new ArgumentNullException( "uiSettings" );

@@ -12,7 +12,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters
         /// The primary list uses 1 and 10.
         /// </summary>
         public PrimaryMostRecentCasesFilterViewModel( string displayName, int mostRecentCaseCount )
-            : base( displayName, PrimaryFilterType.XMostRecent )
+            : base( displayName, PrimaryFilterType.RecentCases )
         {
             if( mostRecentCaseCount < 1 )
                 throw new ArgumentOutOfRangeException( "mostRecentCaseCount" );

@@ -10,7 +10,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters
     public class SecondaryAllCasesFilterViewModel : SecondaryFilterViewModel
     {
         public SecondaryAllCasesFilterViewModel( string displayName )
-            : base( displayName, SecondaryFilterType.AllCases )
+            : base( displayName, SecondaryFilterType.Undefined )
         {
         }
     }

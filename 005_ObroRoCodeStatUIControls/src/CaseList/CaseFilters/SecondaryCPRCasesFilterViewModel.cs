@@ -8,7 +8,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters {
 		/// Adds no report or event types; ByCprCasesOnly alone marks this filter.
 		/// </summary>
 		public SecondaryCPRCasesFilterViewModel(string displayName) :
-			base(displayName, SecondaryFilterType.ByCprCasesOnly)
+			base(displayName, SecondaryFilterType.CPRCases)
 		{
 		}
 

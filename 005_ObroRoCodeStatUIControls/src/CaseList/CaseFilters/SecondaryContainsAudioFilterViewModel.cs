@@ -11,7 +11,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters
         /// one instance of each.
         /// </summary>
         public SecondaryContainsAudioFilterViewModel( string displayName, bool inversed )
-            : base( displayName, inversed ? SecondaryFilterType.NoAudioReport : SecondaryFilterType.ContainsAudioReport )
+            : base( displayName, inversed ? SecondaryFilterType.DoesNotContainAudio : SecondaryFilterType.ContainsAudio )
         {
         }
     }

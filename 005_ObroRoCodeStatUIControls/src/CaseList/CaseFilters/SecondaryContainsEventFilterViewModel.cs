@@ -13,7 +13,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters
         readonly List<EventType> _eventTypes;
 
         public SecondaryContainsEventFilterViewModel(string displayName, params EventType[] eventTypes)
-            : base(displayName, SecondaryFilterType.ContainsEvent)
+            : base(displayName, SecondaryFilterType.ContainsEvents)
         {
             // Copies the params array. With no arguments the list is empty.
             _eventTypes = new List<EventType>(eventTypes);

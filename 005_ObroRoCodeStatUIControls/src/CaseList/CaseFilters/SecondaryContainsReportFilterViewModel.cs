@@ -13,7 +13,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters
         readonly List<ReportType> _reportTypes;
 
         public SecondaryContainsReportFilterViewModel(string displayName, bool inversed, params ReportType[] reportTypes) 
-            : base(displayName, inversed ? SecondaryFilterType.ContainsReportInversed : SecondaryFilterType.ContainsReport)
+            : base(displayName, inversed ? SecondaryFilterType.DoesNotContainReports : SecondaryFilterType.ContainsReports)
         {
             // Copies the params array, so later changes to the caller's array do not alter the
             // filter. With no arguments the list is empty.

@@ -1,6 +1,5 @@
 namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters {
 	using System.Collections.Generic;
-	using CodeStat.Presentation.Services;
 	using ObroRo.CodeStatDataModel;
 	using ObroRo.CodeStatDataModel.BusinessLogic;
 	using codeStat = ObroRo.Interop.LifenetInterfaceDefs;

@@ -10,7 +10,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters
     public class SecondaryLNRSCasesFilterViewModel : SecondaryFilterViewModel
     {
         public SecondaryLNRSCasesFilterViewModel(string displayName)
-            : base(displayName, SecondaryFilterType.IsLNRSCase)
+            : base(displayName, SecondaryFilterType.CasesFromLNRS)
         {
         }
     }

@@ -130,7 +130,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters
             }
 
             // AllCases adds no fragment.
-            if (secondaryFilter != null && secondaryFilter.FilterType != SecondaryFilterType.AllCases && !string.IsNullOrEmpty(secondaryFilter.DisplayName))
+            if (secondaryFilter != null && secondaryFilter.FilterType != SecondaryFilterType.Undefined && !string.IsNullOrEmpty(secondaryFilter.DisplayName))
             {
                 yield return secondaryFilter.DisplayName;
             }

@@ -375,7 +375,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
             // The first load also builds the pane view models off the UI thread; FinishLoading
             // then assigns them.
             AsyncTaskManager.RunAsyncTask(
-                delegate { return LoadCaseData(EntityLoadMode.Default, loadChildViewModels: true); },
+                delegate() { return LoadCaseData(EntityLoadMode.ReadOnlyWithoutLock, loadChildViewModels: true); },
                 FinishLoading
             );
         }
@@ -389,7 +389,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
             SetLoadingInProgress();
 
             AsyncTaskManager.RunAsyncTask(
-                delegate { return LoadCaseData(EntityLoadMode.Default, loadChildViewModels: false); },
+                delegate() { return LoadCaseData(EntityLoadMode.ReadOnlyWithoutLock, loadChildViewModels: false); },
                 FinishLoading
             );
         }
@@ -493,7 +493,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
                 RecordIds = caseData.RecordIds;
                 SiteIdInfo = caseData.SiteIdInfo;
                 // Loading is reported finished only after every field is set.
-                SetLoadingFinished(loadingWasCanceled: false, reasonDetails: null);
+                SetLoadingFinished(loadingFailed: false, loadingError: null);
             }
             catch (Exception e)
             {
@@ -512,7 +512,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
             );
 
             // A failed load is reported as a canceled load, with the reason as its details.
-            SetLoadingFinished(loadingWasCanceled: true, reasonDetails: reasonDetails);
+            SetLoadingFinished(loadingFailed: true, loadingError: reasonDetails);
         }
 
         private ICaseEntity LoadCase(EntityLoadMode loadMode)

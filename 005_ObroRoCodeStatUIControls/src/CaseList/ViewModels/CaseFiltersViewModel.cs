@@ -80,8 +80,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
                 {
                     new PrimaryAllCasesFilterViewModel( LocalizableCaseListStrings.CaseFilterPrimaryAll ),
                     new PrimaryNeedsAssistanceCaseFilterViewModel( LocalizableCaseListStrings.CaseFilterPrimaryNeedsAssistance ),
-                    new PrimaryByCaseStatusFilterViewModel( LocalizableCaseListStrings.CaseFilterPrimaryNew, false, CaseStatus.UnInited ),
-                    new PrimaryByCaseStatusFilterViewModel( LocalizableCaseListStrings.CaseFilterPrimaryNotReviewed, true, CaseStatus.Inited ),
+                    new PrimaryByCaseStatusFilterViewModel( LocalizableCaseListStrings.CaseFilterPrimaryNew, false, CaseStatus.New ),
+                    new PrimaryByCaseStatusFilterViewModel( LocalizableCaseListStrings.CaseFilterPrimaryNotReviewed, true, CaseStatus.Completed ),
                     
                     new PrimaryByCaseStartTimeNotEarlierThanViewModel( LocalizableCaseListStrings.CaseFilterPrimaryLast24Hours,
                                                                        TimeSpan.FromHours( 24 ) ),

@@ -11,18 +11,14 @@ using ObroRo.CodeStat.Presentation.Popups.ViewModels;
 using ObroRo.CodeStat.Reports.Enumerations;
 using ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters;
 using ObroRo.CodeStat.UI.Controls.Shared.ViewModels;
-using ObroRo.CodeStat.UI.Administration.Events;
 using ObroRo.CodeStatDataAccess.Abstract;
 using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.Common.Presentation.EventArgs;
-using ObroRo.Common.Presentation.FileLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.Common.Presentation.UISettings;
 using System.Windows.Input;
-using ObroRo.CodeStat.UI.Controls.CaseList.Printing;
-using ObroRo.CodeStat.Reports.Printing;
 using ObroRo.CodeStat.UI.Controls.CaseList.Resources;
 using ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels;
 using ObroRo.CodeStat.UI.Controls.ReportsPrinting;
@@ -34,7 +30,6 @@ using System.Windows.Xps;
 using ObroRo.CodeStatDataAccess;
 using ObroRo.CodeStatDataAccess.Reporting;
 using ObroRo.CSS.ToolBox;
-using ObroRo.Common.Presentation.FileDialog;
 using ObroRo.CSS.ToolBox.Exceptions;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CodeStat.UI.Controls.CaseView.NewCaseCreation.ViewModels;
@@ -47,7 +42,6 @@ using ObroRo.ReportsDataModel.Enumerations;
 using ObroRo.CodeStat.UI.Controls.ReportsPrinting.Abstract;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
-using ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
@@ -134,10 +128,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 			_caseMergeUiSettings = uiSettings.CreateSubBag("CaseMerge");
 			_isCprFeatureEnabled = ApplicationWideServices.Lookup<IConfigurationService>()
 			                                              .Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo
-			                                              .IsEnabled(TraitTypeEnum.CPRFeature);
+			                                              .IsEnabled(TraitTypeEnum.EnableCPRAddInFeature);
 			_isImportEnabled = ApplicationWideServices.Lookup<IConfigurationService>()
 			                                          .Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo
-			                                          .IsEnabled(TraitTypeEnum.ImportFeature);
+			                                          .IsEnabled(TraitTypeEnum.Import);
 
 			// Every subscription made here is removed in Dispose. Keep the two lists in step.
 			_repositorySession.CaseSaved += RepositorySession_OnCaseSaved;
@@ -338,7 +332,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 				RootContext,
 				LocalizableCaseListStrings.RefreshingCasesOperationTitle,
 				LocalizableCaseListStrings.RefreshingCasesOperationFailedTitle,
-				() =>
+				dispatcher =>
 				{
 					lock (_caseListLocker)
 					{
@@ -520,17 +514,17 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 				RootContext,
 				LocalizableCaseListStrings.LoadingCasesForMergeOperationTitle,
 				LocalizableCaseListStrings.LoadingCasesForMergeOperationFailedTitle,
-				() =>
+				taskDispatcher =>
 				{
 					ICaseEntity topCase = topCaseVM.CaseSummaryEntity.RepositorySession.CaseDataAccessor.LoadCase(
-						topCaseVM.CaseSummaryEntity.CasePersistentId, EntityLoadMode.ForMerge);
+						topCaseVM.CaseSummaryEntity.CasePersistentId, EntityLoadMode.WritableWithLock);
 					// The nested catch blocks release whatever was already loaded before
 					// rethrowing. If the bottom case fails to load, only the top case is disposed.
 					// If the merge view model constructor fails, both are disposed.
 					try
 					{
 						ICaseEntity bottomCase = bottomCaseVM.CaseSummaryEntity.RepositorySession.CaseDataAccessor.LoadCase(
-							bottomCaseVM.CaseSummaryEntity.CasePersistentId, EntityLoadMode.ForMerge);
+							bottomCaseVM.CaseSummaryEntity.CasePersistentId, EntityLoadMode.WritableWithLock);
 						try
 						{
 							var mergeVM = new CaseMergeViewModel(RootContext, _repositorySession, topCase, bottomCase,
@@ -696,7 +690,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 			if (!CanSelectNewCasesFilter())
 				throw new InvalidOperationException();
 
-			SelectPrimaryFilterAndRefresh(f => f.FilterType == PrimaryFilterType.ByCaseStatus && f.CaseStatus == CaseStatus.New);
+			SelectPrimaryFilterAndRefresh(f => f.FilterType == PrimaryFilterType.ByStatus && f.CaseStatus == CaseStatus.New);
 		}
 
 		private void SelectNeedsAssistanceCasesFilter()
@@ -713,7 +707,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 			// filter match.
 			PrimaryFilterViewModel primaryFilter = FiltersViewModel.PrimaryFilters.Where(filter => predicate(filter)).Single();
 			SecondaryFilterViewModel secondaryFilter =
-				FiltersViewModel.SecondaryFilters.Where(filter => filter.FilterType == SecondaryFilterType.All).Single();
+				FiltersViewModel.SecondaryFilters.Where(filter => filter.FilterType == SecondaryFilterType.Undefined).Single();
 
 			// Both filters are set first and the change event is raised once afterwards, so
 			// changing both still leads to a single refresh through
@@ -1204,24 +1198,41 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 
 		private void PreviewPatientsSummaryReport(IPatientsSummaryReportData reportData)
 		{
-			SetSummaryReportData(reportData, PrintMode.PrintPreview);
+			SetSummaryReportData(reportData, PrintMode.Preview);
 		}
 
 		private void PreviewCaseListReport(ICaseListReportData reportData)
 		{
-			SetSummaryReportData(reportData, PrintMode.PrintPreview);
+			SetSummaryReportData(reportData, PrintMode.Preview);
 		}
+
+		private void PrintPatientSummary()
+		{
+			LaunchReport<IPatientsSummaryReportData>(RootContext,
+			                                         (caseSummaries, caseFilter, totalCaseCount) =>
+			                                         _reportsRepositorySession.GetPatientSummaryReportData(caseSummaries, caseFilter, totalCaseCount),
+			                                         PreviewPatientsSummaryReport);
+		}
+
+		private void PrintCaseListReport()
+		{
+			LaunchReport<ICaseListReportData>(RootContext,
+			                                  (caseSummaries, caseFilter, totalCaseCount) =>
+			                                  _reportsRepositorySession.GetCaseListReportData(caseSummaries, caseFilter, totalCaseCount),
+			                                  PreviewCaseListReport);
+		}
+
 
 		private void InitializePrinting()
 		{
 			var featureKeyInfo = ApplicationWideServices.Lookup<IConfigurationService>()
 			                                            .Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo;
-			_isReportsSystemAllowed = featureKeyInfo.IsEnabled(TraitTypeEnum.ReportingSystem);
-			_isCPRSummaryReportAllowed = featureKeyInfo.IsEnabled(TraitTypeEnum.CPRFeature);
+			_isReportsSystemAllowed = featureKeyInfo.IsEnabled(TraitTypeEnum.ReportsSystem);
+			_isCPRSummaryReportAllowed = featureKeyInfo.IsEnabled(TraitTypeEnum.EnableCPRAddInFeature);
 
 			// Printing starts in preview mode. The feature flags above are read once, so a later
 			// change to the feature keys is not seen by this view model.
-			PrintMode = PrintMode.PrintPreview;
+			PrintMode = PrintMode.Preview;
 			_printSummaryReportSignal.SignalReset += PrintSummaryReportSignal_OnSignalReset;
 			_printCaseReportSignal.SignalReset += PrintCaseReportSignal_OnSignalReset;
 			_printDeviceReportSignal.SignalReset += PrintDeviceReportSignal_OnSignalReset;
@@ -1317,7 +1328,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 			// signal.
 			if (ApplicationWideServices.Lookup<IPrintingSettingsService>().EnsureIsPrinterAvailable())
 			{
-				PrintMode = PrintMode.PrintPreview;
+				PrintMode = PrintMode.Preview;
 				_printCurrentViewSignal.Set();
 			}
 		}
@@ -1330,8 +1341,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 				EventLogSettingsViewModel eventLogVm = new EventLogSettingsViewModel(
 					UISettings.CreateSubBag("EventLogSettings"),
 					popupRootContainer,
-					s => PrintEventLog(s.RootContext, PrintMode.PrintOnly, null),
-					(s, onClosed) => PrintEventLog(s.RootContext, PrintMode.PrintPreview, onClosed));
+					s => PrintEventLog(s.RootContext, PrintMode.Print, null),
+					(s, onClosed) => PrintEventLog(s.RootContext, PrintMode.Preview, onClosed));
 				eventLogVm.PopupClosed += (s, e) => RootContext.RemoveBlockingPopupViewModel(popupRootContainer);
 				popupRootContainer.PopupViewModel = eventLogVm;
 				RootContext.EnqueueBlockingPopupViewModel(popupRootContainer);
@@ -1376,9 +1387,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 					// sync, for the settings popup.
 					ICaseSummaryEntity singleSelectedCase = Cases.Selected.Select(it => it.CaseSummaryEntity).Single();
 					singleSelectedCase.RepositorySession.ConfigurationAccessor.SynchronizeAll(
-						SynchronizationOptions.SynchronousSynchronization);
+						SynchronizationOptions.Default);
 					ICaseEntity loadedCaseEntity = singleSelectedCase.RepositorySession.CaseDataAccessor.LoadCase(
-						singleSelectedCase.CasePersistentId, EntityLoadMode.ForOnlineViewing);
+						singleSelectedCase.CasePersistentId, EntityLoadMode.ReadOnlyWithoutLock);
 					caseReportsVm = new CaseReportsSettingsViewModel(UISettings.CreateSubBag("CaseReportsSettings"),
 					                                                 popupRootContainer, loadedCaseEntity, PrintCaseReport,
 					                                                 PreviewCaseReport);
@@ -1394,14 +1405,14 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 			// The cast assumes the callback came from the CaseReportsSettingsViewModel created in
 			// LaunchCaseReportsPopup.
 			CaseReportsSettingsViewModel caseReportsVm = (CaseReportsSettingsViewModel) settingsVm;
-			ProcessCaseReports(caseReportsVm.RootContext, caseReportsVm.PrintCaseReportSettingsHolder, PrintMode.PrintOnly,
+			ProcessCaseReports(caseReportsVm.RootContext, caseReportsVm.PrintCaseReportSettingsHolder, PrintMode.Print,
 			                   caseReportsVm.CaseEntity);
 		}
 
 		private void PreviewCaseReport(ReportSettingsViewModelBase settingsVm, Action onPreviewClosed)
 		{
 			CaseReportsSettingsViewModel caseReportsVm = (CaseReportsSettingsViewModel) settingsVm;
-			ProcessCaseReports(caseReportsVm.RootContext, caseReportsVm.PrintCaseReportSettingsHolder, PrintMode.PrintPreview,
+			ProcessCaseReports(caseReportsVm.RootContext, caseReportsVm.PrintCaseReportSettingsHolder, PrintMode.Preview,
 			                   caseReportsVm.CaseEntity, onPreviewClosed);
 		}
 
@@ -1527,13 +1538,13 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 			IEnumerable<ICaseSummaryEntity> allCases = GatherReportData(out filter);
 			// Configuration is synchronized synchronously before the loader starts, so the report
 			// is built against the current configuration.
-			_repositorySession.ConfigurationAccessor.SynchronizeAll(SynchronizationOptions.SynchronousSynchronization);
+			_repositorySession.ConfigurationAccessor.SynchronizeAll(SynchronizationOptions.Default);
 			// The total database case count is read when the loader runs, not when the report was
 			// requested.
 			var loadOperation =
 				new NonCancellableBlockingOperationViewModel<TReportData>(rootContext, LocalizableCaseListStrings.LoadingSummaryReportDataOperationTitle,
 				                                                          LocalizableCaseListStrings.LoadingSummaryReportDataOperationFailedTitle,
-				                                                          () =>
+				                                                          dispatcher =>
 				                                                          reportDataLoader(allCases, filter,
 				                                                                           StatusViewModel.TotalDatabaseCaseCount),
 				                                                          reportDataSetter);
@@ -1598,30 +1609,30 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 		{
 			ICaseFilter filter;
 			var allCases = GatherReportData(out filter).ToList();
-			_repositorySession.ConfigurationAccessor.SynchronizeAll(SynchronizationOptions.SynchronousSynchronization);
+			_repositorySession.ConfigurationAccessor.SynchronizeAll(SynchronizationOptions.Default);
 			// The sender is always the settings popup, because this handler is subscribed only in
 			// LaunchCPRSummaryReportPopup.
 			CPRSummaryReportSettingsViewModel cprSummaryReportSettings = (CPRSummaryReportSettingsViewModel) sender;
-			// The XML output uses PrintMode.None.
+			// The XML output uses PrintMode.Unknown.
 			var outputXml = new OutputToXmlCPRSummaryViewModel(RootContext,
 			                                                                   this, _repositorySession, allCases, filter,
 			                                                                   StatusViewModel.TotalDatabaseCaseCount,
 			                                                                   CreateCPRSummaryCriteria(
 			                                                                   	cprSummaryReportSettings),
-			                                                                   PrintMode.None);
+			                                                                   PrintMode.Unknown);
 			outputXml.StartOperation();
 		}
 
 		private void PreviewCprSummary(ReportSettingsViewModelBase settingsVm, Action onPreviewClosed)
 		{
 			ProcessCPRSummaryReport((CPRSummaryReportSettingsViewModel) settingsVm,
-			                        PrintMode.PrintPreview, onPreviewClosed);
+			                        PrintMode.Preview, onPreviewClosed);
 		}
 
 		private void PrintCprSummary(ReportSettingsViewModelBase settingsVm)
 		{
 			ProcessCPRSummaryReport((CPRSummaryReportSettingsViewModel) settingsVm,
-			                        PrintMode.PrintOnly);
+			                        PrintMode.Print);
 		}
 
 		private void ProcessCPRSummaryReport(CPRSummaryReportSettingsViewModel cprSummaryReportSettings,
@@ -1630,10 +1641,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 		{
 			ICaseFilter filter;
 			List<ICaseSummaryEntity> allCases = GatherReportData(out filter).ToList();
-			_repositorySession.ConfigurationAccessor.SynchronizeAll(SynchronizationOptions.SynchronousSynchronization);
+			_repositorySession.ConfigurationAccessor.SynchronizeAll(SynchronizationOptions.Default);
 			// A preview opens in the settings popup's root context. Print-only output uses this
 			// list's own context.
-			IRootContext rootContext = printMode == PrintMode.PrintPreview
+			IRootContext rootContext = printMode == PrintMode.Preview
 			                           	? cprSummaryReportSettings.RootContext
 			                           	: RootContext;
 			PrintCPRSummaryViewModel printCprSummary = new PrintCPRSummaryViewModel(rootContext,
@@ -1656,7 +1667,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 			StatisticsToEvaluate checkedStatisticsToEvaluate =
 				cprSummaryReportSettings.CPRStatisticsList.Where(
 					cprStatisticsToEvaluateItem => cprStatisticsToEvaluateItem.IsStatisticsToEvaluateChecked).Aggregate(
-						StatisticsToEvaluate.IncludeNone,
+						StatisticsToEvaluate.Unspecified,
 						(current, cprStatisticsToEvaluateItem) =>
 						current | cprStatisticsToEvaluateItem.StatisticsToEvaluate);
 
@@ -1685,12 +1696,12 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 
 		private void PrintResponseSummary(ReportSettingsViewModelBase settingsVm)
 		{
-			ProcessResponseSummaryReport((ResponseSummaryReportSettingsViewModel)settingsVm, PrintMode.PrintOnly);
+			ProcessResponseSummaryReport((ResponseSummaryReportSettingsViewModel)settingsVm, PrintMode.Print);
 		}
 
 		private void PreviewResponseSummary(ReportSettingsViewModelBase settingsVm, Action onPreviewClosed)
 		{
-			ProcessResponseSummaryReport((ResponseSummaryReportSettingsViewModel) settingsVm, PrintMode.PrintPreview, onPreviewClosed);
+			ProcessResponseSummaryReport((ResponseSummaryReportSettingsViewModel) settingsVm, PrintMode.Preview, onPreviewClosed);
 		}
 
 		private void ProcessResponseSummaryReport(
@@ -1711,7 +1722,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 			                                            	? reportSettingsViewModel.VehicleDispatchTime.Value.TimeOfDay
 			                                            	: TimeSpan.Zero;
 
-			IRootContext rootContext = printMode == PrintMode.PrintPreview
+			IRootContext rootContext = printMode == PrintMode.Preview
 				? reportSettingsViewModel.RootContext
 				: RootContext;
 			LaunchReport<IResponseSummaryReportData>(rootContext,
@@ -1741,12 +1752,12 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 
 		private void PrintCardiacReport(ReportSettingsViewModelBase settingsVm)
 		{
-			ProcessCardiacReports((CardiacReportsSettingsViewModel)settingsVm, PrintMode.PrintOnly);
+			ProcessCardiacReports((CardiacReportsSettingsViewModel)settingsVm, PrintMode.Print);
 		}
 
 		private void PreviewCardiacReport(ReportSettingsViewModelBase settingsVm, Action onPreviewClosed)
 		{
-			ProcessCardiacReports((CardiacReportsSettingsViewModel) settingsVm, PrintMode.PrintPreview, onPreviewClosed);
+			ProcessCardiacReports((CardiacReportsSettingsViewModel) settingsVm, PrintMode.Preview, onPreviewClosed);
 		}
 
 		private void ProcessCardiacReports(
@@ -1758,7 +1769,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 				throw new ArgumentNullException("CardiacReportsSettingsViewModel");
 
 			_repositorySession.ConfigurationAccessor.SynchronizeAll(
-					SynchronizationOptions.SynchronousSynchronization);
+					SynchronizationOptions.Default);
 
 			var reportTypes = new List<CardiacReportsType>();
 
@@ -1784,7 +1795,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 			if (cardiacReportsSettingsViewModel.IsMyocardialReportsFlowDiagramChecked)
 				reportTypes.Add(CardiacReportsType.CardiacMyocardialReport);
 
-			IRootContext rootContext = printMode == PrintMode.PrintPreview
+			IRootContext rootContext = printMode == PrintMode.Preview
 			                           	? cardiacReportsSettingsViewModel.RootContext
 			                           	: RootContext;
 			var printOperation = new PrintCardiacReportsOperationViewModel(rootContext, this, _reportsRepositorySession,

@@ -56,15 +56,15 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
             // Only KnownLockForeign allows unlocking. Any state not listed here throws.
             switch (state)
             {
-                case CaseLockState.Unlocked:
+                case CaseLockState.NotLocked:
                     IsCaseLocked = false;
                     CanUnlockCase = false;
                     break;
-                case CaseLockState.KnownLockForeign:
+                case CaseLockState.CanBeUnlocked:
                     IsCaseLocked = true;
                     CanUnlockCase = true;
                     break;
-                case CaseLockState.UnknownLockForeign:
+                case CaseLockState.NoRightsToUnlock:
                     IsCaseLocked = true;
                     CanUnlockCase = false;
                     break;
@@ -77,7 +77,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
             // also runs when the case is unlocked.
             LockingUserName = foreignLockUser != null ?
                 foreignLockUser.GetFullName() :
-                _repositorySession.IsAuthorized(DatabaseAccessLevel.DatabaseAdmin) ?
+                _repositorySession.IsAuthorized(DatabaseAccessLevel.Administrator) ?
                 LocalizableCaseListStrings.UnlockAssistantUnknownUser :
                 LocalizableCaseListStrings.UnlockAssistantOnlyForAdministrator;
         }
@@ -117,7 +117,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
             // result tells whether a lock was actually released.
             var popup = new NonCancellableBlockingOperationViewModel<bool>(RootContext, LocalizableCaseListStrings.UnlockAssistantUnlockingCaseTitle,
                 LocalizableCaseListStrings.UnlockAssistantUnlockingCaseFailedTitle,
-                () =>
+                dispatcher =>
+
                 {
                     return _repositorySession.ReleaseForeignLock(_caseSummary.CasePersistentId);
                 }, null);

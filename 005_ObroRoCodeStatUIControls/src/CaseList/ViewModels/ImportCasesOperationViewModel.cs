@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Threading;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.Presentation.Popups.ViewModels;
 using ObroRo.CodeStat.UI.Controls.CaseList.Resources;
@@ -9,6 +10,7 @@ using ObroRo.CodeStatDataAccess.Abstract;
 using ObroRo.CSS.ToolBox;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
+using ObroRo.ZalleNo;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 {
@@ -64,7 +66,24 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
         }
 
         /// <summary>
+        /// Opens the SYSALIO file (from a copy, deleted again when it is closed) and imports its case into the
+        /// database. A case that is already there is discarded. The file is kept for the optional deletion.
+        /// </summary>
+        protected override void RunIteration(FileInfo target, Dispatcher dispatcher)
+        {
+            using (SYSALIOFile sysalioFile = SYSALIOFile.CopyAndOpen(target.FullName, true, true))
+            using (ICaseFileRepositorySession session = new CaseFileRepository(null).OpenCase(dispatcher, sysalioFile.CaseFile, true, true, true))
+            {
+                bool isDuplicate = !_databaseRepositorySession.ImportCase(session.CaseEntity);
+                LogImportCasesOperation(target.Name, isDuplicate);
+            }
+
+            _importedFiles.Add(target);
+        }
+
+        /// <summary>
         /// The base handling runs first, then the checkbox value is acted on.
+
         /// </summary>
         protected override void ProcessGenericOption()
         {

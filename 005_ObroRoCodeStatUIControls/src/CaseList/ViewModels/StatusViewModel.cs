@@ -62,8 +62,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
         void RefreshAsync()
         {
             AsyncTaskManager.RunAsyncTask(
-                delegate
+                delegate()
                     {
+
                         try
                         {
                             int total, newCases, needAssistance;

@@ -1,23 +1,17 @@
 using System;
 using AxObroRo.Interop.LifeNetCPRView;
 using ObroRo.CSS.ToolBox.DebugUtils;
-using ObroRo.CSS.ToolBox.DispatcherHelper;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CodeStat.Presentation.Core;
-using ObroRo.CodeStat.UI.CaseMerge.Core.Abstract;
 using ObroRo.CodeStat.UI.Controls.CaseView.CPRView.ViewModels;
-using ObroRo.CodeStat.UI.Controls.DialogBoxes.Views;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
-using ObroRo.ZalleNo.Abstract;
 using ObroRo.Common.Presentation.MVVMCore;
-using ObroRo.Common.Presentation.UISettings.ColorSettings.Abstract;
 using ObroRo.Common.Presentation.WindowsFormsHosting;
 using ObroRo.Interop.LifeNetCPRView;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.LifeNetSettings.ConfigurationBag.Abstract;
-using ObroRo.LifeNetSettings.Primitives;
 using System.Windows;
 using System.Windows.Forms;
 using AxHost = System.Windows.Forms.AxHost;
@@ -156,7 +150,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.CPRView
             if (cprConfig != null)
             {
                 IProductConfiguration configuration =
-                    ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration;
+                    ApplicationWideServices.Lookup<IConfigurationService>().Configuration;
 
                 cprConfig.SetConfiguration(configuration.FeatureSpecificSettings);
                 cprConfig.SetColorScheme(configuration.FeatureSpecificSettings.DisplayColorSchemasConfig.ActiveScheme);

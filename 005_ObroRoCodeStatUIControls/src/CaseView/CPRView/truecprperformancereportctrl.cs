@@ -9,8 +9,6 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using ObroRo.CodeStat.Presentation.Utils;
-using ObroRo.CodeStat.UI.Controls.Utils;
 using ObroRo.CSS.Renderer;
 using ObroRo.CSS.Renderer.ComTypes;
 using ObroRo.CSS.Renderer.DeviceContextRenderer;
@@ -262,7 +260,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.CPRView
         {
             // Created once and reused; the offset and the episode can arrive in either order, so
             // both paths call this.
-            _trueCPRPerformanceReport = _trueCPRPerformanceReport ?? new TrueCPRPerformanceReport(false);
+            _trueCPRPerformanceReport = _trueCPRPerformanceReport ?? new ObroRo.TrueCPRPerformanceReport.TrueCPRPerformanceReport(false);
         }
 
         private void SetTimeAdjustmentInternal(double timeAdjustment)

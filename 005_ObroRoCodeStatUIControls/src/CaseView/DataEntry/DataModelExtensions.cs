@@ -68,7 +68,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry
         {
             // Every event of the type is handled, not only the first. An event is removed only
             // when it carries no values.
-            foreach (var firstMatching in caseEvents.SelectByType(eventType))
+            foreach (ICaseEventEntity firstMatching in caseEvents.SelectByType(eventType))
             {
                 if (firstMatching.Values.Count == 0)
                 {
@@ -158,7 +158,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry
             ResponderNumber responderNumber)
         {
             // Only this responder's events of the type are removed; other responders' events stay.
-            foreach (var eventEntity in incidentEvents.SelectByResponderNumber(responderNumber).SelectByType(eventType))
+            foreach (IIncidentEventEntity eventEntity in incidentEvents.SelectByResponderNumber(responderNumber).SelectByType(eventType))
             {
                 incidentEvents.Delete(eventEntity);
             }

@@ -1,7 +1,6 @@
 using System;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
-using ObroRo.CodeStatDataModel.Entities.EntityExtensions;
 using ObroRo.CodeStatDataModel.Utils;
 using ObroRo.Interop.LifenetInterfaceDefs;
 
@@ -110,7 +109,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry
         /// are deleted from the case</param>
         /// <param name="caseEventList">The case to store the event on</param>
         /// <param name="eventType">Which type of event to insert into the case</param>
-        internal static void SetDateTime(DateTime? dateTime, ICaseEventList caseEventList, EventType eventType)
+        internal static void SetDateTime(this DateTime? dateTime, ICaseEventList caseEventList, EventType eventType)
         {
             // Case-level overload: there is no responder, and DeleteEventDateTime is used instead
             // of deleting all events of the type.

@@ -38,8 +38,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.EventTimeline
         private static readonly Dictionary<EventCPRMeaning, Type> StartEventTypeToPeriodTypeMap = new()
         {
             { EventCPRMeaning.ROSC, typeof(ROSCPeriodViewModel) },
-            { EventCPRMeaning.StartCPR, typeof(CPRPeriodViewModel) },
-            { EventCPRMeaning.StopCPRReport, typeof(ExcludedFromCPRReportPeriodViewModel) },
+            { EventCPRMeaning.Start, typeof(CPRPeriodViewModel) },
+            { EventCPRMeaning.CPRPeriodStop, typeof(ExcludedFromCPRReportPeriodViewModel) },
         };
 
         private static readonly Dictionary<Type, Func<ICaseEventEntity, ICaseEventEntity, TimelinePeriodViewModel>> PeriodFactories = new()
@@ -189,7 +189,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.EventTimeline
             DeleteElement(e.EventEntity);
             AddElement(e.EventEntity);
 
-            if (e.OldMeaning == EventCPRMeaning.NotUsed)
+            if (e.OldMeaning == EventCPRMeaning.None)
             {
                 RefreshPeriods(e.NewMeaning);
             }
@@ -528,16 +528,16 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.EventTimeline
                 case EventCPRMeaning.EndROSC:
                     return new EndROSCViewModel(eventEntity);
 
-                case EventCPRMeaning.StartCPR:
+                case EventCPRMeaning.Start:
                     return new StartCPRViewModel(eventEntity);
 
-                case EventCPRMeaning.StopCPR:
+                case EventCPRMeaning.Stop:
                     return new StopCPRViewModel(eventEntity);
 
-                case EventCPRMeaning.StartCPRReport:
+                case EventCPRMeaning.CPRPeriodStart:
                     return new StartCPRReportViewModel(eventEntity);
 
-                case EventCPRMeaning.StopCPRReport:
+                case EventCPRMeaning.CPRPeriodStop:
                     return new StopCPRReportViewModel(eventEntity);
             }
 

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 
-using ObroRo.CodeStat.Common.Utils.Settings;
 using ObroRo.CodeStatDataModel.BusinessLogic;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CSS.ToolBox.Collections;

@@ -84,8 +84,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.NavigationTimeline
 
             switch (markerType)
             {
-                case TimelineMarkerType.SelectedPosition:
-                case TimelineMarkerType.TemporaryPosition:
+                case TimelineMarkerType.PausePosition:
+                case TimelineMarkerType.PlaybackPosition:
                     double? positionRatio = _timelineProvider.TimeToRelativePosition(markerDate);
                     // True when the marker lies more than 100 ms from the viewport start, on
                     // either side.
@@ -94,7 +94,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.NavigationTimeline
                     // A selected position is shown whenever it maps onto the timeline. A temporary
                     // one must also be more than 100 ms from the viewport start. Otherwise the
                     // marker becomes None at position 0.
-                    if (positionRatio.HasValue && (markerType == TimelineMarkerType.SelectedPosition || isMarkerCloseToStartPoint))
+                    if (positionRatio.HasValue && (markerType == TimelineMarkerType.PausePosition || isMarkerCloseToStartPoint))
                     {
                         RelativePosition = positionRatio.Value;
                     }

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.UI.Controls.CaseView;
 using ObroRo.CodeStatDataModel.BusinessLogic;
-using ObroRo.CodeStatDataModel.BusinessLogic.EntityComparer;
+using static ObroRo.CodeStatDataModel.BusinessLogic.EntityComparer;
 using ObroRo.CodeStatDataModel.BusinessLogic.RegionAllocation;
 using ObroRo.CodeStatDataModel.BusinessLogic.WaveformParser;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
@@ -17,6 +17,7 @@ using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.Common.Presentation.Timeline;
 using ObroRo.CSS.ToolBox;
 using ObroRo.CSS.ToolBox.DebugUtils;
+using TimeInterval = ObroRo.CodeStatDataModel.TimeInterval;
 using ObroRo.CodeStatDataModel.Events;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseView.NavigationTimeline
@@ -79,7 +80,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.NavigationTimeline
                 // get report and linked ones
                 _deviceEpisodes = reportEntity
                     .ToSingleElementEnumerable()
-                    .Concat(reportEntity.SelectSecondaryReports().OrderBy(r => r, ReportComparer.Default))
+                    .Concat(reportEntity.SelectSecondaryReports().OrderBy(r => r, ReportComparer))
                     .ToDictionary(r => r, r => r.CreateDeviceEpisodeReference());
 
                 // The option list is built once here. Later record changes only recompute the time
@@ -117,8 +118,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.NavigationTimeline
             // One entry for every report and region pair. If a region occurs in two reports, each
             // entry is labelled with its record's DPRId so the user can tell them apart. Entries
             // are ordered by region, then by label.
-            var allOptions = deviceEpisodes.SelectMany(x => x.Value.Value
-                                                             .GetAvailableRegions()
+            var allOptions = deviceEpisodes.SelectMany(x => WaveformHelper.GetAvailableRegions(x.Value.Value)
                                                              .Select(r => new WaveformId(x.Key, r))).ToArray();
 
             // A region can be available from multiple reports in the case.

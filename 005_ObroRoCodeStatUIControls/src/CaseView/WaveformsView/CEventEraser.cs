@@ -62,7 +62,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView
         /// <summary>
         /// A null position means the first MovePosition only sets the anchor and erases nothing.
         /// </summary>
-        public void StartErasing(DateTime? positionDeviceTime)
+        public void StartErasing(DateTime? positionDeviceTime = null)
         {
             TraceState("StartErasing");
             _isErasing = true;
@@ -83,7 +83,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView
             }
         }
 
-        public void StopErasing(DateTime? positionDeviceTime)
+        public void StopErasing(DateTime? positionDeviceTime = null)
         {
             if (_isErasing)
             {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using AxObroRo.Interop.LifeNetContViewCtrl;
-using ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.Interacting;
 using ObroRo.CodeStatDataModel.BusinessLogic;
 using ObroRo.CodeStatDataModel.BusinessLogic.RegionAllocation;
 using ObroRo.CodeStatDataModel.Entities.Structures;
@@ -197,7 +196,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView
         public void AttachDeviceEpisode(IDeviceEpisode episode, string filterId)
         {
             // The episode is always attached as embedded, under the primary DPR's runtime id.
-            GetViewerNotNull().AttachPDO(episode, _primaryDprId.Runtime, PDOStatus.EmbeddedPDO, filterId);
+            GetViewerNotNull().AttachPDO(episode, _primaryDprId.Runtime, PDOStatus.PDOStatus_Primary, filterId);
         }
 
         public ImpedanceView ImpedanceViewMode
@@ -239,7 +238,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView
         public bool IsPlaying
         {
             // Only IsAnimating counts as playing, so a paused or stopped control reports false.
-            get { return GetViewerNotNull().AnimationState == AnimationState.IsAnimating; }
+            get { return GetViewerNotNull().AnimationState == AnimationState.AnimationState_Animating; }
         }
 
         /// <summary>

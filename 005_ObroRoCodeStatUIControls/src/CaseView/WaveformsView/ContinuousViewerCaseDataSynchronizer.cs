@@ -244,7 +244,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView
             if (caseEvent.Template.IsDeviceEvent)
             {
                 _viewer.SetDeviceEventEdit(caseEvent.DeviceEventId, eventId);
-                bool isDisabled = (caseEvent.GetCPRMeaning() == EventCPRMeaning.DisableCPR);
+                bool isDisabled = (caseEvent.GetCPRMeaning() == EventCPRMeaning.Disabled);
                 _viewer.SetDeviceEventDisabled(caseEvent.DeviceEventId, isDisabled);
             }
             else
@@ -352,7 +352,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView
 
             // Only samples that carry V events count. Each one is keyed by sample number and
             // converted to device time when its mark is added.
-            ISampleNumberList goodVSamples = cvdacResult.CPRSamplePoints.SelectSamplesWithEvents(CPREventFilter.VOnly);
+            ISampleNumberList goodVSamples = cvdacResult.CPRSamplePoints.SelectSamplesWithEvents(CPREventFilter.EventsV);
             var vSampleNumberEventsToAdd = goodVSamples.Except(_synchronizedVEventSampleNumberToEventIdMap.FirstCollection).ToArray();
             var vSampleNumberEventsToRemove = _synchronizedVEventSampleNumberToEventIdMap.FirstCollection.Except(goodVSamples).ToArray();
 

@@ -14,7 +14,6 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
     using FieldsViewModels;
     using Resources;
     using UI.Controls.BusinessLogic;
-    using ValueConverters;
 
     /// <summary>
     /// View model for the event edit form. Each field's ValueChanged writes straight into the
@@ -83,16 +82,16 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
                 var allEventCategories = hasCreateResusReportAceessPermissions 
                     ? new[]
                     {
-                        LocalizationHelper.CreateLocalizer(EventCategory.ResuscitationReport),
-                        LocalizationHelper.CreateLocalizer(EventCategory.ClinicalImpression),
-                        LocalizationHelper.CreateLocalizer(EventCategory.TreatmentIntervention),
-                        LocalizationHelper.CreateLocalizer(EventCategory.PatientResponse)
+                        LocalizationHelper.CreateLocalizer(EventCategory.CPRAnnotation),
+                        LocalizationHelper.CreateLocalizer(EventCategory.Assessment),
+                        LocalizationHelper.CreateLocalizer(EventCategory.Procedure),
+                        LocalizationHelper.CreateLocalizer(EventCategory.Outcome)
                     }
                     : new[]
                     {
-                        LocalizationHelper.CreateLocalizer(EventCategory.ClinicalImpression),
-                        LocalizationHelper.CreateLocalizer(EventCategory.TreatmentIntervention),
-                        LocalizationHelper.CreateLocalizer(EventCategory.PatientResponse)
+                        LocalizationHelper.CreateLocalizer(EventCategory.Assessment),
+                        LocalizationHelper.CreateLocalizer(EventCategory.Procedure),
+                        LocalizationHelper.CreateLocalizer(EventCategory.Outcome)
                     };
 
                 _category = new EnumerableField<EnumLocalizer<EventCategory>>(LocalizableEventEditStrings.Category,
@@ -116,7 +115,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
             _disableCprEventBehavior.ValueChanged += value => { _eventEditor.DisableCPRAnnotation = value; };
             // Starts checked only when the original event already has the DisableCPRAnnotation
             // meaning.
-            _disableCprEventBehavior.DisplayValue = _eventEditor.OriginalEvent.GetCPRMeaning() == EventCPRMeaning.DisableCPRAnnotation;
+            _disableCprEventBehavior.DisplayValue = _eventEditor.OriginalEvent.GetCPRMeaning() == EventCPRMeaning.Disabled;
             _disableCprEventBehavior.IsVisible = _eventEditor.OriginalEvent.CanDisableCPRMeaning();
         }
 

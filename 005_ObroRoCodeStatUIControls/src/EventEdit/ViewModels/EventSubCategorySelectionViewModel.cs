@@ -5,14 +5,14 @@ using System.Linq;
 using System.Windows;
 using ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels.FieldsViewModels;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
-using ObroRo.CodeStatDataModel.Entities.EntityExtensions;
+using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CSS.ToolBox;
 using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.CodeStatDataModel.Entities.Templates;
 using ObroRo.CodeStatDataModel.Entities.Templates.Abstract;
 using ObroRo.CodeStatDataModel.Utils;
-using ObroRo.CodeStatDataModel.Entities.Templates.Enumerations;
+
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStat.UI.Controls.EventEdit.Resources;
 
@@ -64,7 +64,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
             _eventValues = new ObservableCollection<EventValueField>();
             string eventValueTitle = String.Format(LocalizableEventEditStrings.EventValueLabelFormatString,
                                                     _category.ToLocalizedString());
-            if (_category == EventCategory.TechnicalComment)
+            if (_category == EventCategory.UserAnnotation)
             {
                 var userAnnotationField = new EditableEnumerableField(eventValueTitle,
                    255, !isReadonlyMode, EnumerateUserAnnotations());
@@ -156,7 +156,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
             {
                 // For the Technical Comment event we want to use the annotation, which might lead to
                 // entries such as "My dog ate my manual"
-                case EventCategory.TechnicalComment:
+                case EventCategory.UserAnnotation:
 
                 // For the CPR meanings set we want to use the textual value for the event
                 case EventCategory.CPRAnnotation:
@@ -190,7 +190,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
             // move it from the top.
             return _eventEditor.OriginalEvent.GetFormattedEventValueOrDefault(EventValue.String0500, string.Empty).ToSingleElementEnumerable().
                 Concat(_eventEditor.OriginalEvent.RepositorySession.ConfigurationAccessor.
-                        GetSelectionItemList(SelectionItemCategory.CommonUserAnnotations).Select(x => x.Text).
+                        GetSelectionItemList(SelectionItemCategory.UserAnnotation).Select(x => x.Text).
                         Where(t => !string.IsNullOrEmpty(t)).OrderBy(txt => txt)).Distinct();
         }
 
@@ -238,7 +238,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
             IEventEntityTemplate template = EntityTemplates.EventTemplates.ByType(eventType);
             foreach (IEventValueEntityTemplate valueTemplate in template.Values)
             {
-                bool isInteger = valueTemplate.DataType == EventValueDataType.Integer;
+                bool isInteger = valueTemplate.DataType == EventValueDataType.Int32;
                 // The specific value types are checked before the general integer rule, so they
                 // take precedence over ValidateIntegerValue.
                 var eventValue = new EventValueField(_eventEditor, isInteger ? 15 : 255, valueTemplate, !_isReadonlyMode);
@@ -259,7 +259,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
         private EventType GetEventType(EventSubCategoryItem subCategory)
         {
             // Technical comments always map to the manual annotation type, whatever the item.
-            if (_category == EventCategory.TechnicalComment)
+            if (_category == EventCategory.UserAnnotation)
                 return EventType.TCM_Manual_Annotation;
 
             // Used when no subcategory is selected.

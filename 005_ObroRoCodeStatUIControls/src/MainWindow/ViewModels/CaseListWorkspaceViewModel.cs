@@ -23,6 +23,7 @@ using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.UI.Administration.ViewModels;
 using ObroRo.LifeNetSettings.ConfigurationBag.Components.Abstract;
+using ApplicationId = ObroRo.LifeNetSettings.ConfigurationBag.Components.Abstract.ApplicationId;
 
 namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 {
@@ -54,7 +55,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
             var featureKeyInfo = ApplicationWideServices.Lookup<IConfigurationService>().Configuration
                 .FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo;
             _isSysalioViewingEnabled = featureKeyInfo.IsEnabled(TraitTypeEnum.ENABLE_TRUECPR_SYSALIO_VIEWING);
-            _allowTechnicalSupport = featureKeyInfo.IsEnabled(TraitTypeEnum.ENABLE_ACCESSORY_TECHNICAL_SUPPORT);
+            _allowTechnicalSupport = featureKeyInfo.IsEnabled(TraitTypeEnum.AllowTechnicalSupport);
 
             _applicationsLauncher = ApplicationWideServices.Lookup<IApplicationLauncherService>();
 
@@ -140,7 +141,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
                     RootContext,
                     LocalizableMainWindowStrings.LoadingCaseOperationTitle,
                     LocalizableMainWindowStrings.LoadingCaseOperationFailedTitle,
-                    () => e.RepositorySession.CaseDataAccessor.LoadCase(e.CasePersistentId, EntityLoadMode.AllChildrenLazy),
+                    dispatcher => e.RepositorySession.CaseDataAccessor.LoadCase(e.CasePersistentId, EntityLoadMode.WritableWithLock),
                     (ICaseEntity caseEntity) =>
                     {
                         using (RefCounted<ICaseEntity> caseEntityRef = new RefCounted<ICaseEntity>(caseEntity, caseEntity.Dispose))
@@ -395,7 +396,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
                     RootContext, 
                     LocalizableMainWindowStrings.LoadingCaseOperationTitle,
                     LocalizableMainWindowStrings.LoadingCaseOperationFailedTitle, 
-                    () => new CaseViewOpenRequestedEventArgs(
+                    dispatcher => new CaseViewOpenRequestedEventArgs(
                         LoadCaseFromSYSALIO(filePath, repoDispatcher),
                         CaseViewMode.Waveforms, System.IO.Path.GetFileName(filePath)),
                     (CaseViewOpenRequestedEventArgs args) =>

@@ -93,10 +93,10 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 
 				_allowTechnicalSupport =
 					ApplicationWideServices.Lookup<IConfigurationService>().Configuration
-					              .FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.Support);
+					              .FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.AllowTechnicalSupport);
 
 				var isCprViewEnabled = ApplicationWideServices.Lookup<IConfigurationService>().Configuration
-				                                     .FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.CompressionsFeedback);
+				                                     .FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.MiscCprFeedback);
 
 				var waveformsPresentationViewModel = new WaveformsViewModel(RootContext, _caseAccessor, UISettings.CreateSubBag("Waveforms"));
 				var dataEntryViewModel = new DataEntryViewModel(RootContext, _caseAccessor, UISettings.CreateSubBag("DataEntry"));
@@ -486,7 +486,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 				RootContext,
 				LocalizableMainWindowStrings.SaveCaseOperationLabel,
 				LocalizableMainWindowStrings.SaveCaseOperationFailedLabel,
-				() =>
+				dispatcher =>
 				{
 					_caseAccessor.CaseEntity.RepositorySession.CaseDataAccessor.SaveCase(_caseAccessor.CaseEntity, true);
 				});
@@ -798,7 +798,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 		private void InitializePrinting()
 		{
 			// The default mode until a Set...Data call changes it.
-			PrintMode = PrintMode.DisplayToConfigurationPrintingTool;
+			PrintMode = PrintMode.Preview;
 
 			_printCaseReportSignal.SignalReset += PrintCaseReportSignal_OnSignalReset;
 			_printDeviceReportSignal.SignalReset += PrintDeviceReportSignal_OnSignalReset;
@@ -811,7 +811,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 			var deviceReportEntities = new Dictionary<LNPrintedReportType, IReportEntity>();
 			// In preview mode the blocking operation is shown in the quick report popup's own root
 			// context. When printing, it is shown in this workspace's context.
-			var rootContext = (printMode == PrintMode.DisplayToConfigurationPrintingTool) ? quickReportViewModel.RootContext : RootContext;
+			var rootContext = (printMode == PrintMode.Preview) ? quickReportViewModel.RootContext : RootContext;
 			var printCaseReportSettingsHolder = new PrintCaseReportSettingsHolder();
 
 			// The current report is queued first, and the test log's entries are added to the same
@@ -1074,7 +1074,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 				rootContext,
 				LocalizableCaseListStrings.LoadingSummaryReportDataOperationTitle,
 				LocalizableCaseListStrings.LoadingSummaryReportDataOperationFailedTitle,
-				() =>
+				dispatcher =>
 				{
 					if (reportEntities != null)
 					{
@@ -1130,7 +1130,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 
 		private void SetCurrentViewData()
 		{
-			PrintMode = PrintMode.DisplayToConfigurationPrintingTool;
+			PrintMode = PrintMode.Preview;
 			_printCurrentViewSignal.Set();
 		}
 
@@ -1253,7 +1253,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 			// The toolbar prints only the current report, without the settings popup.
 			PrintCurrentReport(printCaseReportSettingsHolder, ref deviceReportEntities);
 
-			ProcessCaseReports(printCaseReportSettingsHolder, PrintMode.DisplayToConfigurationPrintingTool, RootContext, deviceReportEntities, null);
+			ProcessCaseReports(printCaseReportSettingsHolder, PrintMode.Preview, RootContext, deviceReportEntities, null);
 		}
 
 		private void PrintCaseReports()
@@ -1277,8 +1277,8 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 				UISettings.CreateSubBag("CaseViewReportsSettings"),
 				popupRootContainer,
 				_caseEntityRef.Value,
-				settings => ProcessReport(settings, PrintMode.PrintingToBuiltInPrintCaseReport, null),
-				(settings, onPreviewClosed) => ProcessReport(settings, PrintMode.DisplayToConfigurationPrintingTool, onPreviewClosed));
+				settings => ProcessReport(settings, PrintMode.Print, null),
+				(settings, onPreviewClosed) => ProcessReport(settings, PrintMode.Preview, onPreviewClosed));
 
 			// Section 0 is cast to QuickReportViewModel, and section 1 is cast to
 			// CaseReportsSettingsViewModel in RemoveUnavailableEcgChannels. Any other layout

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Markup;
 using ObroRo.CodeStat.UI.Controls.ReportsPrinting.Resources;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.CodeStatDataModel.EntityFactory;
 using ObroRo.CodeStat.Reports.PrinterSelection.ViewModels;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.Common.Presentation.UISettings;

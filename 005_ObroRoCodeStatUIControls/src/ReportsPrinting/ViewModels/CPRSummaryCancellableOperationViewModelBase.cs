@@ -199,9 +199,9 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
         {
             // Each case is fully loaded and then disposed at the end of its iteration, so only one
             // case is held open at a time.
-            using (var caseEntity = _repositorySession.CaseDataAccessor.LoadCase(target.CasePersistentId, EntityLoadMode.Full))
+            using (var caseEntity = _repositorySession.CaseDataAccessor.LoadCase(target.CasePersistentId, EntityLoadMode.ReadOnlyWithoutLock))
             {
-                foreach (var dpr in caseEntity.DevicePatientRecords)
+                foreach (IDevicePatientRecordEntity dpr in caseEntity.DevicePatientRecords)
                 {
                     // Only reports with CPR data are analysed. A device record can add several
                     // entries, one per such report, and a case without any adds nothing.
@@ -231,7 +231,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
                             // The record id and the algorithm's message are logged as
                             // user-relevant, so the user can see which record was left out and
                             // why.
-                            ServiceLocator.ApplicationWideServices.
+                            ApplicationWideServices.
                                 Lookup<IEventLoggingService>().EventLogger.
                                     LogInfo(
                                         String.Format(
@@ -262,7 +262,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
         /// </exception>
         private static IReportCPRStatisticsEntity CalculateStatistics(IReportEntity report)
         {
-            ICPRStatisticsEntity entity;
+            CodeStatDataModel.Entities.Abstract.ICPRStatisticsEntity entity;
             // The out value is used only after the result has been checked for Success.
             CPRAlgorithmResult calcResult = report.CPRData.GetByMinuteStatistics(out entity);
 

@@ -7,9 +7,7 @@ using Common.FeatureKey.Abstract;
 using ObroRo.Common.Presentation.Core;
 using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.Common.Presentation.UISettings;
-using ObroRo.CodeStat.Presentation.Commands;
 using ObroRo.CodeStat.Presentation.Core;
-using ObroRo.CodeStat.UI.Controls.ReportsPrinting.Reports.CPRSummary;
 using ObroRo.CodeStat.UI.Controls.ReportsPrinting.Resources;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
@@ -38,9 +36,9 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
 			// what saved settings select.
 			CPRSummaryCaseFilterList = new List<OptionViewModel<CPRSummaryCaseFilter>>
 				{
-					new OptionViewModel<CPRSummaryCaseFilter>(CPRSummaryCaseFilterExtension.ToLocalizedString(CPRSummaryCaseFilter.AllCases), CPRSummaryCaseFilter.AllCases),
-					new OptionViewModel<CPRSummaryCaseFilter>(CPRSummaryCaseFilterExtension.ToLocalizedString(CPRSummaryCaseFilter.ShocksGivenCasesOnly), CPRSummaryCaseFilter.ShocksGivenCasesOnly),
-					new OptionViewModel<CPRSummaryCaseFilter>(CPRSummaryCaseFilterExtension.ToLocalizedString(CPRSummaryCaseFilter.SelectedCasesOnly), CPRSummaryCaseFilter.SelectedCasesOnly),
+					new OptionViewModel<CPRSummaryCaseFilter>(CPRSummaryCaseFilterExtension.ToLocalizedString(CPRSummaryCaseFilter.All), CPRSummaryCaseFilter.All),
+					new OptionViewModel<CPRSummaryCaseFilter>(CPRSummaryCaseFilterExtension.ToLocalizedString(CPRSummaryCaseFilter.DoNotMatchCriteria), CPRSummaryCaseFilter.DoNotMatchCriteria),
+					new OptionViewModel<CPRSummaryCaseFilter>(CPRSummaryCaseFilterExtension.ToLocalizedString(CPRSummaryCaseFilter.MatchCriteria), CPRSummaryCaseFilter.MatchCriteria),
 
 				};
 			// The configuration must be read before UISettings.Bind below. Binding assigns
@@ -51,7 +49,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
 			_trueCprConfiguration = configurationService.Configuration.FeatureSpecificSettings.CPRAnalysisSettings.TrueCprConfiguration;
 			
 			DisplayName = LocalizableReportsPrintingStrings.CPRSummaryReportDialogCaption;
-			UISettings.Bind(this, bind: true);
+			UISettings.Bind(this, true);
 		}
 
 		protected override bool CanPrint()
@@ -139,8 +137,8 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
 				{
 					// value must not be null, because .Value is read without a check. AllCases, or
 					// any other filter, disables the statistics list.
-					if (value.Value == CPRSummaryCaseFilter.SelectedCasesOnly ||
-						value.Value == CPRSummaryCaseFilter.ShocksGivenCasesOnly)
+					if (value.Value == CPRSummaryCaseFilter.MatchCriteria ||
+						value.Value == CPRSummaryCaseFilter.DoNotMatchCriteria)
 					{
 						IsCPRStatisticsToEvaluateEnabled = true;
 					}
@@ -214,16 +212,16 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
 
 						// Only statistics made visible by configuration are listed.
 						// CompressionsWithFullRecoil also needs the ViewCPRSettings feature key.
-						if ((_cprConfiguration.IsCompressionsRatioVisible && statisticsToEvaluate == StatisticsToEvaluate.CompressionRatio) ||
+						if ((_cprConfiguration.IsCompressionsRatioVisible && statisticsToEvaluate == StatisticsToEvaluate.CompressionsRatio) ||
 							(_cprConfiguration.IsCompressionRateVisible && statisticsToEvaluate == StatisticsToEvaluate.CompressionRate) ||
-							(_cprConfiguration.IsCompressionsMinuteVisible && statisticsToEvaluate == StatisticsToEvaluate.CompressionsMinute) ||
+							(_cprConfiguration.IsCompressionsMinuteVisible && statisticsToEvaluate == StatisticsToEvaluate.CompressionsPerMinute) ||
 							(_cprConfiguration.IsCPRRatioVisible && statisticsToEvaluate == StatisticsToEvaluate.CPRRatio) ||
 							(_cprConfiguration.IsPromptedCPRRatioVisible && statisticsToEvaluate == StatisticsToEvaluate.PromptedCPRRatio) ||
 							(_cprConfiguration.IsPromptedCompressionsRatioVisible && statisticsToEvaluate == StatisticsToEvaluate.PromptedCompressionsRatio) ||
 							(_cprConfiguration.IsVentilationRateVisible && statisticsToEvaluate == StatisticsToEvaluate.VentilationRate) ||
-							(_cprConfiguration.IsVentilationsMinuteVisible && statisticsToEvaluate == StatisticsToEvaluate.VentilationsMinute) ||
+							(_cprConfiguration.IsVentilationsMinuteVisible && statisticsToEvaluate == StatisticsToEvaluate.VentilationsPerMinute) ||
 							(_trueCprConfiguration.IsCompressionDepthVisible && statisticsToEvaluate == StatisticsToEvaluate.CompressionDepth) ||
-							(_trueCprConfiguration.IsCompressionDepthPercentageInTargetVisible && statisticsToEvaluate == StatisticsToEvaluate.CompressionDepthPercentageInTarget) ||
+							(_trueCprConfiguration.IsCompressionDepthPercentageInTargetVisible && statisticsToEvaluate == StatisticsToEvaluate.ComressionDepthInTarget) ||
 							(_trueCprConfiguration.IsGoodCompressionsVisible && statisticsToEvaluate == StatisticsToEvaluate.GoodCompressions) ||
 							(_trueCprConfiguration.IsCompressionsWithFullRecoilVisible && statisticsToEvaluate == StatisticsToEvaluate.CompressionsWithFullRecoil && isViewCPRUpdateTracksEnabled))
 						{

@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ObroRo.CodeStat.Presentation.Core;
-using ObroRo.CodeStat.UI.Controls.ReportsPrinting.Controls;
 using ObroRo.CodeStatDataAccess.Abstract;
-using ObroRo.CodeStatDataAccess.Services.Exceptions;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
-using ObroRo.CodeStatDataModel.Repositories;
-using ObroRo.Common.Presentation.Commands;
 using ObroRo.Common.Presentation.Core;
 using ObroRo.Common.Presentation.UISettings;
 using ObroRo.Interop.LifenetInterfaceDefs;
@@ -56,10 +52,10 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
 
             // Field definitions are synchronized before IsHidden is read, so visibility reflects
             // the current configuration.
-            _repositorySession.ConfigurationAccessor.SynchronizeFieldDefinitions(SynchronizationOptions.None);
+            _repositorySession.ConfigurationAccessor.SynchronizeFieldDefinitions(SynchronizationOptions.Default);
             // The intervention filter is shown only when the predefined Intervention field is not
             // hidden.
-            IsInterventionVisible = !_repositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.Intervention).IsHidden;
+            IsInterventionVisible = !_repositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.TypeOfIntervention).IsHidden;
 
             // This must run after every list is built. Restoring persisted values goes through the
             // index setters, which read from these lists.
@@ -285,12 +281,12 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
         {
             // None is excluded, so index 0, the persisted default, is the first real rhythm.
             return Enum.GetValues(typeof(InitialRhythmType)).Cast<InitialRhythmType>()
-                       .Where(enumValue => enumValue != InitialRhythmType.None).Select(enumValue => new EnumLocalizer<InitialRhythmType>(enumValue, enumValue.ToLocalizedString())).ToList();
+                       .Where(enumValue => enumValue != InitialRhythmType.Unspecified).Select(enumValue => new EnumLocalizer<InitialRhythmType>(enumValue, enumValue.ToLocalizedString())).ToList();
         }
 
         private static List<EnumLocalizer<CardiacBystanderCPR>> InitializeCardiacBystanderCPRList()
         {
-            return Enum.GetValues(typeof(CardiacBystanderCPR)).Cast<CardiacBystanderCPR>().Where(enumValue => enumValue != CardiacBystanderCPR.None)
+            return Enum.GetValues(typeof(CardiacBystanderCPR)).Cast<CardiacBystanderCPR>().Where(enumValue => enumValue != CardiacBystanderCPR.Unspecified)
                        .Select(enumValue => new EnumLocalizer<CardiacBystanderCPR>(enumValue, enumValue.ToLocalizedString())).ToList();
         }
 
@@ -299,32 +295,31 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
             // Hospital databases drop HospitalDischarge from the outcomes. Other storage types
             // keep every value except None.
             Func<CaseStorageType, SurvivedTo, bool> predIgnoreSurvivedToOnHosp=
-                (storageType, enumValue) => storageType != CaseStorageType.Hospital || enumValue != SurvivedTo.HospitalDischarge;
+                (storageType, enumValue) => storageType != CaseStorageType.Hospital || enumValue != SurvivedTo.DischargedFromHospital;
 
-            return Enum.GetValues(typeof(SurvivedTo)).Cast<SurvivedTo>().Where(enumValue=> enumValue!=SurvivedTo.None && predIgnoreSurvivedToOnHosp(caseStorageType,enumValue))
+            return Enum.GetValues(typeof(SurvivedTo)).Cast<SurvivedTo>().Where(enumValue=> enumValue!=SurvivedTo.Unspecified && predIgnoreSurvivedToOnHosp(caseStorageType,enumValue))
                        .Select(enumValue => new EnumLocalizer<SurvivedTo>(enumValue, enumValue.ToLocalizedString())).ToList();
         }
 
         private static List<EnumLocalizer<ResponseTimePoint>> InitializeResponseTimePointList(CaseStorageType caseStorageType)
         {
-            // Hospital databases drop ComaAchievement. Labels are localized per storage type, so
-            // the same point can read differently between databases.
-            Func<CaseStorageType, ResponseTimePoint, bool> predIgnoreResponseTimePointOnHosp =
-                (storageType, enumValue) => storageType != CaseStorageType.Hospital || enumValue != ResponseTimePoint.ComaAchievement;
-
-            return Enum.GetValues(typeof(ResponseTimePoint)).Cast<ResponseTimePoint>().Where(enumValue => enumValue != ResponseTimePoint.None && predIgnoreResponseTimePointOnHosp(caseStorageType, enumValue))
+            // ResponseTimePoint has neither a None nor a point that hospital databases drop, so
+            // every point is listed. Labels are localized per storage type, so the same point can
+            // read differently between databases.
+            return Enum.GetValues(typeof(ResponseTimePoint)).Cast<ResponseTimePoint>()
                        .Select(enumValue => new EnumLocalizer<ResponseTimePoint>(enumValue, enumValue.ToLocalizedString(caseStorageType))).ToList();
+
         }
 
         private List<OptionViewModel<ISelectionItemEntity>> InitializeInterventionList()
         {
             // The intervention items are synchronized before they are read. The list order then
             // fixes what a persisted SelectedInterventionIndex points to.
-            _repositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Intervention, SynchronizationOptions.None);
-            var selectionItemList = _repositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.Intervention);
+            _repositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.TypeOfIntervention, SynchronizationOptions.Default);
+            var selectionItemList = _repositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.TypeOfIntervention);
             InterventionList = new List<OptionViewModel<ISelectionItemEntity>>();
 
-            foreach (var item in selectionItemList)
+            foreach (ISelectionItemEntity item in selectionItemList)
             {
                 // The item's Text becomes the option label, and the entity itself is kept as the
                 // option value.
@@ -336,7 +331,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
 
         private static List<EnumLocalizer<CardiacSTElevation>> InitializeSTElevationList()
         {
-            return Enum.GetValues(typeof(CardiacSTElevation)).Cast<CardiacSTElevation>().Where(enumValue => enumValue != CardiacSTElevation.None)
+            return Enum.GetValues(typeof(CardiacSTElevation)).Cast<CardiacSTElevation>().Where(enumValue => enumValue != CardiacSTElevation.Unspecified)
                        .Select(enumValue => new EnumLocalizer<CardiacSTElevation>(enumValue, enumValue.ToLocalizedString())).ToList();
         }
 

@@ -51,7 +51,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
                 FeatureSpecificSettings.FeatureInfo.
                 FeatureKeyInfo;
 
-            _isCprEnabled = featureKeyInfo.IsEnabled(TraitTypeEnum.CPRReports);
+            _isCprEnabled = featureKeyInfo.IsEnabled(TraitTypeEnum.EnableCPRAddInFeature);
 
             DisplayName = LocalizableReportsPrintingStrings.CaseReportDialogCaption;
 
@@ -65,8 +65,8 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
             _trueCprChannelSelectionViewModel = new TrueCPRChannelSelectionViewModel(true);
             _printCaseReportSettingsHolder.SelectedTrueCPRChannels = _trueCprChannelSelectionViewModel.SelectedChannels;
 
-            UISettings.Bind(this);
-            UISettings.Bind(_trueCprChannelSelectionViewModel);
+            UISettings.Bind(this, true);
+            UISettings.Bind(_trueCprChannelSelectionViewModel, true);
             
             // Runs after both Bind calls, so the final deselection of reports the case lacks is
             // applied on top of whatever the bag set.
@@ -482,7 +482,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
         {
             foreach (RegionId region in Enum.GetValues(typeof(RegionId)))
             {
-                if (region == RegionId.Unspecified) continue;
+                if (region == RegionId.Undefined) continue;
                 // The sub-bag key is the enum member name, so renaming a member detaches its
                 // stored selection.
                 _availableRegions.Add(new ChannelSelectionViewModel(region, UISettings.CreateSubBag(region.ToString())));

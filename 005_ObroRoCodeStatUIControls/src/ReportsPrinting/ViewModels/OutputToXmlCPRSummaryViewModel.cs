@@ -128,7 +128,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
             // The configuration is read again for each report entry. The visibility flags decide
             // which elements appear, so the XML layout changes with the configuration.
             var featureSpecificSettings =
-                ServiceLocator.ApplicationWideServices
+                ApplicationWideServices
                 .Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings;
 
             var cprSettings =
@@ -152,7 +152,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
             AddDoubleStatisticEntity("CompressionDepth", reportCPRStatisticsEntity.Statistics.CompressionDepth, trueCprSettings.IsCompressionDepthVisible, elements);
             AddDoubleStatisticEntity("GoodCompressionsWithTargetDepth", reportCPRStatisticsEntity.Statistics.InTargetDepthCompressions, trueCprSettings.IsCompressionDepthPercentageInTargetVisible, elements);
             // FullRecoil is controlled by a feature key and not by a visibility setting.
-            AddDoubleStatisticEntity("FullRecoil", reportCPRStatisticsEntity.Statistics.FullRecoilCompressions, featureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.Cpr_RecoilInfo), elements);
+            AddDoubleStatisticEntity("FullRecoil", reportCPRStatisticsEntity.Statistics.FullRecoilCompressions, featureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.DisplayRecoilData), elements);
 
             // These remaining statistics are always written, whatever the configuration says.
             AddDoubleStatisticEntity("LongestPause", reportCPRStatisticsEntity.Statistics.LongestPause, true, elements);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Threading;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.UI.Controls.CaseList.ViewModels;
-using ObroRo.CodeStat.UI.Controls.ReportsPrinting.Reports.CPRSummary;
 using ObroRo.CodeStatDataAccess.Abstract;
 using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Abstract;

@@ -43,7 +43,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
 
 			// Unspecified is rejected. Any other mode than Printing gets the preview progress
 			// text.
-			if(printMode == PrintMode.Unspecified)
+			if(printMode == PrintMode.Unknown)
 				throw new ArgumentException("caseReportsSettings");
 
 			_repositorySession = repositorySession;
@@ -59,14 +59,14 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
 
 		protected override string FormatProgressString(int currentItem, int totalItems)
 		{
-			return string.Format(_printMode == PrintMode.Printing ? LocalizableCaseListStrings.PrintingCaseProgressFormatString : LocalizableCaseListStrings.PrintPreviewCaseProgressFormatString, currentItem, totalItems);
+			return string.Format(_printMode == PrintMode.Print ? LocalizableCaseListStrings.PrintingCaseProgressFormatString : LocalizableCaseListStrings.PrintPreviewCaseProgressFormatString, currentItem, totalItems);
 		}
 
 		protected override void RunIteration(ICaseSummaryEntity target, Dispatcher dispatcher)
 		{
 			// When a loaded case is supplied, it is used for every iteration and target is
 			// ignored. Otherwise each case is loaded with its device parameters.
-			var caseEntity = _loadedCaseEntity ?? _repositorySession.CaseDataAccessor.LoadCase(target.CasePersistentId, EntityLoadMode.WithDeviceParameters);
+			var caseEntity = _loadedCaseEntity ?? _repositorySession.CaseDataAccessor.LoadCase(target.CasePersistentId, EntityLoadMode.ReadOnlyWithoutLock);
 
 			var numberOfProcessedDeviceReports = _deviceReportsPrintingManager.ProcessDeviceReports(dispatcher, caseEntity);
 			// Kept per case so the end of the run can tell whether anything was produced.

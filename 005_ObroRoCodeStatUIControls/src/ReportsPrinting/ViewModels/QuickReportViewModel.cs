@@ -1,12 +1,10 @@
 using System.Linq;
 using ObroRo.Common.Presentation.UISettings;
-using ObroRo.Common.Presentation.Utilities;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.Reports.PrinterSelection.ViewModels;
 using ObroRo.CodeStat.UI.Controls.ReportsPrinting.Resources;
 using ObroRo.CodeStatDataModel.BusinessLogic;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.CodeStatDataModel.Collections;
 
 namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
 {
@@ -26,7 +24,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
 
             // Bind restores remembered choices, so anything that must override them, such as
             // clearing TestLog below, has to come after this call.
-            UISettings.Bind(this, isGroupPropertyNames: true);
+            UISettings.Bind(this, true);
 
             if (!_isTestLogEnabled)
             {

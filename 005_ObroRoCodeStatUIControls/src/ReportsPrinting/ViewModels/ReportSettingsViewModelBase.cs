@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using ObroRo.CodeStat.Presentation.Core;
-using ObroRo.CodeStat.Reports.FormatSelection.ViewModels;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CodeStat.Reports.PrinterSelection.ViewModels;

@@ -22,7 +22,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
 			: base(uiSettings, rootContext, print, preview)
 		{
 			DisplayName = LocalizableReportsPrintingStrings.ResponseDataReportsDialogCaption;
-			UISettings.Bind(this, bind: true);
+			UISettings.Bind(this, true);
 
 
 			// Case files use the call receipt and vehicle dispatch labels; other storage uses the

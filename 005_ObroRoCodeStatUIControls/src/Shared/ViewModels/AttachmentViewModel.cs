@@ -13,7 +13,6 @@ using ObroRo.CodeStatDataModel.Events;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.Presentation.Popups.ViewModels;
 using ObroRo.CodeStat.UI.Controls.BusinessLogic;
-using ObroRo.CodeStat.UI.Controls.Resources;
 using ObroRo.CodeStat.UI.Controls.Shared.Resources;
 
 namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
@@ -135,7 +134,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
                     {
                         // replace original reference by a new one (it'll be updated correctly)
 
-                        using (var refCountedCase = _caseProvider.ReloadCase(dispatcher, EntityLoadMode.DoNotLock))
+                        using (var refCountedCase = _caseProvider.ReloadCase(dispatcher, EntityLoadMode.ReadOnlyWithoutLock))
                         {
                             ICaseDataAccessor accessor = refCountedCase.Value.RepositorySession.CaseDataAccessor;
 

@@ -25,6 +25,8 @@ using ObroRo.CSS.ToolBox.Exceptions;
 using ObroRo.CSS.ToolBox.ReferenceCounting;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
+using ObroRo.CSS.ToolBox.TempFilesManagement;
+using Constants = ObroRo.CodeStat.Presentation.Constants;
 
 namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
 {
@@ -235,7 +237,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
 				// The reloaded case is unlocked and released only when the add operation finishes,
 				// or in the catch below if setup fails, so the lock is held for the whole
 				// asynchronous add.
-				RefCounted<ICaseEntity> writableCaseRef = _caseProvider!.ReloadCase(null, EntityLoadMode.FullWithChildren);
+				RefCounted<ICaseEntity> writableCaseRef = _caseProvider!.ReloadCase(null, EntityLoadMode.WritableWithLock);
 				try
 				{
 					AddCasesAttachmentsOperationViewModel operationViewModel = new(
@@ -338,7 +340,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
 					LocalizableSharedStrings.CaseAttachmentDeletingOperationFailedLabel,
 					(dispatcher) =>
 					{
-						using RefCounted<ICaseEntity> c = _caseProvider!.ReloadCase(dispatcher, EntityLoadMode.FullWithChildren);
+						using RefCounted<ICaseEntity> c = _caseProvider!.ReloadCase(dispatcher, EntityLoadMode.WritableWithLock);
 						ICaseDataAccessor cda = c.Value.RepositorySession.CaseDataAccessor;
 						try
 						{
@@ -435,7 +437,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
 				RootContext,
 				LocalizableSharedStrings.CaseAttachmentOpeningOperationLabel,
 				LocalizableSharedStrings.CaseAttachmentOpeningOperationFailedLabel,
-				() =>
+				dispatcher =>
 				{
 					using (IStreamReference stream = attachment.CreateAttachmentReference())
 					{
@@ -517,7 +519,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
 				{
 					if (_lockAndSaveChangesImmediately)
 					{
-						using RefCounted<ICaseEntity> c = _caseProvider!.ReloadCase(dispatcher, EntityLoadMode.FullWithChildren);
+						using RefCounted<ICaseEntity> c = _caseProvider!.ReloadCase(dispatcher, EntityLoadMode.WritableWithLock);
 						ICaseDataAccessor cda = c.Value.RepositorySession.CaseDataAccessor;
 						try
 						{
@@ -655,7 +657,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
 				RootContext,
 				LocalizableSharedStrings.CaseAttachmentSavingToFileOperationLabel,
 				LocalizableSharedStrings.CaseAttachmentSavingToFileOperationFailedLabel,
-				() =>
+				dispatcher =>
 				{
 					using IStreamReference streamReference = attachment.CreateAttachmentReference();
 					streamReference.SaveCopy(path);

@@ -114,8 +114,15 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
             caseAccessor.DeleteCaseEvent(_eventEntity);
         }
 
+        public override bool IsBoundToReportOrSubreport(IReportEntity report)
+        {
+            // The subreports of a combined report are its secondary reports.
+            return _eventEntity.IsBoundToReport(report) || report.SelectSecondaryReports().Any(_eventEntity.IsBoundToReport);
+        }
+
         public override bool IsPrimaryEventOfReport(IReportEntity report)
         {
+
             return _eventEntity.IsPrimaryEventOfReport(report);
         }
 
@@ -172,7 +179,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
         {
             get
             {
-                return _eventEntity.GetCPRMeaning() == EventCPRMeaning.DisableCPR;
+                return _eventEntity.GetCPRMeaning() == EventCPRMeaning.Disabled;
             }
         }
 
@@ -255,8 +262,8 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
 
                 // Only these two waveform types count as biphasic. Any other shock type returns
                 // false.
-                return shockType == ShockWaveformType.BiphasicRightSquare ||
-                       shockType == ShockWaveformType.BiphasicRectilinear;
+                return shockType == ShockWaveformType.BiphasicTruncatedExponential ||
+                       shockType == ShockWaveformType.BiphasicGervich;
             }
         }
 

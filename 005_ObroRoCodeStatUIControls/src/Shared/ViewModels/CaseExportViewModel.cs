@@ -47,7 +47,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
             if (caseCountGetter == null)
                 throw new ArgumentNullException("caseCountGetter");
 
-            _isExportEnabled = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.Feature_CodeStatLive_UIVariant2_ExportData);
+            _isExportEnabled = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.Exporters);
 
             _caseCountGetter = caseCountGetter;
             _launchExportSetupSignal = new Signal();

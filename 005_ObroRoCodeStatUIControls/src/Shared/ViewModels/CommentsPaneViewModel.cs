@@ -1,7 +1,6 @@
 using System;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.UI.Controls.BusinessLogic;
-using ObroRo.CodeStat.UI.Controls.ViewModels;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.Common.Presentation.MVVMCore;
@@ -105,7 +104,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
             string commentText = NewCommentText.Trim();
             AsyncTaskManager.RunAsyncTask(
                 dispatcher => {
-                    using (var casePp = _caseProvider.ReloadCase(dispatcher, EntityLoadMode.CurrentLock))
+                    using (var casePp = _caseProvider.ReloadCase(dispatcher, EntityLoadMode.WritableWithLock))
                     {
                         var dataAccessor = casePp.Value.RepositorySession.CaseDataAccessor;
                         try

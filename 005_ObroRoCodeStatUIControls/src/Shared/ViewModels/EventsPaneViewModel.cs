@@ -339,7 +339,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
                 // Only case events can qualify. Incident events, and case events whose template is
                 // a device event, never allow a pause reason.
                 ICaseEventEntity selectedEvent = (_selectedEvents.Count == 1 ? _selectedEvents[0].EventEntity : null) as ICaseEventEntity;
-                return selectedEvent != null && selectedEvent.GetCPRMeaning() == EventCPRMeaning.StopCPR && !selectedEvent.Template.IsDeviceEvent;
+                return selectedEvent != null && selectedEvent.GetCPRMeaning() == EventCPRMeaning.Stop && !selectedEvent.Template.IsDeviceEvent;
             }
         }
 

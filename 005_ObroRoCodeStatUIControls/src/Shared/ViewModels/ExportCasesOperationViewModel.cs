@@ -5,6 +5,7 @@ using System.Windows.Threading;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.Presentation.Popups.ViewModels;
 using ObroRo.CodeStat.UI.Controls.CaseList.Resources;
+using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Utils.Exceptions;
 using ObroRo.CSS.ToolBox;
@@ -72,7 +73,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
                     caseEntity = target.CaseEntity;
                 else
                 {
-                    caseEntity = target.CaseSummaryEntity.RepositorySession.CaseDataAccessor.LoadCase(target.CaseSummaryEntity.CasePersistentId);
+                    caseEntity = target.CaseSummaryEntity.RepositorySession.CaseDataAccessor.LoadCase(target.CaseSummaryEntity.CasePersistentId, EntityLoadMode.ReadOnlyWithoutLock);
                     disposeOfCaseEntity = true;
                 }
             }

@@ -67,7 +67,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
                 throw new InvalidOperationException();
 
             // The span is passed as fractional days, so +01:30 becomes 0.0625.
-            _report.AdjustTime(TimeAdjustmentType.UserAdjustment, UserTimeAdjustment.Value.TotalDays);
+            _report.AdjustTime(TimeAdjustmentType.User, UserTimeAdjustment.Value.TotalDays);
         }
 
         #region Properties

@@ -42,6 +42,24 @@ namespace ObroRo.CSS.ToolBox
       return GetProperty(expression).Name;
     }
 
+    /// <summary>
+    /// Form for () =&gt; Prop, read from a property of the calling instance.
+    /// </summary>
+    public static string GetPropertyName<TProperty>(Expression<Func<TProperty>> expression)
+    {
+      MemberExpression member =
+          expression.Body is UnaryExpression
+              ? (expression.Body as UnaryExpression).Operand as MemberExpression
+              : expression.Body as MemberExpression;
+
+      if (member == null || !(member.Member is PropertyInfo))
+      {
+        throw new ArgumentException();
+      }
+
+      return member.Member.Name;
+    }
+
     public static PropertyInfo GetProperty<TSource, TProperty>(this TSource source, Expression<Func<TSource, TProperty>> expression)
     {
       return GetProperty(expression);

@@ -15,6 +15,8 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         NotApplicable,
         Unexpected = -1,
         InadequateImpedance = -2,
-        UnsupportedModel = -3
+        UnsupportedModel = -3,
+        // Named by the case view (005) as a failure to log as a warning; nothing here sets it.
+        UncertainRate = -4
     }
 }

@@ -34,6 +34,14 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         [StringAlias("USIR")]
         InitialRhythm = 20,
         Shock = 21,
-        UserEnteredShock = 22
+        UserEnteredShock = 22,
+        // CPR coaching annotations the case view (005) offers as quick annotations; they have no
+        // alias and no display text of their own.
+        CompressionsAdjustPadPosition = 23,
+        ShockRemovePadsFromVictim = 24,
+        ShockContinueCPRWhilePlacingPads = 25,
+        CompressionsPushHarderFaster = 26,
+        CompressionsPositionNotOptimal = 27,
+        CompressionsRateOptimal = 28
     }
 }

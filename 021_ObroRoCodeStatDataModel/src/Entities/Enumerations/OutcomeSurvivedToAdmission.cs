@@ -15,6 +15,8 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         /// <summary>
         /// TransportedToICU is a fourth answer, beyond Yes, No and Unknown.
         /// </summary>
-        TransportedToICU = 4
+        TransportedToICU = 4,
+        ExtendedCare = 5,
+        NotRepEventOutcome = 6
     }
 }

@@ -14,6 +14,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         /// <summary>
         /// NotTransported takes 3, where the sibling outcome enums use Unknown.
         /// </summary>
-        NotTransported = 3
+        NotTransported = 3,
+        MD_CaseTransferred = 4
     }
 }

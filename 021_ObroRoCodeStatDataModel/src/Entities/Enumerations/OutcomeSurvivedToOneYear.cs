@@ -14,6 +14,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         Unspecified = 0,
         Yes = 1,
         No = 2,
-        Unknown = 3
+        Unknown = 3,
+        FatalTraffic = 4
     }
 }

@@ -14,6 +14,8 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         NotApplicable,
         Unexpected = -1,
         InadequateCO2 = -2,
-        UnsupportedModel = -3
+        UnsupportedModel = -3,
+        // Named by the case view (005) as a failure to log as a warning; nothing here sets it.
+        RateWarning = -4
     }
 }

@@ -128,30 +128,30 @@ namespace ObroRo.ZalleNo.CaseAccess.CPR
 
                 if (sample.Value.UserCEvents > 0)
                 {
-                    status = CPREventCType.UserCEvent;
+                    status = CPREventCType.UserCreated;
                 }
                 else if (sample.Value.DeletedCEvents > 0)
                 {
-                    status = CPREventCType.DeletedCEvent;
+                    status = CPREventCType.DeletedCDACGenerated;
                 }
                 else if (sample.Value.CEvents > 0)
                 {
-                    status = CPREventCType.CDACEvent;
+                    status = CPREventCType.CDACGenerated;
                 }
 
                 CPREventVType status1 = default(CPREventVType);
 
                 if (sample.Value.UserVEvents > 0)
                 {
-                    status1 = CPREventVType.UserVEvent;
+                    status1 = CPREventVType.UserCreated;
                 }
                 else if (sample.Value.DeletedVEvents > 0)
                 {
-                    status1 = CPREventVType.DeletedVEvent;
+                    status1 = CPREventVType.DeletedVDACGenerated;
                 }
                 else if (sample.Value.VEvents > 0)
                 {
-                    status1 = CPREventVType.VDACEvent;
+                    status1 = CPREventVType.VDACGenerated;
                 }
 
                 _samplePoints[sample.Key] |= (CPRSamplePointFlags)((int)status | (int)status1);

@@ -15,7 +15,7 @@ namespace ObroRo.ZalleNo.CaseAccess.CPR
         public XmlCDACStatus(XName attributeName)
             : base(attributeName)
         {
-            Value = CDACStatus.NoCDAC;
+            Value = CDACStatus.NotProcessed;
         }
 
         public XmlCDACStatus(XAttribute attribute)

@@ -22,7 +22,7 @@ namespace ObroRo.ZalleNo.CaseAccess.CPR
          
             // Items are converted here in source order, which is also the order they are written.
             // A null item throws from the item constructor.
-            foreach (var statisticsCprShockPauseItem in cprShockPauseStatistics.StatisticsItems)
+            foreach (CodeStatDataModel.Entities.Abstract.ICPRShockPauseStatisticsItemEntity statisticsCprShockPauseItem in cprShockPauseStatistics.StatisticsItems)
             {
                 _shockPauseStatisticItems.Add(new XmlCPRShockPauseStatisticsItem(statisticsCprShockPauseItem));
             }

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Xml.Linq;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.ZalleNo.CaseAccess.Abstract;
-using ObroRo.ZalleNo.Utils;
 
 namespace ObroRo.ZalleNo.CaseAccess.CPR
 {

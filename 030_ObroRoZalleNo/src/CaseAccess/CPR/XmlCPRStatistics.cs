@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
-using Common.Validation;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.ZalleNo.CaseAccess.Abstract;
 

@@ -5,7 +5,6 @@ namespace ObroRo.ZalleNo.CaseAccess.CPR
     using System.Linq;
     using System.Xml.Linq;
     using Abstract;
-    using Common.Helpers;
     using CodeStatDataModel.Entities;
     using CodeStatDataModel.Entities.Abstract;
     using CodeStatDataModel.Entities.Enumerations;
@@ -262,20 +261,20 @@ namespace ObroRo.ZalleNo.CaseAccess.CPR
                             string.Format(CultureInfo.InvariantCulture, NonLocalizableStrings.InvalidCDACStatus, status));
             }
             // Only 0, -2 and -3 have their own status. Any other integer, such as 1 or -1, becomes
-            // ShockNotAdvised, and a non-integer string throws CaseXmlException.
+            // Unexpected, and a non-integer string throws CaseXmlException.
             switch (statusValue)
             {
                 case 0:
-                    return CDACStatus.ShockRecommended;
+                    return CDACStatus.Successfully;
 
                 case -2:
-                    return CDACStatus.ShockAdvisedIfResponsive;
+                    return CDACStatus.InadequateImpedance;
 
                 case -3:
-                    return CDACStatus.ShockAdvisedIfUnresponsive;
+                    return CDACStatus.UnsupportedModel;
 
                 default:
-                    return CDACStatus.ShockNotAdvised;
+                    return CDACStatus.Unexpected;
             }
         }
     }

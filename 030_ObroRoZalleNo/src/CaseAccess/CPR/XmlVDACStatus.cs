@@ -15,7 +15,7 @@ namespace ObroRo.ZalleNo.CaseAccess.CPR
         public XmlVDACStatus(XName attributeName)
             : base(attributeName)
         {
-            Value = VDACStatus.NoVDAC;
+            Value = VDACStatus.NotProcessed;
         }
 
         public XmlVDACStatus(XAttribute attribute)

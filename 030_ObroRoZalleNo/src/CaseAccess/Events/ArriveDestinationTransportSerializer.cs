@@ -1,7 +1,6 @@
 namespace ObroRo.ZalleNo.CaseAccess.Events
 {
     using System.Xml.Linq;
-    using Extensions;
     using Interop.LifenetInterfaceDefs;
 
     /// <summary>

@@ -4,7 +4,6 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
     using System.Globalization;
     using System.Xml.Linq;
     using Interop.LifenetInterfaceDefs;
-    using Extensions;
 
     /// <summary>
     /// Serializes a <see cref="CPRAnnotation">.

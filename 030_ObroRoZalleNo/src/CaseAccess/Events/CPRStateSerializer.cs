@@ -2,7 +2,7 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
 {
     using System.Xml.Linq;
     using Interop.LifenetInterfaceDefs;
-    using Extensions;
+    using CodeStatDataModel.Entities.Enumerations;
 
     /// <summary>
     /// Serializes a <see cref="CPRState">.
@@ -70,8 +70,8 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
             XElement dataElement = new XElement(ElementName);
             SerializeDeviceData(dataElement);
 
-            // General is the fallback age when the event has no age value.
-            XCprAge age = new XCprAge(AgeElement, CPRMetronomeAge.General);
+            // Adult is the fallback age when the event has no age value.
+            XCprAge age = new XCprAge(AgeElement, CPRMetronomeAge.Adult);
             // A missing age is logged as an error. The default is still written, so the output
             // stays loadable by the required read in Load.
             if (CaseEvent.Values.ContainsKey(EventValue.CPRState_Age))
@@ -90,9 +90,9 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
             }
             dataElement.Add(age.ToXmlElement());
 
-            // NoAdvancedAirway is the fallback airway. A missing airway is handled the same way as
+            // NoAirway is the fallback airway. A missing airway is handled the same way as
             // a missing age.
-            XCprAirway airway = new XCprAirway(AirwayElement, CPRMetronomeAirway.NoAdvancedAirway);
+            XCprAirway airway = new XCprAirway(AirwayElement, CPRMetronomeAirway.NoAirway);
             if (CaseEvent.Values.ContainsKey(EventValue.CPRState_Airway))
             {
                 airway.Airway = (CPRMetronomeAirway)CaseEvent.Values[EventValue.CPRState_Airway].IntValue;

@@ -7,7 +7,6 @@ namespace ObroRo.ZalleNo.CaseAccess.Events {
     using System.Xml.Linq;
     using ObroRo.ZalleNo.Exceptions;
     using ObroRo.Interop.LifenetInterfaceDefs;
-    using ObroRo.CSS.ToolBox.LanguageTools;
     using ObroRo.CSS.ToolBox.ServiceLocator;
     using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
     using ObroRo.ZalleNo.Resources;

@@ -3,7 +3,6 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
     using System.Linq;
     using System.Xml.Linq;
     using Interop.LifenetInterfaceDefs;
-    using Extensions;
 
     /// <summary>
     /// Serializes a <see cref="enteredShock">.

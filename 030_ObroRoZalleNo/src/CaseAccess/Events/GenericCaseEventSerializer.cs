@@ -2,7 +2,6 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
 {
     using System;
     using System.Xml.Linq;
-    using Extensions;
 
     /// <summary>
     /// Serializes a <see cref="GenericCaseEvent">.

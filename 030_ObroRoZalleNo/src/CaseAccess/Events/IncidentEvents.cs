@@ -4,7 +4,6 @@ using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.ZalleNo.CaseAccess.Events;
 using ObroRo.ZalleNo.Exceptions;
 using ObroRo.ZalleNo.Resources;
-using ObroRo.CSS.ToolBox.Extensions.ArgumentExtension;
 
 namespace ObroRo.ZalleNo.CaseAccess.Events
 {
@@ -71,7 +70,7 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
             // VehicleID is written only when the event has a defined responder that still exists
             // in the incident; otherwise the data element stays empty. An empty ID loads back as
             // the responder without a vehicle ID.
-            if (IncidentEvent.ResponderNumber != ResponderNumber.Undefined &&  
+            if (IncidentEvent.ResponderNumber != ResponderNumber.Unspecified &&  
                 IncidentEvent.Incident.Responders.TryGetValue(IncidentEvent.ResponderNumber, out responder))
             {
                 dataElement.Add(new XElement(VehicleIdElement, responder.VehicleId));

@@ -4,7 +4,7 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
     using System.Globalization;
     using System.Xml.Linq;
     using Interop.LifenetInterfaceDefs;
-    using Extensions;
+    using CodeStatDataModel.Entities.Enumerations;
     using CSS.ToolBox.ServiceLocator;
     using CSS.ToolBox.ServiceLocator.Abstract;
 

@@ -1,6 +1,4 @@
 using System.Xml.Linq;
-using ObroRo.Common.Features;
-using ObroRo.CodeStat.IncomingDataProcessor.Serialization;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.Interop.CaseAccess;
 

@@ -2,7 +2,6 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
 {
     using System.Xml.Linq;
     using Interop.LifenetInterfaceDefs;
-    using Extensions;
 
     /// <summary>
     /// Serializes a <see cref="TransmitFailed">.

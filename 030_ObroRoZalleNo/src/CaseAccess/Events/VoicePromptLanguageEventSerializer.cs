@@ -1,6 +1,4 @@
 using System.Xml.Linq;
-using ObroRo.CodeStat.IncomingDataProcessor.Serialization;
-using ObroRo.Common.Features;
 using ObroRo.Interop.CaseAccess;
 using ObroRo.Interop.LifenetInterfaceDefs;
 

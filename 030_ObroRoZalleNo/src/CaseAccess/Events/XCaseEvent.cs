@@ -6,10 +6,9 @@ using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.CodeStatDataModel.Entities.Templates.Abstract;
-using ObroRo.CodeStatDataModel.Entities.Templates.Structures;
 using ObroRo.ZalleNo.Helpers;
 using ObroRo.Interop.LifenetInterfaceDefs;
-using ObroRo.CodeStatDataModel.Entities.Templates.EntityTemplates;
+using static ObroRo.CodeStatDataModel.Entities.Templates.EntityTemplates;
 using System;
 
 namespace ObroRo.ZalleNo.CaseAccess.Events
@@ -32,7 +31,7 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
 
          ParentCase = parentCase;
          IncludeWaveform = false;
-         DeviceEventId = Constants.EmptyPersistentEntityId;
+         DeviceEventId = CodeStatDataModel.Constants.EmptyPersistentEntityId;
          Values = new XEventValueList(this);
          Vitals = new XVitalsList(this);
          Template = EventTemplates.ByType(Type);
@@ -56,7 +55,7 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
 
          ParentCase = parentCase;
          IncludeWaveform = false;
-         DeviceEventId = Constants.EmptyPersistentEntityId;
+         DeviceEventId = CodeStatDataModel.Constants.EmptyPersistentEntityId;
 
          Id = EntityId.GenerateNew();       // we need IDs before serializing values/vitals
          // The TimeStamp element is required when loading from XML.

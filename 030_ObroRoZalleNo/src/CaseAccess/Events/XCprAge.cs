@@ -11,8 +11,8 @@ namespace ObroRo.ZalleNo.CaseAccess.Events {
         // ===========================================================================================================================
         #region Constructors
 
-        public XCprAge(XName elementName, CPRMetronomeAge age = CPRMetronomeAge.Unknown) : base (elementName) {
-            // Unknown is the default, but it is not treated as empty.
+        public XCprAge(XName elementName, CPRMetronomeAge age = CPRMetronomeAge.Adult) : base (elementName) {
+            // Adult is the default, and it is not treated as empty.
             Age = age;
         }
 

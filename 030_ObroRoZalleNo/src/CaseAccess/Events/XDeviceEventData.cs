@@ -8,7 +8,6 @@ using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.CodeStatDataModel.Entities.Templates.Abstract;
 using ObroRo.ZalleNo.CaseAccess.Abstract;
 using ObroRo.ZalleNo.Exceptions;
-using ObroRo.CSS.ToolBox.Extensions.ExceptionExtension;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using System.Xml.Linq;
 

@@ -2,7 +2,7 @@ using System.Xml.Linq;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.ZalleNo.CaseAccess.Abstract;
 using ObroRo.Interop.LifenetInterfaceDefs;
-using ObroRo.CodeStatDataModel.Entities.Templates.EntityTemplates;
+using static ObroRo.CodeStatDataModel.Entities.Templates.EntityTemplates;
 
 namespace ObroRo.ZalleNo.CaseAccess.Events
 {

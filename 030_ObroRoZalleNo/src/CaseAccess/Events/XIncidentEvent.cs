@@ -3,7 +3,6 @@ using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
-using ObroRo.CSS.ToolBox.Extensions.ArgumentExtension;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using System.Xml.Linq;
 

@@ -17,9 +17,9 @@ namespace ObroRo.ZalleNo.CaseAccess.Events {
 
         #region Constructors
 
-        public XShockWaveformType(XName attributeName, ShockWaveformType waveformType = ShockWaveformType.Biphasic)
+        public XShockWaveformType(XName attributeName, ShockWaveformType waveformType = ShockWaveformType.BiphasicTruncatedExponential)
             : base(attributeName) {
-            // Defaults to Biphasic, so a new instance is not empty. Only Unknown, whether passed
+            // Defaults to BiphasicTruncatedExponential, so a new instance is not empty. Only Unknown, whether passed
             // explicitly or read from the file, is empty.
             WaveformType = waveformType;
         }

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using ObroRo.Common.Settings;
 using ObroRo.CSS.CPRControls.AutoSuggestion;
 
 namespace ObroRo.CSS.CPRControls.CPRPeriodTable.AutoCompleteGridCell

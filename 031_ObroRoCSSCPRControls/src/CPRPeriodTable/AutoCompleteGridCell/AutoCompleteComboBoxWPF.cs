@@ -190,7 +190,7 @@ namespace ObroRo.CSS.CPRControls.CPRPeriodTable.AutoCompleteGridCell
             {
                 // Any failure in the editor is logged and shown as an error status instead of
                 // propagating out of the command.
-                AppEventLogger errorLogger = ApplicationWideServices.Lookup<IEventLoggingService>().EventLogger;
+                IAppEventLogger errorLogger = ApplicationWideServices.Lookup<IEventLoggingService>().EventLogger;
                 errorLogger.LogError(ex);
                 IUserInteractionService uis = ApplicationWideServices.Lookup<IUserInteractionService>();
                 uis.DisplayStatus(AppEventLogger.GetShortExceptionMessage(ex), MessageBoxImage.Error);

@@ -10,7 +10,6 @@ namespace ObroRo.CSS.CPRControls.CPRPeriodicQuikView.Graphic
   using CSS.CPRControls.CPRPeriodicQuikView.Graphic.TimeLineElements;
   using CSS.CPRControls.InternalControls;
   using CSS.CPRControls.Resources;
-  using CSS.CPRControls.Resources.AnalysisDataProcessing;
 
   using ObroRo.Interop.LifenetInterfaceDefs;
 

@@ -1,17 +1,18 @@
 using System.Collections;
 using System.Collections.Generic;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
+using Dm = ObroRo.CodeStatDataModel.Entities.Abstract;
 
 namespace ObroRo.SDK.CaseModel.DataModelProxy
 {
-	internal class CaseCommentListProxy : SdkWritableCollectionProxy<ICaseCommentList, ICaseCommentEntity, ICaseComment>,
+	internal class CaseCommentListProxy : SdkWritableCollectionProxy<Dm.ICaseCommentList, ICaseCommentEntity, ICaseComment>,
 		ICaseCommentList
 	{
 		/// <summary>
 		/// Passes false for read-only, so comments can always be edited and added.
 		/// </summary>
 		public CaseCommentListProxy(
-			ISdkEntity parent, ICaseCommentList list)
+			ISdkEntity parent, Dm.ICaseCommentList list)
 			: base(parent, list, false, (p, i) => new CaseCommentProxy(p, i))
 		{}
 

@@ -1,22 +1,23 @@
 using ObroRo.CodeStatDataModel.Entities.Abstract;
+using Dm = ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 
 namespace ObroRo.SDK.CaseModel.DataModelProxy
 {
-	internal class CaseEventListProxy : SdkFilteringWritableCollectionProxy<ICaseEventList, ICaseEventEntity, ICaseEvent>, ICaseEventList
+	internal class CaseEventListProxy : SdkFilteringWritableCollectionProxy<Dm.ICaseEventList, ICaseEventEntity, ICaseEvent>, ICaseEventList
 	{
 		/// <summary>
 		/// Defaults to a read-only list; pass false to the three-argument constructor for an
 		/// editable one.
 		/// </summary>
-		public CaseEventListProxy(ISdkEntity parent, ICaseEventList list) : this(parent, list, true)
+		public CaseEventListProxy(ISdkEntity parent, Dm.ICaseEventList list) : this(parent, list, true)
 		{
 		}
 
 		/// <summary>
 		/// Events with IsHidden set are filtered out of indexing, enumeration and ById.
 		/// </summary>
-		public CaseEventListProxy(ISdkEntity parent, ICaseEventList list, bool isReadOnly) : base(parent, list, isReadOnly,
+		public CaseEventListProxy(ISdkEntity parent, Dm.ICaseEventList list, bool isReadOnly) : base(parent, list, isReadOnly,
 			(p, i) => new CaseEventProxy(p, i), e => ! e.IsHidden)
 		{
 		}

@@ -43,7 +43,7 @@ namespace ObroRo.SDK.CaseModel.DataModelProxy
         }
 
         /// <summary>
-        /// Any status other than Completed reads as false. Writing false always stores InProgress,
+        /// Any status other than Completed reads as false. Writing false always stores Updated,
         /// whatever the status was before.
         /// </summary>
         public bool IsCompleted
@@ -54,7 +54,7 @@ namespace ObroRo.SDK.CaseModel.DataModelProxy
             }
             set
             {
-                Entity.Status = value ? ObroRo.CodeStatDataModel.Entities.Enumerations.CaseStatus.Completed : ObroRo.CodeStatDataModel.Entities.Enumerations.CaseStatus.InProgress;
+                Entity.Status = value ? ObroRo.CodeStatDataModel.Entities.Enumerations.CaseStatus.Completed : ObroRo.CodeStatDataModel.Entities.Enumerations.CaseStatus.Updated;
             }
         }
 

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
+using Dm = ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 
 namespace ObroRo.SDK.CaseModel.DataModelProxy
@@ -9,9 +10,9 @@ namespace ObroRo.SDK.CaseModel.DataModelProxy
 	/// No filter is applied, so the indexer and Count use the underlying list's positions and size
 	/// directly.
 	/// </summary>
-	internal class DevicePatientRecordListProxy : SdkCollectionProxy<IDevicePatientRecordList, IDevicePatientRecordEntity, IDevicePatientRecord>, IDevicePatientRecordList
+	internal class DevicePatientRecordListProxy : SdkCollectionProxy<Dm.IDevicePatientRecordList, IDevicePatientRecordEntity, IDevicePatientRecord>, IDevicePatientRecordList
 	{
-		public DevicePatientRecordListProxy(ISdkEntity parent, IDevicePatientRecordList list)
+		public DevicePatientRecordListProxy(ISdkEntity parent, Dm.IDevicePatientRecordList list)
 			: base(parent, list, (p, i) => new DevicePatientRecordProxy(p, i))
 		{}
 

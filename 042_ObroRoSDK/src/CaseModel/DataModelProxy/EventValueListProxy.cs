@@ -1,14 +1,15 @@
 using System.Collections;
 using System.Collections.Generic;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
+using Dm = ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.SDK.Types;
 
 namespace ObroRo.SDK.CaseModel.DataModelProxy
 {
-	internal class EventValueListProxy : SdkCollectionProxy<IEventValueList, IEventValueEntity, IEventValue>, IEventValueList
+	internal class EventValueListProxy : SdkCollectionProxy<Dm.IEventValueList, IEventValueEntity, IEventValue>, IEventValueList
 	{
-		public EventValueListProxy(ISdkEntity parent, IEventValueList list) : base(parent, list, (p, i) => new EventValueProxy(p, i))
+		public EventValueListProxy(ISdkEntity parent, Dm.IEventValueList list) : base(parent, list, (p, i) => new EventValueProxy(p, i))
 		{
 		}
 		#region Implementation of IEnumerable

@@ -4,7 +4,6 @@ namespace ObroRo.SDK.CaseModel.DataModelProxy
 
   using ObroRo.CodeStatDataModel.BusinessLogic;
   using ObroRo.CodeStatDataModel.Entities.Abstract;
-  using ObroRo.SDK.CaseModel.DataModelProxy.Abstract;
   using ObroRo.SDK.Types;
   using ObroRo.SDK.Types.Extensions;
 

@@ -5,8 +5,6 @@ namespace ObroRo.SDK.CaseModel.DataModelProxy
 
   using ObroRo.CodeStatDataModel.Abstract;
   using ObroRo.CodeStatDataModel.Entities.Abstract;
-  using ObroRo.SDK.CaseModel.DataModelProxy.Abstract;
-  using ObroRo.SDK.Extensions;
 
   /// <summary>
   /// Provides an <see cref="ISdkEntity"/> implementation that proxies all methods to the contained <see cref="IEntity"/>.

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Drawing;
-using ObroRo.CodeStat.UI.Administration.Helpers;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas.Abstract;
 using ObroRo.SDK.Exceptions;
 using ObroRo.SDK.Types;

@@ -125,7 +125,7 @@ namespace ObroRo.SDK.Configuration.ConfigurationProxy
                 base.Reload();
                 _colorSchemesList.Clear();
 
-                foreach (var colorScheme in _colorSchemes)
+                foreach (LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas.Abstract.IColorScheme colorScheme in _colorSchemes)
                 {
                     _colorSchemesList.Add(new ColorScheme(this, colorScheme));
                 }

@@ -9,6 +9,7 @@ using ObroRo.LifeNetSettings.ConfigurationBag.Abstract;
 using ObroRo.LifeNetSettings.ConfigurationBag.Components.Abstract;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas.Abstract;
 using ObroRo.SDK.Types.Extensions;
+using ApplicationId = ObroRo.LifeNetSettings.ConfigurationBag.Components.Abstract.ApplicationId;
 
 namespace ObroRo.SDK.Configuration.ConfigurationProxy
 {
@@ -92,7 +93,7 @@ namespace ObroRo.SDK.Configuration.ConfigurationProxy
 		{
 			get
 			{
-				return GetComponentsInstalled(ApplicationId.CaseReports, ApplicationId.CaseStat, ApplicationId.DrLifeSoftSuite);
+				return GetComponentsInstalled(ApplicationId.CodeStatReviewer, ApplicationId.CsImporter, ApplicationId.DbUtilities);
 			}
 		}
 

@@ -114,11 +114,11 @@ namespace ObroRo.SDK.Configuration.ConfigurationProxy
             {
                 // Any stored value other than EditDevDataOff reads as true. The setter only ever
                 // writes On or Off, so other stored values are collapsed.
-                return _downloadWizardSettings.EditIncidentData != LNEditIncidentData.EditDevDataOff;
+                return _downloadWizardSettings.EditIncidentData != LNEditIncidentData.LNEditIncidentDataNever;
             }
             set
             {
-                _downloadWizardSettings.EditIncidentData = value ? LNEditIncidentData.EditDevDataOn : LNEditIncidentData.EditDevDataOff;
+                _downloadWizardSettings.EditIncidentData = value ? LNEditIncidentData.LNEditIncidentDataOptional : LNEditIncidentData.LNEditIncidentDataNever;
             }
         }
 

@@ -14,10 +14,10 @@ namespace ObroRo.SDK.Configuration.ConfigurationProxy
 	/// </summary>
 	internal class LeadColorScheme : ILeadColorScheme
 	{
-		private readonly IColorScheme _colorScheme;
+		private readonly LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas.Abstract.IColorScheme _colorScheme;
 		private readonly Lead_Type _leadType;
 
-		public LeadColorScheme(SdkLeadType leadEnum, IColorScheme colorScheme)
+		public LeadColorScheme(SdkLeadType leadEnum, LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas.Abstract.IColorScheme colorScheme)
 		{
 			_colorScheme = colorScheme;
 			// The lead type is converted once here, and LeadType converts it back for callers.

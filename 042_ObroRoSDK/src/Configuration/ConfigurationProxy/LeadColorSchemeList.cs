@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ObroRo.CodeStat.UI.Administration.Helpers;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas.Abstract;
 using ObroRo.SDK.Types;
 
@@ -12,7 +11,7 @@ namespace ObroRo.SDK.Configuration.ConfigurationProxy
     {
         private readonly IList<ILeadColorScheme> _leadSchemes = new List<ILeadColorScheme>();
 
-        public LeadColorSchemeList(IColorScheme colorScheme)
+        public LeadColorSchemeList(LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas.Abstract.IColorScheme colorScheme)
         {
             // Enum.GetValues returns the values sorted by unsigned magnitude, which fixes the list
             // order and the indexer positions.

@@ -108,15 +108,15 @@ namespace ObroRo.SDK.Configuration.ConfigurationProxy
         }
 
         /// <summary>
-        /// The key counts as valid exactly when the feature key grants the Publish trait.
+        /// The key counts as valid exactly when the feature key grants the SpecialIsKeyValid trait.
         /// </summary>
         public bool IsFeatureKeyValid
         {
-            get { return ProductConfiguration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.Publish); }
+            get { return ProductConfiguration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.SpecialIsKeyValid); }
         }
 
         /// <summary>
-        /// Returns true with the expiry date only when the key grants the Demo trait. Otherwise it
+        /// Returns true with the expiry date only when the key grants the SpecialIsExpiringKey trait. Otherwise it
         /// returns false and expirationDate is default(DateTime).
         /// </summary>
         public bool IsFeatureKeyExpirable(out DateTime expirationDate)
@@ -126,7 +126,7 @@ namespace ObroRo.SDK.Configuration.ConfigurationProxy
                 var featureKeyInfo = ProductConfiguration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo;
                 expirationDate = default(DateTime);
 
-                if (featureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.Demo))
+                if (featureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.SpecialIsExpiringKey))
                 {
                     expirationDate = featureKeyInfo.ExpirationDate;
                     return true;
@@ -137,7 +137,7 @@ namespace ObroRo.SDK.Configuration.ConfigurationProxy
 
         public bool IsExpired
         {
-            get { return ProductConfiguration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.Expired); }
+            get { return ProductConfiguration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.SpecialIsKeyExpired); }
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace ObroRo.SDK.Printing.PrintTasks
             _width = width;
             _height = height;
 
-            var data = new EventLogReportData(caseEntity);
+            var data = new EventLogReportData(caseEntity, null);
             var summary = new EventLogReport(data);
 
             var sizeInInch = summary.GetReportSize();

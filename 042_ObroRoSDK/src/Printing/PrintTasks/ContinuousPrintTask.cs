@@ -38,7 +38,7 @@ namespace ObroRo.SDK.Printing.PrintTasks
             // CV events are shown only for the continuous report type, and only when the Events
             // feature is enabled. The && skips the feature lookup for other types. This is
             // evaluated once, so a later feature key change does not affect this task.
-            _showCvEvents = printedReportType == LNPrintedReportType.LN_CONTINUOUS_REPORTS && ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(Common.FeatureKey.Abstract.TraitTypeEnum.Events);
+            _showCvEvents = printedReportType == LNPrintedReportType.LN_CONTINUOUS_REPORTS && ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.Events);
         }
 
         #endregion
@@ -54,12 +54,12 @@ namespace ObroRo.SDK.Printing.PrintTasks
             printer.SetDateTimeRange(_startTime, _endTime);
             printer.SetCVEventsVisibility(_showCvEvents);
 
-            // Every region except None is set explicitly: visible when its bit is in the mask,
-            // hidden otherwise. None is skipped because HasFlag(None) is always true.
+            // Every region except Unknown is set explicitly: visible when its bit is in the mask,
+            // hidden otherwise. Unknown is skipped because HasFlag(Unknown) is always true.
             var printedReportRegions = Enum.GetValues(typeof(SdkLifepakReportChannels));
             foreach (SdkLifepakReportChannels printedReportRegion in printedReportRegions)
             {
-                if (printedReportRegion != SdkLifepakReportChannels.None)
+                if (printedReportRegion != SdkLifepakReportChannels.Unknown)
                     printer.SetRegionVisible(printedReportRegion.ToInternalType(), _sdkLifePakReportChannels.HasFlag(printedReportRegion));
             }
 

@@ -36,11 +36,11 @@ namespace ObroRo.SDK.Printing.PrintTasks
             var trueCprViewer = new TrueCPRViewer();
             printer.SetSourceTrueCPRViewer(trueCprViewer);
 
-            // None is skipped because HasFlag(None) is always true. Every other channel is set
+            // Unknown is skipped because HasFlag(Unknown) is always true. Every other channel is set
             // explicitly. A channel is visible when its bit is in the mask and hidden otherwise. A
             // mask holding two channels shows those two and hides the rest.
             var channels = Enum.GetValues(typeof(SdkTrueCPRChannels)).OfType<SdkTrueCPRChannels>();
-            foreach (var channel in channels.Where(channel => channel != SdkTrueCPRChannels.None))
+            foreach (var channel in channels.Where(channel => channel != SdkTrueCPRChannels.Unknown))
             {
                 printer.SetTrueCPRChannelVisible(channel.ToInternalType(), _sdkTrueCPRChannels.HasFlag(channel));
             }

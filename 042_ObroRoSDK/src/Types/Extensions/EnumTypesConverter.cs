@@ -29,7 +29,7 @@ namespace ObroRo.SDK.Types.Extensions
         case RegionId.Impedance:
           return SdkLifepakReportChannels.Impedance;
         // Unknown is carried across in both directions instead of being rejected.
-        case RegionId.Unknown:
+        case RegionId.Undefined:
           return SdkLifepakReportChannels.Unknown;
         default:
           throw new ArgumentOutOfRangeException("regionId");
@@ -51,7 +51,7 @@ namespace ObroRo.SDK.Types.Extensions
         case SdkLifepakReportChannels.Impedance:
           return RegionId.Impedance;
         case SdkLifepakReportChannels.Unknown:
-          return RegionId.Unknown;
+          return RegionId.Undefined;
         default:
           throw new ArgumentOutOfRangeException("sdkLifepakReportChannels");
       }
@@ -226,20 +226,20 @@ namespace ObroRo.SDK.Types.Extensions
     {
       switch (incidentDataEnum)
       {
-        case IncidentDataEnum.IncidentId:
+        case IncidentDataEnum.IncID:
           return SdkDeviceDataFields.IncidentId;
-        case IncidentDataEnum.Patient_ID:
+        case IncidentDataEnum.PatID:
           return SdkDeviceDataFields.PatientId;
-        case IncidentDataEnum.Patient_FirstName:
+        case IncidentDataEnum.Pat1stName:
           return SdkDeviceDataFields.PatientFirstName;
-        case IncidentDataEnum.Patient_LastName:
+        case IncidentDataEnum.PatLastName:
           return SdkDeviceDataFields.PatientLastName;
-        case IncidentDataEnum.Patient_Age:
+        case IncidentDataEnum.PatAge:
           return SdkDeviceDataFields.PatientAge;
         // The internal gender field is exposed as PatientSex.
-        case IncidentDataEnum.Patient_Gender:
+        case IncidentDataEnum.PatSex:
           return SdkDeviceDataFields.PatientSex;
-        case IncidentDataEnum.Patient_Location:
+        case IncidentDataEnum.PatLoc:
           return SdkDeviceDataFields.PatientLocation;
         default:
           throw new ArgumentOutOfRangeException("incidentDataEnum");
@@ -251,19 +251,19 @@ namespace ObroRo.SDK.Types.Extensions
       switch (sdkDeviceDataFields)
       {
         case SdkDeviceDataFields.PatientAge:
-          return IncidentDataEnum.Patient_Age;
+          return IncidentDataEnum.PatAge;
         case SdkDeviceDataFields.PatientLocation:
-          return IncidentDataEnum.Patient_Location;
+          return IncidentDataEnum.PatLoc;
         case SdkDeviceDataFields.PatientFirstName:
-          return IncidentDataEnum.Patient_FirstName;
+          return IncidentDataEnum.Pat1stName;
         case SdkDeviceDataFields.PatientLastName:
-          return IncidentDataEnum.Patient_LastName;
+          return IncidentDataEnum.PatLastName;
         case SdkDeviceDataFields.PatientId:
-          return IncidentDataEnum.Patient_ID;
+          return IncidentDataEnum.PatID;
         case SdkDeviceDataFields.IncidentId:
-          return IncidentDataEnum.IncidentId;
+          return IncidentDataEnum.IncID;
         case SdkDeviceDataFields.PatientSex:
-          return IncidentDataEnum.Patient_Gender;
+          return IncidentDataEnum.PatSex;
         default:
           throw new ArgumentOutOfRangeException("sdkDeviceDataFields");
       }
@@ -273,11 +273,11 @@ namespace ObroRo.SDK.Types.Extensions
     {
       switch (lifepakDefaultPatient)
       {
-        case LNDefaultPatient.All:
+        case LNDefaultPatient.LNDefaultPatientAll:
           return SdkLifepakDefaultPatient.All;
-        case LNDefaultPatient.MostRecent:
+        case LNDefaultPatient.LNDefaultPatientMostRecent:
           return SdkLifepakDefaultPatient.MostRecent;
-        case LNDefaultPatient.None:
+        case LNDefaultPatient.LNDefaultPatientNone:
           return SdkLifepakDefaultPatient.None;
         default:
           throw new ArgumentOutOfRangeException("lifepakDefaultPatient");
@@ -289,11 +289,11 @@ namespace ObroRo.SDK.Types.Extensions
       switch (sdkDefaultPatient)
       {
         case SdkLifepakDefaultPatient.All:
-          return LNDefaultPatient.All;
+          return LNDefaultPatient.LNDefaultPatientAll;
         case SdkLifepakDefaultPatient.MostRecent:
-          return LNDefaultPatient.MostRecent;
+          return LNDefaultPatient.LNDefaultPatientMostRecent;
         case SdkLifepakDefaultPatient.None:
-          return LNDefaultPatient.None;
+          return LNDefaultPatient.LNDefaultPatientNone;
         default:
           throw new ArgumentOutOfRangeException("sdkDefaultPatient");
       }

@@ -27,7 +27,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.CPRView.ViewModels
 
         protected CPRReportViewModel(IRootContext rootContext, IReportEntity reportEntity)
         {
-            this.TrackInstanceCreated();
+            DebugHelper.TrackInstanceCreated(this);
             try
             {
                 if (rootContext == null)
@@ -90,7 +90,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.CPRView.ViewModels
                     }
                     // Pairs with TrackInstanceCreated in the constructor; this runs only on the
                     // disposing path.
-                    this.TrackInstanceDisposed();
+                    DebugHelper.TrackInstanceDisposed(this);
                 }
             }
             finally

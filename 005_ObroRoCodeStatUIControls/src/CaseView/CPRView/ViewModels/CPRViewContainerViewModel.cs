@@ -2,17 +2,11 @@ using System;
 using System.Collections.ObjectModel;
 using ObroRo.CSS.ToolBox.DebugUtils;
 using ObroRo.CodeStat.Presentation.Core;
-using ObroRo.CodeStat.UI.CaseMerge.Core.Abstract;
 using ObroRo.CodeStat.UI.Controls.BusinessLogic;
 using ObroRo.CodeStat.UI.Controls.CaseView;
-using ObroRo.CodeStatDataAccess.UndoManagement.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.Continuous;
-using ObroRo.CodeStatDataModel.Entities.TrueCPR;
-using ObroRo.ZalleNo.Abstract;
 using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.Common.Presentation.UISettings;
-using ObroRo.Common.Presentation.UISettings.ColorSettings.Abstract;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.LifeNetSettings.ConfigurationBag.Abstract;
 

@@ -5,8 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using ObroRo.CodeStat.Presentation.Core;
-using ObroRo.CodeStat.Presentation.Utils;
-using ObroRo.CodeStat.UI.Controls.Utils;
 using ObroRo.CSS.Renderer;
 using ObroRo.CSS.Renderer.ComTypes;
 using ObroRo.CSS.Renderer.DeviceContextRenderer;

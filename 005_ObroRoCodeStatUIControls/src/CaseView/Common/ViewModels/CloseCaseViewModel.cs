@@ -237,7 +237,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.Common.ViewModels
                                                               // the ones that changed.
                                                               foreach (IReportEntity reportEntity in _caseEntity.DevicePatientRecords.SelectMany(dpr => dpr.Reports))
                                                               {
-                                                                  reportEntity.Status = ReportStatus.Updated;
+                                                                  reportEntity.Status = ReportStatus.Reviewed;
                                                               }
                                                           }
 

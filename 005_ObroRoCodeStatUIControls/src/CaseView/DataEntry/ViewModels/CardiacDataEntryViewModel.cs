@@ -4,8 +4,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
   using System.Collections.Generic;
   using System.Linq;
   using CodeStat.UI.Controls.CaseView.Resources;
-  using Common.Presentation.Core;
-  using CodeStat.DataAccess.Core;
+  using ObroRo.Common.Presentation.Core;
   using CSS.ToolBox;
   using CodeStatDataModel.Entities.Abstract;
   using CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
@@ -27,31 +26,31 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
     /// </summary>
     private readonly IList<EnumLocalizer<CardiacConfirmedArrest>> _confirmedArrestValues = new List<EnumLocalizer<CardiacConfirmedArrest>>
     {
-      new EnumLocalizer<CardiacConfirmedArrest>(CardiacConfirmedArrest.Unknown, CardiacConfirmedArrest.Unknown.ToLocalizedString()),
+      new EnumLocalizer<CardiacConfirmedArrest>(CardiacConfirmedArrest.Unspecified, CardiacConfirmedArrest.Unspecified.ToLocalizedString()),
       new EnumLocalizer<CardiacConfirmedArrest>(CardiacConfirmedArrest.Yes, CardiacConfirmedArrest.Yes.ToLocalizedString()),
       new EnumLocalizer<CardiacConfirmedArrest>(CardiacConfirmedArrest.No, CardiacConfirmedArrest.No.ToLocalizedString()),
     };
     private readonly IList<EnumLocalizer<CardiacResuscitationAttempted>> _resuscitationAttemptedValues = new List<EnumLocalizer<CardiacResuscitationAttempted>>
     {
-      new EnumLocalizer<CardiacResuscitationAttempted>(CardiacResuscitationAttempted.Unknown, CardiacResuscitationAttempted.Unknown.ToLocalizedString()),
+      new EnumLocalizer<CardiacResuscitationAttempted>(CardiacResuscitationAttempted.Unspecified, CardiacResuscitationAttempted.Unspecified.ToLocalizedString()),
       new EnumLocalizer<CardiacResuscitationAttempted>(CardiacResuscitationAttempted.Yes, CardiacResuscitationAttempted.Yes.ToLocalizedString()),
       new EnumLocalizer<CardiacResuscitationAttempted>(CardiacResuscitationAttempted.No, CardiacResuscitationAttempted.No.ToLocalizedString()),
     };
     private readonly IList<EnumLocalizer<CardiacEtiologyFlag>> _etiologyValues = new List<EnumLocalizer<CardiacEtiologyFlag>>
     {
-      new EnumLocalizer<CardiacEtiologyFlag>(CardiacEtiologyFlag.Unknown, CardiacEtiologyFlag.Unknown.ToLocalizedString()),
-      new EnumLocalizer<CardiacEtiologyFlag>(CardiacEtiologyFlag.Medical, CardiacEtiologyFlag.Medical.ToLocalizedString()),
-      new EnumLocalizer<CardiacEtiologyFlag>(CardiacEtiologyFlag.Traumatic, CardiacEtiologyFlag.Traumatic.ToLocalizedString()),
+      new EnumLocalizer<CardiacEtiologyFlag>(CardiacEtiologyFlag.Unspecified, CardiacEtiologyFlag.Unspecified.ToLocalizedString()),
+      new EnumLocalizer<CardiacEtiologyFlag>(CardiacEtiologyFlag.Cardiac, CardiacEtiologyFlag.Cardiac.ToLocalizedString()),
+      new EnumLocalizer<CardiacEtiologyFlag>(CardiacEtiologyFlag.NonCardiac, CardiacEtiologyFlag.NonCardiac.ToLocalizedString()),
     };
     private readonly IList<EnumLocalizer<CardiacBystanderCPR>> _bystanderCPRValues = new List<EnumLocalizer<CardiacBystanderCPR>>
     {
-      new EnumLocalizer<CardiacBystanderCPR>(CardiacBystanderCPR.Unknown, CardiacBystanderCPR.Unknown.ToLocalizedString()),
+      new EnumLocalizer<CardiacBystanderCPR>(CardiacBystanderCPR.Unspecified, CardiacBystanderCPR.Unspecified.ToLocalizedString()),
       new EnumLocalizer<CardiacBystanderCPR>(CardiacBystanderCPR.Yes, CardiacBystanderCPR.Yes.ToLocalizedString()),
       new EnumLocalizer<CardiacBystanderCPR>(CardiacBystanderCPR.No, CardiacBystanderCPR.No.ToLocalizedString()),
     };
     private readonly IList<EnumLocalizer<CardiacROSC>> _roscValues = new List<EnumLocalizer<CardiacROSC>>
     {
-      new EnumLocalizer<CardiacROSC>(CardiacROSC.Unknown, CardiacROSC.Unknown.ToLocalizedString()),
+      new EnumLocalizer<CardiacROSC>(CardiacROSC.Unspecified, CardiacROSC.Unspecified.ToLocalizedString()),
       new EnumLocalizer<CardiacROSC>(CardiacROSC.Yes, CardiacROSC.Yes.ToLocalizedString()),
       new EnumLocalizer<CardiacROSC>(CardiacROSC.No, CardiacROSC.No.ToLocalizedString()),
     };
@@ -60,20 +59,20 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
     /// </summary>
     private readonly IList<EnumLocalizer<CardiacConfirmedMI>> _confirmedMIValues = new List<EnumLocalizer<CardiacConfirmedMI>>
     {
-      new EnumLocalizer<CardiacConfirmedMI>(CardiacConfirmedMI.Unknown, CardiacConfirmedMI.Unknown.ToLocalizedString()),
+      new EnumLocalizer<CardiacConfirmedMI>(CardiacConfirmedMI.Unspecified, CardiacConfirmedMI.Unspecified.ToLocalizedString()),
       new EnumLocalizer<CardiacConfirmedMI>(CardiacConfirmedMI.Yes, CardiacConfirmedMI.Yes.ToLocalizedString()),
-      new EnumLocalizer<CardiacConfirmedMI>(CardiacConfirmedMI.NotApplicable, CardiacConfirmedMI.NotApplicable.ToLocalizedString()),
-      new EnumLocalizer<CardiacConfirmedMI>(CardiacConfirmedMI.No, CardiacConfirmedMI.No.ToLocalizedString()),
+      new EnumLocalizer<CardiacConfirmedMI>(CardiacConfirmedMI.NonCardiac, CardiacConfirmedMI.NonCardiac.ToLocalizedString()),
+      new EnumLocalizer<CardiacConfirmedMI>(CardiacConfirmedMI.OtherCardiac, CardiacConfirmedMI.OtherCardiac.ToLocalizedString()),
     };
     private readonly IList<EnumLocalizer<CardiacPossibleMI>> _possibleMIValues = new List<EnumLocalizer<CardiacPossibleMI>>
     {
-      new EnumLocalizer<CardiacPossibleMI>(CardiacPossibleMI.Unknown, CardiacPossibleMI.Unknown.ToLocalizedString()),
+      new EnumLocalizer<CardiacPossibleMI>(CardiacPossibleMI.Unspecified, CardiacPossibleMI.Unspecified.ToLocalizedString()),
       new EnumLocalizer<CardiacPossibleMI>(CardiacPossibleMI.Yes, CardiacPossibleMI.Yes.ToLocalizedString()),
       new EnumLocalizer<CardiacPossibleMI>(CardiacPossibleMI.No, CardiacPossibleMI.No.ToLocalizedString()),
     };
     private readonly IList<EnumLocalizer<CardiacSTElevation>> _stElevationValues = new List<EnumLocalizer<CardiacSTElevation>>
     {
-      new EnumLocalizer<CardiacSTElevation>(CardiacSTElevation.Unknown, CardiacSTElevation.Unknown.ToLocalizedString()),
+      new EnumLocalizer<CardiacSTElevation>(CardiacSTElevation.Unspecified, CardiacSTElevation.Unspecified.ToLocalizedString()),
       new EnumLocalizer<CardiacSTElevation>(CardiacSTElevation.Yes, CardiacSTElevation.Yes.ToLocalizedString()),
       new EnumLocalizer<CardiacSTElevation>(CardiacSTElevation.No, CardiacSTElevation.No.ToLocalizedString()),
     };
@@ -98,9 +97,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
                DataEntryField.CardiacCaseLevelGroup,
                DataEntryField.CardiacCaseDetailsGroup
              },
-             cardiacEntity.GetCustomField(CustomCardiacField.CustomCardiacField1),
-             cardiacEntity.GetCustomField(CustomCardiacField.CustomCardiacField2),
-             cardiacEntity.GetCustomField(CustomCardiacField.CustomCardiacField3))
+             cardiacEntity.GetCustomField(CustomCardiacField.Field1),
+             cardiacEntity.GetCustomField(CustomCardiacField.Field2),
+             cardiacEntity.GetCustomField(CustomCardiacField.Field3))
     {
       DisplayName = LocalizableCaseViewStrings.DataEntryCardiacSection;
       _cardiacEntity = cardiacEntity;
@@ -110,9 +109,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
       // received their values, read from the entity in the same order.
       CustomDataEntryFieldMetadata = new List<DataEntryFieldMetadata>
                                      {
-                                       new CustomDataEntryFieldMetadata(configAccessor, DataEntryField.CardiacCustomField1),
-                                       new CustomDataEntryFieldMetadata(configAccessor, DataEntryField.CardiacCustomField2),
-                                       new CustomDataEntryFieldMetadata(configAccessor, DataEntryField.CardiacCustomField3),
+                                       new CustomDataEntryFieldMetadata(configAccessor, DataEntryField.CustomCardiacField1),
+                                       new CustomDataEntryFieldMetadata(configAccessor, DataEntryField.CustomCardiacField2),
+                                       new CustomDataEntryFieldMetadata(configAccessor, DataEntryField.CustomCardiacField3),
                                      };
 
       // This runs after _cardiacEntity is assigned, because it reads the entity's parent case

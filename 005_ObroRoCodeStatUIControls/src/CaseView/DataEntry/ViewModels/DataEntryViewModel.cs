@@ -4,7 +4,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ObroRo.CodeStat.UI.Controls.BusinessLogic;
-using ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.Resources;
 using ObroRo.CodeStat.UI.Controls.CaseView.Resources;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CSS.ToolBox.DebugUtils;

@@ -10,7 +10,6 @@ using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Events;
-using ObroRo.CodeStat.UI.Presentation;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
@@ -41,14 +40,14 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             new List<EnumLocalizer<OutcomeSurvivedToDischarge>>
             {
                 new EnumLocalizer<OutcomeSurvivedToDischarge>(
-                    OutcomeSurvivedToDischarge.NotApplicable,
-                    OutcomeSurvivedToDischarge.NotApplicable.ToLocalizedString()),
+                    OutcomeSurvivedToDischarge.Unspecified,
+                    OutcomeSurvivedToDischarge.Unspecified.ToLocalizedString()),
                 new EnumLocalizer<OutcomeSurvivedToDischarge>(
-                    OutcomeSurvivedToDischarge.Discharged,
-                    OutcomeSurvivedToDischarge.Discharged.ToLocalizedString()),
+                    OutcomeSurvivedToDischarge.Yes,
+                    OutcomeSurvivedToDischarge.Yes.ToLocalizedString()),
                 new EnumLocalizer<OutcomeSurvivedToDischarge>(
-                    OutcomeSurvivedToDischarge.StillHospitalized,
-                    OutcomeSurvivedToDischarge.StillHospitalized.ToLocalizedString()),
+                    OutcomeSurvivedToDischarge.No,
+                    OutcomeSurvivedToDischarge.No.ToLocalizedString()),
                 new EnumLocalizer<OutcomeSurvivedToDischarge>(
                     OutcomeSurvivedToDischarge.Unknown,
                     OutcomeSurvivedToDischarge.Unknown.ToLocalizedString()),
@@ -62,14 +61,14 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             new List<EnumLocalizer<OutcomeSurvivedToOneYear>>
             {
                 new EnumLocalizer<OutcomeSurvivedToOneYear>(
-                    OutcomeSurvivedToOneYear.NotApplicable,
-                    OutcomeSurvivedToOneYear.NotApplicable.ToLocalizedString()),
+                    OutcomeSurvivedToOneYear.Unspecified,
+                    OutcomeSurvivedToOneYear.Unspecified.ToLocalizedString()),
                 new EnumLocalizer<OutcomeSurvivedToOneYear>(
-                    OutcomeSurvivedToOneYear.Alive,
-                    OutcomeSurvivedToOneYear.Alive.ToLocalizedString()),
+                    OutcomeSurvivedToOneYear.Yes,
+                    OutcomeSurvivedToOneYear.Yes.ToLocalizedString()),
                 new EnumLocalizer<OutcomeSurvivedToOneYear>(
-                    OutcomeSurvivedToOneYear.Dead,
-                    OutcomeSurvivedToOneYear.Dead.ToLocalizedString()),
+                    OutcomeSurvivedToOneYear.No,
+                    OutcomeSurvivedToOneYear.No.ToLocalizedString()),
                 new EnumLocalizer<OutcomeSurvivedToOneYear>(
                     OutcomeSurvivedToOneYear.Unknown,
                     OutcomeSurvivedToOneYear.Unknown.ToLocalizedString())
@@ -83,22 +82,22 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             new List<EnumLocalizer<OutcomePerformanceCategory>>
            {
                new EnumLocalizer<OutcomePerformanceCategory>(
-                    OutcomePerformanceCategory.NotApplicable,
-                    OutcomePerformanceCategory.NotApplicable.ToLocalizedString()),
+                    OutcomePerformanceCategory.Unspecified,
+                    OutcomePerformanceCategory.Unspecified.ToLocalizedString()),
                new EnumLocalizer<OutcomePerformanceCategory>(
-                    OutcomePerformanceCategory.Good,
-                    OutcomePerformanceCategory.Good.ToLocalizedString()),
+                    OutcomePerformanceCategory.Category1,
+                    OutcomePerformanceCategory.Category1.ToLocalizedString()),
                new EnumLocalizer<OutcomePerformanceCategory>(
-                    OutcomePerformanceCategory.Moderate,
-                    OutcomePerformanceCategory.Moderate.ToLocalizedString()),
+                    OutcomePerformanceCategory.Category2,
+                    OutcomePerformanceCategory.Category2.ToLocalizedString()),
                new EnumLocalizer<OutcomePerformanceCategory>(
-                    OutcomePerformanceCategory.Poor,
-                    OutcomePerformanceCategory.Poor.ToLocalizedString()),
+                    OutcomePerformanceCategory.Category3,
+                    OutcomePerformanceCategory.Category3.ToLocalizedString()),
                new EnumLocalizer<OutcomePerformanceCategory>(
-                    OutcomePerformanceCategory.Vegetative,
-                    OutcomePerformanceCategory.Vegetative.ToLocalizedString()),
+                    OutcomePerformanceCategory.Category4,
+                    OutcomePerformanceCategory.Category4.ToLocalizedString()),
                new EnumLocalizer<OutcomePerformanceCategory>(
-                    OutcomePerformanceCategory.Death,OutcomePerformanceCategory.Death.ToLocalizedString()),
+                    OutcomePerformanceCategory.Category5,OutcomePerformanceCategory.Category5.ToLocalizedString()),
             };
 
         /// <summary>
@@ -112,9 +111,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
            : base(
                  outcomeEntity.RepositorySession.ConfigurationAccessor,
                  new DataEntryField[0],
-                 outcomeEntity.GetCustomField(CustomOutcomeField.Custom1),
-                 outcomeEntity.GetCustomField(CustomOutcomeField.Custom2),
-                 outcomeEntity.GetCustomField(CustomOutcomeField.Custom3))
+                 outcomeEntity.GetCustomField(CustomOutcomeField.Field1),
+                 outcomeEntity.GetCustomField(CustomOutcomeField.Field2),
+                 outcomeEntity.GetCustomField(CustomOutcomeField.Field3))
         {
             OutcomeEntity = outcomeEntity;
             _incidentEntity = incidentEntity;
@@ -124,9 +123,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             var configurationAccessor = OutcomeEntity.RepositorySession.ConfigurationAccessor;
             CustomDataEntryFieldMetadata = new List<DataEntryFieldMetadata>
                                         {
-                                            new CustomDataEntryFieldMetadata(configurationAccessor, DataEntryField.Custom1),
-                                            new CustomDataEntryFieldMetadata(configurationAccessor, DataEntryField.Custom2),
-                                            new CustomDataEntryFieldMetadata(configurationAccessor, DataEntryField.Custom3)
+                                            new CustomDataEntryFieldMetadata(configurationAccessor, DataEntryField.CustomOutcomeField1),
+                                            new CustomDataEntryFieldMetadata(configurationAccessor, DataEntryField.CustomOutcomeField2),
+                                            new CustomDataEntryFieldMetadata(configurationAccessor, DataEntryField.CustomOutcomeField3)
                                         };
 
             // Load the death date and time before subscribing, so the fields hold the stored value
@@ -162,7 +161,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             get
             {
                 // Efforts-ceased entry applies only when the patient did not survive to admission.
-                return OutcomeEntity.SurvivedToAdmission == OutcomeSurvivedToAdmission.Not;
+                return OutcomeEntity.SurvivedToAdmission == OutcomeSurvivedToAdmission.No;
             }
         }
 
@@ -206,12 +205,12 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
                 // StillHospitalized. For example, choosing StillHospitalized clears AliveAt1Year
                 // to NotApplicable but keeps both performance categories; choosing Unknown clears
                 // all three.
-                if (value.Value != OutcomeSurvivedToDischarge.Discharged)
+                if (value.Value != OutcomeSurvivedToDischarge.Yes)
                 {
                     ResetAliveAt1Year();
                 }
-                if (value.Value != OutcomeSurvivedToDischarge.Discharged
-                    && value.Value != OutcomeSurvivedToDischarge.StillHospitalized)
+                if (value.Value != OutcomeSurvivedToDischarge.Yes
+                    && value.Value != OutcomeSurvivedToDischarge.No)
                 {
                     ResetCPCOPC();
                 }
@@ -236,8 +235,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             // Goes through the setter, so the dependent one-year and CPC/OPC resets also run. This
             // does nothing if the value is already NotApplicable.
             DischargedAlive = new EnumLocalizer<OutcomeSurvivedToDischarge>(
-                    OutcomeSurvivedToDischarge.NotApplicable,
-                    OutcomeSurvivedToDischarge.NotApplicable.ToLocalizedString());
+                    OutcomeSurvivedToDischarge.Unspecified,
+                    OutcomeSurvivedToDischarge.Unspecified.ToLocalizedString());
         }
         #endregion
 
@@ -287,8 +286,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             // Goes through the setter so the change is announced. Nothing happens when the value
             // is already NotApplicable.
             AliveAt1Year = new EnumLocalizer<OutcomeSurvivedToOneYear>(
-                    OutcomeSurvivedToOneYear.NotApplicable,
-                    OutcomeSurvivedToOneYear.NotApplicable.ToLocalizedString());
+                    OutcomeSurvivedToOneYear.Unspecified,
+                    OutcomeSurvivedToOneYear.Unspecified.ToLocalizedString());
         }
 
         /// <summary>
@@ -301,7 +300,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
         {
             get
             {
-                return OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.Discharged;
+                return OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.Yes;
             }
         }
 
@@ -371,12 +370,12 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             // Both categories go back to NotApplicable through their setters, and each raises its
             // own change.
             CPCAtDischarge = new EnumLocalizer<OutcomePerformanceCategory>(
-                OutcomePerformanceCategory.NotApplicable,
-                OutcomePerformanceCategory.NotApplicable.ToLocalizedString());
+                OutcomePerformanceCategory.Unspecified,
+                OutcomePerformanceCategory.Unspecified.ToLocalizedString());
 
             OPCAtDischarge = new EnumLocalizer<OutcomePerformanceCategory>(
-                OutcomePerformanceCategory.NotApplicable,
-                OutcomePerformanceCategory.NotApplicable.ToLocalizedString());
+                OutcomePerformanceCategory.Unspecified,
+                OutcomePerformanceCategory.Unspecified.ToLocalizedString());
         }
 
         /// <summary>
@@ -391,8 +390,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             {
                 // Performance categories apply to any patient who was discharged or is still in
                 // hospital.
-                return OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.StillHospitalized ||
-                    OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.Discharged;
+                return OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.No ||
+                    OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.Yes;
             }
         }
         #endregion

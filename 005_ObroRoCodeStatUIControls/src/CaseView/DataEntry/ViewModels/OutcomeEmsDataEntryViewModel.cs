@@ -49,10 +49,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 		/// </summary>
 		private readonly IList<EnumLocalizer<OutcomeSurvivedToED>> _effortsCeasedValues = new List<EnumLocalizer<OutcomeSurvivedToED>>
 		{
-			new EnumLocalizer<OutcomeSurvivedToED>(OutcomeSurvivedToED.NO, OutcomeSurvivedToED.NO.ToLocalizedString(OutcomeSurvivedToAdmission.ED_DOA)),
-			new EnumLocalizer<OutcomeSurvivedToED>(OutcomeSurvivedToED.YES, OutcomeSurvivedToED.YES.ToLocalizedString(OutcomeSurvivedToAdmission.ED_DOA)),
-			new EnumLocalizer<OutcomeSurvivedToED>(OutcomeSurvivedToED.NO_UNKNOWN, OutcomeSurvivedToED.NO_UNKNOWN.ToLocalizedString(OutcomeSurvivedToAdmission.ED_DOA)),
-			new EnumLocalizer<OutcomeSurvivedToED>(OutcomeSurvivedToED.UNKNOWN, OutcomeSurvivedToED.UNKNOWN.ToLocalizedString(OutcomeSurvivedToAdmission.ED_DOA)),
+			new EnumLocalizer<OutcomeSurvivedToED>(OutcomeSurvivedToED.No, OutcomeSurvivedToED.No.ToLocalizedString(OutcomeSurvivedToAdmission.No)),
+			new EnumLocalizer<OutcomeSurvivedToED>(OutcomeSurvivedToED.Yes, OutcomeSurvivedToED.Yes.ToLocalizedString(OutcomeSurvivedToAdmission.No)),
+			new EnumLocalizer<OutcomeSurvivedToED>(OutcomeSurvivedToED.NotTransported, OutcomeSurvivedToED.NotTransported.ToLocalizedString(OutcomeSurvivedToAdmission.No)),
+			new EnumLocalizer<OutcomeSurvivedToED>(OutcomeSurvivedToED.Unspecified, OutcomeSurvivedToED.Unspecified.ToLocalizedString(OutcomeSurvivedToAdmission.No)),
 		};
 
 		/// <summary>
@@ -60,10 +60,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 		/// </summary>
 		private readonly IList<EnumLocalizer<OutcomeSurvivedToAdmission>> _admittedValues = new List<EnumLocalizer<OutcomeSurvivedToAdmission>>
 		{
-			new EnumLocalizer<OutcomeSurvivedToAdmission>(OutcomeSurvivedToAdmission.NO, OutcomeSurvivedToAdmission.NO.ToLocalizedString()),
-			new EnumLocalizer<OutcomeSurvivedToAdmission>(OutcomeSurvivedToAdmission.YES, OutcomeSurvivedToAdmission.YES.ToLocalizedString()),
-			new EnumLocalizer<OutcomeSurvivedToAdmission>(OutcomeSurvivedToAdmission.ED_DOA, OutcomeSurvivedToAdmission.ED_DOA.ToLocalizedString()),
-			new EnumLocalizer<OutcomeSurvivedToAdmission>(OutcomeSurvivedToAdmission.UNKNOWN, OutcomeSurvivedToAdmission.UNKNOWN.ToLocalizedString()),
+			new EnumLocalizer<OutcomeSurvivedToAdmission>(OutcomeSurvivedToAdmission.Unspecified, OutcomeSurvivedToAdmission.Unspecified.ToLocalizedString()),
+			new EnumLocalizer<OutcomeSurvivedToAdmission>(OutcomeSurvivedToAdmission.Yes, OutcomeSurvivedToAdmission.Yes.ToLocalizedString()),
+			new EnumLocalizer<OutcomeSurvivedToAdmission>(OutcomeSurvivedToAdmission.No, OutcomeSurvivedToAdmission.No.ToLocalizedString()),
+			new EnumLocalizer<OutcomeSurvivedToAdmission>(OutcomeSurvivedToAdmission.Unknown, OutcomeSurvivedToAdmission.Unknown.ToLocalizedString()),
 		};
 
 		#endregion
@@ -91,7 +91,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 				// Return the type from the values, or the first type as a fall back
 				var enumValue = _effortsCeasedValues.FirstOrDefault(v => v.Value == OutcomeEntity.SurvivedToED);
 				if (enumValue == null)
-					enumValue = _effortsCeasedValues.First(v => v.Value == OutcomeSurvivedToED.NO);
+					enumValue = _effortsCeasedValues.First(v => v.Value == OutcomeSurvivedToED.No);
 
 				return enumValue;
 			}
@@ -160,7 +160,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 				// An unlisted entity value is shown as NO. Because of this, IsDeathDateTimeEnabled
 				// never treats it as ED_DOA.
 				if (enumValue == null)
-					enumValue = _admittedValues.FirstOrDefault(v => v.Value == OutcomeSurvivedToAdmission.NO);
+					enumValue = _admittedValues.FirstOrDefault(v => v.Value == OutcomeSurvivedToAdmission.Unspecified);
 
 				return enumValue;
 			}
@@ -175,19 +175,19 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 				OutcomeEntity.SurvivedToAdmission = value.Value;
 				// YES forces Efforts Ceased to YES. NO, ED_DOA and UNKNOWN force it to NO and
 				// clear discharge. One-year is cleared for NO and UNKNOWN only.
-				if (value.Value == OutcomeSurvivedToAdmission.YES)
+				if (value.Value == OutcomeSurvivedToAdmission.Yes)
 				{
-					SetEffortsCeased(OutcomeSurvivedToED.YES);
+					SetEffortsCeased(OutcomeSurvivedToED.Yes);
 				}
 				else
 				{
 					// Reset controls because ED_DOA implies death prior to hospital admission (providers recommended
 					// to ignore reporting vitals post arrival)
-					SetEffortsCeased(OutcomeSurvivedToED.NO);
+					SetEffortsCeased(OutcomeSurvivedToED.No);
 					ResetDischargedAlive();
 					
 					// Preserve state of OneYear for ED_DOA
-					if (value.Value != OutcomeSurvivedToAdmission.ED_DOA)
+					if (value.Value != OutcomeSurvivedToAdmission.No)
 						ResetAliveAt1Year();
 				}
 
@@ -209,7 +209,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 		{
 			// Only YES enables discharge. The Admitted setter resets discharge for every other
 			// value.
-			get { return (OutcomeEntity.SurvivedToAdmission == OutcomeSurvivedToAdmission.YES); }
+			get { return (OutcomeEntity.SurvivedToAdmission == OutcomeSurvivedToAdmission.Yes); }
 		}
 
 		/// <summary>
@@ -222,10 +222,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 			// Examples: discharge NO gives true. Discharge YES with one-year NO gives true. ED_DOA
 			// with Efforts Ceased YES or NO_UNKNOWN gives true. ED_DOA with Efforts Ceased NO
 			// gives false.
-			get { return ((OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.NO)
-					|| ((OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.YES) && (OutcomeEntity.SurvivedToOneYear == OutcomeSurvivedToOneYear.NO))
-					|| ((Admitted.Value == OutcomeSurvivedToAdmission.ED_DOA)
-					&& ((EffortsCeased.Value == OutcomeSurvivedToED.YES) || (EffortsCeased.Value == OutcomeSurvivedToED.NO_UNKNOWN))
+			get { return ((OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.No)
+					|| ((OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.Yes) && (OutcomeEntity.SurvivedToOneYear == OutcomeSurvivedToOneYear.No))
+					|| ((Admitted.Value == OutcomeSurvivedToAdmission.No)
+					&& ((EffortsCeased.Value == OutcomeSurvivedToED.Yes) || (EffortsCeased.Value == OutcomeSurvivedToED.NotTransported))
 					)); }
 		}
 

@@ -4,9 +4,7 @@ using System.Linq;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.UI.Controls.CaseView.Resources;
 using ObroRo.Common.Presentation.Core;
-using ObroRo.Common.Presentation.Enumerations;
 using ObroRo.Common.Presentation.Helpers;
-using ObroRo.CodeStat.UserControls;
 using ObroRo.CodeStatDataModel.BusinessLogic;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
@@ -38,12 +36,12 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             get
             {
                 OutcomeHospitalDisposition disposition =
-                    OutcomeEntity.GetHospitalDisposition();
+                    OutcomeHospitalDispositionHelper.GetHospitalDisposition(OutcomeEntity);
                 return _dispositionValues.First(x => x.Value == disposition);
             }
             set
             {
-                OutcomeEntity.SetHospitalDisposition(value.Value);
+                OutcomeHospitalDispositionHelper.SetHospitalDisposition(OutcomeEntity, value.Value);
                 // Both enabled flags read Disposition, so both must be re-notified whenever it
                 // changes.
                 NotifyPropertyChanged("Disposition");
@@ -59,8 +57,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
                 OutcomeHospitalDisposition disposition = Disposition.Value;
                 // Discharged-alive is disabled when the patient died in hospital or the
                 // disposition is DPOA.
-                return disposition != OutcomeHospitalDisposition.DeceasedInHospital
-                       && disposition != OutcomeHospitalDisposition.DPOA;
+                return disposition != OutcomeHospitalDisposition.EffortsCeased
+                       && disposition != OutcomeHospitalDisposition.NotTransported;
             }
         }
 
@@ -71,10 +69,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
                 // The death date is enabled when the patient died before discharge, died within a
                 // year after discharge, or the disposition is deceased in hospital.
                 return
-                    OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.Deceased ||
-                    (OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.Discharged &&
-                     OutcomeEntity.SurvivedToOneYear == OutcomeSurvivedToOneYear.Deceased) ||
-                    Disposition.Value == OutcomeHospitalDisposition.DeceasedInHospital;
+                    OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.No ||
+                    (OutcomeEntity.SurvivedToDischarge == OutcomeSurvivedToDischarge.Yes &&
+                     OutcomeEntity.SurvivedToOneYear == OutcomeSurvivedToOneYear.No) ||
+                    Disposition.Value == OutcomeHospitalDisposition.EffortsCeased;
             }
         }
     }

@@ -33,12 +33,12 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
         /// </summary>
         private readonly IList<EnumLocalizer<AgeUnits>> _ageUnitsValues = new List<EnumLocalizer<AgeUnits>>
         {
-            new EnumLocalizer<AgeUnits>(AgeUnits.Unknown, AgeUnits.Unknown.ToLocalizedString()),
-            new EnumLocalizer<AgeUnits>(AgeUnits.Year, AgeUnits.Year.ToLocalizedString()),
-            new EnumLocalizer<AgeUnits>(AgeUnits.Month, AgeUnits.Month.ToLocalizedString()),
-            new EnumLocalizer<AgeUnits>(AgeUnits.Day, AgeUnits.Day.ToLocalizedString()),
-            new EnumLocalizer<AgeUnits>(AgeUnits.Hour, AgeUnits.Hour.ToLocalizedString()),
-            new EnumLocalizer<AgeUnits>(AgeUnits.Minute, AgeUnits.Minute.ToLocalizedString())
+            new EnumLocalizer<AgeUnits>(AgeUnits.Unspecified, AgeUnits.Unspecified.ToLocalizedString()),
+            new EnumLocalizer<AgeUnits>(AgeUnits.Years, AgeUnits.Years.ToLocalizedString()),
+            new EnumLocalizer<AgeUnits>(AgeUnits.Months, AgeUnits.Months.ToLocalizedString()),
+            new EnumLocalizer<AgeUnits>(AgeUnits.Weeks, AgeUnits.Weeks.ToLocalizedString()),
+            new EnumLocalizer<AgeUnits>(AgeUnits.Days, AgeUnits.Days.ToLocalizedString()),
+            new EnumLocalizer<AgeUnits>(AgeUnits.Hours, AgeUnits.Hours.ToLocalizedString())
         };
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
         private readonly IList<EnumLocalizer<PatientGender>> _genderValues = new List<EnumLocalizer<PatientGender>>
         {
             new EnumLocalizer<PatientGender>(PatientGender.Unknown, PatientGender.Unknown.ToLocalizedString()),
-            new EnumLocalizer<PatientGender>(PatientGender.Other, PatientGender.Other.ToLocalizedString()),
+            new EnumLocalizer<PatientGender>(PatientGender.Unspecified, PatientGender.Unspecified.ToLocalizedString()),
             new EnumLocalizer<PatientGender>(PatientGender.Female, PatientGender.Female.ToLocalizedString()),
             new EnumLocalizer<PatientGender>(PatientGender.Male, PatientGender.Male.ToLocalizedString())
         };
@@ -59,16 +59,16 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
         /// NullReferenceException before the body runs.
         /// </summary>
         public PatientDataEntryViewModel(IPatientEntity patientEntity)
-            : base(patientEntity.RepositorySession.ConfigurationAccessor, 
-                   DataEntryField.PatientAddressCountry, 
+            : base(patientEntity.RepositorySession.ConfigurationAccessor, new[] {
+                   DataEntryField.Country, 
                    DataEntryField.PatientAddressLine1, 
                    DataEntryField.PatientAddressLine2, 
-                   DataEntryField.PatientAddressCountyOrRegion, 
-                   DataEntryField.PatientAddressCity, 
-                   DataEntryField.PatientAddressStateOrProvince,
-                   patientEntity.GetCustomField(CustomPatientField.CustomField1), 
-                   patientEntity.GetCustomField(CustomPatientField.CustomField2), 
-                   patientEntity.GetCustomField(CustomPatientField.CustomField3))
+                   DataEntryField.CountyOrRegion, 
+                   DataEntryField.City, 
+                   DataEntryField.StateOrProvince },
+                   patientEntity.GetCustomField(CustomPatientField.Field1), 
+                   patientEntity.GetCustomField(CustomPatientField.Field2), 
+                   patientEntity.GetCustomField(CustomPatientField.Field3))
         {
             DisplayName = LocalizableCaseViewStrings.DataEntryPatientSection;
 
@@ -78,9 +78,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             // These follow the same order as CustomField1 to CustomField3 passed to the base.
             CustomDataEntryFieldMetadata = new List<DataEntryFieldMetadata>
             {
-                new CustomDataEntryFieldMetadata(config, DataEntryField.PatientCustomField1),
-                new CustomDataEntryFieldMetadata(config, DataEntryField.PatientCustomField2),
-                new CustomDataEntryFieldMetadata(config, DataEntryField.PatientCustomField3)
+                new CustomDataEntryFieldMetadata(config, DataEntryField.CustomPatientField1),
+                new CustomDataEntryFieldMetadata(config, DataEntryField.CustomPatientField2),
+                new CustomDataEntryFieldMetadata(config, DataEntryField.CustomPatientField3)
             };
         }
 
@@ -241,11 +241,11 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 
                 // A null selection or Unknown drops the custom number as well as the unit, so no
                 // age value is kept under an Unknown unit.
-                if (value == null || value.Value == AgeUnits.Unknown)
+                if (value == null || value.Value == AgeUnits.Unspecified)
                 {
                     _patientEntity.CustomAge = new PatientAge
                     {
-                        Units = AgeUnits.Unknown,
+                        Units = AgeUnits.Unspecified,
                         AgeValue = new ComNullableInt(null)
                     };
                     NotifyPropertyChanged("AgeValue");
@@ -341,14 +341,14 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             }
             set
             {
-                if (value == _patientEntity.BirthDate)
+                if (value == (DateTime?)_patientEntity.BirthDate)
                     return;
 
                 _patientEntity.BirthDate = new ComNullableDateTime(value);
                 // Any birth date change, including clearing it, discards the custom age. The
                 // notifications that follow make the bound age controls re-read their state, since
                 // IsAgeEnabled depends on BirthDate.
-                _patientEntity.CustomAge = new PatientAge { AgeValue = null, Units = ObroRo.CodeStatDataModel.Entities.Enumerations.AgeUnits.Unknown };
+                _patientEntity.CustomAge = new PatientAge { AgeValue = null, Units = ObroRo.CodeStatDataModel.Entities.Enumerations.AgeUnits.Unspecified };
                 NotifyPropertyChanged("BirthDate");
                 NotifyPropertyChanged("IsAgeEnabled");
                 NotifyPropertyChanged("AgeValue");
@@ -382,7 +382,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
         public bool IsAgeValueEnabled
         {
             // This is based on the effective unit, the same one the AgeUnit getter returns.
-            get { return AgeUnit.Value != AgeUnits.Unknown; }
+            get { return AgeUnit.Value != AgeUnits.Unspecified; }
         }
 
         #endregion
@@ -438,7 +438,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             if (IsAgeEnabled && IsAgeValueEnabled)
             {
                 ComNullableInt age = AgeValue;
-                if (age.HasValue && (AgeUnit.Value == AgeUnits.Year))
+                if (age.HasValue && (AgeUnit.Value == AgeUnits.Years))
                 {
                     // While it is technically possible to allow any ages (even "327 hours"), UI must pressure user to calculate birth date correctly,
                     //   that's why age in years is limited to some arbitrary value - 150 years.

@@ -50,9 +50,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             var configurationAccessor = _incidentEntity.RepositorySession.ConfigurationAccessor;
             DataEntryFieldMetadata = new Dictionary<DataEntryField, DataEntryFieldMetadata>
             {
-                {DataEntryField.TransportVehicleID, new DataEntryFieldMetadata(configurationAccessor,DataEntryField.TransportVehicleID )},
-                {DataEntryField.TransportType, new DataEntryFieldMetadata(configurationAccessor,DataEntryField.TransportType)},
-                {DataEntryField.TransportDispatchCode, new DataEntryFieldMetadata(configurationAccessor,DataEntryField.TransportDispatchCode)},
+                {DataEntryField.ResponseVehicle, new DataEntryFieldMetadata(configurationAccessor,DataEntryField.ResponseVehicle )},
+                {DataEntryField.ResponderType, new DataEntryFieldMetadata(configurationAccessor,DataEntryField.ResponderType)},
+                {DataEntryField.StatusAtDispatch, new DataEntryFieldMetadata(configurationAccessor,DataEntryField.StatusAtDispatch)},
 
             };
             // With no entity the text fields stay empty strings. A field the entity holds as null
@@ -69,9 +69,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             // Any change to the incident events reloads all three times, including the events
             // written by the time setters below.
             _incidentEntity.IncidentEvents.Changed += new EventHandler<ChangedEventArgs>(IncidentEventsOnChanged).AsWeakHandler(this);
-            _defaultVehicle = GetFieldDefaultValue(DataEntryField.TransportVehicleID);
-            _defaultType = GetFieldDefaultValue(DataEntryField.TransportType);
-            _defaultDispatchStatus = GetFieldDefaultValue(DataEntryField.TransportDispatchCode);
+            _defaultVehicle = GetFieldDefaultValue(DataEntryField.ResponseVehicle);
+            _defaultType = GetFieldDefaultValue(DataEntryField.ResponderType);
+            _defaultDispatchStatus = GetFieldDefaultValue(DataEntryField.StatusAtDispatch);
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using ObroRo.CSS.ToolBox;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.ChildEntities.IncidentEventsRelations;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.Interop.LifenetInterfaceDefs;
@@ -44,17 +43,17 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
                     DataEntryField.CallDate,
                     DataEntryField.CallTime,
                     DataEntryField.IncidentType,
-                    DataEntryField.GeographicLocation,
-                    DataEntryField.LocationType,
+                    DataEntryField.IncidentGeographicCode,
+                    DataEntryField.IncidentLocationType,
                     DataEntryField.LocationInsideFacility,
-                    DataEntryField.Responder1Custom1,
-                    DataEntryField.Responder1Custom2,
-                    DataEntryField.Responder1Custom3,
+                    DataEntryField.CustomResponseField1,
+                    DataEntryField.CustomResponseField2,
+                    DataEntryField.CustomResponseField3,
                 },
 
-                incidentEntity.GetCustomField(CustomResponseField.Custom1),
-                incidentEntity.GetCustomField(CustomResponseField.Custom2),
-                incidentEntity.GetCustomField(CustomResponseField.Custom3))
+                incidentEntity.GetCustomField(CustomResponseField.Field1),
+                incidentEntity.GetCustomField(CustomResponseField.Field2),
+                incidentEntity.GetCustomField(CustomResponseField.Field3))
         {
             IncidentEntity = incidentEntity;
 
@@ -90,9 +89,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 
             CustomDataEntryFieldMetadata = new List<DataEntryFieldMetadata>
             {
-                new CustomDataEntryFieldMetadata(configurationAccessor, DataEntryField.CardiacArrestDescription),
-                new CustomDataEntryFieldMetadata(configurationAccessor, DataEntryField.WitnessedArrest),
-                new CustomDataEntryFieldMetadata(configurationAccessor, DataEntryField.TelephoneCPR),
+                new CustomDataEntryFieldMetadata(configurationAccessor, DataEntryField.CustomResponseField1),
+                new CustomDataEntryFieldMetadata(configurationAccessor, DataEntryField.CustomResponseField2),
+                new CustomDataEntryFieldMetadata(configurationAccessor, DataEntryField.CustomResponseField3),
             };
 
             // Call date and time are loaded before subscribing, and they are reloaded on every
@@ -250,7 +249,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 
                     DateTimeHelper.SetDateTime(
                         _callDate, _callTime, IncidentEntity.IncidentEvents,
-                        EventType.tbl_Incident_911Call, ResponderNumber.Base);
+                        EventType.tbl_Incident_911Call, ResponderNumber.Unspecified);
 
                     UpdateDateOfAllRelatedTimeControls();
                     InvokeCallDateTimeChanged();
@@ -276,7 +275,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 
                     DateTimeHelper.SetDateTime(
                         _callDate, _callTime, IncidentEntity.IncidentEvents,
-                        EventType.tbl_Incident_911Call, ResponderNumber.Base);
+                        EventType.tbl_Incident_911Call, ResponderNumber.Unspecified);
 
                     UpdateDateOfAllRelatedTimeControls();
                     InvokeCallDateTimeChanged();

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using ObroRo.CodeStat.UI.Controls.CaseView.Resources;
-using ObroRo.CodeStatDataModel.Commands.Areas.Cases;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Events;
 using ObroRo.CSS.ToolBox;

@@ -12,6 +12,7 @@ using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.Common.Presentation.Resources;
+using Constants = ObroRo.CodeStat.Presentation.Constants;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 {
@@ -179,20 +180,18 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 
             switch (customField.FieldDefinition.DataType)
             {
-                case CustomFieldDataType.Date:
+                case CustomFieldDataType.DateTime:
                     return ValidationFailed(propertyName, LocalizableStrings.InvalidDataExpectingDateDataTypeFormatString, exampleValue);
 
-                case CustomFieldDataType.Double:
+                case CustomFieldDataType.DecimalNumber:
                     return ValidationFailed(propertyName, LocalizableStrings.InvalidDataExpectingDoubleDataTypeFormatString, exampleValue);
 
-                case CustomFieldDataType.Int:
+                case CustomFieldDataType.IntegerNumber:
                     return ValidationFailed(propertyName, LocalizableStrings.InvalidDataExpectingIntDataTypeFormatString, exampleValue);
 
                 case CustomFieldDataType.YesNo:
                     return ValidationFailed(propertyName, LocalizableStrings.InvalidDataExpectingYesNoDataTypeFormatString, exampleValue);
 
-                case CustomFieldDataType.MultiSelect:
-                case CustomFieldDataType.SingleSelect:
                 case CustomFieldDataType.Text:
                 // Select and text types share the generic message with the validator's example
                 // value.

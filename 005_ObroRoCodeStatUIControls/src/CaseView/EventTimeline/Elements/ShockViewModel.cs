@@ -1,6 +1,5 @@
 using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.Common.Presentation.Fields;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using MyResources = ObroRo.CodeStat.UI.Controls.CaseView.Resources.LocalizableCaseViewStrings;
 

@@ -1,4 +1,3 @@
-using ObroRo.CodeStat.UI.Controls.CaseView.EventTimeline.Interacting;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseView.EventTimeline.Elements

@@ -21,6 +21,7 @@ using ObroRo.Interop.LifenetInterfaceDefs;
 
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Structures;
+using Constants = ObroRo.CodeStat.Presentation.Constants;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseView.NewCaseCreation.ViewModels
 {

@@ -8,7 +8,6 @@ using System.Text;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.UI.Controls.BusinessLogic;
 using ObroRo.CodeStat.UI.Controls.CaseView.Resources;
-using ObroRo.CodeStatDataAccess.Entities;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.Common.Presentation.Converters;
 using ObroRo.Common.Presentation.UISettings;

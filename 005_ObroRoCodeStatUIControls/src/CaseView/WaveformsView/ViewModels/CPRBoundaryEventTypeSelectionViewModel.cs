@@ -32,16 +32,16 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             _waveformAnnotationHelper = waveformAnnotationHelper;
 
             var startCPRWithControlStatement = new OptionSelectionOptionViewModel(RootContext,
-                                                                                 EventCPRMeaning.CPRManuallyStarted
+                                                                                 EventCPRMeaning.Start
                                                                                      .ToLocalizedString());
-            startCPRWithControlStatement.Selected += (s, e) => CreateStopCprBoundaryEvent(EventCPRMeaning.CPRManuallyStarted);
+            startCPRWithControlStatement.Selected += (s, e) => CreateStopCprBoundaryEvent(EventCPRMeaning.Start);
 
             Options.Add(startCPRWithControlStatement);
 
             var stopCPRControlStatement = new OptionSelectionOptionViewModel(RootContext,
-                                                                             EventCPRMeaning.CPRManuallyStopped
+                                                                             EventCPRMeaning.Stop
                                                                                  .ToLocalizedString());
-            stopCPRControlStatement.Selected += (s, e) => CreateStopCprBoundaryEvent(EventCPRMeaning.CPRManuallyStopped);
+            stopCPRControlStatement.Selected += (s, e) => CreateStopCprBoundaryEvent(EventCPRMeaning.Stop);
 
             Options.Add(stopCPRControlStatement);
         }

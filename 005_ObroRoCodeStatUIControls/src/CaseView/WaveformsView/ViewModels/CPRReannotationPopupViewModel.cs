@@ -64,9 +64,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                                                                                    e,
                                                                                    cprMeaning = e.GetCPRMeaning()
                                                                                }).Where(a =>
-                                                                               a.cprMeaning == EventCPRMeaning.ROSCConfirmed ||
+                                                                               a.cprMeaning == EventCPRMeaning.ROSC ||
                                                                                (a.cprMeaning == EventCPRMeaning.ROSC ||
-                                                                               a.cprMeaning == EventCPRMeaning.ROSCLost) &&
+                                                                               a.cprMeaning == EventCPRMeaning.EndROSC) &&
                                                                                !a.e.Template.IsDeviceEvent).Select(a => a.e).Any();
 
             DisplayName = LocalizableCaseViewStrings.CPRReannotationPopupViewTitle;

@@ -18,6 +18,7 @@ using ObroRo.CodeStatDataModel.BusinessLogic;
 using ObroRo.CodeStatDataModel.BusinessLogic.RegionAllocation;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
+using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Utils.ReferenceManager.COMAdapters;
 using ObroRo.CSS.ToolBox;
@@ -30,7 +31,6 @@ using ObroRo.Common.Presentation.UISettings;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.Interop.LifeNetContViewCtrl;
 using ObroRo.Interop.LifeNetViewerConfig;
-using OperationCanceledException = ObroRo.CodeStat.UI.Controls.BusinessLogic.OperationCanceledException;
 using ViewMode = ObroRo.Interop.LifeNetContViewCtrl.ViewMode;
 using NamedCommand = ObroRo.Common.Presentation.MVVMCore.NamedCommand;
 using System.Reflection;
@@ -274,7 +274,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                 if (synchronizer != null && synchronizer.IsCaseEvent(position.EventId.Value))
                 {
                     var stopEvent = synchronizer.GetEventByGeneratedId(position.EventId.Value);
-                    return stopEvent.GetCPRMeaning() == EventCPRMeaning.StopCompressions ? stopEvent : null;
+                    return stopEvent.GetCPRMeaning() == EventCPRMeaning.Stop ? stopEvent : null;
                 }
             }
 
@@ -300,7 +300,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
         {
             // Complete view is refused for imported reports.
             return !AsyncTaskManager.HasRunningTasks &&
-                !(mode == ViewMode.ViewModeOptimizedCompleteView && _reportEventSet.ReportEntity.Type == ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY);
+                !(mode == ViewMode.Continuous && _reportEventSet.ReportEntity.Type == ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY);
         }
 
         private void ChangeViewMode(ViewMode mode)
@@ -358,7 +358,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                 _cEventEraser = new CEventEraser(_waveformAnnotationHelper);
 
                 var featureSpecificSettings = CSS.ToolBox.ServiceLocator.ApplicationWideServices.Lookup<CSS.ToolBox.ServiceLocator.Abstract.IConfigurationService>().Configuration.FeatureSpecificSettings;
-                _isCprFeatureEnabled = featureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.FTR_CPR_ANALYSIS);
+                _isCprFeatureEnabled = featureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.EnableCPRAddInFeature);
 
                IsEcgFilteringEnabled = featureSpecificSettings.DeviceReportSettings.ArtifactFilterEnabled;
 
@@ -423,7 +423,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                 _channelControlViewModels = new ObservableCollection<ChannelControlViewModel>(
                     Enum.GetValues(typeof (RegionId))
                         .Cast<RegionId>()
-                        .Where(ch => ch != RegionId.Unknown)
+                        .Where(ch => ch != RegionId.Undefined)
                         .Select(ch => new ChannelControlViewModel(_viewerProxy, ch)));
 
                 _proposedGridCountValues = new int[] { 1, 2, 3, 4, 5, 6, 7, 8 };
@@ -477,11 +477,11 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 
                 _shockCountStatusBarItem = new StatusBarItemViewModel(
                     LocalizableCaseViewStrings.ContinuousContainerStatusBarShocks,
-                    LocalizableCaseViewStrings.ContinuousContainerStatusBarShocksToolTipFormatString);
+                    item => string.Format(LocalizableCaseViewStrings.ContinuousContainerStatusBarShocksToolTipFormatString, item.Value));
 
                 _analysisCountStatusBarItem = new StatusBarItemViewModel(
                     LocalizableCaseViewStrings.ContinuousContainerStatusBarAnalyses,
-                    LocalizableCaseViewStrings.ContinuousContainerStatusBarAnalysesToolTipFormatString);
+                    item => string.Format(LocalizableCaseViewStrings.ContinuousContainerStatusBarAnalysesToolTipFormatString, item.Value));
 
                 _timePositionStatusBarItem = new TimePositionStatusBarItemViewModel();
 
@@ -833,7 +833,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             using (_secondaryReport.EntityTreeManager.StartEditing())
             {
                 _secondaryReport.ParentDevicePatientRecord.UserTimeAdjustmentInDays = shift;
-                _secondaryReport.ParentDevicePatientRecord.TimeAdjustmentType = TimeAdjustmentType.USER_ADJUSTMENT;
+                _secondaryReport.ParentDevicePatientRecord.TimeAdjustmentType = TimeAdjustmentType.User;
             }
         }
 
@@ -1023,7 +1023,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                 // also hides CPR events. Both happen before the proxy switches.
                 AnnotationMode = GetDefaultAnnotationMode();
 
-                if (value == ViewMode.ViewModeOptimizedSummaryView)
+                if (value == ViewMode.Summary)
                 {
                     AreCPREventsShown = false;
                 }
@@ -1039,13 +1039,13 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
         [DependsOnProperty("ViewMode")]
         public bool IsContinuousCompleteViewSelected
         {
-            get { return _viewerProxy.ViewMode == ViewMode.ViewModeOptimizedCompleteView; }
+            get { return _viewerProxy.ViewMode == ViewMode.Continuous; }
         }
 
         [DependsOnProperty("ViewMode")]
         public bool IsContinuousSummaryViewSelected
         {
-            get { return _viewerProxy.ViewMode == ViewMode.ViewModeOptimizedSummaryView; }
+            get { return _viewerProxy.ViewMode == ViewMode.Summary; }
         }
 
         public IEnumerable<int> ProposedGridCountValues
@@ -1180,7 +1180,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
         /// </summary>
         private void UpdateSingleGridDuration()
         {
-            SingleGridDuration = ViewMode == ViewMode.ViewModeOptimizedCompleteView
+            SingleGridDuration = ViewMode == ViewMode.Continuous
                 ? TimeSpanHelper.DivideBy(ViewportBounds.Duration, GridCount)
                 : (TimeSpan?)null;
         }
@@ -1305,7 +1305,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                 RootContext,
                 string.Format(LocalizableCaseViewStrings.CaseViewEcgFilterApplyingTitle, filterOption.Label),
                 string.Format(LocalizableCaseViewStrings.CaseViewEcgFilterApplyingFailed, filterOption.Label),
-                () => ApplyEcgFilterInternal(filterOption, forceReApply),
+                dispatcher => ApplyEcgFilterInternal(filterOption, forceReApply),
                 success => { if (!success) EcgFilterOptionSelected = EcgFilterOptions.FirstOrDefault(); });
 
             operation.StartOperation();
@@ -1441,7 +1441,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             get
             {
                 return _viewerProxy.IsPlaying
-                    ? TimelineMarkerType.CurrentWaveformPosition
+                    ? TimelineMarkerType.PlaybackPosition
                     : TimelineMarkerType.PausePosition;
             }
         }
@@ -1492,11 +1492,11 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                 yield return CreateQuickCPRAnnotationOption(EventCPRMeaning.CompressionsPushHarderFaster);
                 yield return CreateQuickCPRAnnotationOption(EventCPRMeaning.CompressionsPositionNotOptimal);
                 yield return CreateQuickCPRAnnotationOption(EventCPRMeaning.CompressionsRateOptimal);
-                yield return CreateQuickCPRAnnotationOption(EventCPRMeaning.StopCompressions);
+                yield return CreateQuickCPRAnnotationOption(EventCPRMeaning.Stop);
             }
 
-            var userAnnotations = ReportEntity.RepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.USER_DEFINED_ANNOTATION);
-            foreach (var userAnnotation in userAnnotations)
+            var userAnnotations = ReportEntity.RepositorySession.ConfigurationAccessor.GetSelectionItemList(SelectionItemCategory.UserAnnotation);
+            foreach (ISelectionItemEntity userAnnotation in userAnnotations)
             {
                 yield return CreateQuickUserAnnotationOption(userAnnotation.Text);
             }
@@ -1551,7 +1551,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
         {
             inactiveEvent = null;
             succeeded = true;
-            var hoverCursor = CursorId.CURSOR_ID_ARROW;
+            var hoverCursor = CursorId.CursorId_Default;
 
             // Erase-mode button handling runs in addition to the pointer-state switch below. A
             // press on an event does not start erasing, and a press off the waveform starts
@@ -1565,10 +1565,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                         {
                             switch (hitTestInfo.PointerState)
                             {
-                                case PointerState.POINTER_OFF_WAVEFORM:
+                                case PointerState.PS_OffWaveform:
                                     _cEventEraser.StartErasing();
                                     break;
-                                case PointerState.POINTER_ON_WAVEFORM:
+                                case PointerState.PS_Normal:
                                     _cEventEraser.StartErasing(hitTestInfo.DeviceTime);
                                     break;
                             }
@@ -1578,7 +1578,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                     // Releasing always ends the erase. The end position is passed only when the
                     // pointer is over the waveform.
                     case ViewerUserAction.ButtonUp:
-                        if (hitTestInfo.PointerState == PointerState.POINTER_ON_WAVEFORM)
+                        if (hitTestInfo.PointerState == PointerState.PS_Normal)
                         {
                             _cEventEraser.StopErasing(hitTestInfo.DeviceTime);
                         }
@@ -1592,12 +1592,12 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 
             switch (hitTestInfo.PointerState)
             {
-                case PointerState.POINTER_ON_REGION:
-                case PointerState.POINTER_ON_CHANNEL_SEPARATOR:
-                    hoverCursor = CursorId.CURSOR_ID_DEFAULT;
+                case PointerState.PS_OnRegion:
+                case PointerState.PS_OnChannelSeparator:
+                    hoverCursor = CursorId.CursorId_Default;
                     break;
 
-                case PointerState.POINTER_ON_WAVEFORM:
+                case PointerState.PS_Normal:
                     hoverCursor = hitTestInfo.EventId != null
                         ? ProcessUserActionOnExistingEvent(synchronizer, action, hitTestInfo, out inactiveEvent)
                         : ProcessUserActionOnNewEvent(action, hitTestInfo, out succeeded);
@@ -1635,9 +1635,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                         {
                             DeleteEventById(hitTestInfo.EventId.Value);
                         }
-                        return CursorId.CURSOR_ID_ERASER_ENABLED;
+                        return CursorId.CursorId_CEventErase;
                     }
-                    return CursorId.CURSOR_ID_ARROW;
+                    return CursorId.CursorId_Default;
                 }
 
                 if (action == ViewerUserAction.WaveformClicked)
@@ -1652,7 +1652,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                         inactiveEvent = eventEntity;
                     }
                 }
-                return CursorId.CURSOR_ID_MOUSE_OVER;
+                return CursorId.CursorId_AnnotationEdit;
             }
             // C events can be deleted in both C edit and C erase mode; V events below only in V
             // edit mode. Outside those modes they show the arrow.
@@ -1665,7 +1665,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                     synchronizer.TryGetDeviceTimeByCEventId(hitTestInfo.EventId.Value, out deviceTime);
                     _waveformAnnotationHelper.DeleteCEvent(deviceTime);
                 }
-                return CursorId.CURSOR_ID_C_EVENT_DELETE;
+                return CursorId.CursorId_CEventDelete;
             }
             if (synchronizer.IsVEvent(hitTestInfo.EventId.Value) && AnnotationMode == WaveformAnnotationMode.EditVEvents)
             {
@@ -1675,10 +1675,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                     synchronizer.TryGetSampleNumberByVEventId(hitTestInfo.EventId.Value, out sampleNumber);
                     _waveformAnnotationHelper.DeleteVEvent(sampleNumber);
                 }
-                return CursorId.CURSOR_ID_V_EVENT_DELETE;
+                return CursorId.CursorId_VEventDelete;
             }
 
-            return CursorId.CURSOR_ID_ARROW;
+            return CursorId.CursorId_Default;
         }
 
         private CursorId ProcessUserActionOnNewEvent(ViewerUserAction action, ViewerHitTestInfo hitTestInfo, out bool succeeded)
@@ -1687,20 +1687,20 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             // Read-only reports create nothing and show the arrow cursor.
             if (IsReadOnlyMode)
             {
-                return CursorId.CURSOR_ID_ARROW;
+                return CursorId.CursorId_Default;
             }
 
             switch (AnnotationMode)
             {
                 case WaveformAnnotationMode.None:
-                    return CursorId.CURSOR_ID_ARROW;
+                    return CursorId.CursorId_Default;
 
                 case WaveformAnnotationMode.QuickAnnotation:
                     if (action == ViewerUserAction.WaveformClicked && hitTestInfo.DeviceTime.HasValue)
                     {
                         TryAddQuickAnnotation(hitTestInfo.DeviceTime.Value);
                     }
-                    return CursorId.CURSOR_ID_IBEAM;
+                    return CursorId.CursorId_AnnotationAdd;
 
                 case WaveformAnnotationMode.EditCEvents:
                     if (hitTestInfo.DeviceTime.HasValue)
@@ -1716,33 +1716,33 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                             {
                                 _waveformAnnotationHelper.CreateCEvent(hitTestInfo.DeviceTime.Value);
                             }
-                            return CursorId.CURSOR_ID_ECG_VALID;
+                            return CursorId.CursorId_CEventAdd;
                         }
                     }
                     // A click outside valid data is reported as failed; hovering there is not.
                     succeeded = action != ViewerUserAction.WaveformClicked;
-                    return CursorId.CURSOR_ID_ARROW;
+                    return CursorId.CursorId_Default;
 
                 case WaveformAnnotationMode.EraseCEvents:
                     if (action == ViewerUserAction.CursorMoved && hitTestInfo.DeviceTime.HasValue)
                     {
                         _cEventEraser.MovePosition(hitTestInfo.DeviceTime.Value);
                     }
-                    return CursorId.CURSOR_ID_C_EVENT_ERASER;
+                    return CursorId.CursorId_CEventErase;
 
                 case WaveformAnnotationMode.EditVEvents:
                     if (action == ViewerUserAction.WaveformClicked && hitTestInfo.DeviceTime.HasValue)
                     {
                         _waveformAnnotationHelper.CreateVEvent(ReportEntity.CPRData.CVDACResult.DeviceTimeToSampleNumber(hitTestInfo.DeviceTime.Value, true));
                     }
-                    return CursorId.CURSOR_ID_CROSS;
+                    return CursorId.CursorId_VEventAdd;
 
                 case WaveformAnnotationMode.EditCPRBoundaries:
                     if (action == ViewerUserAction.WaveformClicked && hitTestInfo.DeviceTime.HasValue)
                     {
                         succeeded = TryAddCPRPeriodBreak(hitTestInfo.DeviceTime.Value);
                     }
-                    return CursorId.CURSOR_ID_WHITE_WAIT;
+                    return CursorId.CursorId_CPRPeriodBreak;
 
                 // Every annotation mode must be handled here; an unlisted one throws.
                 default:
@@ -1757,7 +1757,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                 return;
             }
 
-            StartEventEditing(synchronizer.GetEventByGeneratedId(eventId));
+            StartEventEditing(synchronizer.GetEventByGeneratedId(eventId), null);
         }
 
         private void TryAddQuickAnnotation(DateTime deviceTime)

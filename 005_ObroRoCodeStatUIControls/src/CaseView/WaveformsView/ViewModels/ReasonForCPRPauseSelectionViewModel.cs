@@ -30,10 +30,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             // The suggestion list is synchronized before it is read, so the list built below
             // reflects that synchronization.
             targetEvent.RepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(
-                SelectionItemCategory.CprReasonsForPauseSuggestions,
-                SynchronizationOptions.Periodic);
+                SelectionItemCategory.ReasonCPRStopped,
+                SynchronizationOptions.Default);
             _autoCompleteList = new SuggestionList(targetEvent.RepositorySession.ConfigurationAccessor.GetSelectionItemList(
-                SelectionItemCategory.CprReasonsForPauseSuggestions));
+                SelectionItemCategory.ReasonCPRStopped));
 
             // Starts empty when the event has no stored reason.
             _cprPauseReason = _targetEvent.GetStringEventValueOrDefault(EventValue.ReasonForPauseCPR, string.Empty);

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ObroRo.CodeStatDataModel.BusinessLogic.UnitConverter;
+using static ObroRo.CodeStatDataModel.BusinessLogic.UnitConverter;
 using ObroRo.Common.Presentation.Core;
 using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.CSS.ToolBox;

@@ -4,14 +4,12 @@ using ObroRo.Common.Presentation.UISettings;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.UI.Controls.BusinessLogic;
 using ObroRo.CodeStatDataModel.Entities;
-using ObroRo.CodeStatDataAccess.Entities;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.Abstract;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DeviceReports.Abstract;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.CSS.ToolBox;
 using ObroRo.CSS.ToolBox.DebugUtils;
-using ObroRo.CSS.ToolBox.EventArgs;
 using ObroRo.CSS.ToolBox.Exceptions;
 using System.Windows;
 

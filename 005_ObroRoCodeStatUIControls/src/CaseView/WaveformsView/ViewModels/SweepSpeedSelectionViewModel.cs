@@ -6,8 +6,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
     using System.Windows.Input;
     using CodeStat.Presentation.Core;
     using CodeStatDataModel.Entities.Enumerations;
-    using Common.Presentation.Core;
-    using Common.Presentation.MVVMCore;
+    using ObroRo.Common.Presentation.Core;
+    using ObroRo.Common.Presentation.MVVMCore;
     using Interop.LifenetInterfaceDefs;
 
     /// <summary>

@@ -4,6 +4,7 @@ using ObroRo.CodeStatDataModel.BusinessLogic;
 using ObroRo.Common.Presentation.Converters;
 using ObroRo.Common.Presentation.StatusBar;
 using System.Diagnostics.CodeAnalysis;
+using TimeInterval = ObroRo.CodeStatDataModel.TimeInterval;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 {
@@ -14,7 +15,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
     public class TimePositionStatusBarItemViewModel : StatusBarItemViewModel
     {
         public TimePositionStatusBarItemViewModel()
-            : base(string.Empty, LocalizableCaseViewStrings.TimePositionStatusBarElapsedTimeToolTipFormatString)
+            : base(string.Empty, item => string.Format(LocalizableCaseViewStrings.TimePositionStatusBarElapsedTimeToolTipFormatString, item.Value))
         {
         }
 

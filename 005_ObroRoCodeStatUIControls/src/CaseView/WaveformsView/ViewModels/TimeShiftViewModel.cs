@@ -112,7 +112,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             // The new adjustment is the actual one plus the step. A one minute step adds 1/1440
             // day, about 0.000694. Manual marks the adjustment as user-set.
             dpr.UserTimeAdjustmentInDays = dpr.ActualTimeAdjustmentInDays + offset.TotalDays;
-            dpr.TimeAdjustmentType = TimeAdjustmentType.Manual;
+            dpr.TimeAdjustmentType = TimeAdjustmentType.User;
         }
 
         /// <summary>

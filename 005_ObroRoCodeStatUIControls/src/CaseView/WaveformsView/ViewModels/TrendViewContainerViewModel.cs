@@ -4,7 +4,6 @@ using ObroRo.Common.Presentation.UISettings;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.UI.Controls.BusinessLogic;
 using ObroRo.CodeStatDataModel.Entities;
-using ObroRo.CodeStatDataAccess.Entities;
 using System.Windows;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels

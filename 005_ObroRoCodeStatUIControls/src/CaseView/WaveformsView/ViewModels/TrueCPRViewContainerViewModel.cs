@@ -31,17 +31,15 @@ using ObroRo.Interop.LifeNetContViewCtrl;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.TrueCPRViewCtrl;
 using ObroRo.TrueCPRViewCtrl.Enumerations;
-using ObroRo.CodeStat.Framework.Resources;
 using ObroRo.CodeStat.Presentation.Core;
-using ObroRo.CodeStat.UI.Controls.CaseView.Common.Resources;
 using ObroRo.CodeStat.UI.Controls.CaseView.Common.ViewModels;
 using ObroRo.CodeStat.UI.Controls.CaseView.NavigationTimeline;
 using ObroRo.CodeStat.UI.Controls.CaseView.Resources;
-using ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ModelViews;
-using ObroRo.CodeStat.UI.Controls.Core;
 using ObroRo.CodeStat.UI.Controls.BusinessLogic;
 using ObroRo.Common.Presentation.UISettings;
 using Rect = ObroRo.CSS.Renderer.ComTypes.Rect;
+using RectangleF = ObroRo.CSS.Renderer.ComTypes.RectangleF;
+using TimeInterval = ObroRo.CodeStatDataModel.TimeInterval;
 
 namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 {

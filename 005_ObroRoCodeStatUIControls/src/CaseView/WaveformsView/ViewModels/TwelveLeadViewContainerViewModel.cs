@@ -5,9 +5,6 @@ using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.UI.Controls.BusinessLogic;
 using ObroRo.CodeStat.UI.Controls.CaseView.Resources;
 using ObroRo.CodeStatDataModel.Entities;
-using ObroRo.CodeStatDataAccess.Entities;
-using ObroRo.CodeStatDataModel.Types;
-using ObroRo.CodeStatDataAccess.Types;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.Abstract;
 using ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DeviceReports.Abstract;
 using ObroRo.Common.Presentation.Core;
@@ -120,9 +117,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                 // list are meant to be assigned here.
                 ChangeSelectedItemProperty( "SelectedTwelveLeadType",
                                             TwelveLeadTypes,
-                                            ignoreIfRemoved: true,
-                                            field: ref _selectedTwelveLeadType,
-                                            value: value );
+                                            doNotSetToNull: true,
+                                            backingField: ref _selectedTwelveLeadType,
+                                            newValue: value );
             }
         }
 
@@ -181,9 +178,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             {
                 ChangeSelectedItemProperty( "SelectedTwelveLeadFormat",
                                             TwelveLeadFormats,
-                                            ignoreIfRemoved: true,
-                                            field: ref _selectedTwelveLeadFormat,
-                                            value: value );
+                                            doNotSetToNull: true,
+                                            backingField: ref _selectedTwelveLeadFormat,
+                                            newValue: value );
             }
         }
 

@@ -73,8 +73,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 
                 // The CPR feature key is read once here, so later changes do not reach this view.
                 _isCprFeatureEnabled = 
-                    ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.
-                        FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(TraitTypeEnum.CPR);
+                    ApplicationWideServices.Lookup<IConfigurationService>().Configuration.
+                        FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(TraitTypeEnum.EnableCPRAddInFeature);
 
                 _deviceReportViewModels = new Dictionary<IReportEntity, DeviceReportViewModel>();
                 _reportsViewModel = new ReportsPaneViewModel(RootContext, CaseAccessor.CaseEntity.DevicePatientRecords, false, IsReadOnlyMode);
@@ -376,7 +376,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                 RootContext,
                 LocalizableCaseViewStrings.ReAnnotateCPRDataOperationTitle,
                 LocalizableCaseViewStrings.ReAnnotateCPRDataOperationFailedTitle,
-                () =>
+                dispatcher =>
                 {
                     // Recalculation runs inside an editing scope that ends even if the algorithm
                     // throws.
@@ -502,7 +502,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 
                 // Handlers move only when the value really changes. Unsubscribing the old report
                 // keeps its status bar changes from reaching this view.
-                if (ChangeRefProperty(() => SelectedDeviceReportViewModel, ref _selectedDeviceReportViewModel, value))
+                if (ChangeRefProperty("SelectedDeviceReportViewModel", ref _selectedDeviceReportViewModel, value))
                 {
                     // remove event handler on old value
                     if (oldValue != null)
@@ -566,7 +566,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
                 {
                     case WaveformsViewLayout.Portrait:
                     case WaveformsViewLayout.Landscape:
-                        ChangeValueProperty(() => Layout, ref _layout, value);
+                        ChangeValueProperty("Layout", ref _layout, value);
                         break;
                     default:
                         throw new ArgumentOutOfRangeException("value");
@@ -583,7 +583,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
             }
             set
             {
-                ChangeValueProperty(() => AreEventAndReportListsShown, ref _areEventAndReportListsShown, value);
+                ChangeValueProperty("AreEventAndReportListsShown", ref _areEventAndReportListsShown, value);
             }
         }
 

@@ -8,18 +8,16 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.Views
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
-    using CaseView.ViewModels;
     using CaseView.WaveformsView.ViewModels;
     using CaseView.Resources;
     using CodeStatDataModel.Entities.Abstract;
     using CodeStatDataModel.Entities.Structures;
-    using Common.Presentation.WindowsFormsHosting;
+    using ObroRo.Common.Presentation.WindowsFormsHosting;
     using Interop.LifeNetContViewCtrl;
     using Interop.LifeNetViewerConfig;
     using CodeStatDataModel.BusinessLogic.RegionAllocation;
     using Interop.LifenetInterfaceDefs;
     using CodeStatDataModel.BusinessLogic;
-    using Common.Presentation.ViewModels;
     using AxObroRo.Interop.LifeNetContViewCtrl;
 
     public partial class ContinuousViewContainerView : ViewerContainerControl
@@ -54,14 +52,14 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.Views
             // here; any state other than PointerNormal never reports a time.
             if (deviceTime < _viewModelWithControlSet.TimelineBounds.StartTime ||
                 deviceTime > _viewModelWithControlSet.TimelineBounds.EndTime ||
-                pointerState != PointerState.PointerNormal)
+                pointerState != PointerState.PS_Normal)
             {
                 deviceTime = null;
             }
 
             switch (pointerState)
             {
-                case PointerState.PointerNormal:
+                case PointerState.PS_Normal:
                     // In the normal state the element is unboxed as an int, and int.MinValue means
                     // no annotation was hit.
                     visibleAnnotationId = (int)hitElement;
@@ -70,8 +68,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.Views
                         visibleAnnotationId = null;
                     }
                     break;
-                case PointerState.PointerWaveform:
-                case PointerState.PointerChannel:
+                case PointerState.PS_OnRegion:
+                case PointerState.PS_OnChannelSeparator:
                     // Channel and lead type are read only when the control reports them as ints;
                     // otherwise they stay null.
                     if (hitElement is int)
@@ -102,7 +100,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.Views
 
             switch (hitTestInfo.PointerState)
             {
-                case PointerState.PointerNormal:
+                case PointerState.PS_Normal:
                     // The normal pointer state is expected to carry a device time; without one the
                     // click is rejected.
                     if (!hitTestInfo.DeviceTime.HasValue)
@@ -112,8 +110,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.Views
                     this.ShowWaveformMenu(hitTestInfo.EventId, hitTestInfo.DeviceTime.Value);
                     break;
 
-                case PointerState.PointerWaveform:
-                case PointerState.PointerChannel:
+                case PointerState.PS_OnRegion:
+                case PointerState.PS_OnChannelSeparator:
                     // The lead menu needs both a channel and a lead type; if either is missing,
                     // nothing opens.
                     if (hitTestInfo.Channel.HasValue && hitTestInfo.LeadType.HasValue)
@@ -218,7 +216,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.Views
             var ecgFilterId = viewModel != null ? viewModel.EcgFilterId : String.Empty;
 
             _viewerAxControl.AttachPDO(episode, dprEntity.Id.Runtime,
-                                        PDOStatus.PDOStatusPrimary, ecgFilterId);
+                                        PDOStatus.PDOStatus_Primary, ecgFilterId);
 
             // The time adjustment is set for the primary record's runtime id, which the overlays
             // below also use.
@@ -230,7 +228,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.Views
                 foreach (var additionalDeviceEpisodeRef in viewModel.AdditionalDeviceEpisodes)
                 {
                     _viewerAxControl.AttachPDO(additionalDeviceEpisodeRef.Value, dprEntity.Id.Runtime,
-                                                PDOStatus.PDOStatusSecondaryType1, String.Empty);
+                                                PDOStatus.PDOStatus_Additional, String.Empty);
                 }
             }
 
@@ -242,7 +240,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.Views
                 {
                     _viewerAxControl.AttachPDO(
                         secondaryEpisodeRef.Value, viewModel.SecondaryReport.ParentDevicePatientRecord.Id.Runtime,
-                        PDOStatus.PDOStatusSecondaryType2, String.Empty);
+                        PDOStatus.PDOStatus_Secondary, String.Empty);
                 }
             }
 

@@ -1,5 +1,4 @@
 using AxObroRo.Interop.LifeNetStaticViewCtrl;
-using ObroRo.CodeStat.UI.Administration;
 using ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.Common.Presentation.WindowsFormsHosting;

@@ -3,7 +3,6 @@ using System.Windows;
 using AxObroRo.Interop.LifeNetTrendView;
 using ObroRo.CodeStat.Presentation.Core;
 using ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels;
-using ObroRo.Common.Presentation.Extension;
 using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.Common.Presentation.WindowsFormsHosting;
 using ObroRo.CodeStatDataModel.Entities.Abstract;

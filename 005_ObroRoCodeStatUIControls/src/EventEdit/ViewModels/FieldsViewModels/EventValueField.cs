@@ -43,7 +43,7 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels.FieldsViewModels
             {
                 switch (value.Template.DataType)
                 {
-                    case EventValueDataType.Integer:                      
+                    case EventValueDataType.Int32:                      
                         DisplayValue = value.ValueInt32InConfiguredUnits.ToString();
                         break;
 

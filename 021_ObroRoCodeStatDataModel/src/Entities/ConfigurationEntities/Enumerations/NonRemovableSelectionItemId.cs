@@ -54,9 +54,11 @@ namespace ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations
                 // Template device files return false for every item, None included.
                 case CaseStorageType.TemplateDeviceFile:
                     return false;
+                case CaseStorageType.Hospital:
                 case CaseStorageType.DeviceFile:
                     // Device files return true for every built-in id and false only for None.
                     return item != NonRemovableSelectionItemId.None;
+                case CaseStorageType.EMS:
                 case CaseStorageType.LocalStorage:
                     // Local storage returns false for None and for the inside-facility location
                     // ids. Every other built-in id returns true, including the race, initial

@@ -34,6 +34,8 @@ namespace ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations
         Destination = 18,
         ReasonCPRStopped = 19,
         ResponsibleForCPR = 20,
-        EventData = 21
+        EventData = 21,
+        Site = 22,
+        Organization = 23
     }
 }
