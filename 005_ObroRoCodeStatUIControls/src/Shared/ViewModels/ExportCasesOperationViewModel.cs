@@ -12,6 +12,7 @@ using ObroRo.CSS.ToolBox;
 using ObroRo.CSS.ToolBox.ComHelpers;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
+using ObroRo.Interop.LifeNetExporters;
 using ObroRo.Interop.LifenetInterfaceDefs;
 
 namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels

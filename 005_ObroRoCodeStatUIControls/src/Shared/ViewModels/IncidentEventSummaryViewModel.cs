@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 
 using ObroRo.CSS.ToolBox;
-using ObroRo.CodeStat.Resource;
 using ObroRo.CodeStat.UI.Controls.BusinessLogic;
 using ObroRo.CodeStat.UI.Controls.Shared.Resources;
 using ObroRo.Common.Presentation.MVVMCore;

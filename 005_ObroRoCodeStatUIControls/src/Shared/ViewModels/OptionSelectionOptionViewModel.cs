@@ -84,7 +84,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
             }
             set
             {
-                if (ChangeValueProperty(() => CanSelect, ref _canSelect, value))
+                if (ChangeValueProperty("CanSelect", ref _canSelect, value))
                 {
                     // Before SelectCommand is first read there is no command to notify. A command
                     // created later reads _canSelect directly.

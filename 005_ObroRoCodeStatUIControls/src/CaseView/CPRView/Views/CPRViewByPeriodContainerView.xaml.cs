@@ -43,7 +43,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.CPRView.Views
         {
             // Returning the hosted controls here lets the base class load, configure and refresh
             // the chart.
-            return _viewerAxControl.CPRView;
+            return (ICPRView)_viewerAxControl.CPRView;
         }
 
         protected override AxHost GetActiveXControl()

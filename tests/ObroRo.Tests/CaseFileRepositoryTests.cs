@@ -1,0 +1,202 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Threading;
+using System.Xml.Linq;
+using ObroRo.CodeStatDataModel;
+using ObroRo.CodeStatDataModel.Entities.Abstract;
+using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
+using ObroRo.CodeStatDataModel.Entities.Enumerations;
+using ObroRo.CSS.ToolBox.Exceptions;
+using ObroRo.Interop.CaseAndDeviceFile;
+using ObroRo.Interop.LifenetInterfaceDefs;
+using ObroRo.ZalleNo;
+using ObroRo.ZalleNo.Exceptions;
+using Xunit;
+
+namespace ObroRo.Tests
+{
+    /// <summary>
+    /// The case file as a repository (030): a case file made with the case-file stand-in is opened as a session,
+    /// changed, saved and read back; a new case file is written from a case entity. Expanding unexpanded case XML
+    /// needs the licensed case accessor, which is refused.
+    /// </summary>
+    [Collection("ApplicationWideServices")]
+    public class CaseFileRepositoryTests : IDisposable
+    {
+        private const string CaseXml =
+            "<LifeNetCase Reviewed=\"No\" Version=\"10.0\" Type=\"EMS\">" +
+            "<Cardiac InitialRhythm=\"VF\" ArrestWitness=\"Bystander\" ROSC=\"Yes\" EtiologyType=\"Cardiac\" />" +
+            "<CaseNotes>Arrived late</CaseNotes>" +
+            "<Device Type=\"LP15\"><DeviceID>D1</DeviceID><DeviceSN>SN9</DeviceSN>" +
+            "<DPR><DevicePatientRecordID>DPR1</DevicePatientRecordID><TimeStamp><DT>20210304 10:00:00</DT></TimeStamp>" +
+            "<Rpt RptKey=\"1\" Status=\"New\" TypeID=\"10\" DeviceEventID=\"-1\" /></DPR></Device>" +
+            "<Incident><IncidentID>INC-7</IncidentID></Incident>" +
+            "<Outcome><SurvivedToAdmission>-3</SurvivedToAdmission><SurvivedToDischarge>-3</SurvivedToDischarge>" +
+            "<SurvivedToED>0</SurvivedToED><SurvivedToOneYear>-2</SurvivedToOneYear></Outcome>" +
+            "<Patient><PatientID>P-1</PatientID><PersonName><First>Ann</First><Last>Lee</Last></PersonName></Patient>" +
+            "</LifeNetCase>";
+
+        private readonly string _directory = Path.Combine(Path.GetTempPath(), "CaseFileRepositoryTests-" + Guid.NewGuid().ToString("N"));
+
+        public CaseFileRepositoryTests()
+        {
+            Directory.CreateDirectory(_directory);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_directory, true);
+        }
+
+        /// <summary>A case file as the stand-in writes it: the case XML and one device episode (report key 1).</summary>
+        private string MakeCaseFile(string caseXml)
+        {
+            var caseFile = new CaseFileClass();
+            caseFile.XML.Data = caseXml;
+            var episode = new DeviceEpisodeClass();
+            episode.Device().ModelType = "LP15";
+            episode.Device().SerialNumber = "SN9";
+            episode.Report().ReportType = ReportType.REPORT_TYPE_STANDARD;
+            episode.Report().PowerOnDateTime = new DateTime(2021, 3, 4, 10, 0, 0);
+            episode.Report().Comments = "episode one";
+            caseFile.DeviceEpisodes.Add(episode);
+            string path = Path.Combine(_directory, Guid.NewGuid().ToString("N") + ".lncase");
+            caseFile.SaveAs(path, true);
+            return path;
+        }
+
+        private static ICaseFileRepositorySession Open(SYSALIOFile file, bool readOnly)
+        {
+            return new CaseFileRepository().OpenCase(Dispatcher.CurrentDispatcher, file.CaseFile, readOnly, true);
+        }
+
+        private static string EpisodeComments(ICaseEntity caseEntity)
+        {
+            IReportEntity report = caseEntity.DevicePatientRecords.SelectMany(dpr => dpr.Reports).Single();
+            using (var episode = report.CreateDeviceEpisodeReference())
+            {
+                return episode.Value.Report().Comments;
+            }
+        }
+
+        [Fact]
+        public void ACaseFileIsOpenedChangedSavedAndReadsBackChanged()
+        {
+            string path = MakeCaseFile(CaseXml);
+
+            using (var file = SYSALIOFile.Open(path, false))
+            using (var session = Open(file, false))
+            {
+                ICaseEntity caseEntity = session.CaseDataAccessor.LoadCase(1, EntityLoadMode.TryWritableWithLock);
+                Assert.Equal("Arrived late", caseEntity.Notes);
+                Assert.Equal("Lee", caseEntity.Patient.Name.LastName);
+                caseEntity.Notes = "Arrived on time";
+                caseEntity.Patient.Name.LastName = "Leeds";
+                // The program writes the file when the session reports the save.
+                session.CaseSaved += (sender, e) => file.CaseFile.Save();
+                session.CaseDataAccessor.SaveCase(caseEntity, true);
+            }
+
+            using (var file = SYSALIOFile.Open(path, true))
+            using (var session = Open(file, true))
+            {
+                ICaseEntity caseEntity = session.CaseEntity;
+                Assert.Equal("Arrived on time", caseEntity.Notes);
+                Assert.Equal("Leeds", caseEntity.Patient.Name.LastName);
+                // What was not changed reads back as it was: the cardiac data, the outcome (each field
+                // with its own code table), the device record and its episode.
+                Assert.Equal(NonRemovableSelectionItemId.InitialRhythmVentricularFibrillation.ToLocalizedString(), caseEntity.Cardiac.InitialRhythm);
+                Assert.Equal(CardiacROSC.Yes, caseEntity.Cardiac.ROSC);
+                Assert.Equal(OutcomeSurvivedToAdmission.ExtendedCare, caseEntity.Outcome.SurvivedToAdmission);
+                Assert.Equal(OutcomeSurvivedToDischarge.FatalTraffic, caseEntity.Outcome.SurvivedToDischarge);
+                Assert.Equal(OutcomeSurvivedToED.Yes, caseEntity.Outcome.SurvivedToED);
+                Assert.Equal(OutcomeSurvivedToOneYear.Unspecified, caseEntity.Outcome.SurvivedToOneYear);
+                IDevicePatientRecordEntity record = caseEntity.DevicePatientRecords.Single();
+                Assert.Equal("SN9", record.DeviceSerialNumber);
+                Assert.Equal(DeviceModel.LP15, record.DeviceModel);
+                Assert.Equal("episode one", EpisodeComments(caseEntity));
+            }
+        }
+
+        [Fact]
+        public void ANewCaseFileIsWrittenFromACaseEntity()
+        {
+            string source = MakeCaseFile(CaseXml);
+            string target = Path.Combine(_directory, "new.lncase");
+            var applicationId = Guid.NewGuid();
+
+            using (var file = SYSALIOFile.Open(source, true))
+            using (var session = Open(file, true))
+            {
+                ICaseEntity caseEntity = session.CaseEntity;
+                using (var created = new SYSALIOFile(new CaseFileRepository().CreateSYSALIO(caseEntity, "Tester", applicationId, new Version(1, 2, 3, 4)), false))
+                {
+                    created.CaseFile.SaveAs(target, false);
+                }
+            }
+
+            using (var file = SYSALIOFile.Open(target, true))
+            {
+                // The originator is the application that wrote the file.
+                XElement originator = XElement.Parse(file.CaseFile.XML.Data).Element("Originator");
+                Assert.Equal("Tester", (string)originator.Element("ProgramName"));
+                Assert.Equal(applicationId.ToString("B"), (string)originator.Element("CLSID"));
+                Assert.Equal("1.2.3.4", (string)originator.Element("Version"));
+                Assert.Equal(1, file.CaseFile.DeviceEpisodes.Count);
+
+                using (var session = Open(file, true))
+                {
+                    ICaseEntity caseEntity = session.CaseEntity;
+                    Assert.Equal("Arrived late", caseEntity.Notes);
+                    Assert.Equal("Lee", caseEntity.Patient.Name.LastName);
+                    Assert.Equal(CaseStorageType.EMS, session.StorageType);
+                    Assert.Equal(CardiacEtiologyFlag.Cardiac, caseEntity.Cardiac.EtiologyFlag);
+                    Assert.Equal(NonRemovableSelectionItemId.ArrestWitnessedByBystander.ToLocalizedString(), caseEntity.Cardiac.ArrestWitnessedBy);
+                    Assert.Equal(OutcomeSurvivedToAdmission.ExtendedCare, caseEntity.Outcome.SurvivedToAdmission);
+                    Assert.Equal("episode one", EpisodeComments(caseEntity));
+                }
+            }
+        }
+
+        [Fact]
+        public void ASessionOpenedReadOnlyRefusesToSave()
+        {
+            using (var file = SYSALIOFile.Open(MakeCaseFile(CaseXml), true))
+            using (var session = Open(file, true))
+            {
+                ICaseEntity caseEntity = session.CaseEntity;
+                caseEntity.Notes = "changed";
+                Assert.Throws<CaseFileIsReadOnlyException>(() => session.CaseDataAccessor.SaveCase(caseEntity, true));
+                Assert.Throws<InvalidOperationException>(() => session.CaseDataAccessor.LoadCase(1, EntityLoadMode.WritableWithLock));
+            }
+        }
+
+        [Fact]
+        public void EtiologyTagsOfFilesBeforeVersion10ReadSwapped()
+        {
+            string path = MakeCaseFile(CaseXml.Replace("Version=\"10.0\"", "Version=\"9.0\""));
+            using (var file = SYSALIOFile.Open(path, true))
+            using (var session = Open(file, true))
+            {
+                Assert.Equal(CardiacEtiologyFlag.NonCardiac, session.CaseEntity.Cardiac.EtiologyFlag);
+            }
+        }
+
+        [Fact]
+        public void UnexpandedCaseXmlNeedsTheLicensedCaseAccessorWhichIsRefused()
+        {
+            string path = MakeCaseFile(CaseXml.Replace("Reviewed=\"No\"", "Reviewed=\"No\" IsExpandedFromDeviceData=\"No\""));
+            using (var file = SYSALIOFile.Open(path, true))
+            {
+                // Not asked to expand: the unexpanded XML is refused as it is.
+                var notExpanded = Assert.Throws<CaseFileException>(() => new CaseFileRepository().OpenCase(Dispatcher.CurrentDispatcher, file.CaseFile, true, false));
+                Assert.Equal("CaseXmlException", notExpanded.InnerException.GetType().Name);
+
+                // Asked to expand: the licensed case accessor can't be had (licence checks stay in force).
+                var refused = Assert.Throws<CaseFileException>(() => new CaseFileRepository().OpenCase(Dispatcher.CurrentDispatcher, file.CaseFile, true, true));
+                Assert.IsType<ResuscitationSuiteException>(refused.InnerException);
+            }
+        }
+    }
+}
