@@ -20,7 +20,7 @@ namespace ObroRo.SDK.CPR
     /// Extension methods that print CPR reports to a device context or save them to an image file.
     /// Each public entry point checks SDK access and the report's content before it does any work.
     /// </summary>
-    [Feature(TraitTypeEnum.CPRReportPrinting)]
+    [Feature(TraitTypeEnum.SdkCprReports)]
     public static class CprReportPrinter
     {
         public static IPrintTask BeginPrintCprReportByMinute(this IReport report, IntPtr hDC, bool hideGauges, bool hidePatientInformation)

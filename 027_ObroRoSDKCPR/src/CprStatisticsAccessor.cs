@@ -4,22 +4,22 @@ namespace ObroRo.SDK.CPR
   using Attributes;
   using CaseModel;
   using CodeStat.CprAnalysis;
-  using CodeStatDataModel.BusinessLogic.UnitConverter;
   using CodeStatDataModel.Entities.Abstract;
   using CodeStatDataModel.Entities.Enumerations;
   using CodeStatDataModel.Utils.ReferenceManager.COMAdapters;
-  using Common.FeatureKey.Abstract;
+  using global::Common.FeatureKey.Abstract;
   using Interop.LifenetInterfaceDefs;
   using Statistics;
   using TrueCPRStatistics;
   using Types;
   using Utils;
+  using IReport = CaseModel.IReport;
 
   /// <summary>
   /// <para>ISdkEntity is EN content</para>
   /// <para>Security Class: Unclassified</para>
   /// </summary>
-  [Feature(TraitTypeEnum.SdkCPRStatistics)]
+  [Feature(TraitTypeEnum.SdkCprStatistics)]
   public static class CprStatisticsAccessor
   {
     /// <summary>
@@ -124,8 +124,8 @@ namespace ObroRo.SDK.CPR
         reannotateCompressions,
         reannotateVentilations,
         reannotateCprPeriods,
-        reannotateRoscEvents,
-        false);
+        false,
+        reannotateRoscEvents);
     }
 
     public static bool CanCalculateTrueCPRStatistics(this IReport report)

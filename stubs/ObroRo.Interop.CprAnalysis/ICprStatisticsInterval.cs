@@ -16,6 +16,12 @@ namespace ObroRo.Interop.CprAnalysis
 
         DateTime CprStopped { get; }
 
+        int DisplayedNumber { get; }
+
+        ICprStatisticsInterval_Type Type { get; }
+
+        long StartEventRuntimeId { get; }
+
         long StopEventRuntimeId { get; }
 
         string ReasonCPRStopped { get; set; }

@@ -1,5 +1,5 @@
 // Stand-in for ObroRo.Interop.CprAnalysis (interop of the native CPR analysis component): ICprStatisticsIntervals.
-using System.Collections;
+using System.Collections.Generic;
 
 namespace ObroRo.Interop.CprAnalysis
 {
@@ -7,7 +7,7 @@ namespace ObroRo.Interop.CprAnalysis
     /// The intervals computed by the statistical analysis, and the figures of the whole report.
     /// The index is one-based.
     /// </summary>
-    public interface ICprStatisticsIntervals : IEnumerable
+    public interface ICprStatisticsIntervals : IEnumerable<ICprStatisticsInterval>
     {
         int Count { get; }
 

@@ -221,6 +221,9 @@ namespace ObroRo.Tests
             public DateTime EndTime { get; set; }
             public DateTime CprStarted { get; set; }
             public DateTime CprStopped { get; set; }
+            public int DisplayedNumber { get; set; }
+            public ICprStatisticsInterval_Type Type { get; set; }
+            public long StartEventRuntimeId { get; set; }
             public long StopEventRuntimeId { get; set; }
             public string ReasonCPRStopped { get; set; }
             public string ResponsibleForCPR { get; set; }

@@ -41,6 +41,7 @@ namespace Common.FeatureKey.Abstract
 		DisplayRecoilData						= 1540, // uw1DisplayRecoilData
 		EnableCPRAddInFeature					= 1541, // no key bit: never on
 		Events									= 1590, // no key bit: never on
+		SdkCPRFullRecoilTrueCprStatistics		= 1591, // no key bit: never on
 		CaseRealtimeStorage						= 1542, // no key bit: never on
 		EditResusReports						= 1543, // no key bit: never on
 		ViewCPRSettings							= 1544, // no key bit: never on

@@ -1,7 +1,6 @@
 namespace ObroRo.SDK.CPR.Statistics
 {
   using System;
-  using ObroRo.CodeStatDataModel.Utils.DateTimeUtils.ExtensionMethods;
   using ObroRo.SDK.CaseModel;
 
   using Cpr = ObroRo.Interop.CprAnalysis;

@@ -4,14 +4,14 @@ namespace ObroRo.SDK.CPR.Statistics
   using Interop.CprAnalysis;
   using ObroRo.CSS.ToolBox.ServiceLocator;
   using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
-  using ObroRo.CodeStatDataModel.BusinessLogic.UnitConverter;
+  using static ObroRo.CodeStatDataModel.BusinessLogic.UnitConverter;
   using SDK.Attributes;
 
   /// <summary>
   /// <para>ISdkEntity is EN content</para>
   /// <para>Security Class: Unclassified</para>
   /// </summary>
-  [Feature(Common.FeatureKey.Abstract.TraitTypeEnum.SdkCPRStatistics)]
+  [Feature(global::Common.FeatureKey.Abstract.TraitTypeEnum.SdkCprStatistics)]
   internal class CprStatisticsProxy : SdkObject, ICprStatistics
   {
     /// <summary>
@@ -31,7 +31,7 @@ namespace ObroRo.SDK.CPR.Statistics
       _cprStatisticsInterval = cprStatisticsInterval;
       // The feature key is read once here, so a later change to the setting does not affect this
       // instance; the full-recoil getters check this cached value.
-      _canGetFullRecoilTrueCprCompressionsStatistics = CSS.ToolBox.ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(Common.FeatureKey.Abstract.TraitTypeEnum.SdkCPRFullRecoilTrueCprStatistics);
+      _canGetFullRecoilTrueCprCompressionsStatistics = CSS.ToolBox.ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.SdkCPRFullRecoilTrueCprStatistics);
     }
 
     /// <summary>

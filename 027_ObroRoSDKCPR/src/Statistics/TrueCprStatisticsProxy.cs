@@ -28,7 +28,7 @@ namespace ObroRo.SDK.CPR.Statistics
       _statistics = statistics;
       // The feature key is read once at construction, so later changes to the setting do not
       // affect the full-recoil getters of this instance.
-      _canGetFullRecoilCompressionsStatistics = CSS.ToolBox.ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(Common.FeatureKey.Abstract.TraitTypeEnum.SdkCPRFullRecoilTrueCprStatistics);
+      _canGetFullRecoilCompressionsStatistics = CSS.ToolBox.ServiceLocator.ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo.FeatureKeyInfo.IsEnabled(global::Common.FeatureKey.Abstract.TraitTypeEnum.SdkCPRFullRecoilTrueCprStatistics);
     }
 
     public TimeSpan CompressionsDuration

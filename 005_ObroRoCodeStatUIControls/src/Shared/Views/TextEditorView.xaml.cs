@@ -37,7 +37,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.Views
                 return;
             }
             _contentLoaded = true;
-            Application.LoadComponent(this, new System.Uri("/CodeStat.UI.Controls;component/shared/views/texteditorview.xaml", System.UriKind.Relative));
+            Application.LoadComponent(this, new System.Uri("/ObroRo.CodeStat.UI.Controls;component/src/shared/views/texteditorview.xaml", System.UriKind.Relative));
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]

@@ -20,10 +20,12 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         /// </summary>
         public static bool IsIncidentEvent(this EventType type)
         {
-            // Only these six incident milestones qualify. A new incident event type must be added
-            // here, or it is treated as a non-incident event.
+            // Only these incident milestones qualify: the call receipt (which the case start is read
+            // from) and the six responder milestones. A new incident event type must be added here,
+            // or it is treated as a non-incident event.
             switch (type)
             {
+                case EventType.CallReceived:
                 case EventType.EVENT_TYPE_INCIDENT_DISPATCH:
                 case EventType.EVENT_TYPE_INCIDENT_EN_ROUTE:
                 case EventType.EVENT_TYPE_INCIDENT_AT_SCENE:

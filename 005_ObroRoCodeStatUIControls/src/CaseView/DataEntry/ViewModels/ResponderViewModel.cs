@@ -172,7 +172,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
                     // Converts the edited time into a full date-time through the parent case
                     // before storing it as the responder's event.
                     var evTime = DateTimeHelper.ConvertTimeToDateTime(_incidentEntity.ParentCase, _dispatchTime);
-                    DateTimeHelper.SetDateTime(evTime, _incidentEntity.IncidentEvents, EventType.eRescueDispatchConfirmed, m_responderNumber);
+                    DateTimeHelper.SetDateTime(evTime, _incidentEntity.IncidentEvents, EventType.EVENT_TYPE_INCIDENT_DISPATCH, m_responderNumber);
                 }
             }
         }
@@ -190,7 +190,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
                 {
                     SynchronizeResponderEntity();
                     var evTime = DateTimeHelper.ConvertTimeToDateTime(_incidentEntity.ParentCase, _arriveScene);
-                    DateTimeHelper.SetDateTime(evTime, _incidentEntity.IncidentEvents, EventType.eRescueArrivalConfirmed, m_responderNumber);
+                    DateTimeHelper.SetDateTime(evTime, _incidentEntity.IncidentEvents, EventType.EVENT_TYPE_INCIDENT_AT_SCENE, m_responderNumber);
                 }
             }
         }
@@ -208,7 +208,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
                 {
                     SynchronizeResponderEntity();
                     var evTime = DateTimeHelper.ConvertTimeToDateTime(_incidentEntity.ParentCase, _arrivePatient);
-                    DateTimeHelper.SetDateTime(evTime, _incidentEntity.IncidentEvents, EventType.eRescuePatientContactConfirmed, m_responderNumber);
+                    DateTimeHelper.SetDateTime(evTime, _incidentEntity.IncidentEvents, EventType.EVENT_TYPE_INCIDENT_AT_PATIENT, m_responderNumber);
                 }
             }
         }
@@ -281,9 +281,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
         /// </summary>
         private void UpdateEventTimes()
         {
-            _dispatchTime = _incidentEntity.IncidentEvents.SelectByResponderNumber(m_responderNumber).GetEventDateTime(EventType.eRescueDispatchConfirmed);
-            _arriveScene = _incidentEntity.IncidentEvents.SelectByResponderNumber(m_responderNumber).GetEventDateTime(EventType.eRescueArrivalConfirmed);
-            _arrivePatient = _incidentEntity.IncidentEvents.SelectByResponderNumber(m_responderNumber).GetEventDateTime(EventType.eRescuePatientContactConfirmed);
+            _dispatchTime = _incidentEntity.IncidentEvents.SelectByResponderNumber(m_responderNumber).GetEventDateTime(EventType.EVENT_TYPE_INCIDENT_DISPATCH);
+            _arriveScene = _incidentEntity.IncidentEvents.SelectByResponderNumber(m_responderNumber).GetEventDateTime(EventType.EVENT_TYPE_INCIDENT_AT_SCENE);
+            _arrivePatient = _incidentEntity.IncidentEvents.SelectByResponderNumber(m_responderNumber).GetEventDateTime(EventType.EVENT_TYPE_INCIDENT_AT_PATIENT);
         }
 
         /// <summary>

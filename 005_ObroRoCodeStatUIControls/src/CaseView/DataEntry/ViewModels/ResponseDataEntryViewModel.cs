@@ -249,7 +249,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 
                     DateTimeHelper.SetDateTime(
                         _callDate, _callTime, IncidentEntity.IncidentEvents,
-                        EventType.tbl_Incident_911Call, ResponderNumber.Unspecified);
+                        EventType.CallReceived, ResponderNumber.Unspecified);
 
                     UpdateDateOfAllRelatedTimeControls();
                     InvokeCallDateTimeChanged();
@@ -275,7 +275,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 
                     DateTimeHelper.SetDateTime(
                         _callDate, _callTime, IncidentEntity.IncidentEvents,
-                        EventType.tbl_Incident_911Call, ResponderNumber.Unspecified);
+                        EventType.CallReceived, ResponderNumber.Unspecified);
 
                     UpdateDateOfAllRelatedTimeControls();
                     InvokeCallDateTimeChanged();
@@ -343,7 +343,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
         {
             // Both fields take the same full event value. They are set directly, so no property
             // change is raised here.
-            _callDate = _callTime = IncidentEntity.IncidentEvents.GetEventDateTime(EventType.tbl_Incident_911Call);
+            _callDate = _callTime = IncidentEntity.IncidentEvents.GetEventDateTime(EventType.CallReceived);
         }
 
         /// <summary>
