@@ -166,7 +166,8 @@ namespace ObroRo.SDK
             {
                 throw new InvalidOperationException(); 
             }
-            _sysalio.CaseFile.SaveCopyAs(_file.FullName, false);
+            // The associated file always exists, so the copy overwrites it.
+            _sysalio.CaseFile.SaveCopyAs(_file.FullName, true);
         }
 
         public void SaveCopy(string filePath, bool overwriteIfExists){
@@ -200,8 +201,7 @@ namespace ObroRo.SDK
                 }
             }
 
-            // The flag passed on is the inverse of overwriteIfExists.
-            sysalio.SaveCopyAs(file.FullName, !overwriteIfExists);
+            sysalio.SaveCopyAs(file.FullName, overwriteIfExists);
         }
         #endregion
     }

@@ -4,7 +4,7 @@ namespace ObroRo.SDK.Extended {
     using System;
     using System.IO;
 
-    using Common.FeatureKey.Abstract;
+    using global::Common.FeatureKey.Abstract;
 
     using ObroRo.ZalleNo;
     using ObroRo.CSS.ToolBox.DebugUtils;

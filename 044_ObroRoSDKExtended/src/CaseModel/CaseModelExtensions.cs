@@ -3,7 +3,7 @@ namespace ObroRo.SDK.Extended.CaseModel {
 
     using System;
 
-    using Common.FeatureKey.Abstract;
+    using global::Common.FeatureKey.Abstract;
 
     using ObroRo.CodeStatDataModel.Entities.Abstract;
     using ObroRo.ZalleNo;
@@ -70,7 +70,7 @@ namespace ObroRo.SDK.Extended.CaseModel {
             return GetOrCreateExtendedProxy<ICaseEx, CaseProxy>(entity, x => new CaseProxyEx(x));
         }
 
-        public static ICaseEventListEx ToExtendedEntity(this ICaseEventList entity) {
+        public static ICaseEventListEx ToExtendedEntity(this ObroRo.SDK.CaseModel.ICaseEventList entity) {
             return GetOrCreateExtendedProxy<ICaseEventListEx, CaseEventListProxy>(entity, x => new CaseEventListProxyEx(x));
         }
 

@@ -5,7 +5,6 @@ namespace ObroRo.SDK.Extended.CaseModel {
     using System.IO;
 
     using ObroRo.SDK.CaseModel;
-    using ObroRo.SDK.Computed.ClinicalData;
 
     #endregion
 

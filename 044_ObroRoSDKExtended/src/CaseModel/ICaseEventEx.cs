@@ -2,7 +2,6 @@ namespace ObroRo.SDK.Extended.CaseModel {
     #region
 
     using ObroRo.SDK.CaseModel;
-    using ObroRo.SDK.Computed.ClinicalData;
     using ObroRo.SDK.Types;
 
     #endregion

@@ -17,7 +17,7 @@ namespace ObroRo.SDK.Extended.CaseModel.DataModelProxy {
 
         #region `Ctors
 
-        public CaseEventListProxyEx(CaseEventListProxy proxy) : base(proxy.Parent, proxy.GetDalEntity<ICaseEventList>(), false) { }
+        public CaseEventListProxyEx(CaseEventListProxy proxy) : base(proxy.Parent, proxy.GetDalEntity<CodeStatDataModel.Entities.Abstract.ICaseEventList>(), false) { }
 
         #endregion
 
@@ -54,7 +54,7 @@ namespace ObroRo.SDK.Extended.CaseModel.DataModelProxy {
                 // CreateEvent opens its own editing scope, nested inside this one.
                 var result = CreateEvent(deviceDateTime, type, boundReport);
                 // User and CPR annotations both keep their text in the UserAnnotationText value.
-                result.ToExtendedEntity().SetTextValue(SdkEventValue.UserAnnotationText, annotationText);
+                result.ToExtendedEntity().SetTextValue(SdkEventValue.Annotation_Text, annotationText);
                 return result;
             }
         }

@@ -41,7 +41,7 @@ namespace ObroRo.SDK.Extended.CaseModel.DataModelProxy {
         public System.Nullable<int> ShockNumber {
             get
             {
-                return Entity.ShockNumber;
+                return (int?)Entity.ShockNumber;
             }
         }
 
@@ -62,14 +62,14 @@ namespace ObroRo.SDK.Extended.CaseModel.DataModelProxy {
         public System.Nullable<System.TimeSpan> PreShockPause {
             get
             {
-                return Entity.PreShockPause;
+                return (System.TimeSpan?)Entity.PreShockPause;
             }
         }
 
         public System.Nullable<System.TimeSpan> PostShockPause {
             get
             {
-                return Entity.PostShockPause;
+                return (System.TimeSpan?)Entity.PostShockPause;
             }
         }
     }
