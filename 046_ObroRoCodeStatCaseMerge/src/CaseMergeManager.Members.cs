@@ -18,7 +18,8 @@ using ObroRo.Interop.LifenetInterfaceDefs;
 namespace ObroRo.CodeStat.CaseMerge
 {
     /// <summary>
-    /// Members the merge steps call and that were written nowhere.
+    /// Members the merge steps call: custom field ids, PDO fields, property labels, responders, paired
+    /// device patient records and paired events.
     /// </summary>
     public static partial class CaseMergeManager
     {

@@ -1,15 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Threading;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.BusinessLogic;
 using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
-using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.CodeStatDataModel.Utils.Exceptions;
@@ -29,63 +23,10 @@ namespace ObroRo.Tests
     [Collection("ApplicationWideServices")]
     public class CaseDataModelTests
     {
-        /// <summary>
-        /// The repository session a case lives in (the program has the database and the case-file
-        /// sessions); field definitions are made on first use.
-        /// </summary>
-        private sealed class Session : IRepositorySession, IConfigurationAccessor
-        {
-            private readonly GenericEntityTreeManager _configuration;
-            private readonly Dictionary<DataEntryField, ICustomFieldDefinitionEntity> _customFields = new Dictionary<DataEntryField, ICustomFieldDefinitionEntity>();
-
-            public Session()
-            {
-                _configuration = new GenericEntityTreeManager(this, true);
-            }
-
-            public ICaseDataAccessor CaseDataAccessor { get { return null; } }
-            public IConfigurationAccessor ConfigurationAccessor { get { return this; } }
-            public bool IsRepositoryWritable() { return true; }
-            public string UserFullName { get { return "Tester"; } }
-            public Dispatcher SessionDispatcher { get; } = Dispatcher.CurrentDispatcher;
-            public CaseStorageType StorageType { get { return CaseStorageType.Hospital; } }
-
-            public void SynchronizeProviders(SynchronizationOptions options) { }
-            public void SynchronizeFieldDefinitions(SynchronizationOptions options) { }
-            public void SynchronizeSelectionItemList(SelectionItemCategory category, SynchronizationOptions options) { }
-            public void SynchronizeSettings(SynchronizationOptions options) { }
-            public void SynchronizeAll(SynchronizationOptions options) { }
-            public IEventProviderList EventProviders { get { return null; } }
-            public ISettingsEntity Settings { get { return null; } }
-
-            public IPredefinedFieldDefinitionEntity GetPredefinedFieldDefinition(DataEntryField fieldId)
-            {
-                return new PredefinedFieldDefinitionEntity(_configuration, fieldId, true, true, 100);
-            }
-
-            public ICustomFieldDefinitionEntity GetCustomFieldDefinition(DataEntryField fieldId)
-            {
-                ICustomFieldDefinitionEntity definition;
-                if (!_customFields.TryGetValue(fieldId, out definition))
-                    _customFields[fieldId] = definition = new CustomFieldDefinitionEntity(_configuration, fieldId);
-                return definition;
-            }
-
-            public ISelectionItemList GetSelectionItemList(SelectionItemCategory category)
-            {
-                return new SelectionItemList(_configuration, category);
-            }
-        }
-
-        private static CaseEntity NewCase()
-        {
-            return new CaseEntity(new GenericEntityTreeManager(new Session(), true));
-        }
-
         [Fact]
         public void CaseWithPatientIncidentAndVitalsIsLabelledAndLocalized()
         {
-            var @case = NewCase();
+            var @case = TestData.NewCase();
             @case.Patient.Name.FirstName = "Ann";
             @case.Patient.Name.LastName = "Lee";
             @case.Patient.Gender = PatientGender.Female;
@@ -112,7 +53,7 @@ namespace ObroRo.Tests
         [Fact]
         public void EventTypesAndValuesOutsideTheTemplatesAreRefused()
         {
-            var @case = NewCase();
+            var @case = TestData.NewCase();
             ICaseEventEntity rhythm = @case.Events.CreateNew((EventType)0x3003);
 
             // An incident milestone is no case event, and an annotation text is no vital sign.
@@ -125,7 +66,7 @@ namespace ObroRo.Tests
         [Fact]
         public void CprPeriodsAreFoundInTheCompressionsAndTheLicensedStatisticsAreRefused()
         {
-            var @case = NewCase();
+            var @case = TestData.NewCase();
             IReportEntity report = @case.DevicePatientRecords.CreateNew().Reports.CreateNew(ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY);
             ICVDACResultEntity cvdac = report.CPRData.CVDACResult;
             var sampleZero = new DateTime(2020, 5, 1, 10, 0, 0);

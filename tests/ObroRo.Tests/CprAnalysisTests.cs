@@ -1,15 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Threading;
 using ObroRo.CodeStat.CprAnalysis;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
-using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.Interop.CaseAndDeviceFile;
 using ObroRo.Interop.LifenetInterfaceDefs;
@@ -28,63 +22,11 @@ namespace ObroRo.Tests
         public static readonly DateTime PowerOn = new DateTime(2021, 3, 4, 10, 0, 0);
 
         /// <summary>
-        /// The repository session a case lives in; field definitions are made on first use.
-        /// </summary>
-        private sealed class Session : IRepositorySession, IConfigurationAccessor
-        {
-            private readonly GenericEntityTreeManager _configuration;
-            private readonly Dictionary<DataEntryField, ICustomFieldDefinitionEntity> _customFields = new Dictionary<DataEntryField, ICustomFieldDefinitionEntity>();
-
-            public Session()
-            {
-                _configuration = new GenericEntityTreeManager(this, true);
-            }
-
-            public ICaseDataAccessor CaseDataAccessor { get { return null; } }
-            public IConfigurationAccessor ConfigurationAccessor { get { return this; } }
-            public bool IsRepositoryWritable() { return true; }
-            public string UserFullName { get { return "Tester"; } }
-            public Dispatcher SessionDispatcher { get; } = Dispatcher.CurrentDispatcher;
-            public CaseStorageType StorageType { get { return CaseStorageType.Hospital; } }
-
-            public void SynchronizeProviders(SynchronizationOptions options) { }
-            public void SynchronizeFieldDefinitions(SynchronizationOptions options) { }
-            public void SynchronizeSelectionItemList(SelectionItemCategory category, SynchronizationOptions options) { }
-            public void SynchronizeSettings(SynchronizationOptions options) { }
-            public void SynchronizeAll(SynchronizationOptions options) { }
-            public IEventProviderList EventProviders { get { return null; } }
-            public ISettingsEntity Settings { get { return null; } }
-
-            public IPredefinedFieldDefinitionEntity GetPredefinedFieldDefinition(DataEntryField fieldId)
-            {
-                return new PredefinedFieldDefinitionEntity(_configuration, fieldId, true, true, 100);
-            }
-
-            public ICustomFieldDefinitionEntity GetCustomFieldDefinition(DataEntryField fieldId)
-            {
-                ICustomFieldDefinitionEntity definition;
-                if (!_customFields.TryGetValue(fieldId, out definition))
-                    _customFields[fieldId] = definition = new CustomFieldDefinitionEntity(_configuration, fieldId);
-                return definition;
-            }
-
-            public ISelectionItemList GetSelectionItemList(SelectionItemCategory category)
-            {
-                return new SelectionItemList(_configuration, category);
-            }
-        }
-
-        public static CaseEntity NewCase()
-        {
-            return new CaseEntity(new GenericEntityTreeManager(new Session(), true));
-        }
-
-        /// <summary>
         /// A report of the given type in a new case, holding the episode in memory.
         /// </summary>
         public static IReportEntity NewReport(ReportType type, IDeviceEpisode episode)
         {
-            IReportEntity report = NewCase().DevicePatientRecords.CreateNew().Reports.CreateNew(type);
+            IReportEntity report = TestData.NewCase().DevicePatientRecords.CreateNew().Reports.CreateNew(type);
             report.SetDeviceEpisode(episode, true);
             return report;
         }

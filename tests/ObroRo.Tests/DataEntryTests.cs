@@ -1,16 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Threading;
 using ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels;
 using ObroRo.CodeStat.UI.Controls.CaseView.Resources;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
-using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.Common.Presentation.Core;
@@ -26,53 +20,6 @@ namespace ObroRo.Tests
     [Collection("ApplicationWideServices")]
     public class DataEntryTests
     {
-        /// <summary>
-        /// The repository session the case lives in; field definitions are made on first use.
-        /// </summary>
-        private sealed class Session : IRepositorySession, IConfigurationAccessor
-        {
-            private readonly GenericEntityTreeManager _configuration;
-            private readonly Dictionary<DataEntryField, ICustomFieldDefinitionEntity> _customFields = new Dictionary<DataEntryField, ICustomFieldDefinitionEntity>();
-
-            public Session()
-            {
-                _configuration = new GenericEntityTreeManager(this, true);
-            }
-
-            public ICaseDataAccessor CaseDataAccessor { get { return null; } }
-            public IConfigurationAccessor ConfigurationAccessor { get { return this; } }
-            public bool IsRepositoryWritable() { return true; }
-            public string UserFullName { get { return "Tester"; } }
-            public Dispatcher SessionDispatcher { get; } = Dispatcher.CurrentDispatcher;
-            public CaseStorageType StorageType { get { return CaseStorageType.Hospital; } }
-
-            public void SynchronizeProviders(SynchronizationOptions options) { }
-            public void SynchronizeFieldDefinitions(SynchronizationOptions options) { }
-            public void SynchronizeSelectionItemList(SelectionItemCategory category, SynchronizationOptions options) { }
-            public void SynchronizeSettings(SynchronizationOptions options) { }
-            public void SynchronizeAll(SynchronizationOptions options) { }
-            public IEventProviderList EventProviders { get { return null; } }
-            public ISettingsEntity Settings { get { return null; } }
-
-            public IPredefinedFieldDefinitionEntity GetPredefinedFieldDefinition(DataEntryField fieldId)
-            {
-                return new PredefinedFieldDefinitionEntity(_configuration, fieldId, true, true, 100);
-            }
-
-            public ICustomFieldDefinitionEntity GetCustomFieldDefinition(DataEntryField fieldId)
-            {
-                ICustomFieldDefinitionEntity definition;
-                if (!_customFields.TryGetValue(fieldId, out definition))
-                    _customFields[fieldId] = definition = new CustomFieldDefinitionEntity(_configuration, fieldId);
-                return definition;
-            }
-
-            public ISelectionItemList GetSelectionItemList(SelectionItemCategory category)
-            {
-                return new SelectionItemList(_configuration, category);
-            }
-        }
-
         private static readonly DateTime CallReceived = new DateTime(2020, 6, 1, 10, 0, 0);
 
         /// <summary>
@@ -80,7 +27,7 @@ namespace ObroRo.Tests
         /// </summary>
         private static CaseEntity NewCase()
         {
-            var @case = new CaseEntity(new GenericEntityTreeManager(new Session(), true));
+            var @case = TestData.NewCase();
             @case.Incident.IncidentEvents.CreateNew(EventType.CallReceived).DateTime = CallReceived;
             return @case;
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using Common.MemoryUtilities;
 using Discovery.Communication;
 using Discovery.Communication.Entities;
 using Discovery.Communication.Exceptions;
@@ -42,20 +43,9 @@ namespace ObroRo.Tests
             }
         }
 
-        private static uint Crc32(byte[] data, int offset, int count)
-        {
-            uint crc = uint.MaxValue;
-            for (int i = offset; i < offset + count; i++)
-            {
-                crc ^= data[i];
-                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-            }
-            return ~crc;
-        }
-
         private static byte[] WithCrc(byte[] data, int crcFrom = 0, uint spoil = 0)
         {
-            return data.Concat(BitConverter.GetBytes(Crc32(data, crcFrom, data.Length - crcFrom) ^ spoil)).ToArray();
+            return data.Concat(BitConverter.GetBytes(new Crc32().CrcBuf(data, crcFrom, data.Length - crcFrom) ^ spoil)).ToArray();
         }
 
         // Header: request id, size (header + payload), subpacket number, subpacket count, error code, reserved.

@@ -5,14 +5,10 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
-using System.Windows.Threading;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
-using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
@@ -141,7 +137,7 @@ namespace ObroRo.Tests
         [Fact]
         public void DeviceReportData_IsReadFromTheReportEntityAndItsDeviceEpisode()
         {
-            var caseEntity = new CaseEntity(new GenericEntityTreeManager(new ReportTestSession(), true));
+            var caseEntity = TestData.NewCase(CaseStorageType.CaseStorageFile);
             caseEntity.Patient.Name.FirstName = "Anna";
             caseEntity.Patient.Name.LastName = "Berg";
             var record = caseEntity.DevicePatientRecords.CreateNew();
@@ -253,48 +249,6 @@ namespace ObroRo.Tests
             public short AverageChestHeightXDimension { get; set; }
             public double AverageChestHeightRatioHMethod { get; set; }
             public double AverageChestHeightRatioXDimension { get; set; }
-        }
-
-        /// <summary>
-        /// The repository session the case of a device report lives in; field definitions are made on first use.
-        /// </summary>
-        private sealed class ReportTestSession : IRepositorySession, IConfigurationAccessor
-        {
-            private readonly Dictionary<DataEntryField, ICustomFieldDefinitionEntity> _custom = new Dictionary<DataEntryField, ICustomFieldDefinitionEntity>();
-
-            public ICaseDataAccessor CaseDataAccessor { get { return null; } }
-            public IConfigurationAccessor ConfigurationAccessor { get { return this; } }
-            public bool IsRepositoryWritable() { return true; }
-            public string UserFullName { get { return "Test User"; } }
-            public Dispatcher SessionDispatcher { get { return Dispatcher.CurrentDispatcher; } }
-            public CaseStorageType StorageType { get { return CaseStorageType.CaseStorageFile; } }
-
-            public IPredefinedFieldDefinitionEntity GetPredefinedFieldDefinition(DataEntryField fieldId)
-            {
-                return new PredefinedFieldDefinitionEntity(new GenericEntityTreeManager(this, true), fieldId, true, true, 100);
-            }
-
-            public ICustomFieldDefinitionEntity GetCustomFieldDefinition(DataEntryField fieldId)
-            {
-                ICustomFieldDefinitionEntity definition;
-                if (!_custom.TryGetValue(fieldId, out definition))
-                {
-                    _custom[fieldId] = definition = new CustomFieldDefinitionEntity(new GenericEntityTreeManager(this, true), fieldId);
-                }
-                return definition;
-            }
-
-            public IEventProviderList EventProviders { get { return null; } }
-            public ISelectionItemList GetSelectionItemList(SelectionItemCategory category) { return null; }
-            public ISettingsEntity Settings
-            {
-                get { return new SettingsEntity(new GenericEntityTreeManager(this, true)) { Organization = "Organization" }; }
-            }
-            public void SynchronizeProviders(SynchronizationOptions options) { }
-            public void SynchronizeFieldDefinitions(SynchronizationOptions options) { }
-            public void SynchronizeSelectionItemList(SelectionItemCategory category, SynchronizationOptions options) { }
-            public void SynchronizeSettings(SynchronizationOptions options) { }
-            public void SynchronizeAll(SynchronizationOptions options) { }
         }
     }
 }

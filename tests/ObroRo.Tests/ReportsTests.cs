@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Windows.Threading;
 using ObroRo.CodeStat.Reports.Reports.CaseReports;
 using ObroRo.CodeStat.Reports.Reports.SummaryReports.PatientSummary;
 using ObroRo.CodeStat.Reports.Resources;
@@ -13,10 +12,6 @@ using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
-using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Utils;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
@@ -88,7 +83,7 @@ namespace ObroRo.Tests
         [Fact]
         public void EventLog_OfACaseRunsOverTwoLandscapePagesWithTheNoteOfItsEvent()
         {
-            var @case = new CaseEntity(new GenericEntityTreeManager(new Session(), true));
+            var @case = TestData.NewCase(CaseStorageType.CaseStorageFile);
             @case.Incident.UserEnteredIncidentId = "INC-77";
             var start = new DateTime(2020, 3, 4, 10, 0, 0);
             for (int i = 0; i < 40; i++)
@@ -153,46 +148,6 @@ namespace ObroRo.Tests
             public IList<EventType> EventTypes { get; set; }
             public int CaseCount { get; set; }
             public string Label { get; private set; }
-        }
-
-        /// <summary>
-        /// The repository session the case lives in; field definitions are made on first use.
-        /// </summary>
-        private sealed class Session : IRepositorySession, IConfigurationAccessor
-        {
-            private readonly Dictionary<DataEntryField, ICustomFieldDefinitionEntity> _custom = new Dictionary<DataEntryField, ICustomFieldDefinitionEntity>();
-
-            public ICaseDataAccessor CaseDataAccessor { get { return null; } }
-            public IConfigurationAccessor ConfigurationAccessor { get { return this; } }
-            public bool IsRepositoryWritable() { return true; }
-            public string UserFullName { get { return "Test User"; } }
-            public Dispatcher SessionDispatcher { get { return Dispatcher.CurrentDispatcher; } }
-            public CaseStorageType StorageType { get { return CaseStorageType.CaseStorageFile; } }
-
-            public IPredefinedFieldDefinitionEntity GetPredefinedFieldDefinition(DataEntryField fieldId)
-            {
-                return new PredefinedFieldDefinitionEntity(new GenericEntityTreeManager(this, true), fieldId, true, true, 100);
-            }
-
-            public ICustomFieldDefinitionEntity GetCustomFieldDefinition(DataEntryField fieldId)
-            {
-                ICustomFieldDefinitionEntity definition;
-                if (!_custom.TryGetValue(fieldId, out definition))
-                    _custom[fieldId] = definition = new CustomFieldDefinitionEntity(new GenericEntityTreeManager(this, true), fieldId);
-                return definition;
-            }
-
-            public IEventProviderList EventProviders { get { return null; } }
-            public ISelectionItemList GetSelectionItemList(SelectionItemCategory category) { return null; }
-            public ISettingsEntity Settings
-            {
-                get { return new SettingsEntity(new GenericEntityTreeManager(this, true)) { Organization = "Organization" }; }
-            }
-            public void SynchronizeProviders(SynchronizationOptions options) { }
-            public void SynchronizeFieldDefinitions(SynchronizationOptions options) { }
-            public void SynchronizeSelectionItemList(SelectionItemCategory category, SynchronizationOptions options) { }
-            public void SynchronizeSettings(SynchronizationOptions options) { }
-            public void SynchronizeAll(SynchronizationOptions options) { }
         }
     }
 }

@@ -6,7 +6,6 @@ using System.Linq;
 using ObroRo.CSS.Renderer.LNRendererFactory;
 using ObroRo.CSS.Renderer.PdfRenderer;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
-using ObroRo.Interop.LifenetInterfaceDefs;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.Content;
 using PdfSharp.Pdf.Content.Objects;
@@ -33,17 +32,6 @@ namespace ObroRo.Tests
         public void Dispose()
         {
             new DefaultServices().RegisterAll();
-        }
-
-        /// <summary>
-        /// Two runs of ten compressions 22 samples (0.55 s) apart, the second 12.5 s after the first; one
-        /// compression of the first run too shallow, one too deep (the episode of TrueCprStatisticsTests).
-        /// </summary>
-        internal static IDeviceEpisode TwoRunsOfCompressions()
-        {
-            var peaks = Enumerable.Range(0, 10).Select(i => 10 + 22 * i).Concat(Enumerable.Range(0, 10).Select(i => 708 + 22 * i)).ToArray();
-            var depths = new short[] { 550, 550, 550, 550, 450, 550, 550, 650, 550, 550, 500, 510, 520, 530, 540, 550, 560, 570, 580, 590 };
-            return TrueCprStatisticsTests.NewTrueCprEpisode(peaks, depths, 930);
         }
 
         internal static string NewPdfPath()
@@ -97,7 +85,7 @@ namespace ObroRo.Tests
         public void PrintsThePerformancePageAndTheCondensedWaveforms()
         {
             var report = new PerformanceReport(true);
-            report.AttachPDO(TwoRunsOfCompressions());
+            report.AttachPDO(TrueCprStatisticsTests.TwoRunsOfCompressions());
             var path = NewPdfPath();
             try
             {
@@ -133,7 +121,7 @@ namespace ObroRo.Tests
         public void PrintPage_RefusesPagesOutsideTheTwo()
         {
             var report = new PerformanceReport(true);
-            report.AttachPDO(TwoRunsOfCompressions());
+            report.AttachPDO(TrueCprStatisticsTests.TwoRunsOfCompressions());
             using (IPdfRenderer renderer = new RendererFactory().CreatePdfRenderer(PdfPageSize.A4))
             {
                 report.BeginPrinting(renderer, 36, 36, 806, 559);

@@ -81,6 +81,19 @@ namespace ObroRo.Tests
             return episode;
         }
 
+        /// <summary>
+        /// Two runs of ten compressions, 22 samples (0.55 s) apart, the second 12.5 s after the first. One
+        /// compression of the first run is too shallow (4.5 cm), one too deep (6.5 cm); the second run goes
+        /// from 5.0 to 5.9 cm.
+        /// </summary>
+        internal static readonly int[] TwoRunsPeaks = Enumerable.Range(0, 10).Select(i => 10 + 22 * i).Concat(Enumerable.Range(0, 10).Select(i => 708 + 22 * i)).ToArray();
+        internal static readonly short[] TwoRunsDepths = { 550, 550, 550, 550, 450, 550, 550, 650, 550, 550, 500, 510, 520, 530, 540, 550, 560, 570, 580, 590 };
+
+        internal static IDeviceEpisode TwoRunsOfCompressions()
+        {
+            return NewTrueCprEpisode(TwoRunsPeaks, TwoRunsDepths, 930);
+        }
+
         private static void Write(object stream, short[] samples)
         {
             var bytes = samples.SelectMany(BitConverter.GetBytes).ToArray();
@@ -113,16 +126,10 @@ namespace ObroRo.Tests
         [Fact]
         public void DepthRateGoodCompressionsAndLongPausesComeFromTheEpisode()
         {
-            // Two runs of ten compressions, 22 samples (0.55 s) apart, the second 12.5 s after the first. One
-            // compression of the first run is too shallow (4.5 cm), one too deep (6.5 cm); the second run goes
-            // from 5.0 to 5.9 cm.
-            var peaks = Enumerable.Range(0, 10).Select(i => 10 + 22 * i).Concat(Enumerable.Range(0, 10).Select(i => 708 + 22 * i)).ToArray();
-            var depths = new short[] { 550, 550, 550, 550, 450, 550, 550, 650, 550, 550, 500, 510, 520, 530, 540, 550, 560, 570, 580, 590 };
+            var statistics = Calculate(TwoRunsOfCompressions());
 
-            var statistics = Calculate(NewTrueCprEpisode(peaks, depths, 930));
-
-            Assert.Equal(peaks, statistics.Compressions.Select(c => c.SampleNumber));
-            Assert.Equal(depths, statistics.Compressions.Select(c => c.Depth));
+            Assert.Equal(TwoRunsPeaks, statistics.Compressions.Select(c => c.SampleNumber));
+            Assert.Equal(TwoRunsDepths, statistics.Compressions.Select(c => c.Depth));
             Assert.Equal(5.5, statistics.CompressionDepthMedian, 6);
             Assert.Equal(5.35, statistics.CompressionDepth25Percentile, 6);
             Assert.Equal(5.55, statistics.CompressionDepth75Percentile, 6);

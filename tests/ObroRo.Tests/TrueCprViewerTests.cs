@@ -32,7 +32,7 @@ namespace ObroRo.Tests
         [Fact]
         public void DrawsTheEpisodesCompressionsAndTimeScale()
         {
-            var episode = TrueCprPerformanceReportTests.TwoRunsOfCompressions();
+            var episode = TrueCprStatisticsTests.TwoRunsOfCompressions();
             var viewer = new TrueCPRViewer();
             viewer.SetChannelVisibility(TrueCPRChannel.PauseIndication, false);
             viewer.AttachPDO(episode);

@@ -511,7 +511,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
                 : String.Format(Resources.LocalizableCaseListStrings.CannotLoadCaseInfoFormatString, AppEventLogger.GetShortExceptionMessage(error))
             );
 
-            // A failed load is reported as a canceled load, with the reason as its details.
+            // A failed load is reported as failed, with the reason as its error.
             SetLoadingFinished(loadingFailed: true, loadingError: reasonDetails);
         }
 

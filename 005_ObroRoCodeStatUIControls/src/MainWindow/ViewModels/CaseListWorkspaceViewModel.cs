@@ -141,7 +141,7 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
                     RootContext,
                     LocalizableMainWindowStrings.LoadingCaseOperationTitle,
                     LocalizableMainWindowStrings.LoadingCaseOperationFailedTitle,
-                    dispatcher => e.RepositorySession.CaseDataAccessor.LoadCase(e.CasePersistentId, EntityLoadMode.WritableWithLock),
+                    dispatcher => e.RepositorySession.CaseDataAccessor.LoadCase(e.CasePersistentId, EntityLoadMode.TryWritableWithLock),
                     (ICaseEntity caseEntity) =>
                     {
                         using (RefCounted<ICaseEntity> caseEntityRef = new RefCounted<ICaseEntity>(caseEntity, caseEntity.Dispose))
