@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Windows.Threading;
 using ObroRo.CodeStat.CaseMerge;
 using ObroRo.CodeStat.CaseMerge.Actions;
@@ -128,7 +126,7 @@ namespace ObroRo.Tests
         {
             private readonly Dictionary<DataEntryField, IPredefinedFieldDefinitionEntity> _predefined = new Dictionary<DataEntryField, IPredefinedFieldDefinitionEntity>();
             private readonly Dictionary<DataEntryField, ICustomFieldDefinitionEntity> _custom = new Dictionary<DataEntryField, ICustomFieldDefinitionEntity>();
-            private readonly ICaseDataAccessor _caseDataAccessor = (ICaseDataAccessor)new LoadsNothing(typeof(ICaseDataAccessor)).GetTransparentProxy();
+            private readonly ICaseDataAccessor _caseDataAccessor = TestData.Refusing<ICaseDataAccessor>();
 
             public MergeTestSession(CaseStorageType storageType)
             {
@@ -170,22 +168,6 @@ namespace ObroRo.Tests
             public void SynchronizeSelectionItemList(SelectionItemCategory category, SynchronizationOptions options) { throw new NotSupportedException(); }
             public void SynchronizeSettings(SynchronizationOptions options) { throw new NotSupportedException(); }
             public void SynchronizeAll(SynchronizationOptions options) { throw new NotSupportedException(); }
-        }
-
-        /// <summary>
-        /// Case data access for cases that live in memory only: every call is refused.
-        /// </summary>
-        private sealed class LoadsNothing : RealProxy
-        {
-            public LoadsNothing(Type type) : base(type)
-            {
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                return new ReturnMessage(new NotSupportedException(call.MethodName), call);
-            }
         }
     }
 }

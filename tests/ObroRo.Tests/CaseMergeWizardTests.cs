@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Windows.Threading;
 using ObroRo.CodeStat.CaseMerge;
 using ObroRo.CodeStat.CaseMerge.Actions;
@@ -70,7 +68,7 @@ namespace ObroRo.Tests
             var imported = Open(NewCaseFile("Anna", "Berg", "Main street"), false);
             var existing = Open(NewCaseFile("Hanna", "Berg", "Main street"), false);
             // The database session is only handed on to the merge wizard; the comparison never calls it.
-            var databaseSession = (IDatabaseRepositorySession)new Refuses(typeof(IDatabaseRepositorySession)).GetTransparentProxy();
+            var databaseSession = TestData.Refusing<IDatabaseRepositorySession>();
 
             var session = new ImportAssistantSession(databaseSession, imported.CaseEntity, existing.CaseEntity, true);
 
@@ -124,20 +122,6 @@ namespace ObroRo.Tests
             context.GetFields().Single(f => f.FirstValueString == first.Patient.Name.FirstName).Resolution = Resolution.TakeFromSecondCase;
             context.GetFields().Single(f => f.FirstValueString == first.Incident.IncidentLocationName).Resolution = location;
             return context;
-        }
-
-        /// <summary>A session that refuses every call.</summary>
-        private sealed class Refuses : RealProxy
-        {
-            public Refuses(Type type) : base(type)
-            {
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                return new ReturnMessage(new NotSupportedException(call.MethodName), call);
-            }
         }
     }
 }

@@ -125,40 +125,6 @@ namespace ObroRo.Tests
         }
 
         /// <summary>
-        /// Answers the calls named in its table and hands the others to the object it wraps (none: the
-        /// default value).
-        /// </summary>
-        private sealed class Forwarding : RealProxy
-        {
-            private readonly object _target;
-            private readonly IDictionary<string, object> _answers;
-
-            private Forwarding(Type type, object target, IDictionary<string, object> answers) : base(type)
-            {
-                _target = target;
-                _answers = answers;
-            }
-
-            public static T Create<T>(T target, IDictionary<string, object> answers)
-            {
-                return (T)new Forwarding(typeof(T), target, answers).GetTransparentProxy();
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                var method = (MethodInfo)call.MethodBase;
-                object value;
-                if (!_answers.TryGetValue(method.Name, out value))
-                {
-                    value = _target != null ? method.Invoke(_target, call.Args)
-                          : method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
-                }
-                return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
-            }
-        }
-
-        /// <summary>
         /// The figures the CPR analysis gives for one report.
         /// </summary>
         private sealed class Figures : ICprStatisticsInterval

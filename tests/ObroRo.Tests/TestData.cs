@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Windows.Threading;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Entities;
@@ -11,7 +15,7 @@ using ObroRo.Interop.LifenetInterfaceDefs;
 namespace ObroRo.Tests
 {
     /// <summary>
-    /// Cases made in memory for the tests of the parts that work on a case.
+    /// What several tests share: cases made in memory, and objects that refuse every call.
     /// </summary>
     internal static class TestData
     {
@@ -73,6 +77,61 @@ namespace ObroRo.Tests
         public static CaseEntity NewCase(CaseStorageType storageType = CaseStorageType.Hospital)
         {
             return new CaseEntity(new GenericEntityTreeManager(new Session(storageType), true));
+        }
+
+        /// <summary>
+        /// An object of the interface T that refuses every call (NotSupportedException naming the member).
+        /// </summary>
+        public static T Refusing<T>()
+        {
+            return (T)new Refuses(typeof(T)).GetTransparentProxy();
+        }
+
+        private sealed class Refuses : RealProxy
+        {
+            public Refuses(Type type) : base(type)
+            {
+            }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                return new ReturnMessage(new NotSupportedException(call.MethodName), call);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Answers the calls named in its table and hands the others to the object it wraps (none: the
+    /// default value).
+    /// </summary>
+    internal sealed class Forwarding : RealProxy
+    {
+        private readonly object _target;
+        private readonly IDictionary<string, object> _answers;
+
+        private Forwarding(Type type, object target, IDictionary<string, object> answers) : base(type)
+        {
+            _target = target;
+            _answers = answers;
+        }
+
+        public static T Create<T>(T target, IDictionary<string, object> answers)
+        {
+            return (T)new Forwarding(typeof(T), target, answers).GetTransparentProxy();
+        }
+
+        public override IMessage Invoke(IMessage msg)
+        {
+            var call = (IMethodCallMessage)msg;
+            var method = (MethodInfo)call.MethodBase;
+            object value;
+            if (!_answers.TryGetValue(method.Name, out value))
+            {
+                value = _target != null ? method.Invoke(_target, call.Args)
+                      : method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+            }
+            return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
         }
     }
 }
