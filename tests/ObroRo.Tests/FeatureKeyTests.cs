@@ -11,6 +11,7 @@ namespace ObroRo.Tests
             TraitTypeEnum.DeviceTrueCpr, TraitTypeEnum.DeviceLp12, TraitTypeEnum.DeviceLp15, TraitTypeEnum.ReportsSystem,
             TraitTypeEnum.Import, TraitTypeEnum.ExporterPDF, TraitTypeEnum.AddOnLifenetCaseViewApp, TraitTypeEnum.Sdk,
             TraitTypeEnum.SdkCprStatistics, TraitTypeEnum.SdkExtended, TraitTypeEnum.DisplayRecoilData,
+            TraitTypeEnum.Events, TraitTypeEnum.EnableCPRAddInFeature, // names with no key bit
         };
 
         [Theory]
