@@ -57,9 +57,9 @@ namespace ObroRo.Tests
             // CPR ratio and compression rate shown, ventilation rate hidden; depth in cm (Mono can't read the locale default).
             UseConfiguration(cprRatioVisible: true, compressionRateVisible: true, ventilationRateVisible: false);
             var first = new ReportCPRStatisticsEntity("I-1", new DateTime(2020, 1, 2, 3, 4, 5), DeviceModel.LP15, true,
-                                                      new Figures { TotalTimeValidExSec = 400, TotalTimeCprDuringValidSec = 300, MedianCompressionRatePerMin = 112.5, CompressionLongestPause = 12.5, ShockCount = 2 });
+                                                      new CprFigures { TotalTimeValidExSec = 400, TotalTimeCprDuringValidSec = 300, MedianCompressionRatePerMin = 112.5, CompressionLongestPause = 12.5, ShockCount = 2 });
             var second = new ReportCPRStatisticsEntity("I-2", null, DeviceModel.LP20, false,
-                                                       new Figures { TotalTimeValidExSec = 200, TotalTimeCprDuringValidSec = 50 });
+                                                       new CprFigures { TotalTimeValidExSec = 200, TotalTimeCprDuringValidSec = 50 });
 
             var operation = new OutputToXmlCPRSummaryViewModel(new PopupRootContextViewModel(), null, Stand<IDatabaseRepositorySession>(),
                                                                new List<ICaseSummaryEntity>(), Stand<ICaseFilter>(), 2, new CPRSummaryCriteria(), PrintMode.Unknown);
@@ -122,49 +122,6 @@ namespace ObroRo.Tests
         private static T Stand<T>()
         {
             return Forwarding.Create<T>(default(T), new Dictionary<string, object>());
-        }
-
-        /// <summary>
-        /// The figures the CPR analysis gives for one report.
-        /// </summary>
-        private sealed class Figures : ICprStatisticsInterval
-        {
-            public DateTime StartTime { get; set; }
-            public DateTime EndTime { get; set; }
-            public DateTime CprStarted { get; set; }
-            public DateTime CprStopped { get; set; }
-            public int DisplayedNumber { get; set; }
-            public ICprStatisticsInterval_Type Type { get; set; }
-            public long StartEventRuntimeId { get; set; }
-            public long StopEventRuntimeId { get; set; }
-            public string ReasonCPRStopped { get; set; }
-            public string ResponsibleForCPR { get; set; }
-            public string Comments { get; set; }
-            public double TotalTimeValidSec { get; set; }
-            public double TotalTimeValidExSec { get; set; }
-            public double TotalTimeCprDuringValidSec { get; set; }
-            public double TotalTimePromptedCprSec { get; set; }
-            public double TotalTimeCprDuringPromptedCprSec { get; set; }
-            public double TotalTimeCompressionsDuringValidSec { get; set; }
-            public double TotalTimeCompressionsDuringPromptedCprSec { get; set; }
-            public double MedianCompressionRatePerMin { get; set; }
-            public double AverageCompressionRatePerMin { get; set; }
-            public double MedianVentilationRatePerMin { get; set; }
-            public double AverageVentilationRatePerMin { get; set; }
-            public int TotalCompressionCount { get; set; }
-            public double CompressionLongestPause { get; set; }
-            public int CompressionPauseCount { get; set; }
-            public int ShockCount { get; set; }
-            public bool AnyROSC { get; set; }
-            public short CompressionDepthMedian { get; set; }
-            public int TrueCPRCompressionCount { get; set; }
-            public int InTargetDepthCompressionCount { get; set; }
-            public int FullRecoilCompressionCount { get; set; }
-            public int GoodCompressionCount { get; set; }
-            public short AverageChestHeightHMethod { get; set; }
-            public short AverageChestHeightXDimension { get; set; }
-            public double AverageChestHeightRatioHMethod { get; set; }
-            public double AverageChestHeightRatioXDimension { get; set; }
         }
     }
 }

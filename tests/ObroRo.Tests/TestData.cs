@@ -10,6 +10,7 @@ using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
+using ObroRo.Interop.CprAnalysis;
 using ObroRo.Interop.LifenetInterfaceDefs;
 
 namespace ObroRo.Tests
@@ -133,5 +134,49 @@ namespace ObroRo.Tests
             }
             return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
         }
+    }
+
+    /// <summary>
+    /// The figures the CPR analysis gives for one report.
+    /// </summary>
+    internal class CprFigures : ICprStatisticsInterval
+    {
+        public DateTime StartTime { get; set; }
+        public DateTime EndTime { get; set; }
+        public DateTime CprStarted { get; set; }
+        public DateTime CprStopped { get; set; }
+        public int DisplayedNumber { get; set; }
+        public ICprStatisticsInterval_Type Type { get; set; }
+        public long StartEventRuntimeId { get; set; }
+        public long StopEventRuntimeId { get; set; }
+        public string ReasonCPRStopped { get; set; }
+        public string ResponsibleForCPR { get; set; }
+        public string Comments { get; set; }
+        public double TotalTimeValidSec { get; set; }
+        public double TotalTimeValidExSec { get; set; }
+        public double TotalTimeCprDuringValidSec { get; set; }
+        public double TotalTimePromptedCprSec { get; set; }
+        public double TotalTimeCprDuringPromptedCprSec { get; set; }
+        public double TotalTimeCompressionsDuringValidSec { get; set; }
+        public double TotalTimeCompressionsDuringPromptedCprSec { get; set; }
+        public double MedianCompressionRatePerMin { get; set; }
+        public double AverageCompressionRatePerMin { get; set; }
+        public double MedianVentilationRatePerMin { get; set; }
+        public double AverageVentilationRatePerMin { get; set; }
+        public int TotalCompressionCount { get; set; }
+        public double CompressionLongestPause { get; set; }
+        public int CompressionPauseCount { get; set; }
+        public int ShockCount { get; set; }
+        public bool AnyROSC { get; set; }
+        public short CompressionDepthMedian { get; set; }
+        public int TrueCPRCompressionCount { get; set; }
+        public int InTargetDepthCompressionCount { get; set; }
+        public int FullRecoilCompressionCount { get; set; }
+        public int GoodCompressionCount { get; set; }
+        public short AverageChestHeightHMethod { get; set; }
+        public short AverageChestHeightXDimension { get; set; }
+        public double AverageChestHeightRatioHMethod { get; set; }
+        public double AverageChestHeightRatioXDimension { get; set; }
+    
     }
 }
