@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Interop;
 
 namespace ObroRo.Common.Presentation.Behaviors
 {
@@ -64,13 +65,15 @@ namespace ObroRo.Common.Presentation.Behaviors
                 case WindowCloseRequest.CloseWindow:
                     window.Close();
                     break;
-                // Setting DialogResult closes the window only when it was shown with ShowDialog.
-                // On a non-modal window WPF throws InvalidOperationException.
+                // A window shown with ShowDialog (the thread is modal and no other window takes input)
+                // closes with the dialog result; one shown with Show, which WPF refuses a dialog
+                // result, is closed.
                 case WindowCloseRequest.CloseModalDialogWithResultOfTrue:
-                    window.DialogResult = true;
-                    break;
                 case WindowCloseRequest.CloseModalDialogWithResultOfFalse:
-                    window.DialogResult = false;
+                    if (ComponentDispatcher.IsThreadModal)
+                        window.DialogResult = closeRequest == WindowCloseRequest.CloseModalDialogWithResultOfTrue;
+                    else
+                        window.Close();
                     break;
                 case WindowCloseRequest.NotRequested:
                     break;
