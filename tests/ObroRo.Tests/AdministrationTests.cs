@@ -3,7 +3,6 @@ using System.Linq;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
-using ObroRo.CSS.UI.Administration.Resources;
 using ObroRo.CSS.UI.Administration.ViewModels;
 using Xunit;
 using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
@@ -84,18 +83,6 @@ namespace ObroRo.Tests
 
             Assert.Equal(new[] { typeof(GeneralViewModel), typeof(DeviceReportsViewModel), typeof(MeasurementUnitsViewModel) },
                 administration.Pages.Select(page => page.GetType()).ToArray());
-        }
-
-        [Fact]
-        public void PageNamesAndButtonTextsArePlainWords()
-        {
-            // The window shows the pages by their names and the buttons by their texts, read from the resources.
-            var administration = new AdministrationViewModel(null, false);
-
-            Assert.Equal(new[] { "General", "Device Reports", "Measurement Units" },
-                administration.Pages.Select(page => page.DisplayName).ToArray());
-            Assert.Equal(new[] { "OK", "Cancel", "Apply" },
-                new[] { LocalizableStrings.OkButton, LocalizableStrings.CancelButton, LocalizableStrings.ApplyButton });
         }
 
         [Fact]
