@@ -64,6 +64,21 @@ namespace ObroRo.Tests
         }
 
         [Fact]
+        public void EveryIncidentMilestoneHasItsLabel()
+        {
+            var incidentEvents = TestData.NewCase().Incident.IncidentEvents;
+
+            Assert.Equal(
+                new[] { "NDGE Call Receipt", "NDGE Dispatched", "NDGE Unit Mobile", "NDGE Arrive Scene", "NDGE Arrive Patient", "NDGE Depart Scene", "NDGE Arrive Destination" },
+                new[]
+                {
+                    EventType.CallReceived, EventType.EVENT_TYPE_INCIDENT_DISPATCH, EventType.EVENT_TYPE_INCIDENT_EN_ROUTE,
+                    EventType.EVENT_TYPE_INCIDENT_AT_SCENE, EventType.EVENT_TYPE_INCIDENT_AT_PATIENT,
+                    EventType.EVENT_TYPE_INCIDENT_TRANSPORT, EventType.EVENT_TYPE_INCIDENT_AT_DESTINATION,
+                }.Select(type => incidentEvents.CreateNew(type).GetLabel()).ToArray());
+        }
+
+        [Fact]
         public void CprPeriodsAreFoundInTheCompressionsAndTheLicensedStatisticsAreRefused()
         {
             var @case = TestData.NewCase();
