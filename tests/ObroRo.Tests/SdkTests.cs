@@ -15,6 +15,7 @@ using ObroRo.Interop.CaseAndDeviceFile;
 using ObroRo.LifeNetSettings.Abstract;
 using ObroRo.SDK;
 using ObroRo.SDK.CaseModel.DataModelProxy;
+using ObroRo.SDK.Configuration;
 using ObroRo.SDK.Exceptions;
 using ObroRo.SDK.Integration;
 using ObroRo.SDK.Resources;
@@ -89,6 +90,35 @@ namespace ObroRo.Tests
 
                 Assert.Equal(count + 1, schemes.Count);
                 Assert.Equal(Color.Teal.ToArgb(), schemes.GetColorScheme(name).GridColor.ToArgb());
+            }
+            finally
+            {
+                schemes.Remove(schemes.GetColorScheme(name));
+                configuration.Save();
+            }
+        }
+
+        [Fact]
+        public void EveryLeadsColourAndWidthAreSavedAndReadBack()
+        {
+            SdkInitializer.Initialize("SdkTests", new Version(1, 0));
+            var name = "Scheme " + Guid.NewGuid().ToString("N");
+            var configuration = new SdkConfiguration();
+            var schemes = configuration.CaseViewConfiguration.ColorSchemesConfiguration.ColorSchemes;
+            var leads = schemes.AddNew(name).LeadColorSchemes.Cast<ILeadColorScheme>().ToList();
+            try
+            {
+                // A colour and a width of its own for each lead type the SDK offers.
+                leads.ForEach(lead => lead.TraceColor = Color.FromArgb(0, 10 * (int)lead.LeadType, 0));
+                leads.ForEach(lead => lead.TraceWidth = 1 + (int)lead.LeadType % 5);
+                configuration.Save();
+                configuration.Reload();
+
+                var read = schemes.GetColorScheme(name);
+                Assert.Equal(7, leads.Count);
+                Assert.All(leads, lead => Assert.Equal(
+                    Tuple.Create(10 * (int)lead.LeadType, 1 + (int)lead.LeadType % 5),
+                    Tuple.Create((int)read.GetLeadColorScheme(lead.LeadType).TraceColor.G, read.GetLeadColorScheme(lead.LeadType).TraceWidth)));
             }
             finally
             {

@@ -43,7 +43,10 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas
             new LeadTypeInfo { LeadType = Lead_Type.LEAD_SPO2IR, Color = Color.FromArgb(0, 128, 0), Width = DefaultLeadWidth },
             new LeadTypeInfo { LeadType = Lead_Type.LEADTYPE_IMPEDANCE, Color = Color.FromArgb(128, 0, 128), Width = DefaultLeadWidth },
             new LeadTypeInfo { LeadType = Lead_Type.LEAD_NIBP, Color = Color.FromArgb(0, 128, 128), Width = DefaultLeadWidth },
-            new LeadTypeInfo { LeadType = Lead_Type.LEAD_III, Color = Color.FromArgb(255, 117, 51), Width = DefaultLeadWidth }
+            new LeadTypeInfo { LeadType = Lead_Type.LEAD_III, Color = Color.FromArgb(255, 117, 51), Width = DefaultLeadWidth },
+            new LeadTypeInfo { LeadType = Lead_Type.LEADTYPE_CO2, Color = DefaultLeadColor, Width = DefaultLeadWidth },
+            new LeadTypeInfo { LeadType = Lead_Type.LEADTYPE_DEPTH, Color = DefaultLeadColor, Width = DefaultLeadWidth },
+            new LeadTypeInfo { LeadType = Lead_Type.COMPRESSION_RATE, Color = DefaultLeadColor, Width = DefaultLeadWidth }
         };
 
         // Lead types that share the color schema of another lead type.
@@ -51,7 +54,10 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas
                                                                                       {
                                                                                           { Lead_Type.LEAD_SPARE, Lead_Type.LEAD_MONITOR },
                                                                                           { Lead_Type.LEAD_AVF, Lead_Type.LEAD_I },
-                                                                                          { Lead_Type.LEAD_IIIa, Lead_Type.LEAD_V }
+                                                                                          { Lead_Type.LEAD_IIIa, Lead_Type.LEAD_V },
+                                                                                          { Lead_Type.LEADTYPE_ECG, Lead_Type.LEAD_MONITOR },
+                                                                                          { Lead_Type.LEADTYPE_IP, Lead_Type.LEAD_ICP },
+                                                                                          { Lead_Type.SP02, Lead_Type.LEAD_SPO2RED }
                                                                                       };
 
         /// <summary>
