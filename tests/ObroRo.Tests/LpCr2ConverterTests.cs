@@ -107,6 +107,27 @@ namespace ObroRo.Tests
         }
 
         [Fact]
+        public void EmptyEventsWithAnEndTagAndSegmentsWithoutWhitespaceConvertCompletely()
+        {
+            var path = WriteRecord("packed.lpcr2", "http://vendor.example/lifenet", string.Empty,
+                Segment(8, Samples(9)), Segment(4, Samples(5, 6, 7, 8)), Segment(0, Samples(1, 2, 3, 4)));
+            var xml = File.ReadAllText(path).Replace("\n", string.Empty);
+            var events = xml.IndexOf("<Events>", StringComparison.Ordinal) + "<Events>".Length;
+            File.WriteAllText(path, xml.Remove(events, xml.IndexOf("</Events>", StringComparison.Ordinal) - events));
+
+            using (var converter = new ObroRo.LifeNetLpCr2ToDevObj.Converter(SchemaFolder, TimeZoneInfo.Utc))
+            {
+                converter.ConvertFile(path);
+                var report = converter.Cast<IDeviceEpisode>().Single().Report();
+
+                IWaveform waveform;
+                Assert.True(report.Waveforms().FindLead(254, out waveform));
+                Assert.Equal(18, waveform.StreamLength);
+                Assert.Equal(new[] { new[] { 0, 9 } }, waveform.Segments().Cast<ISegment>().Select(s => new[] { s.AbsoluteSample, s.NumberOfSamples }).ToArray());
+            }
+        }
+
+        [Fact]
         public void RecordThatBreaksTheSchemaIsRefused()
         {
             var samples = Segment(0, Samples(1, 2));

@@ -78,11 +78,19 @@ namespace ObroRo.LifeNetLpCr2ToDevObj.NodeParsers
                 // The buffer is never larger than the data expected. With zero samples it is
                 // empty, the loop never runs and the result is an empty buffer.
                 var chunk = new byte[Math.Min(streamLength, SampleReadChunkSize)];
+                // The samples are read as content from inside the element, so the next Read after
+                // them goes on to the node after this element. Read as element content and stopped
+                // before its end, that Read also passed over the next node (a following segment).
+                if (!xmlReader.IsEmptyElement)
+                {
+                    xmlReader.Read();
+                }
+
                 while (sampleBytesCount < streamLength)
                 {
                     // Each request is capped at the bytes still outstanding, so no more than the
                     // declared count is read.
-                    int read = xmlReader.ReadElementContentAsBase64(chunk, 0, Math.Min(chunk.Length, streamLength - sampleBytesCount));
+                    int read = xmlReader.ReadContentAsBase64(chunk, 0, Math.Min(chunk.Length, streamLength - sampleBytesCount));
                     // A non-positive count means the element content is exhausted. The length
                     // check below then rejects the short data.
                     if (read <= 0)

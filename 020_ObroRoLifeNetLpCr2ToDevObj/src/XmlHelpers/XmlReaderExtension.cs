@@ -58,8 +58,8 @@ namespace ObroRo.LifeNetLpCr2ToDevObj.XmlHelpers
 				return;
 			}
 
+			var depth = xmlReader.Depth + 1;
 			xmlReader.ReadStartElement();
-			var depth = xmlReader.Depth;
 			while (!xmlReader.EOF && xmlReader.Depth >= depth)
 			{
 				// Text, whitespace and comment nodes are skipped, and so are elements that
