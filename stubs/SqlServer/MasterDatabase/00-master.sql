@@ -47,7 +47,8 @@ CREATE FUNCTION dbo.GetDatabaseInformation()
 RETURNS TABLE ("DatabaseVersion" text)
 LANGUAGE sql AS $$ SELECT databaseversion FROM dbo.databaseinformation $$;
 
--- Checks the password, opens a session and gives the user (with the session) and the user's databases.
+-- Checks the password, opens a session and gives the user (with the session) and the user's databases; for a
+-- wrong name or password both result sets are empty (043 then refuses the log-on).
 CREATE FUNCTION dbo.LogOn(logonname text, password text) RETURNS SETOF refcursor
 LANGUAGE plpgsql AS $$
 DECLARE
@@ -58,11 +59,9 @@ DECLARE
 BEGIN
     SELECT u.user_id INTO userid FROM dbo.users u
     WHERE u.logon_name = logonname AND u.password_hash = crypt(password, u.password_hash);
-    IF userid IS NULL THEN
-        RAISE EXCEPTION 'AuthenticationError';
+    IF userid IS NOT NULL THEN
+        INSERT INTO dbo.sessions (session_id, user_id) VALUES (sessionid, userid);
     END IF;
-
-    INSERT INTO dbo.sessions (session_id, user_id) VALUES (sessionid, userid);
 
     OPEN usercursor FOR
         SELECT u.user_id AS "UserID", u.first_name AS "FirstName", u.last_name AS "LastName",
