@@ -290,6 +290,9 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                                     command.Parameters.Add(PrepareTableValueParameter("EventTypes", eventTypes));
                                 }
                                 break;
+                            case SecondaryFilterType.ContainsAudio:
+                            case SecondaryFilterType.DoesNotContainAudio:
+                            case SecondaryFilterType.CasesFromLNRS:
                             case SecondaryFilterType.CasesWithOnlyKnownDevices:
                             case SecondaryFilterType.CasesWithStartedStopEvents:
                             case SecondaryFilterType.CPRCases:
