@@ -6,60 +6,60 @@
 
 -- Event providers; ProviderID is unique whatever its case (043's list compares it case-insensitively).
 CREATE TABLE dbo.eventproviders (
-    eventproviderid serial PRIMARY KEY,
-    providerid text NOT NULL,
-    providertype text,
-    firstname text,
-    lastname text,
-    middlename text,
+    event_provider_id integer GENERATED ALWAYS AS IDENTITY PRIMARY KEY,
+    provider_id text NOT NULL,
+    provider_type text,
+    first_name text,
+    last_name text,
+    middle_name text,
     revision bytea NOT NULL DEFAULT dbo.newrevision()
 );
 
 -- Selection items of a category (SelectionItemCategory); the text is unique in its category whatever its case.
 CREATE TABLE dbo.selectionitems (
-    selectionitemid serial PRIMARY KEY,
-    selectionitemcategoryid integer NOT NULL,
-    nonremovableitemid integer NOT NULL DEFAULT 0,
+    selection_item_id integer GENERATED ALWAYS AS IDENTITY PRIMARY KEY,
+    selection_item_category_id integer NOT NULL,
+    non_removable_item_id integer NOT NULL DEFAULT 0,
     text text NOT NULL,
     revision bytea NOT NULL DEFAULT dbo.newrevision()
 );
 
 CREATE TABLE dbo.customfielddefinitions (
-    fielddefinitionid integer PRIMARY KEY,
-    ishidden boolean NOT NULL,
+    field_definition_id integer PRIMARY KEY,
+    is_hidden boolean NOT NULL,
     label text,
-    customfielddatatypeid integer NOT NULL,
-    defaultvalue text,
+    custom_field_data_type_id integer NOT NULL,
+    default_value text,
     revision bytea NOT NULL DEFAULT dbo.newrevision()
 );
 
 CREATE TABLE dbo.predefinedfielddefinitions (
-    fielddefinitionid integer PRIMARY KEY,
-    canhide boolean NOT NULL,
-    caneditlabel boolean NOT NULL,
-    maxtextlength integer NOT NULL,
-    ishidden boolean NOT NULL,
+    field_definition_id integer PRIMARY KEY,
+    can_hide boolean NOT NULL,
+    can_edit_label boolean NOT NULL,
+    max_text_length integer NOT NULL,
+    is_hidden boolean NOT NULL,
     label text,
-    defaultselectionitemid integer REFERENCES dbo.selectionitems ON DELETE SET NULL,
+    default_selection_item_id integer REFERENCES dbo.selectionitems ON DELETE SET NULL,
     revision bytea NOT NULL DEFAULT dbo.newrevision()
 );
 
 CREATE TABLE dbo.settings (
-    populationserved integer NOT NULL,
-    siteid text,
+    population_served integer NOT NULL,
+    site_id text,
     organization text,
     revision bytea NOT NULL DEFAULT dbo.newrevision()
 );
 
 -- The rows a new database starts with.
-INSERT INTO dbo.settings (populationserved) VALUES (0);
+INSERT INTO dbo.settings (population_served) VALUES (0);
 
 -- Custom fields (DataEntryField 19..30): hidden, unlabelled, text (CustomFieldDataType.Text = 0).
-INSERT INTO dbo.customfielddefinitions (fielddefinitionid, ishidden, customfielddatatypeid)
+INSERT INTO dbo.customfielddefinitions (field_definition_id, is_hidden, custom_field_data_type_id)
 SELECT f, true, 0 FROM generate_series(19, 30) AS f;
 
 -- Predefined fields (DataEntryField 1..18) with the labels of 030's case files for EMS storage.
-INSERT INTO dbo.predefinedfielddefinitions (fielddefinitionid, canhide, caneditlabel, maxtextlength, ishidden, label)
+INSERT INTO dbo.predefinedfielddefinitions (field_definition_id, can_hide, can_edit_label, max_text_length, is_hidden, label)
 SELECT f, true, true, 100, false, l FROM (VALUES
     (1, 'Race'), (2, 'Incident type'), (3, 'Incident location type'), (4, 'Incident geographic code EMS'),
     (5, 'Location inside facility'), (6, 'City'), (7, 'State or province'), (8, 'Postal code EMS'),
@@ -68,7 +68,7 @@ SELECT f, true, true, 100, false, l FROM (VALUES
     (17, 'Response vehicle EMS'), (18, 'Transport vehicle')) AS d(f, l);
 
 -- The built-in items (NonRemovableSelectionItemId) an EMS database allows, with 021's texts for them.
-INSERT INTO dbo.selectionitems (selectionitemcategoryid, nonremovableitemid, text) VALUES
+INSERT INTO dbo.selectionitems (selection_item_category_id, non_removable_item_id, text) VALUES
     (1, 2, 'American Or Alaskan Native'), (1, 3, 'Asian'), (1, 4, 'Caucasian'), (1, 1, 'African American'),
     (1, 5, 'Hispanic'), (1, 6, 'Other'), (1, 7, 'Unspecified'),
     (13, 17, 'No Intervention'),
@@ -91,16 +91,16 @@ END $$;
 CREATE FUNCTION dbo.eventproviderisused(id text) RETURNS boolean
 LANGUAGE plpgsql STABLE AS $$
 BEGIN
-    RETURN EXISTS (SELECT 1 FROM dbo.caseevents e WHERE lower(trim(e.providerid)) = lower(trim(id)));
+    RETURN EXISTS (SELECT 1 FROM dbo.caseevents e WHERE lower(trim(e.provider_id)) = lower(trim(id)));
 END $$;
 
 CREATE FUNCTION dbo.ListEventProviders(sessionid bytea)
 RETURNS TABLE ("EventProviderID" integer, "ProviderID" text, "ProviderType" text, "FirstName" text,
                "LastName" text, "MiddleName" text, "IsUsed" boolean, "Revision" bytea)
 LANGUAGE sql STABLE AS $$
-    SELECT p.eventproviderid, p.providerid, p.providertype, p.firstname, p.lastname, p.middlename,
-           dbo.eventproviderisused(p.providerid), p.revision
-    FROM dbo.eventproviders p ORDER BY p.eventproviderid
+    SELECT p.event_provider_id, p.provider_id, p.provider_type, p.first_name, p.last_name, p.middle_name,
+           dbo.eventproviderisused(p.provider_id), p.revision
+    FROM dbo.eventproviders p ORDER BY p.event_provider_id
 $$;
 
 CREATE FUNCTION dbo.AddEventProvider(sessionid bytea, providerid text, providertype text DEFAULT NULL,
@@ -108,13 +108,13 @@ CREATE FUNCTION dbo.AddEventProvider(sessionid bytea, providerid text, providert
     OUT eventproviderid integer, OUT revision bytea)
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF EXISTS (SELECT 1 FROM dbo.eventproviders p WHERE lower(trim(p.providerid)) = lower(trim(AddEventProvider.providerid))) THEN
+    IF EXISTS (SELECT 1 FROM dbo.eventproviders p WHERE lower(trim(p.provider_id)) = lower(trim(AddEventProvider.providerid))) THEN
         RAISE EXCEPTION 'EventProviderAlreadyExists';
     END IF;
-    INSERT INTO dbo.eventproviders AS p (providerid, providertype, firstname, lastname, middlename)
+    INSERT INTO dbo.eventproviders AS p (provider_id, provider_type, first_name, last_name, middle_name)
     VALUES (trim(AddEventProvider.providerid), AddEventProvider.providertype, AddEventProvider.firstname,
             AddEventProvider.lastname, AddEventProvider.middlename)
-    RETURNING p.eventproviderid, p.revision INTO eventproviderid, revision;
+    RETURNING p.event_provider_id, p.revision INTO eventproviderid, revision;
 END $$;
 
 CREATE FUNCTION dbo.UpdateEventProvider(sessionid bytea, eventproviderid integer, providertype text DEFAULT NULL,
@@ -125,16 +125,16 @@ DECLARE
     stored bytea;
 BEGIN
     SELECT p.revision INTO stored FROM dbo.eventproviders p
-    WHERE p.eventproviderid = UpdateEventProvider.eventproviderid FOR UPDATE;
+    WHERE p.event_provider_id = UpdateEventProvider.eventproviderid FOR UPDATE;
     IF NOT FOUND THEN
         RAISE EXCEPTION 'EventProviderDoesNotExist';
     END IF;
     PERFORM dbo.checkrevision(stored, revision);
     UPDATE dbo.eventproviders p
-    SET providertype = UpdateEventProvider.providertype, firstname = UpdateEventProvider.firstname,
-        lastname = UpdateEventProvider.lastname, middlename = UpdateEventProvider.middlename,
+    SET provider_type = UpdateEventProvider.providertype, first_name = UpdateEventProvider.firstname,
+        last_name = UpdateEventProvider.lastname, middle_name = UpdateEventProvider.middlename,
         revision = dbo.newrevision()
-    WHERE p.eventproviderid = UpdateEventProvider.eventproviderid
+    WHERE p.event_provider_id = UpdateEventProvider.eventproviderid
     RETURNING p.revision INTO revision;
 END $$;
 
@@ -145,37 +145,72 @@ DECLARE
     provider dbo.eventproviders;
 BEGIN
     SELECT * INTO provider FROM dbo.eventproviders p
-    WHERE p.eventproviderid = DeleteEventProvider.eventproviderid FOR UPDATE;
+    WHERE p.event_provider_id = DeleteEventProvider.eventproviderid FOR UPDATE;
     IF NOT FOUND THEN
         RAISE EXCEPTION 'EventProviderDoesNotExist';
     END IF;
     PERFORM dbo.checkrevision(provider.revision, DeleteEventProvider.revision);
-    IF dbo.eventproviderisused(provider.providerid) THEN
+    IF dbo.eventproviderisused(provider.provider_id) THEN
         RAISE EXCEPTION 'EventProviderIsReferenced';
     END IF;
-    DELETE FROM dbo.eventproviders p WHERE p.eventproviderid = DeleteEventProvider.eventproviderid;
+    DELETE FROM dbo.eventproviders p WHERE p.event_provider_id = DeleteEventProvider.eventproviderid;
 END $$;
 
 -- Selection items
 
--- Whether a case holds the item's text in the field of the item's category (SelectionItemCategory).
+-- Whether a case holds the item's text (whatever its case) in a field of the item's category
+-- (SelectionItemCategory): the patient's, incident's and responders' fields and their addresses, the cardiac
+-- data, the case's site, and the event values that 021's event templates take from a selection list.
 CREATE FUNCTION dbo.selectionitemisused(category integer, itemtext text) RETURNS boolean
 LANGUAGE plpgsql STABLE AS $$
 DECLARE
     t text := lower(trim(itemtext));
 BEGIN
-    RETURN false;
+    RETURN CASE category
+        WHEN 1 THEN EXISTS (SELECT 1 FROM dbo.patients x WHERE lower(trim(x.race)) = t)
+        WHEN 2 THEN EXISTS (SELECT 1 FROM dbo.incidents x WHERE lower(trim(x.incident_type)) = t)
+        WHEN 3 THEN EXISTS (SELECT 1 FROM dbo.incidents x WHERE lower(trim(x.incident_location_type)) = t)
+        WHEN 4 THEN EXISTS (SELECT 1 FROM dbo.incidents x WHERE lower(trim(x.incident_geographic_code)) = t)
+        WHEN 5 THEN EXISTS (SELECT 1 FROM dbo.incidents x WHERE lower(trim(x.location_inside_facility)) = t)
+        WHEN 6 THEN EXISTS (SELECT 1 FROM dbo.addresses x WHERE lower(trim(x.city)) = t)
+        WHEN 7 THEN EXISTS (SELECT 1 FROM dbo.addresses x WHERE lower(trim(x.state_or_province)) = t)
+        WHEN 8 THEN EXISTS (SELECT 1 FROM dbo.addresses x WHERE lower(trim(x.postal_code)) = t)
+        WHEN 9 THEN EXISTS (SELECT 1 FROM dbo.addresses x WHERE lower(trim(x.country)) = t)
+        WHEN 10 THEN EXISTS (SELECT 1 FROM dbo.addresses x WHERE lower(trim(x.county_or_region)) = t)
+        WHEN 11 THEN EXISTS (SELECT 1 FROM dbo.incidentresponders x WHERE lower(trim(x.responder_type)) = t)
+        WHEN 12 THEN EXISTS (SELECT 1 FROM dbo.incidentresponders x WHERE lower(trim(x.status_at_dispatch)) = t)
+        WHEN 13 THEN EXISTS (SELECT 1 FROM dbo.cardiacs x WHERE lower(trim(x.type_of_intervention)) = t)
+        WHEN 14 THEN EXISTS (SELECT 1 FROM dbo.cardiacs x WHERE lower(trim(x.initial_rhythm)) = t)
+        WHEN 15 THEN EXISTS (SELECT 1 FROM dbo.cardiacs x WHERE lower(trim(x.arrest_witnessed_by)) = t)
+        -- Vehicle: a responder's vehicle or a transport event's vehicle (EventValue.String0B00).
+        WHEN 16 THEN EXISTS (SELECT 1 FROM dbo.incidentresponders x WHERE lower(trim(x.vehicle)) = t)
+                  OR dbo.eventvalueisused(65729, t)
+        -- UserAnnotation (String0500), Destination (String0B01), ReasonCPRStopped (0502), ResponsibleForCPR (0503).
+        WHEN 17 THEN dbo.eventvalueisused(1280, t)
+        WHEN 18 THEN dbo.eventvalueisused(65730, t)
+        WHEN 19 THEN dbo.eventvalueisused(1282, t)
+        WHEN 20 THEN dbo.eventvalueisused(1283, t)
+        WHEN 22 THEN EXISTS (SELECT 1 FROM dbo.cases x WHERE lower(trim(x.site)) = t)
+        ELSE false
+    END;
+END $$;
+
+CREATE FUNCTION dbo.eventvalueisused(eventvaluetypeid integer, t text) RETURNS boolean
+LANGUAGE plpgsql STABLE AS $$
+BEGIN
+    RETURN EXISTS (SELECT 1 FROM dbo.eventvalues v
+                   WHERE v.event_value_type_id = eventvaluetypeid AND lower(trim(v.string_value)) = t);
 END $$;
 
 CREATE FUNCTION dbo.ListSelectionItems(sessionid bytea, selectionitemcategoryid integer)
 RETURNS TABLE ("SelectionItemID" integer, "SelectionItemCategoryID" integer, "Text" text,
                "NonRemovableItemID" integer, "IsUsed" boolean, "Revision" bytea)
 LANGUAGE sql STABLE AS $$
-    SELECT s.selectionitemid, s.selectionitemcategoryid, s.text, s.nonremovableitemid,
-           dbo.selectionitemisused(s.selectionitemcategoryid, s.text), s.revision
+    SELECT s.selection_item_id, s.selection_item_category_id, s.text, s.non_removable_item_id,
+           dbo.selectionitemisused(s.selection_item_category_id, s.text), s.revision
     FROM dbo.selectionitems s
-    WHERE s.selectionitemcategoryid = ListSelectionItems.selectionitemcategoryid
-    ORDER BY s.selectionitemid
+    WHERE s.selection_item_category_id = ListSelectionItems.selectionitemcategoryid
+    ORDER BY s.selection_item_id
 $$;
 
 CREATE FUNCTION dbo.AddSelectionItem(sessionid bytea, selectionitemcategoryid integer, text text,
@@ -187,14 +222,14 @@ BEGIN
         RAISE EXCEPTION 'SelectionItemCategoryDoesNotExist';
     END IF;
     IF EXISTS (SELECT 1 FROM dbo.selectionitems s
-               WHERE s.selectionitemcategoryid = AddSelectionItem.selectionitemcategoryid
+               WHERE s.selection_item_category_id = AddSelectionItem.selectionitemcategoryid
                  AND lower(s.text) = lower(trim(AddSelectionItem.text))) THEN
         RAISE EXCEPTION 'SelectionItemAlreadyExists';
     END IF;
-    INSERT INTO dbo.selectionitems AS s (selectionitemcategoryid, nonremovableitemid, text)
+    INSERT INTO dbo.selectionitems AS s (selection_item_category_id, non_removable_item_id, text)
     VALUES (AddSelectionItem.selectionitemcategoryid, coalesce(AddSelectionItem.nonremovableitemid, 0),
             trim(AddSelectionItem.text))
-    RETURNING s.selectionitemid, s.revision INTO selectionitemid, revision;
+    RETURNING s.selection_item_id, s.revision INTO selectionitemid, revision;
 END $$;
 
 CREATE FUNCTION dbo.UpdateSelectionItem(sessionid bytea, selectionitemid integer, text text,
@@ -204,19 +239,19 @@ DECLARE
     item dbo.selectionitems;
 BEGIN
     SELECT * INTO item FROM dbo.selectionitems s
-    WHERE s.selectionitemid = UpdateSelectionItem.selectionitemid FOR UPDATE;
+    WHERE s.selection_item_id = UpdateSelectionItem.selectionitemid FOR UPDATE;
     IF NOT FOUND THEN
         RAISE EXCEPTION 'SelectionItemDoesNotExist';
     END IF;
     PERFORM dbo.checkrevision(item.revision, revision);
     IF EXISTS (SELECT 1 FROM dbo.selectionitems s
-               WHERE s.selectionitemcategoryid = item.selectionitemcategoryid
-                 AND s.selectionitemid <> item.selectionitemid
+               WHERE s.selection_item_category_id = item.selection_item_category_id
+                 AND s.selection_item_id <> item.selection_item_id
                  AND lower(s.text) = lower(trim(UpdateSelectionItem.text))) THEN
         RAISE EXCEPTION 'SelectionItemAlreadyExists';
     END IF;
     UPDATE dbo.selectionitems s SET text = trim(UpdateSelectionItem.text), revision = dbo.newrevision()
-    WHERE s.selectionitemid = item.selectionitemid
+    WHERE s.selection_item_id = item.selection_item_id
     RETURNING s.revision INTO revision;
 END $$;
 
@@ -227,18 +262,18 @@ DECLARE
     item dbo.selectionitems;
 BEGIN
     SELECT * INTO item FROM dbo.selectionitems s
-    WHERE s.selectionitemid = DeleteSelectionItem.selectionitemid FOR UPDATE;
+    WHERE s.selection_item_id = DeleteSelectionItem.selectionitemid FOR UPDATE;
     IF NOT FOUND THEN
         RAISE EXCEPTION 'SelectionItemDoesNotExist';
     END IF;
     PERFORM dbo.checkrevision(item.revision, DeleteSelectionItem.revision);
-    IF item.nonremovableitemid <> 0 THEN
+    IF item.non_removable_item_id <> 0 THEN
         RAISE EXCEPTION 'PredefinedSelectionItemCannotBeDeleted';
     END IF;
-    IF dbo.selectionitemisused(item.selectionitemcategoryid, item.text) THEN
+    IF dbo.selectionitemisused(item.selection_item_category_id, item.text) THEN
         RAISE EXCEPTION 'SelectionItemCannotBeDeleted';
     END IF;
-    DELETE FROM dbo.selectionitems s WHERE s.selectionitemid = item.selectionitemid;
+    DELETE FROM dbo.selectionitems s WHERE s.selection_item_id = item.selection_item_id;
 END $$;
 
 -- Field definitions
@@ -247,18 +282,18 @@ CREATE FUNCTION dbo.ListCustomFieldDefinitions(sessionid bytea)
 RETURNS TABLE ("FieldDefinitionID" integer, "IsHidden" boolean, "Label" text, "DefaultValue" text,
                "CustomFieldDataTypeID" integer, "Revision" bytea)
 LANGUAGE sql STABLE AS $$
-    SELECT d.fielddefinitionid, d.ishidden, d.label, d.defaultvalue, d.customfielddatatypeid, d.revision
-    FROM dbo.customfielddefinitions d ORDER BY d.fielddefinitionid
+    SELECT d.field_definition_id, d.is_hidden, d.label, d.default_value, d.custom_field_data_type_id, d.revision
+    FROM dbo.customfielddefinitions d ORDER BY d.field_definition_id
 $$;
 
 CREATE FUNCTION dbo.ListPredefinedFieldDefinitions(sessionid bytea)
 RETURNS TABLE ("FieldDefinitionID" integer, "CanHide" boolean, "CanEditLabel" boolean, "MaxTextLength" integer,
                "IsHidden" boolean, "Label" text, "DefaultSelectionItemText" text, "Revision" bytea)
 LANGUAGE sql STABLE AS $$
-    SELECT d.fielddefinitionid, d.canhide, d.caneditlabel, d.maxtextlength, d.ishidden, d.label, s.text, d.revision
+    SELECT d.field_definition_id, d.can_hide, d.can_edit_label, d.max_text_length, d.is_hidden, d.label, s.text, d.revision
     FROM dbo.predefinedfielddefinitions d
-    LEFT JOIN dbo.selectionitems s ON s.selectionitemid = d.defaultselectionitemid
-    ORDER BY d.fielddefinitionid
+    LEFT JOIN dbo.selectionitems s ON s.selection_item_id = d.default_selection_item_id
+    ORDER BY d.field_definition_id
 $$;
 
 CREATE FUNCTION dbo.UpdateCustomFieldDefinition(sessionid bytea, fielddefinitionid integer, ishidden boolean,
@@ -269,16 +304,16 @@ DECLARE
     stored bytea;
 BEGIN
     SELECT d.revision INTO stored FROM dbo.customfielddefinitions d
-    WHERE d.fielddefinitionid = UpdateCustomFieldDefinition.fielddefinitionid FOR UPDATE;
+    WHERE d.field_definition_id = UpdateCustomFieldDefinition.fielddefinitionid FOR UPDATE;
     IF NOT FOUND THEN
         RAISE EXCEPTION 'FieldDefinitionDoesNotExist';
     END IF;
     PERFORM dbo.checkrevision(stored, revision);
     UPDATE dbo.customfielddefinitions d
-    SET ishidden = UpdateCustomFieldDefinition.ishidden, label = UpdateCustomFieldDefinition.label,
-        customfielddatatypeid = UpdateCustomFieldDefinition.customfielddatatypeid,
-        defaultvalue = UpdateCustomFieldDefinition.defaultvalue, revision = dbo.newrevision()
-    WHERE d.fielddefinitionid = UpdateCustomFieldDefinition.fielddefinitionid
+    SET is_hidden = UpdateCustomFieldDefinition.ishidden, label = UpdateCustomFieldDefinition.label,
+        custom_field_data_type_id = UpdateCustomFieldDefinition.customfielddatatypeid,
+        default_value = UpdateCustomFieldDefinition.defaultvalue, revision = dbo.newrevision()
+    WHERE d.field_definition_id = UpdateCustomFieldDefinition.fielddefinitionid
     RETURNING d.revision INTO revision;
 END $$;
 
@@ -289,19 +324,19 @@ DECLARE
     stored bytea;
 BEGIN
     SELECT d.revision INTO stored FROM dbo.predefinedfielddefinitions d
-    WHERE d.fielddefinitionid = UpdatePredefinedFieldDefinition.fielddefinitionid FOR UPDATE;
+    WHERE d.field_definition_id = UpdatePredefinedFieldDefinition.fielddefinitionid FOR UPDATE;
     IF NOT FOUND THEN
         RAISE EXCEPTION 'FieldDefinitionDoesNotExist';
     END IF;
     PERFORM dbo.checkrevision(stored, revision);
     IF defaultselectionitemid IS NOT NULL
-       AND NOT EXISTS (SELECT 1 FROM dbo.selectionitems s WHERE s.selectionitemid = defaultselectionitemid) THEN
+       AND NOT EXISTS (SELECT 1 FROM dbo.selectionitems s WHERE s.selection_item_id = defaultselectionitemid) THEN
         RAISE EXCEPTION 'SelectionItemDoesNotExist';
     END IF;
     UPDATE dbo.predefinedfielddefinitions d
-    SET ishidden = UpdatePredefinedFieldDefinition.ishidden, label = UpdatePredefinedFieldDefinition.label,
-        defaultselectionitemid = UpdatePredefinedFieldDefinition.defaultselectionitemid, revision = dbo.newrevision()
-    WHERE d.fielddefinitionid = UpdatePredefinedFieldDefinition.fielddefinitionid
+    SET is_hidden = UpdatePredefinedFieldDefinition.ishidden, label = UpdatePredefinedFieldDefinition.label,
+        default_selection_item_id = UpdatePredefinedFieldDefinition.defaultselectionitemid, revision = dbo.newrevision()
+    WHERE d.field_definition_id = UpdatePredefinedFieldDefinition.fielddefinitionid
     RETURNING d.revision INTO revision;
 END $$;
 
@@ -310,7 +345,7 @@ END $$;
 CREATE FUNCTION dbo.GetSettings(sessionid bytea)
 RETURNS TABLE ("PopulationServed" integer, "SiteID" text, "Organization" text, "Revision" bytea)
 LANGUAGE sql STABLE AS $$
-    SELECT s.populationserved, s.siteid, s.organization, s.revision FROM dbo.settings s
+    SELECT s.population_served, s.site_id, s.organization, s.revision FROM dbo.settings s
 $$;
 
 CREATE FUNCTION dbo.UpdateSettings(sessionid bytea, populationserved integer, siteid text DEFAULT NULL,
@@ -325,7 +360,29 @@ BEGIN
     END IF;
     PERFORM dbo.checkrevision(stored, revision);
     UPDATE dbo.settings s
-    SET populationserved = UpdateSettings.populationserved, siteid = UpdateSettings.siteid,
+    SET population_served = UpdateSettings.populationserved, site_id = UpdateSettings.siteid,
         organization = UpdateSettings.organization, revision = dbo.newrevision()
     RETURNING s.revision INTO revision;
+END $$;
+
+-- ClearCustomFieldValues: every case's value of one custom field (DataEntryField 19..30) is cleared; the
+-- patient's, incident's (response), cardiac and outcome custom fields are 20-patient.sql's columns.
+CREATE FUNCTION dbo.ClearCustomFieldValues(sessionid bytea, dataentryfield integer) RETURNS void
+LANGUAGE plpgsql AS $$
+BEGIN
+    CASE dataentryfield
+        WHEN 19 THEN UPDATE dbo.patients SET custom_field1 = NULL;
+        WHEN 20 THEN UPDATE dbo.patients SET custom_field2 = NULL;
+        WHEN 21 THEN UPDATE dbo.patients SET custom_field3 = NULL;
+        WHEN 22 THEN UPDATE dbo.incidents SET custom_field1 = NULL;
+        WHEN 23 THEN UPDATE dbo.incidents SET custom_field2 = NULL;
+        WHEN 24 THEN UPDATE dbo.incidents SET custom_field3 = NULL;
+        WHEN 25 THEN UPDATE dbo.cardiacs SET custom_field1 = NULL;
+        WHEN 26 THEN UPDATE dbo.cardiacs SET custom_field2 = NULL;
+        WHEN 27 THEN UPDATE dbo.cardiacs SET custom_field3 = NULL;
+        WHEN 28 THEN UPDATE dbo.outcomes SET custom_field1 = NULL;
+        WHEN 29 THEN UPDATE dbo.outcomes SET custom_field2 = NULL;
+        WHEN 30 THEN UPDATE dbo.outcomes SET custom_field3 = NULL;
+        ELSE RAISE EXCEPTION 'InvalidDataEntryField';
+    END CASE;
 END $$;
