@@ -11,7 +11,7 @@ if [ -f "$run.pid" ]; then
   pid=$(cat "$run.pid")
   kill "$pid" 2>/dev/null
   for _ in $(seq 20); do kill -0 "$pid" 2>/dev/null || break; sleep 0.25; done
-  rm -f "$run.pid"
+  rm -f "$run.pid" "$run.log"
 fi
 if [ -f "$run.cluster" ]; then
   if [ "$(id -u)" = 0 ]; then runuser -u postgres -- pg_ctlcluster $(cat "$run.cluster") stop

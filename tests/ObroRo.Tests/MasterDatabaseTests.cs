@@ -1,0 +1,101 @@
+using System;
+using System.Linq;
+using System.Windows.Threading;
+using ObroRo.CodeStatDataAccess;
+using ObroRo.CodeStatDataAccess.Abstract;
+using ObroRo.CodeStatDataAccess.Exceptions;
+using ObroRo.CSS.ToolBox.ServiceLocator;
+using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
+using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
+using ObroRo.Interop.LifenetInterfaceDefs;
+using Xunit;
+using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
+
+namespace ObroRo.Tests
+{
+    /// <summary>
+    /// Log-on to the case databases through the master database (043's DatabaseRepository, created as CodeStat's
+    /// Program does, on the master-database settings), against the SQL Server stand-in.
+    /// </summary>
+    [Collection("ApplicationWideServices")]
+    public class MasterDatabaseTests : IClassFixture<DatabaseServer>, IDisposable
+    {
+        private readonly DatabaseServer _server;
+
+        public MasterDatabaseTests(DatabaseServer server)
+        {
+            _server = server;
+            new StandardCodeStatServices("CodeStat", string.Empty, ApplicationContext.CodeStat).RegisterAll();
+        }
+
+        public void Dispose()
+        {
+            new DefaultServices().RegisterAll();
+        }
+
+        private static DatabaseRepository CreateRepository()
+        {
+            var masterDatabase = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.MasterDatabase;
+            return new DatabaseRepository(masterDatabase.ConnectionString, EventLoggingPolicy.LogAll);
+        }
+
+        private int SessionCount()
+        {
+            return int.Parse(_server.Sql(_server.MasterDatabase, "SELECT count(*) FROM dbo.sessions").Trim());
+        }
+
+        [Fact]
+        public void LogOnGivesTheUserAndDatabasesAndLogOffEndsTheSession()
+        {
+            _server.AddUser("reviewer", "reviewer's password", (int)DatabaseAccessLevel.ReadOnly, "archive", _server.CaseDatabase);
+            _server.Sql(_server.MasterDatabase, "UPDATE dbo.userdatabases SET user_role_id = 1 WHERE database_id = (SELECT database_id FROM dbo.databases WHERE database_name = :'cases')",
+                "cases=" + _server.CaseDatabase);
+            var repository = CreateRepository();
+
+            repository.LogOn("reviewer", "reviewer's password");
+
+            ILoggedUser user = repository.LoggedUser;
+            Assert.Equal("reviewer", user.LogonName);
+            Assert.Equal("Test", user.FirstName);
+            Assert.Equal(1, SessionCount());
+            var databases = user.Databases.Cast<IDatabaseEntity>().ToDictionary(d => d.DatabaseName);
+            Assert.Equal(2, databases.Count);
+            Assert.True(databases["archive"].IsDefault);
+            Assert.True(databases["archive"].IsReadOnly);
+            Assert.Equal(DatabaseAccessLevel.Administrator, databases[_server.CaseDatabase].AccessLevel);
+            Assert.Same(databases["archive"], user.CurrentDatabase);
+            Assert.False(repository.IsSelectedDatabaseWritable());
+
+            user.CurrentDatabase = databases[_server.CaseDatabase];
+            Assert.True(repository.IsSelectedDatabaseWritable());
+            var session = repository.CreateSession(Dispatcher.CurrentDispatcher);
+            Assert.Equal(_server.CaseDatabase, session.DatabaseName);
+            Assert.Equal(CaseStorageType.EMS, session.StorageType);
+
+            repository.LogOff();
+            Assert.Null(repository.LoggedUser);
+            Assert.Equal(0, SessionCount());
+        }
+
+        [Fact]
+        public void LogOnIsRefusedForAWrongPasswordAndAnUnsupportedMasterDatabase()
+        {
+            var repository = CreateRepository();
+
+            Assert.Throws<AuthenticationErrorException>(() => repository.LogOn(_server.UserName, "not the password"));
+            Assert.Null(repository.LoggedUser);
+            Assert.Equal(0, SessionCount());
+
+            _server.Sql(_server.MasterDatabase, "UPDATE dbo.databaseinformation SET databaseversion = '10.1.0.3'");
+            try
+            {
+                Assert.Throws<DatabaseVersionException>(() => repository.LogOn(_server.UserName, _server.UserPassword));
+                Assert.Null(repository.LoggedUser);
+            }
+            finally
+            {
+                _server.Sql(_server.MasterDatabase, "UPDATE dbo.databaseinformation SET databaseversion = '10.1.0.4'");
+            }
+        }
+    }
+}
