@@ -370,10 +370,10 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                         break;
                 }
             }
-            // The whole message must equal a key exactly, including case and with no extra text.
-            // Only then does an error raised by a stored procedure map to a typed exception. Every
-            // mapped case sets HideInner.
-            switch (exception.Message)
+            // The first error's message must equal a key exactly, including case and with no extra
+            // text (Mono's SqlException.Message repeats the errors after it). Only then does an error
+            // raised by a stored procedure map to a typed exception. Every mapped case sets HideInner.
+            switch (exception.Errors[0].Message)
             {
                 case "AddressDoesNotExist":
                     return new EntityDoesNotExistException(Resources.NonLocalizableStrings.AddressDoesNotExist, exception) { HideInner = true };
