@@ -41,8 +41,16 @@ namespace ObroRo.Tests
             UserName = "tester";
             UserPassword = Guid.NewGuid().ToString("N");
 
-            Run(Path.Combine(_scripts, "start.sh"), Quote(Port.ToString()) + " " + Quote(_login) + " " + Quote(loginPassword) + " " + Quote(MasterDatabase) + " " + Quote(CaseDatabase), null);
-            AddUser(UserName, UserPassword, 2, CaseDatabase);
+            try
+            {
+                Run(Path.Combine(_scripts, "start.sh"), Quote(Port.ToString()) + " " + Quote(_login) + " " + Quote(loginPassword) + " " + Quote(MasterDatabase) + " " + Quote(CaseDatabase), null);
+                AddUser(UserName, UserPassword, 2, CaseDatabase);
+            }
+            catch
+            {
+                Stop();
+                throw;
+            }
 
             using (var key = Registry.LocalMachine.OpenSubKey(MasterDatabaseBranch))
             {
@@ -113,7 +121,12 @@ namespace ObroRo.Tests
                 }
             }
             new ConfigurationManager().GetConfiguration(ApplicationContext.CodeStat).FeatureSpecificSettings.MasterDatabase.Reload();
+            Stop();
+        }
 
+        /// <summary>Stops the front and drops the databases and the login.</summary>
+        private void Stop()
+        {
             Run(Path.Combine(_scripts, "stop.sh"), Quote(Port.ToString()), null);
             Sql("postgres", "DROP DATABASE IF EXISTS :\"master\" WITH (FORCE);\nDROP DATABASE IF EXISTS :\"cases\" WITH (FORCE);\nDROP ROLE IF EXISTS :\"login\";",
                 "master=" + MasterDatabase, "cases=" + CaseDatabase, "login=" + _login);
