@@ -69,7 +69,7 @@ dll="$here/bin/Debug/SqlServer.dll"
 nohup dotnet "$dll" "$port" "$pgport" > "$run.log" 2>&1 &
 echo $! > "$run.pid"
 for _ in $(seq 60); do
-  grep -q listening "$run.log" && exit 0
+  grep -qs listening "$run.log" && exit 0
   kill -0 "$(cat "$run.pid")" 2>/dev/null || break
   sleep 0.5
 done
