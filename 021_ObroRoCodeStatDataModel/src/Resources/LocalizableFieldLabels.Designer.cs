@@ -299,6 +299,42 @@ namespace ObroRo.CodeStatDataModel.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Description.
+        /// </summary>
+        public static string LocationInfoEntityDescription {
+            get {
+                return ResourceManager.GetString("LocationInfoEntityDescription", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to MAC Address.
+        /// </summary>
+        public static string LocationInfoEntityMACAddress {
+            get {
+                return ResourceManager.GetString("LocationInfoEntityMACAddress", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Transmission Time.
+        /// </summary>
+        public static string LocationInfoEntityTransmissionTime {
+            get {
+                return ResourceManager.GetString("LocationInfoEntityTransmissionTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Type.
+        /// </summary>
+        public static string LocationInfoEntityType {
+            get {
+                return ResourceManager.GetString("LocationInfoEntityType", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to CPC at Discharge.
         /// </summary>
         public static string OutcomeCPCAtDischarge {

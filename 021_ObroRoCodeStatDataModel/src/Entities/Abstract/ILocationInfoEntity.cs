@@ -32,15 +32,19 @@ namespace ObroRo.CodeStatDataModel.Entities.Abstract
         IDevicePatientRecordEntity ParentDevicePatientRecord { get; }
 
         [EntityProperty(EntityPropertyCategory.Primary)]
+        [LabeledField(FieldLabel.LocationInfoEntityTransmissionTime)]
         ComNullableDateTime TransmissionTime { get; set; }
 
         [EntityProperty(EntityPropertyCategory.Primary)]
+        [LabeledField(FieldLabel.LocationInfoEntityMACAddress)]
         string MACAddress { get; set; }
 
         [EntityProperty(EntityPropertyCategory.Primary)]
+        [LabeledField(FieldLabel.LocationInfoEntityDescription)]
         string Description { get; set; }
 
         [EntityProperty(EntityPropertyCategory.Primary)]
+        [LabeledField(FieldLabel.LocationInfoEntityType)]
         LocationType Type { get; set; }
 
         /// <summary>

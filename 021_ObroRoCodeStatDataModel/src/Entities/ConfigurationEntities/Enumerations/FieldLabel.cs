@@ -60,6 +60,10 @@ namespace ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations
         /// <summary>
         /// New entries belong after this one so that existing values keep their numbers.
         /// </summary>
-        EventProviderType             // not part of the case (only required when speeding up case creation)
+        EventProviderType,            // not part of the case (only required when speeding up case creation)
+        LocationInfoEntityTransmissionTime,
+        LocationInfoEntityMACAddress,
+        LocationInfoEntityDescription,
+        LocationInfoEntityType
     }
 }

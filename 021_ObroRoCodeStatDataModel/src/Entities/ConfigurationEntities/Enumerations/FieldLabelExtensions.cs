@@ -125,6 +125,14 @@ namespace ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations
                     return LocalizableFieldLabels.AssociatedDeviceEntityDeviceId;
                 case FieldLabel.EventProviderType:
                     return LocalizableFieldLabels.EventProviderType;
+                case FieldLabel.LocationInfoEntityTransmissionTime:
+                    return LocalizableFieldLabels.LocationInfoEntityTransmissionTime;
+                case FieldLabel.LocationInfoEntityMACAddress:
+                    return LocalizableFieldLabels.LocationInfoEntityMACAddress;
+                case FieldLabel.LocationInfoEntityDescription:
+                    return LocalizableFieldLabels.LocationInfoEntityDescription;
+                case FieldLabel.LocationInfoEntityType:
+                    return LocalizableFieldLabels.LocationInfoEntityType;
                 // Values outside the listed members, including integers cast to FieldLabel, throw
                 // ArgumentOutOfRangeException naming fieldLabel.
                 default:
