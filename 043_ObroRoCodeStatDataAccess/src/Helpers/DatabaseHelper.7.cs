@@ -202,8 +202,9 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                     if ((length > 0) || ((length == 0) && (chunkNum == 1)))
                     {
                         // Every chunk is sent with the caller's transaction. This method neither
-                        // commits nor rolls it back.
-                        Guid transferId = uploadDelegate(transaction, sessionId, parentEntityId, chunkNum, buffer, length);
+                        // commits nor rolls it back. A parameter of size 0 would send the whole
+                        // buffer, so the empty chunk goes as an empty array.
+                        Guid transferId = uploadDelegate(transaction, sessionId, parentEntityId, chunkNum, length > 0 ? buffer : new byte[0], length);
                         list.Add(new DataChunkInfo(chunkNum, transferId));
                         chunkNum++;
                     }
@@ -215,8 +216,8 @@ namespace ObroRo.CodeStatDataAccess.Helpers
 
         /// <summary>
         /// Contract for a chunk uploader. It receives the shared buffer with only the first length
-        /// bytes valid, where length may be 0 for chunk 1. It returns the transfer id recorded for
-        /// that chunk.
+        /// bytes valid, or an empty array when length is 0 (chunk 1 of an empty file). It returns
+        /// the transfer id recorded for that chunk.
         /// </summary>
         private delegate Guid ChunkUploadDelegate(SqlTransaction transaction, IPermanentId sessionId, int parentEntityId, int chunkNum, byte[] buffer, int length);
 
