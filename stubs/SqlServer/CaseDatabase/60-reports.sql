@@ -148,7 +148,7 @@ BEGIN
            a.bystander_cpr AS "BystanderCPR", a.rosc AS "ROSC", a.survived_to_ed AS "SurvivedToED",
            a.survived_to_admission AS "SurvivedToAdmission", a.survived_to_discharge AS "SurvivedToDischarge",
            a.survived_to_one_year AS "SurvivedToOneYear"
-    FROM dbo.cardiacreportrows(caselist) a WHERE dbo.cardiacarrestiscomplete(a);
+    FROM dbo.cardiacreportrows(caselist) a WHERE dbo.cardiacarrestiscomplete(a) ORDER BY a.case_id;
     RETURN NEXT complete;
 
     OPEN incomplete FOR
@@ -156,7 +156,7 @@ BEGIN
            a.resuscitation_attempted AS "ResuscitationAttempted", a.etiology_flag AS "EtiologyFlag",
            a.arrest_witnessed_by_id AS "ArrestWitnessedByID", a.initial_rhythm_id AS "InitialRhythmID",
            a.bystander_cpr AS "BystanderCPR", a.rosc AS "ROSC"
-    FROM dbo.cardiacreportrows(caselist) a WHERE NOT dbo.cardiacarrestiscomplete(a);
+    FROM dbo.cardiacreportrows(caselist) a WHERE NOT dbo.cardiacarrestiscomplete(a) ORDER BY a.case_id;
     RETURN NEXT incomplete;
 END $$;
 
@@ -183,7 +183,7 @@ BEGIN
            a.type_of_intervention_id AS "TypeOFInterventionID", a.intervention_id AS "InterventionID",
            a.survived_to_ed AS "SurvivedToED", a.survived_to_admission AS "SurvivedToAdmission",
            a.survived_to_discharge AS "SurvivedToDischarge", a.survived_to_one_year AS "SurvivedToOneYear"
-    FROM dbo.cardiacreportrows(caselist) a WHERE dbo.myocardialinfarctioniscomplete(a);
+    FROM dbo.cardiacreportrows(caselist) a WHERE dbo.myocardialinfarctioniscomplete(a) ORDER BY a.case_id;
     RETURN NEXT complete;
 
     OPEN incomplete FOR
@@ -191,13 +191,14 @@ BEGIN
            a.st_elevation AS "STElevation", a.confirmed_mi AS "ConfirmedMI",
            a.survived_to_admission AS "SurvivedToAdmission", a.survived_to_ed AS "SurvivedToED",
            a.type_of_intervention_id AS "TypeOFInterventionID"
-    FROM dbo.cardiacreportrows(caselist) a WHERE NOT dbo.myocardialinfarctioniscomplete(a);
+    FROM dbo.cardiacreportrows(caselist) a WHERE NOT dbo.myocardialinfarctioniscomplete(a) ORDER BY a.case_id;
     RETURN NEXT incomplete;
 END $$;
 
 -- The time of a case's response time point (034's ResponseTimePoint): 0 the first call receipt, 1 the first
 -- arrival at scene, 2 the first arrival at the patient (incident events), 3 the first power-on, 4 the first shock
--- (a Shock or DefibrillatorShock case event, in the adjusted time of its device patient record).
+-- (the device's shock delivery 0x3000, or a Shock or DefibrillatorShock event, in the adjusted time of its device
+-- patient record).
 CREATE FUNCTION dbo.responsetimepoint(c dbo.cases, point integer) RETURNS timestamp
 LANGUAGE sql STABLE AS $$
     SELECT CASE point
@@ -210,7 +211,7 @@ LANGUAGE sql STABLE AS $$
                                     WHEN 2 THEN d.system_time_adjustment_in_days ELSE 0 END))
                      FROM dbo.caseevents e LEFT JOIN dbo.devicepatientrecords d
                           ON d.device_patient_record_id = e.device_patient_record_id
-                     WHERE e.case_id = c.case_id AND e.event_type_id IN (65695, 65582))
+                     WHERE e.case_id = c.case_id AND e.event_type_id IN (12288, 65695, 65582))
     END
 $$;
 

@@ -37,7 +37,12 @@ namespace ObroRo.CodeStatDataAccess.Helpers.Transaction
 
         public void Rollback()
         {
-            _entity.SetPersistentId(_oldPersistentId);
+            // An unchanged id (of a refused delete or update) is left alone: a deleted entity's id is
+            // no longer mapped, and setting it again would fail.
+            if (_entity.Id.Persistent != _oldPersistentId)
+            {
+                _entity.SetPersistentId(_oldPersistentId);
+            }
         }
 
         #endregion
