@@ -96,6 +96,15 @@ namespace ObroRo.Tests
             Assert.Equal(NonRemovableSelectionItemId.RaceAsian, readRace.GetDefaultSelectionItem().NonRemovableItemId);
             Assert.Equal(250000, again.Settings.PopulationServed);
             Assert.Equal("County EMS", again.Settings.Organization);
+
+            readProvider.Type = "EMT";
+            ISelectionItemList vehicles = again.GetSelectionItemList(SelectionItemCategory.Vehicle);
+            vehicles.Delete(vehicles.ByText("Medic 7"));
+            again.SynchronizeAll();
+
+            IConfigurationAccessor third = OpenSession().ConfigurationAccessor;
+            Assert.Equal("EMT", third.EventProviders.ByProviderId("EMT-12").Type);
+            Assert.Null(third.GetSelectionItemList(SelectionItemCategory.Vehicle).ByText("Medic 7"));
         }
 
         [Fact]
