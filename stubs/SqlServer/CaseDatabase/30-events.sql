@@ -1,7 +1,9 @@
 -- Part of the stand-in for SQL Server (stubs/SqlServer): the case events of a case database, as PostgreSQL.
 -- Case events with their values and vitals, the reports of the device patient records, and the bindings of
 -- events to reports and of reports to reports; the procedures 043's DatabaseHelper.4.cs and .5.cs call on them.
--- Rows hang on dbo.cases (10-cases.sql) and dbo.devicepatientrecords (20-patient.sql).
+-- Rows hang on dbo.cases (10-cases.sql) and dbo.devicepatientrecords (20-patient.sql). The references from an event
+-- to its device patient record and from a report to its primary event are checked at commit, so that deleting a
+-- case, which cascades along both, passes.
 
 -- A case event; it may name the device patient record it came from. ProviderID is the event provider's id.
 CREATE TABLE dbo.caseevents (
@@ -116,7 +118,7 @@ BEGIN
     END IF;
 END $$;
 
--- Its values, vitals and report bindings go with it; the primary event of a report stays.
+-- Its values, vitals and report bindings go with it; a report's primary event is refused.
 CREATE FUNCTION dbo.DeleteCaseEvent(sessionid bytea, caseeventid integer)
 RETURNS void
 LANGUAGE plpgsql AS $$
@@ -339,7 +341,8 @@ $$;
 
 -- Event-to-report bindings: <Reports><Report ID="..." /></Reports> -----------------------------------------
 
--- Binds the event to exactly the given reports, which must be reports of the event's device patient record.
+-- Binds the event to the given reports (replacing: to these alone), which must be reports of the event's device
+-- patient record.
 CREATE FUNCTION dbo.seteventreportbindings(caseeventid integer, reportids xml, replacing boolean)
 RETURNS void
 LANGUAGE plpgsql AS $$
@@ -386,8 +389,8 @@ $$;
 
 -- Report-to-report bindings: <Reports><Report DevicePatientRecordID="..." ReportID="..." /></Reports> ------
 
--- Binds the primary report to exactly the given secondary reports: each a report of the named device
--- patient record, in the primary report's case.
+-- Binds the primary report to the given secondary reports (replacing: to these alone): each a report of the
+-- named device patient record, in the primary report's case.
 CREATE FUNCTION dbo.setreportreportbindings(primaryreportid integer, reportids xml, replacing boolean)
 RETURNS void
 LANGUAGE plpgsql AS $$
