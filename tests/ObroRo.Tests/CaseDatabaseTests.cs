@@ -86,6 +86,25 @@ namespace ObroRo.Tests
             return created.Id.Persistent;
         }
 
+        /// <summary>
+        /// A case file with a device patient record and no episode: 043 caches uploaded episodes in the temporary storage
+        /// of the services registered first in the process, which the services a later test class registers may remove.
+        /// </summary>
+        private string MakeCaseFile()
+        {
+            var caseFile = new CaseFileClass();
+            caseFile.XML.Data =
+                "<LifeNetCase Reviewed=\"No\" Version=\"10.0\" Type=\"EMS\">" +
+                "<Device Type=\"LP15\"><DeviceID>D1</DeviceID><DeviceSN>SN9</DeviceSN>" +
+                "<DPR><DevicePatientRecordID>DPR1</DevicePatientRecordID><TimeStamp><DT>20210304 10:00:00</DT></TimeStamp></DPR></Device>" +
+                "<Incident><IncidentID>INC-7</IncidentID></Incident>" +
+                "<Patient><PatientID>P-1</PatientID><PersonName><First>Ann</First><Last>Lee</Last></PersonName></Patient>" +
+                "</LifeNetCase>";
+            string path = Path.Combine(_directory, "case.sysalio");
+            caseFile.SaveAs(path, true);
+            return path;
+        }
+
         private static void SetFirstName(IDatabaseRepositorySession session, int caseId, string firstName)
         {
             using (ICaseEntity stored = session.CaseDataAccessor.LoadCase(caseId, EntityLoadMode.WritableWithLock))
@@ -202,6 +221,7 @@ namespace ObroRo.Tests
                     Assert.Equal(_server.UserName, lockingUser.LogonName);
                     Assert.Equal(CaseLockState.NoRightsToUnlock, otherUserSession.GetForeignLockInfo(caseId, out lockingUser));
                     Assert.Null(lockingUser);
+                    Assert.Throws<EntityIsLockedException>(() => otherUserSession.DeleteCase(caseId));
 
                     Assert.True(editing.CaseDataAccessor.UnlockCase(edited));
                     Assert.False(edited.EntityTreeManager.IsLockAcquired);
@@ -273,10 +293,7 @@ namespace ObroRo.Tests
         [Fact]
         public void AnImportedCaseIsRecognisedWhenImportedAgainAndMergedWithACaseOfItsRecord()
         {
-            var episode = new DeviceEpisodeClass();
-            episode.Report().ReportType = ReportType.REPORT_TYPE_STANDARD;
-            episode.Report().PowerOnDateTime = CallReceived;
-            string caseFile = SdkCprTests.MakeCaseFile(_directory, episode, "LP15", ReportType.REPORT_TYPE_STANDARD);
+            string caseFile = MakeCaseFile();
             DatabaseRepository repository = LogOn();
             try
             {
