@@ -32,17 +32,11 @@ namespace ObroRo.Tests
         private readonly List<DatabaseRepository> _repositories = new List<DatabaseRepository>();
         private readonly string _directory = Path.Combine(Path.GetTempPath(), "CaseBinaryDatabaseTests-" + Guid.NewGuid().ToString("N"));
 
-        /// <summary>
-        /// The program registers its services once. 043's file cache keeps the temporary folder of the services it
-        /// first met for the life of the process, and a later services' temporary files manager deletes the folders
-        /// of services that are gone; so these tests keep one instance alive.
-        /// </summary>
-        private static readonly StandardCodeStatServices Services = new StandardCodeStatServices("CodeStat", string.Empty, ApplicationContext.CodeStat);
 
         public CaseBinaryDatabaseTests(DatabaseServer server)
         {
             _server = server;
-            Services.RegisterAll();
+            DatabaseServer.Services.RegisterAll();
             Directory.CreateDirectory(_directory);
         }
 

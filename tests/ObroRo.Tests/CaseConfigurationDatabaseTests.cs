@@ -34,7 +34,7 @@ namespace ObroRo.Tests
         public CaseConfigurationDatabaseTests(DatabaseServer server)
         {
             _server = server;
-            new StandardCodeStatServices("CodeStat", string.Empty, ApplicationContext.CodeStat).RegisterAll();
+            DatabaseServer.Services.RegisterAll();
             // The field definitions and settings are the administrator's to change.
             _server.Sql(_server.MasterDatabase, "UPDATE dbo.userdatabases SET user_role_id = 1");
         }

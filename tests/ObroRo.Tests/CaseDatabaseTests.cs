@@ -44,7 +44,7 @@ namespace ObroRo.Tests
         public CaseDatabaseTests(DatabaseServer server)
         {
             _server = server;
-            new StandardCodeStatServices("CodeStat", string.Empty, ApplicationContext.CodeStat).RegisterAll();
+            DatabaseServer.Services.RegisterAll();
             Directory.CreateDirectory(_directory);
             _server.Sql(_server.CaseDatabase, "DELETE FROM dbo.cases; DELETE FROM dbo.addresses;");
         }

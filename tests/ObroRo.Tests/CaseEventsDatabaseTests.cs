@@ -36,7 +36,7 @@ namespace ObroRo.Tests
         public CaseEventsDatabaseTests(DatabaseServer server)
         {
             _server = server;
-            new StandardCodeStatServices("CodeStat", string.Empty, ApplicationContext.CodeStat).RegisterAll();
+            DatabaseServer.Services.RegisterAll();
         }
 
         public void Dispose()

@@ -37,7 +37,7 @@ namespace ObroRo.Tests
         public CaseListDatabaseTests(DatabaseServer server)
         {
             _server = server;
-            new StandardCodeStatServices("CodeStat", string.Empty, ApplicationContext.CodeStat).RegisterAll();
+            DatabaseServer.Services.RegisterAll();
             _server.Sql(_server.CaseDatabase, "DELETE FROM dbo.cases");
         }
 

@@ -33,7 +33,7 @@ namespace ObroRo.Tests
         public CasePatientDatabaseTests(DatabaseServer server)
         {
             _server = server;
-            new StandardCodeStatServices("CodeStat", string.Empty, ApplicationContext.CodeStat).RegisterAll();
+            DatabaseServer.Services.RegisterAll();
         }
 
         public void Dispose()

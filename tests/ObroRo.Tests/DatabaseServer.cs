@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Microsoft.Win32;
+using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.LifeNetSettings.Abstract;
 using ConfigurationManager = ObroRo.LifeNetSettings.ConfigurationManager;
 
@@ -24,6 +25,13 @@ namespace ObroRo.Tests
         private readonly string _scripts;
         private readonly string _login;
         private readonly object[] _previousSettings;
+
+        /// <summary>
+        /// The program registers its services once. 043's file cache keeps the temporary folder of the services it
+        /// first met for the life of the process, and a later services' temporary files manager deletes the folders
+        /// of services that are gone; so the database tests share this one instance, alive for the whole run.
+        /// </summary>
+        public static readonly StandardCodeStatServices Services = new StandardCodeStatServices("CodeStat", string.Empty, ApplicationContext.CodeStat);
 
         public DatabaseServer()
         {

@@ -25,7 +25,7 @@ namespace ObroRo.Tests
         public MasterDatabaseTests(DatabaseServer server)
         {
             _server = server;
-            new StandardCodeStatServices("CodeStat", string.Empty, ApplicationContext.CodeStat).RegisterAll();
+            DatabaseServer.Services.RegisterAll();
         }
 
         public void Dispose()

@@ -44,7 +44,7 @@ namespace ObroRo.Tests
         public SummaryReportDatabaseTests(DatabaseServer server)
         {
             _server = server;
-            new StandardCodeStatServices("CodeStat", string.Empty, ApplicationContext.CodeStat).RegisterAll();
+            DatabaseServer.Services.RegisterAll();
         }
 
         public void Dispose()
