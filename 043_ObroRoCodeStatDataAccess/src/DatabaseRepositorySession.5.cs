@@ -273,13 +273,15 @@ namespace ObroRo.CodeStatDataAccess
             TransactionContext entityChangeTransaction, IIncidentEntity incident)
         {
             // The address is saved before the incident, so a newly added address has its ID when
-            // the incident row is written.
+            // the incident row, written for it too, takes it.
+            bool addressAdded = false;
             if (incident.IncidentAddress != null)
             {
+                addressAdded = incident.IncidentAddress.Id.IsPersistentIdEmpty();
                 AddOrUpdateAddress(transaction, sessionId, entityChangeTransaction, incident.IncidentAddress);
             }
 
-            if (incident.IsEntityDirty())
+            if (addressAdded || incident.IsEntityDirty())
             {
                 DatabaseHelper.AddOrUpdateIncident(transaction, sessionId, incident);
             }

@@ -44,12 +44,15 @@ namespace ObroRo.CodeStatDataAccess
 			// Update the patient if dirty
 			if (patient != null)
 			{
+				bool addressAdded = false;
 				if (patient.Address != null && patient.Address.IsEntityDirty(false))
 				{
+					addressAdded = patient.Address.Id.IsPersistentIdEmpty();
 					AddOrUpdateAddress(transaction, LoggedUser.SessionId, entityChangeTransaction, patient.Address);
 				}
-				// A change to the name alone is also enough to write the patient row.
-				if (patient.IsEntityDirty(false) || patient.Name.IsEntityDirty(false))
+				// A change to the name alone is also enough to write the patient row, and so is a newly
+				// added address, whose ID the patient row takes.
+				if (addressAdded || patient.IsEntityDirty(false) || patient.Name.IsEntityDirty(false))
 				{
 					DatabaseHelper.AddOrUpdatePatient(transaction, LoggedUser.SessionId, patient);
 				}

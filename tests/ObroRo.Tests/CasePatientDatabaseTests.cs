@@ -168,7 +168,7 @@ namespace ObroRo.Tests
         }
 
         [Fact]
-        public void ASecondSaveWritesWhatChangedClearsWhatWasEmptiedAndKeepsTheUnloadedAddress()
+        public void ASecondSaveWritesWhatChangedClearsWhatWasEmptiedKeepsTheUnloadedAddressAndLinksANewOne()
         {
             int id = SaveNewCase(OpenSession()).Id.Persistent;
 
@@ -182,6 +182,8 @@ namespace ObroRo.Tests
             // Unknown survival is left out of the call, and so stored.
             edited.Outcome.SurvivedToDischarge = OutcomeSurvivedToDischarge.Unknown;
             IIncidentEntity incident = edited.Incident;
+            // The incident's address, empty at the first save, is filled in now: the incident row takes its new id.
+            incident.IncidentAddress.City = "Voss";
             // Responder 1 goes with its event; the dispatch moves; responder 2 comes with an event of its own.
             incident.Responders.Delete(incident.Responders.ByNumber(ResponderNumber.Responder1));
             incident.IncidentEvents.SelectByType(EventType.EVENT_TYPE_INCIDENT_DISPATCH).Single().DateTime = new DateTime(2021, 3, 4, 9, 50, 0);
@@ -200,6 +202,7 @@ namespace ObroRo.Tests
             Assert.Equal(PatientGender.Unspecified, loaded.Patient.Gender);
             Assert.Equal(string.Empty, loaded.Patient.GetCustomField(CustomPatientField.Field1).Value);
             Assert.Equal("Bergen", loaded.Patient.Address.City);
+            Assert.Equal("Voss", loaded.Incident.IncidentAddress.City);
             Assert.Equal(OutcomeSurvivedToDischarge.Unknown, loaded.Outcome.SurvivedToDischarge);
             Assert.Equal(OutcomePerformanceCategory.Category2, loaded.Outcome.CPCAtDischarge);
             Assert.Equal("Engine 2", loaded.Incident.Responders.Single(r => r.ResponderNumber == ResponderNumber.Responder2).Vehicle);

@@ -103,11 +103,11 @@ RETURNS TABLE ("CaseID" integer, "IncidentId" text, "ResponderType" text, "Respo
                "ArriveDestination" timestamp, "VehicleId" text)
 LANGUAGE sql STABLE AS $$
     SELECT c.case_id, i.user_entered_incident_id, r.responder_type, r.responder_number,
-           (SELECT min(e.date_time) FROM dbo.incidentevents e WHERE e.case_id = c.case_id AND e.event_type_id = 65565),
-           dbo.responderevent(c.case_id, r.responder_number, 65624),
-           dbo.responderevent(c.case_id, r.responder_number, 65625),
-           dbo.responderevent(c.case_id, r.responder_number, 65627),
-           dbo.responderevent(c.case_id, r.responder_number, 65622),
+           (SELECT min(e.date_time) FROM dbo.incidentevents e WHERE e.case_id = c.case_id AND e.event_type_id = 50003),
+           dbo.responderevent(c.case_id, r.responder_number, 50005),
+           dbo.responderevent(c.case_id, r.responder_number, 50004),
+           dbo.responderevent(c.case_id, r.responder_number, 50001),
+           dbo.responderevent(c.case_id, r.responder_number, 50002),
            r.vehicle
     FROM dbo.cases c
     LEFT JOIN dbo.incidents i ON i.case_id = c.case_id
@@ -203,8 +203,8 @@ CREATE FUNCTION dbo.responsetimepoint(c dbo.cases, point integer) RETURNS timest
 LANGUAGE sql STABLE AS $$
     SELECT CASE point
         WHEN 0 THEN c.first_call_receipt_time
-        WHEN 1 THEN (SELECT min(e.date_time) FROM dbo.incidentevents e WHERE e.case_id = c.case_id AND e.event_type_id = 65624)
-        WHEN 2 THEN (SELECT min(e.date_time) FROM dbo.incidentevents e WHERE e.case_id = c.case_id AND e.event_type_id = 65623)
+        WHEN 1 THEN (SELECT min(e.date_time) FROM dbo.incidentevents e WHERE e.case_id = c.case_id AND e.event_type_id = 50005)
+        WHEN 2 THEN (SELECT min(e.date_time) FROM dbo.incidentevents e WHERE e.case_id = c.case_id AND e.event_type_id = 50006)
         WHEN 3 THEN c.first_power_on_adjusted_time
         WHEN 4 THEN (SELECT min(e.device_time + make_interval(secs => 86400 * CASE d.time_adjustment_type
                                     WHEN 1 THEN d.user_time_adjustment_in_days
