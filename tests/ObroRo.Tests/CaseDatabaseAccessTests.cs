@@ -15,8 +15,8 @@ using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
 namespace ObroRo.Tests
 {
     /// <summary>
-    /// Case database access (043). Its jobs need the database server (a later issue); what runs without one is
-    /// the CPR summary selection: which cases' CPR statistics meet the configured ranges.
+    /// Case database access (043) without a database server (the database tests start the stand-in): the CPR
+    /// summary selection, which cases' CPR statistics meet the configured ranges.
     /// </summary>
     [Collection("ApplicationWideServices")]
     public class CaseDatabaseAccessTests : IDisposable
