@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows.Threading;
 using ObroRo.CodeStat.CprAnalysis;
 using ObroRo.CodeStatDataAccess;
 using ObroRo.CodeStatDataAccess.Abstract;
@@ -11,8 +9,6 @@ using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.CodeStatDataModel.Utils.Exceptions;
-using ObroRo.CSS.ToolBox.ServiceLocator;
-using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.CaseAndDeviceFile;
 using ObroRo.Interop.LifenetInterfaceDefs;
@@ -29,7 +25,6 @@ namespace ObroRo.Tests
     public class CaseBinaryDatabaseTests : IClassFixture<DatabaseServer>, IDisposable
     {
         private readonly DatabaseServer _server;
-        private readonly List<DatabaseRepository> _repositories = new List<DatabaseRepository>();
         private readonly string _directory = Path.Combine(Path.GetTempPath(), "CaseBinaryDatabaseTests-" + Guid.NewGuid().ToString("N"));
 
 
@@ -42,7 +37,7 @@ namespace ObroRo.Tests
 
         public void Dispose()
         {
-            _repositories.ForEach(r => r.LogOff());
+            _server.LogOffSessions();
             new DefaultServices().RegisterAll();
             Directory.Delete(_directory, true);
         }
@@ -50,11 +45,7 @@ namespace ObroRo.Tests
         /// <summary>A session of the case database for the test user, as the program makes one.</summary>
         private IDatabaseRepositorySession LogOn()
         {
-            var masterDatabase = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.MasterDatabase;
-            var repository = new DatabaseRepository(masterDatabase.ConnectionString, EventLoggingPolicy.LogAll);
-            repository.LogOn(_server.UserName, _server.UserPassword);
-            _repositories.Add(repository);
-            return repository.CreateSession(Dispatcher.CurrentDispatcher);
+            return _server.OpenSession();
         }
 
         /// <summary>

@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Threading;
 using ObroRo.CodeStatDataAccess;
 using ObroRo.CodeStatDataAccess.Abstract;
 using ObroRo.CodeStatDataAccess.Exceptions;
@@ -11,8 +9,6 @@ using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Utils.Exceptions;
-using ObroRo.CSS.ToolBox.ServiceLocator;
-using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using Xunit;
@@ -29,7 +25,6 @@ namespace ObroRo.Tests
     public class CaseConfigurationDatabaseTests : IClassFixture<DatabaseServer>, IDisposable
     {
         private readonly DatabaseServer _server;
-        private readonly List<DatabaseRepository> _repositories = new List<DatabaseRepository>();
 
         public CaseConfigurationDatabaseTests(DatabaseServer server)
         {
@@ -41,20 +36,13 @@ namespace ObroRo.Tests
 
         public void Dispose()
         {
-            foreach (DatabaseRepository repository in _repositories)
-            {
-                repository.LogOff();
-            }
+            _server.LogOffSessions();
             new DefaultServices().RegisterAll();
         }
 
         private IDatabaseRepositorySession OpenSession()
         {
-            var masterDatabase = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.MasterDatabase;
-            var repository = new DatabaseRepository(masterDatabase.ConnectionString, EventLoggingPolicy.LogAll);
-            repository.LogOn(_server.UserName, _server.UserPassword);
-            _repositories.Add(repository);
-            return repository.CreateSession(Dispatcher.CurrentDispatcher);
+            return _server.OpenSession();
         }
 
         [Fact]

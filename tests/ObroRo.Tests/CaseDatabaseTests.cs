@@ -14,8 +14,6 @@ using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Utils.Exceptions;
 using ObroRo.Common.Presentation.UISettings;
-using ObroRo.CSS.ToolBox.ServiceLocator;
-using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.ImportingService.Common;
 using ObroRo.Interop.CaseAndDeviceFile;
@@ -55,10 +53,9 @@ namespace ObroRo.Tests
             Directory.Delete(_directory, true);
         }
 
-        private static DatabaseRepository LogOn(string userName, string password)
+        private DatabaseRepository LogOn(string userName, string password)
         {
-            var masterDatabase = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.MasterDatabase;
-            var repository = new DatabaseRepository(masterDatabase.ConnectionString, EventLoggingPolicy.LogAll);
+            DatabaseRepository repository = _server.CreateRepository();
             repository.LogOn(userName, password);
             return repository;
         }

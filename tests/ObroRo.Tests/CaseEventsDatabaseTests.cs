@@ -1,7 +1,6 @@
 using System;
 using System.Data.SqlClient;
 using System.Linq;
-using System.Windows.Threading;
 using ObroRo.CodeStatDataAccess;
 using ObroRo.CodeStatDataAccess.Abstract;
 using ObroRo.CodeStatDataAccess.Exceptions;
@@ -10,8 +9,6 @@ using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.CodeStatDataModel.Utils.Exceptions;
-using ObroRo.CSS.ToolBox.ServiceLocator;
-using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using Xunit;
@@ -41,15 +38,13 @@ namespace ObroRo.Tests
 
         public void Dispose()
         {
+            _server.LogOffSessions();
             new DefaultServices().RegisterAll();
         }
 
         private IDatabaseRepositorySession CreateSession()
         {
-            var masterDatabase = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.MasterDatabase;
-            var repository = new DatabaseRepository(masterDatabase.ConnectionString, EventLoggingPolicy.LogAll);
-            repository.LogOn(_server.UserName, _server.UserPassword);
-            return repository.CreateSession(Dispatcher.CurrentDispatcher);
+            return _server.OpenSession();
         }
 
         private int Count(string sql, int caseId)

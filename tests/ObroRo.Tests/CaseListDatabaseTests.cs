@@ -16,8 +16,6 @@ using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.Common.Presentation.UISettings;
 using ObroRo.CSS.ToolBox.ReferenceCounting;
-using ObroRo.CSS.ToolBox.ServiceLocator;
-using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using Xunit;
@@ -44,12 +42,6 @@ namespace ObroRo.Tests
         public void Dispose()
         {
             new DefaultServices().RegisterAll();
-        }
-
-        private static DatabaseRepository CreateRepository()
-        {
-            var masterDatabase = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.MasterDatabase;
-            return new DatabaseRepository(masterDatabase.ConnectionString, EventLoggingPolicy.LogAll);
         }
 
         /// <summary>
@@ -95,14 +87,14 @@ namespace ObroRo.Tests
                    + "Mono's WindowsBase implements neither call.")]
         public void TheMainProgramLogsOnListsTheSavedCasesAndOpensOne()
         {
-            DatabaseRepository writer = CreateRepository();
+            DatabaseRepository writer = _server.CreateRepository();
             writer.LogOn(_server.UserName, _server.UserPassword);
             int caseId = SaveCase(writer.CreateSession(Dispatcher.CurrentDispatcher), "Berg", c => c.Incident.UserEnteredIncidentId = "I-7");
             writer.LogOff();
 
             SynchronizationContext previousContext = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new DispatcherContext());
-            DatabaseRepository repository = CreateRepository();
+            DatabaseRepository repository = _server.CreateRepository();
             var logOn = new DatabaseLogonViewModel(repository);
             bool selected = false;
             logOn.DatabaseSelected += (s, e) => selected = true;
@@ -148,7 +140,7 @@ namespace ObroRo.Tests
         [Fact]
         public void TheAudioAndLnrsFiltersOfTheCaseListListTheMatchingCases()
         {
-            DatabaseRepository repository = CreateRepository();
+            DatabaseRepository repository = _server.CreateRepository();
             repository.LogOn(_server.UserName, _server.UserPassword);
             try
             {

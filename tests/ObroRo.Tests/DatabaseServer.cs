@@ -1,10 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Windows.Threading;
 using Microsoft.Win32;
+using ObroRo.CodeStatDataAccess;
+using ObroRo.CodeStatDataAccess.Abstract;
+using ObroRo.CSS.ToolBox.ServiceLocator;
+using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.LifeNetSettings.Abstract;
 using ConfigurationManager = ObroRo.LifeNetSettings.ConfigurationManager;
@@ -32,6 +38,8 @@ namespace ObroRo.Tests
         /// of services that are gone; so the database tests share this one instance, alive for the whole run.
         /// </summary>
         public static readonly StandardCodeStatServices Services = new StandardCodeStatServices("CodeStat", string.Empty, ApplicationContext.CodeStat);
+
+        private readonly List<DatabaseRepository> _repositories = new List<DatabaseRepository>();
 
         public DatabaseServer()
         {
@@ -110,6 +118,28 @@ namespace ObroRo.Tests
                     "WHERE u.logon_name = :'logon' AND d.database_name = :'database';",
                     "logon=" + logonName, "database=" + databases[i], "level=" + accessLevel, "default=" + (i == 0));
             }
+        }
+
+        /// <summary>A repository as CodeStat/Program.cs creates it: on the program's master-database settings, logging all.</summary>
+        public DatabaseRepository CreateRepository()
+        {
+            var masterDatabase = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.MasterDatabase;
+            return new DatabaseRepository(masterDatabase.ConnectionString, EventLoggingPolicy.LogAll);
+        }
+
+        /// <summary>A session of the case database for the test user, as the program makes one; <see cref="LogOffSessions"/> logs it off.</summary>
+        public IDatabaseRepositorySession OpenSession()
+        {
+            DatabaseRepository repository = CreateRepository();
+            repository.LogOn(UserName, UserPassword);
+            _repositories.Add(repository);
+            return repository.CreateSession(Dispatcher.CurrentDispatcher);
+        }
+
+        public void LogOffSessions()
+        {
+            _repositories.ForEach(repository => repository.LogOff());
+            _repositories.Clear();
         }
 
         public void Dispose()

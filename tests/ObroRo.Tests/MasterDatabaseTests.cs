@@ -4,8 +4,6 @@ using System.Windows.Threading;
 using ObroRo.CodeStatDataAccess;
 using ObroRo.CodeStatDataAccess.Abstract;
 using ObroRo.CodeStatDataAccess.Exceptions;
-using ObroRo.CSS.ToolBox.ServiceLocator;
-using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using Xunit;
@@ -33,12 +31,6 @@ namespace ObroRo.Tests
             new DefaultServices().RegisterAll();
         }
 
-        private static DatabaseRepository CreateRepository()
-        {
-            var masterDatabase = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.MasterDatabase;
-            return new DatabaseRepository(masterDatabase.ConnectionString, EventLoggingPolicy.LogAll);
-        }
-
         private int SessionCount()
         {
             return int.Parse(_server.Sql(_server.MasterDatabase, "SELECT count(*) FROM dbo.sessions").Trim());
@@ -50,7 +42,7 @@ namespace ObroRo.Tests
             _server.AddUser("reviewer", "reviewer's password", (int)DatabaseAccessLevel.ReadOnly, "archive", _server.CaseDatabase);
             _server.Sql(_server.MasterDatabase, "UPDATE dbo.userdatabases SET user_role_id = 1 WHERE database_id = (SELECT database_id FROM dbo.databases WHERE database_name = :'cases')",
                 "cases=" + _server.CaseDatabase);
-            var repository = CreateRepository();
+            var repository = _server.CreateRepository();
 
             repository.LogOn("reviewer", "reviewer's password");
 
@@ -80,7 +72,7 @@ namespace ObroRo.Tests
         [Fact]
         public void LogOnIsRefusedForAWrongPasswordAndAnUnsupportedMasterDatabase()
         {
-            var repository = CreateRepository();
+            var repository = _server.CreateRepository();
 
             Assert.Throws<AuthenticationErrorException>(() => repository.LogOn(_server.UserName, "not the password"));
             Assert.Null(repository.LoggedUser);

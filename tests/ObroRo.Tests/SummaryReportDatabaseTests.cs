@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Threading;
 using ObroRo.CodeStat.Reports.Reports.SummaryReports.CaseList;
 using ObroRo.CodeStat.Reports.Reports.SummaryReports.PatientSummary;
 using ObroRo.CodeStatDataAccess;
@@ -16,8 +15,6 @@ using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.CodeStatDataModel.Utils;
-using ObroRo.CSS.ToolBox.ServiceLocator;
-using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.ReportsDataModel.Entities;
@@ -38,7 +35,6 @@ namespace ObroRo.Tests
     public class SummaryReportDatabaseTests : IClassFixture<DatabaseServer>, IDisposable
     {
         private readonly DatabaseServer _server;
-        private readonly List<DatabaseRepository> _repositories = new List<DatabaseRepository>();
         private readonly string _prefix = Guid.NewGuid().ToString("N").Substring(0, 6) + "-";
 
         public SummaryReportDatabaseTests(DatabaseServer server)
@@ -49,20 +45,13 @@ namespace ObroRo.Tests
 
         public void Dispose()
         {
-            foreach (DatabaseRepository repository in _repositories)
-            {
-                repository.LogOff();
-            }
+            _server.LogOffSessions();
             new DefaultServices().RegisterAll();
         }
 
         private IDatabaseRepositorySession OpenSession()
         {
-            var masterDatabase = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.MasterDatabase;
-            var repository = new DatabaseRepository(masterDatabase.ConnectionString, EventLoggingPolicy.LogAll);
-            repository.LogOn(_server.UserName, _server.UserPassword);
-            _repositories.Add(repository);
-            return repository.CreateSession(Dispatcher.CurrentDispatcher);
+            return _server.OpenSession();
         }
 
         /// <summary>A new case of this test (its incident and patient ids are the test's own), filled and saved; its summary.</summary>
