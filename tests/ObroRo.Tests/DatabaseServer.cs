@@ -162,12 +162,18 @@ namespace ObroRo.Tests
             Stop();
         }
 
-        /// <summary>Stops the front and drops the databases and the login.</summary>
+        /// <summary>Drops the databases and the login, then stops the front (and the cluster, where start.sh started it).</summary>
         private void Stop()
         {
-            Run(Path.Combine(_scripts, "stop.sh"), Quote(Port.ToString()), null);
-            Sql("postgres", "DROP DATABASE IF EXISTS :\"master\" WITH (FORCE);\nDROP DATABASE IF EXISTS :\"cases\" WITH (FORCE);\nDROP ROLE IF EXISTS :\"login\";",
-                "master=" + MasterDatabase, "cases=" + CaseDatabase, "login=" + _login);
+            try
+            {
+                Sql("postgres", "DROP DATABASE IF EXISTS :\"master\" WITH (FORCE);\nDROP DATABASE IF EXISTS :\"cases\" WITH (FORCE);\nDROP ROLE IF EXISTS :\"login\";",
+                    "master=" + MasterDatabase, "cases=" + CaseDatabase, "login=" + _login);
+            }
+            finally
+            {
+                Run(Path.Combine(_scripts, "stop.sh"), Quote(Port.ToString()), null);
+            }
         }
 
         private static string FindScripts()
