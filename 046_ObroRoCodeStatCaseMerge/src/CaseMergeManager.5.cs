@@ -27,9 +27,8 @@ namespace ObroRo.CodeStat.CaseMerge
 
             // The getter caches the first event it finds, so later calls ignore the case passed
             // in. Every action built here must run against the same target case. That case must
-            // hold an event with event1's ApplicationKey and SequenceNumber, or First throws.
-            Func<ICaseEntity, ICaseEventEntity> targetEventGetter = c => targetEvent ?? (targetEvent = c.Events.First(
-                e => e.Type == event1.Type && e.DeviceEventId == event1.DeviceEventId));
+            // hold an event with event1's Type and DeviceEventId, or First throws.
+            Func<ICaseEntity, ICaseEventEntity> targetEventGetter = c => targetEvent ?? (targetEvent = GetTargetCaseEvent(c, event1));
 
             var fieldMergeActions = ProcessEntity(
                     category,
