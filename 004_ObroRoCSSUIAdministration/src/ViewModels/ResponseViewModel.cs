@@ -116,14 +116,12 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 				DbRepositorySession.ClearCustomFieldValues(DataEntryField.CustomResponseField3);
 
 			base.SaveChanges();
-			// Saves eight selection list categories whatever the storage type. This includes
+			// Saves six selection list categories whatever the storage type. This includes
 			// Destination and Vehicle even when those fields are not offered. CancelChanges
-			// refreshes the same eight, so add or remove a category in both places.
+			// refreshes the same six, so add or remove a category in both places.
 			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ResponderType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
 			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.IncidentType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.ResponderType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
 			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.IncidentLocationType, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
-			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Vehicle, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
 			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Vehicle, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
 			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.Destination, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
 			DbRepositorySession.ConfigurationAccessor.SynchronizeSelectionItemList(SelectionItemCategory.StatusAtDispatch, ObroRo.CodeStatDataModel.SynchronizationOptions.Default);
@@ -140,13 +138,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
 				.SynchronizeSelectionItemList(SelectionItemCategory.IncidentType, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.ResponderType, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
-
-			DbRepositorySession.ConfigurationAccessor
 				.SynchronizeSelectionItemList(SelectionItemCategory.IncidentLocationType, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
-
-			DbRepositorySession.ConfigurationAccessor
-				.SynchronizeSelectionItemList(SelectionItemCategory.Vehicle, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
 
 			DbRepositorySession.ConfigurationAccessor
 				.SynchronizeSelectionItemList(SelectionItemCategory.Vehicle, ObroRo.CodeStatDataModel.SynchronizationOptions.RejectChanges);
