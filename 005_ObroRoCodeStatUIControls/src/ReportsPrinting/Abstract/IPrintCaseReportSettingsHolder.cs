@@ -13,7 +13,6 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.Abstract
     {
         bool IsTwelveLeadSelected { get; }
         bool IsContinuousECGSelected { get; }
-        bool IsContinuousCompleteReportSelected { get; }
         bool IsContinuousSummaryReportSelected { get; }
         bool IsContinuousWithCVEventsSelected { get; }
         bool IsCodeSummaryReportSelected { get; }
