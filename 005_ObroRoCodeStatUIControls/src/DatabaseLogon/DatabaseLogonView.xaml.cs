@@ -24,6 +24,5 @@ namespace ObroRo.CodeStat.UI.Controls.DatabaseLogon
                 viewModel.Password = ((PasswordBox)sender).Password;
             }
         }
-
     }
 }

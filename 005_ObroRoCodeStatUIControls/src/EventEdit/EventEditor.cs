@@ -173,7 +173,6 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit
                 configuration.SynchronizeProviders(SynchronizationOptions.Default);
                 providerid = configuration.EventProviders.GetExistingOrCreateNew(ProviderId).ProviderId;
                 configuration.SynchronizeProviders(SynchronizationOptions.Default);
-
             }
             eventToUpdate.ProviderId = providerid;
             ProviderId = providerid;

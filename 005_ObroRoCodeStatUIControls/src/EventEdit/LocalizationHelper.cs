@@ -18,7 +18,6 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit
         /// FormatException.
         /// </summary>
         public static string GetEventTypeName(this CaseStorageType storageType, EventType eventType)
-
         {
             return string.Format(
                 EntityTemplates.GetEventLabelTemplate(storageType, eventType),

@@ -1222,7 +1222,6 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 			                                  PreviewCaseListReport);
 		}
 
-
 		private void InitializePrinting()
 		{
 			var featureKeyInfo = ApplicationWideServices.Lookup<IConfigurationService>()

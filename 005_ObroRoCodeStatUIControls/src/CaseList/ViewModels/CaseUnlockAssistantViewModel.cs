@@ -118,7 +118,6 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
             var popup = new NonCancellableBlockingOperationViewModel<bool>(RootContext, LocalizableCaseListStrings.UnlockAssistantUnlockingCaseTitle,
                 LocalizableCaseListStrings.UnlockAssistantUnlockingCaseFailedTitle,
                 dispatcher =>
-
                 {
                     return _repositorySession.ReleaseForeignLock(_caseSummary.CasePersistentId);
                 }, null);

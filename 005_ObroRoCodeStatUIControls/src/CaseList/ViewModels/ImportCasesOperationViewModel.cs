@@ -83,7 +83,6 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 
         /// <summary>
         /// The base handling runs first, then the checkbox value is acted on.
-
         /// </summary>
         protected override void ProcessGenericOption()
         {

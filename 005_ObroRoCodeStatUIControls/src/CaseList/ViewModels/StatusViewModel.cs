@@ -64,7 +64,6 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
             AsyncTaskManager.RunAsyncTask(
                 delegate()
                     {
-
                         try
                         {
                             int total, newCases, needAssistance;

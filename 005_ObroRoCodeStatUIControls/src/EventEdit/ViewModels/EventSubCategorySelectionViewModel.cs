@@ -12,7 +12,6 @@ using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.CodeStatDataModel.Entities.Templates;
 using ObroRo.CodeStatDataModel.Entities.Templates.Abstract;
 using ObroRo.CodeStatDataModel.Utils;
-
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStat.UI.Controls.EventEdit.Resources;
 

@@ -308,7 +308,6 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
             // read differently between databases.
             return Enum.GetValues(typeof(ResponseTimePoint)).Cast<ResponseTimePoint>()
                        .Select(enumValue => new EnumLocalizer<ResponseTimePoint>(enumValue, enumValue.ToLocalizedString(caseStorageType))).ToList();
-
         }
 
         private List<OptionViewModel<ISelectionItemEntity>> InitializeInterventionList()

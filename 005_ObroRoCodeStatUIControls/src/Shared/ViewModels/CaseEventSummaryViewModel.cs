@@ -122,7 +122,6 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
 
         public override bool IsPrimaryEventOfReport(IReportEntity report)
         {
-
             return _eventEntity.IsPrimaryEventOfReport(report);
         }
 
