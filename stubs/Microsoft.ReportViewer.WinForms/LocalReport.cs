@@ -34,11 +34,6 @@ namespace Microsoft.Reporting.WinForms
             _definition = XDocument.Load(report);
         }
 
-        public void LoadReportDefinition(TextReader report)
-        {
-            _definition = XDocument.Load(report);
-        }
-
         public void LoadSubreportDefinition(string reportName, Stream report)
         {
             _subreportDefinitions[reportName] = XDocument.Load(report);
@@ -51,33 +46,20 @@ namespace Microsoft.Reporting.WinForms
 
         public void SetParameters(ReportParameter parameter)
         {
-            SetParameters(new[] { parameter });
-        }
-
-        public void SetParameters(IEnumerable<ReportParameter> parameters)
-        {
-            foreach (var parameter in parameters)
-            {
-                _parameterValues[parameter.Name] = parameter.Values.Cast<string>().ToList();
-            }
+            _parameterValues[parameter.Name] = parameter.Values.Cast<string>().ToList();
         }
 
         /// <summary>
-        /// Renders the report. Only the "Image" format with OutputFormat EMF is served; the device info gives the page
-        /// size and margins (PageWidth, PageHeight, MarginTop, ... as "8.5in"), else the definition's Page does.
+        /// Renders the report as EMF pages (the "Image" format with OutputFormat EMF, the one the callers ask for); the
+        /// device info gives the page size and margins (PageWidth, PageHeight, MarginTop, ... as "8.5in").
         /// </summary>
         public void Render(string format, string deviceInfo, CreateStreamCallback createStream, out Warning[] warnings)
         {
             if (_definition == null)
                 throw new InvalidOperationException("A report definition has not been specified.");
 
-            var info = string.IsNullOrEmpty(deviceInfo) ? new XElement("DeviceInfo") : XElement.Parse(deviceInfo);
-            var outputFormat = (string)info.Element("OutputFormat") ?? "EMF";
-            if (format != "Image" || !outputFormat.Equals("EMF", StringComparison.OrdinalIgnoreCase))
-                throw new NotSupportedException("Only the Image format with EMF output is rendered: " + format + "/" + outputFormat);
-
             var renderer = new ReportRenderer(_subreportDefinitions, OnSubreportProcessing);
-            var pages = renderer.Render(_definition, DataSources, _parameterValues, info);
+            var pages = renderer.Render(_definition, DataSources, _parameterValues, XElement.Parse(deviceInfo));
 
             for (int pageIndex = 0; pageIndex < pages.Count; pageIndex++)
             {
@@ -85,7 +67,7 @@ namespace Microsoft.Reporting.WinForms
                 var bytes = pages[pageIndex];
                 stream.Write(bytes, 0, bytes.Length);
             }
-            warnings = renderer.Warnings.ToArray();
+            warnings = new Warning[0];
         }
 
         private ReportDataSourceCollection OnSubreportProcessing(string reportPath, ReportParameterInfoCollection parameters)

@@ -1,17 +1,11 @@
-// Stand-in for Microsoft.Reporting.WinForms.Warning (Microsoft ReportViewer, not available here): something of the
-// definition that rendering passed over.
+// Stand-in for Microsoft.Reporting.WinForms.Warning (Microsoft ReportViewer, not available here): the type of
+// Render's warnings, which the callers don't read; this renderer gives none.
 namespace Microsoft.Reporting.WinForms
 {
     public sealed class Warning
     {
-        internal Warning(string objectName, string message)
+        private Warning()
         {
-            ObjectName = objectName;
-            Message = message;
         }
-
-        public string ObjectName { get; private set; }
-
-        public string Message { get; private set; }
     }
 }

@@ -1,7 +1,7 @@
 // Part of the Microsoft ReportViewer stand-in: the expressions of a definition. A value that doesn't start with '='
-// is plain text. Served: string and number literals, True/False/Nothing, Fields!X.Value, Parameters!X.Value,
-// Globals!PageNumber/TotalPages, '&' joining, Not, parentheses, and the functions First(expr[, "DataSet"]),
-// Count(expr[, "DataSet"]), CInt(value), IIf(cond, a, b), Format(value, "format") and String.Format(format, args...).
+// is plain text. Served (what the suite's definitions use): string literals, Fields!X.Value, Parameters!X.Value,
+// Globals!PageNumber/TotalPages, '&' joining, Not, and the functions First(expr[, "DataSet"]), CInt(value) and
+// String.Format(format, args...).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,14 +19,9 @@ namespace Microsoft.Reporting.WinForms.Rendering
             return new Parser(text.Substring(1)).ParseAll()(scope);
         }
 
-        public static string ToText(object value, string format)
+        public static string ToText(object value)
         {
-            if (value == null)
-                return string.Empty;
-            var formattable = value as IFormattable;
-            if (formattable != null && !string.IsNullOrEmpty(format))
-                return formattable.ToString(format, CultureInfo.CurrentCulture);
-            return Convert.ToString(value, CultureInfo.CurrentCulture);
+            return value == null ? string.Empty : Convert.ToString(value, CultureInfo.CurrentCulture);
         }
 
         public static bool ToBoolean(object value)
@@ -66,7 +61,7 @@ namespace Microsoft.Reporting.WinForms.Rendering
                     _position++;
                     var first = left;
                     var second = ParseUnary();
-                    left = scope => ToText(first(scope), null) + ToText(second(scope), null);
+                    left = scope => ToText(first(scope)) + ToText(second(scope));
                 }
                 return left;
             }
@@ -89,23 +84,6 @@ namespace Microsoft.Reporting.WinForms.Rendering
                 {
                     var literal = token.Substring(1, token.Length - 2).Replace("\"\"", "\"");
                     return scope => literal;
-                }
-                if (char.IsDigit(token[0]))
-                {
-                    var number = double.Parse(token, CultureInfo.InvariantCulture);
-                    return scope => number;
-                }
-                if (token == "(")
-                {
-                    var inner = ParseConcatenation();
-                    Expect(")");
-                    return inner;
-                }
-                switch (token.ToLowerInvariant())
-                {
-                    case "true": return scope => true;
-                    case "false": return scope => false;
-                    case "nothing": return scope => null;
                 }
                 if (token.Contains("!"))
                     return ParseReference(token);
@@ -163,28 +141,20 @@ namespace Microsoft.Reporting.WinForms.Rendering
                 switch (name.ToLowerInvariant())
                 {
                     case "first":
-                    case "count":
                         if (arguments.Count == 2)
                             dataSetName = (string)arguments[1](null);
-                        var isCount = name.Equals("Count", StringComparison.OrdinalIgnoreCase);
                         var value = arguments[0];
                         return scope =>
                         {
                             var dataSet = dataSetName != null ? scope.GetDataSet(dataSetName) : scope.CurrentSet;
                             if (dataSet == null)
                                 throw new ReportRenderingException(name + " needs a data set scope.");
-                            if (isCount)
-                                return dataSet.Rows.Count(row => value(scope.WithRow(dataSet, row)) != null);
                             return dataSet.Rows.Count == 0 ? null : value(scope.WithRow(dataSet, dataSet.Rows[0]));
                         };
                     case "cint":
                         return scope => Convert.ToInt32(arguments[0](scope), CultureInfo.InvariantCulture);
-                    case "iif":
-                        return scope => ToBoolean(arguments[0](scope)) ? arguments[1](scope) : arguments[2](scope);
-                    case "format":
-                        return scope => ToText(arguments[0](scope), ToText(arguments[1](scope), null));
                     case "string.format":
-                        return scope => string.Format(CultureInfo.CurrentCulture, ToText(arguments[0](scope), null),
+                        return scope => string.Format(CultureInfo.CurrentCulture, ToText(arguments[0](scope)),
                             arguments.Skip(1).Select(argument => argument(scope)).ToArray());
                 }
                 throw Error("unknown function '" + name + "'");

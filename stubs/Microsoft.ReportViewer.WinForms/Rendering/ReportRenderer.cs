@@ -1,5 +1,5 @@
 // Part of the Microsoft ReportViewer stand-in: lays a report definition out with its data and cuts it into EMF
-// pages. Report items served: Textbox, Line, Rectangle, Tablix (columns, static and detail rows, nested items in
+// pages. Report items served: Textbox, Line, Tablix (columns, static and detail rows, nested items in
 // cells) and Subreport (raising SubreportProcessing for its data), with Visibility/Hidden; the page header and footer
 // are drawn on every page. An item grows with its content and moves the items below it.
 using System;
@@ -23,10 +23,7 @@ namespace Microsoft.Reporting.WinForms.Rendering
         {
             _subreportDefinitions = subreportDefinitions;
             _processSubreport = processSubreport;
-            Warnings = new List<Warning>();
         }
-
-        public List<Warning> Warnings { get; private set; }
 
         /// <summary>One EMF image a page.</summary>
         public List<byte[]> Render(XDocument definition, ReportDataSourceCollection dataSources,
@@ -34,20 +31,20 @@ namespace Microsoft.Reporting.WinForms.Rendering
         {
             var root = definition.Root;
             var scope = CreateScope(root, dataSources, parameterValues);
-            var page = Child(root, "Page") ?? root.Descendants(root.Name.Namespace + "Page").FirstOrDefault();
+            var page = Child(root, "Page");
 
-            float pageWidth = PageSize(deviceInfo, page, "PageWidth", 8.5f);
-            float pageHeight = PageSize(deviceInfo, page, "PageHeight", 11f);
-            float marginLeft = PageSize(deviceInfo, page, "MarginLeft", 0f);
-            float marginTop = PageSize(deviceInfo, page, "MarginTop", 0f);
-            float marginBottom = PageSize(deviceInfo, page, "MarginBottom", 0f);
-            var header = page == null ? null : Child(page, "PageHeader");
-            var footer = page == null ? null : Child(page, "PageFooter");
+            float pageWidth = PageSize(deviceInfo, "PageWidth");
+            float pageHeight = PageSize(deviceInfo, "PageHeight");
+            float marginLeft = PageSize(deviceInfo, "MarginLeft");
+            float marginTop = PageSize(deviceInfo, "MarginTop");
+            float marginBottom = PageSize(deviceInfo, "MarginBottom");
+            var header = Child(page, "PageHeader");
+            var footer = Child(page, "PageFooter");
             float headerHeight = header == null ? 0 : Size(header, "Height");
             float footerHeight = footer == null ? 0 : Size(footer, "Height");
             float bodyHeight = pageHeight - marginTop - marginBottom - headerHeight - footerHeight;
 
-            var body = Child(root, "Body") ?? root.Descendants(root.Name.Namespace + "Body").First();
+            var body = Child(root, "Body");
             var pages = Paginate(LayoutItems(Child(body, "ReportItems"), scope, 0), bodyHeight);
 
             var result = new List<byte[]>();
@@ -78,8 +75,6 @@ namespace Microsoft.Reporting.WinForms.Rendering
                     field => (string)field.Attribute("Name"),
                     field => (string)Child(field, "DataField") ?? (string)field.Attribute("Name"));
                 var source = dataSources.FirstOrDefault(it => it.Name == name);
-                if (source == null)
-                    Warnings.Add(new Warning(name, "No data source was given for the data set '" + name + "'."));
                 dataSets[name] = new ReportDataSet(name, fields, ReportDataSet.RowsOf(source == null ? null : source.Value));
             }
 
@@ -88,9 +83,7 @@ namespace Microsoft.Reporting.WinForms.Rendering
             {
                 var name = (string)parameter.Attribute("Name");
                 IList<string> values;
-                if (!parameterValues.TryGetValue(name, out values))
-                    values = Descendants(parameter, "DefaultValue").Descendants().Where(it => it.Name.LocalName == "Value").Select(it => it.Value).ToList();
-                parameters[name] = values;
+                parameters[name] = parameterValues.TryGetValue(name, out values) ? values : new List<string>();
             }
             return new DataScope(dataSets, parameters);
         }
@@ -143,20 +136,11 @@ namespace Microsoft.Reporting.WinForms.Rendering
                         band.Items.Add(new PageItem { Kind = PageItemKind.Line, X = left, Y = 0, Width = width, Height = height });
                         return new List<Band> { band };
                     }
-                case "Rectangle":
-                    {
-                        var bands = LayoutItems(Child(item, "ReportItems"), scope, left);
-                        var frame = new Band { Height = Math.Max(height, bands.Select(band => band.Top + band.Height).DefaultIfEmpty(0f).Max()) };
-                        AddBorder(frame, Child(item, "Style"), left, 0, width, frame.Height);
-                        bands.Insert(0, frame);
-                        return bands;
-                    }
                 case "Tablix":
                     return LayoutTablix(item, scope, left);
                 case "Subreport":
                     return LayoutSubreport(item, scope, left, width, height);
                 default:
-                    Warnings.Add(new Warning((string)item.Attribute("Name"), "The report item '" + item.Name.LocalName + "' is not rendered."));
                     return new List<Band> { new Band { Height = height } };
             }
         }
@@ -178,8 +162,7 @@ namespace Microsoft.Reporting.WinForms.Rendering
                 float fontSize = StyleSize(runStyle, "FontSize", 10f / 72f) * 72f;
                 bool bold = ((string)Child(runStyle, "FontWeight") ?? string.Empty).Contains("Bold");
                 var align = (string)Child(Child(paragraph, "Style"), "TextAlign") ?? "Left";
-                var text = string.Concat(runs.Select(run => ReportExpression.ToText(
-                    ReportExpression.Evaluate((string)Child(run, "Value"), scope), (string)Child(Child(run, "Style"), "Format"))));
+                var text = string.Concat(runs.Select(run => ReportExpression.ToText(ReportExpression.Evaluate((string)Child(run, "Value"), scope))));
                 float lineHeight = fontSize * LineSpacing / 72f;
                 foreach (var line in text.Replace("\r\n", "\n").Split('\n'))
                 {
@@ -264,15 +247,13 @@ namespace Microsoft.Reporting.WinForms.Rendering
         {
             float rowHeight = Size(row, "Height");
             var band = new Band { Height = rowHeight };
-            var cellBands = new List<Tuple<Band, float, float, XElement>>();
             int column = 0;
             float x = left;
             foreach (var cell in Descendants(Child(row, "TablixCells"), "TablixCell"))
             {
                 var contents = Child(cell, "CellContents");
-                int span = contents == null ? 1 : (int?)Child(contents, "ColSpan") ?? 1;
-                float width = columnWidths.Skip(column).Take(span).Sum();
-                var item = contents == null ? null : contents.Elements().FirstOrDefault(it => it.Name.LocalName != "ColSpan" && it.Name.LocalName != "RowSpan");
+                float width = columnWidths.ElementAtOrDefault(column);
+                var item = contents == null ? null : contents.Elements().FirstOrDefault();
                 if (item != null && !IsHidden(item, scope))
                 {
                     var itemBands = item.Name.LocalName == "Textbox"
@@ -289,7 +270,7 @@ namespace Microsoft.Reporting.WinForms.Rendering
                     }
                 }
                 x += width;
-                column += span;
+                column++;
             }
             return band;
         }
@@ -300,7 +281,6 @@ namespace Microsoft.Reporting.WinForms.Rendering
             XDocument definition;
             if (reportName == null || !_subreportDefinitions.TryGetValue(reportName, out definition))
             {
-                Warnings.Add(new Warning((string)subreport.Attribute("Name"), "The definition of the subreport '" + reportName + "' was not loaded."));
                 var message = new Band { Height = height };
                 message.Items.Add(new PageItem
                 {
@@ -321,7 +301,7 @@ namespace Microsoft.Reporting.WinForms.Rendering
 
             var root = definition.Root;
             var subScope = CreateScope(root, dataSources, parameterValues);
-            var body = Child(root, "Body") ?? root.Descendants(root.Name.Namespace + "Body").First();
+            var body = Child(root, "Body");
             var bands = LayoutItems(Child(body, "ReportItems"), subScope, left);
             float contentHeight = bands.Select(band => band.Top + band.Height).DefaultIfEmpty(0f).Max();
             if (contentHeight < height)
@@ -428,13 +408,12 @@ namespace Microsoft.Reporting.WinForms.Rendering
             return text == null ? defaultInches : ToInches(text);
         }
 
-        private static float PageSize(XElement deviceInfo, XElement page, string name, float defaultInches)
+        private static float PageSize(XElement deviceInfo, string name)
         {
-            var text = (string)deviceInfo.Element(name) ?? (string)Child(page, name);
-            return text == null ? defaultInches : ToInches(text);
+            return ToInches((string)deviceInfo.Element(name));
         }
 
-        /// <summary>An RDL size ("8.5in", "2.54cm", "25.4mm", "72pt", "6pc") in inches.</summary>
+        /// <summary>An RDL size ("8.5in", "72pt") in inches.</summary>
         internal static float ToInches(string size)
         {
             size = size.Trim();
@@ -443,10 +422,7 @@ namespace Microsoft.Reporting.WinForms.Rendering
             switch (unit)
             {
                 case "in": return number;
-                case "cm": return number / 2.54f;
-                case "mm": return number / 25.4f;
                 case "pt": return number / 72f;
-                case "pc": return number / 6f;
             }
             throw new ReportRenderingException("The size '" + size + "' has no known unit.");
         }
