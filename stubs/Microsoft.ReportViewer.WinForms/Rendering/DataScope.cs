@@ -12,14 +12,11 @@ namespace Microsoft.Reporting.WinForms.Rendering
     {
         private readonly Dictionary<string, string> _dataFields;
 
-        public ReportDataSet(string name, Dictionary<string, string> dataFields, IList<object> rows)
+        public ReportDataSet(Dictionary<string, string> dataFields, IList<object> rows)
         {
-            Name = name;
             _dataFields = dataFields;
             Rows = rows;
         }
-
-        public string Name { get; private set; }
 
         public IList<object> Rows { get; private set; }
 

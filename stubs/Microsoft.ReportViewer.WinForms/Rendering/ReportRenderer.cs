@@ -75,7 +75,7 @@ namespace Microsoft.Reporting.WinForms.Rendering
                     field => (string)field.Attribute("Name"),
                     field => (string)Child(field, "DataField") ?? (string)field.Attribute("Name"));
                 var source = dataSources.FirstOrDefault(it => it.Name == name);
-                dataSets[name] = new ReportDataSet(name, fields, ReportDataSet.RowsOf(source == null ? null : source.Value));
+                dataSets[name] = new ReportDataSet(fields, ReportDataSet.RowsOf(source == null ? null : source.Value));
             }
 
             var parameters = new Dictionary<string, IList<string>>();
