@@ -5,10 +5,15 @@ using System.IO;
 
 namespace ObroRo.Interop.LifeNetDownloadWizard
 {
-    public class LNDownloadWizardClass : ILNDownloadWizard
+    public class LNDownloadWizardClass
     {
         private string _errors = string.Empty;
 
+        /// <summary>
+        /// Runs the wizard modally. Converted case files are written to downloadFolder; the wizard takes its choices
+        /// (default device and patient, what to skip, what to edit) from the download wizard and device communication
+        /// settings it is given.
+        /// </summary>
         public LNWizardResult ShowWizard(string downloadFolder, object downloadWizardSettings, object devCommSettings)
         {
             _errors = string.Empty;
@@ -22,6 +27,7 @@ namespace ObroRo.Interop.LifeNetDownloadWizard
             return LNWizardResult.LNWizardResultCanceled;
         }
 
+        /// <summary>The errors reported by the last run, one a line; empty when there were none.</summary>
         public string Errors
         {
             get { return _errors; }

@@ -4,8 +4,6 @@ namespace ObroRo.Interop.LifeNetDownloadWizard
 {
     public enum LNWizardResult
     {
-        LNWizardResultUnknown = 0,
-        LNWizardResultFinished = 1,
         LNWizardResultCanceled = 2,
         LNWizardResultFailed = 3
     }
