@@ -13,7 +13,6 @@ using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
-using ObroRo.CodeStatDataModel.Utils;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.LifeNetSettings.Abstract;
 using ObroRo.Interop.LifenetInterfaceDefs;
@@ -127,27 +126,6 @@ namespace ObroRo.Tests
                 }
             }
             return texts;
-        }
-
-        private sealed class CaseFilter : ICaseFilter
-        {
-            public CaseFilter(string label)
-            {
-                Label = label;
-            }
-
-            public PrimaryFilterType PrimaryFilterType { get; set; }
-            public SecondaryFilterType SecondaryFilterType { get; set; }
-            public string TextSearchCriteria { get; set; }
-            public CaseStatus CaseStatus { get; set; }
-            public ComNullableDateTime StartedAfter { get; set; }
-            public ComNullableDateTime StartedBefore { get; set; }
-            public ComNullableTimeSpan DprLongerThan { get; set; }
-            public ComNullableTimeSpan DprShorterThan { get; set; }
-            public IList<ReportType> ReportTypes { get; set; }
-            public IList<EventType> EventTypes { get; set; }
-            public int CaseCount { get; set; }
-            public string Label { get; private set; }
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using ObroRo.CodeStat.Reports.Reports.SummaryReports.CaseList;
 using ObroRo.CodeStat.Reports.Reports.SummaryReports.PatientSummary;
@@ -14,7 +13,6 @@ using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
-using ObroRo.CodeStatDataModel.Utils;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.ReportsDataModel.Entities;
@@ -261,27 +259,6 @@ namespace ObroRo.Tests
             Assert.Equal(1, patients.PatientsByGenderDistribution.Single(g => g.Gender == PatientGender.Male).PatientCount);
             Assert.Equal(new[] { CaseStatus.New.ToLocalizedString(true), CaseStatus.New.ToLocalizedString(false) },
                          list.CaseListReportEntities.Select(e => e.Status));
-        }
-
-        private sealed class CaseFilter : ICaseFilter
-        {
-            public CaseFilter(string label)
-            {
-                Label = label;
-            }
-
-            public PrimaryFilterType PrimaryFilterType { get; set; }
-            public SecondaryFilterType SecondaryFilterType { get; set; }
-            public string TextSearchCriteria { get; set; }
-            public CaseStatus CaseStatus { get; set; }
-            public ComNullableDateTime StartedAfter { get; set; }
-            public ComNullableDateTime StartedBefore { get; set; }
-            public ComNullableTimeSpan DprLongerThan { get; set; }
-            public ComNullableTimeSpan DprShorterThan { get; set; }
-            public IList<ReportType> ReportTypes { get; set; }
-            public IList<EventType> EventTypes { get; set; }
-            public int CaseCount { get; set; }
-            public string Label { get; private set; }
         }
     }
 }

@@ -5,11 +5,14 @@ using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
 using System.Windows.Threading;
 using ObroRo.CodeStatDataModel;
+using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
+using ObroRo.CodeStatDataModel.Entities.Enumerations;
+using ObroRo.CodeStatDataModel.Utils;
 using ObroRo.Interop.CprAnalysis;
 using ObroRo.Interop.LifenetInterfaceDefs;
 
@@ -134,6 +137,30 @@ namespace ObroRo.Tests
             }
             return new ReturnMessage(value, null, 0, call.LogicalCallContext, call);
         }
+    }
+
+    /// <summary>
+    /// The filter the cases of a summary report were selected with; the reports show its label.
+    /// </summary>
+    internal sealed class CaseFilter : ICaseFilter
+    {
+        public CaseFilter(string label)
+        {
+            Label = label;
+        }
+
+        public PrimaryFilterType PrimaryFilterType { get; }
+        public SecondaryFilterType SecondaryFilterType { get; }
+        public string TextSearchCriteria { get; }
+        public CaseStatus CaseStatus { get; }
+        public ComNullableDateTime StartedAfter { get; }
+        public ComNullableDateTime StartedBefore { get; }
+        public ComNullableTimeSpan DprLongerThan { get; }
+        public ComNullableTimeSpan DprShorterThan { get; }
+        public IList<ReportType> ReportTypes { get; }
+        public IList<EventType> EventTypes { get; }
+        public int CaseCount { get; }
+        public string Label { get; private set; }
     }
 
     /// <summary>
