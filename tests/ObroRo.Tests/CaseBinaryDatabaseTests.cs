@@ -9,11 +9,9 @@ using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.CodeStatDataModel.Utils.Exceptions;
-using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.CaseAndDeviceFile;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using Xunit;
-using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
 
 namespace ObroRo.Tests
 {
@@ -22,30 +20,20 @@ namespace ObroRo.Tests
     /// attachments stored in chunks and read back through 043's cache, and the CPR data of a report.
     /// </summary>
     [Collection("ApplicationWideServices")]
-    public class CaseBinaryDatabaseTests : IClassFixture<DatabaseServer>, IDisposable
+    public class CaseBinaryDatabaseTests : DatabaseTests
     {
-        private readonly DatabaseServer _server;
         private readonly string _directory = Path.Combine(Path.GetTempPath(), "CaseBinaryDatabaseTests-" + Guid.NewGuid().ToString("N"));
 
 
-        public CaseBinaryDatabaseTests(DatabaseServer server)
+        public CaseBinaryDatabaseTests(DatabaseServer server) : base(server)
         {
-            _server = server;
-            DatabaseServer.Services.RegisterAll();
             Directory.CreateDirectory(_directory);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            _server.LogOffSessions();
-            new DefaultServices().RegisterAll();
+            base.Dispose();
             Directory.Delete(_directory, true);
-        }
-
-        /// <summary>A session of the case database for the test user, as the program makes one.</summary>
-        private IDatabaseRepositorySession LogOn()
-        {
-            return _server.OpenSession();
         }
 
         /// <summary>
@@ -78,7 +66,7 @@ namespace ObroRo.Tests
 
         private ICaseEntity Load(int caseId, EntityLoadMode mode)
         {
-            return LogOn().CaseDataAccessor.LoadCase(caseId, mode);
+            return _server.OpenSession().CaseDataAccessor.LoadCase(caseId, mode);
         }
 
         private static IReportEntity ContinuousReport(ICaseEntity caseEntity)
@@ -89,7 +77,7 @@ namespace ObroRo.Tests
         [Fact]
         public void ADeviceEpisodeAndAnAttachmentSavedWithACaseAreReadBack()
         {
-            var session = LogOn();
+            var session = _server.OpenSession();
             ICaseEntity caseEntity = session.CreateNewCase();
             IDevicePatientRecordEntity record = caseEntity.DevicePatientRecords.CreateNew();
             record.DeviceModel = DeviceModel.LP15;
@@ -126,7 +114,7 @@ namespace ObroRo.Tests
         [Fact]
         public void CprDataOfAReportAreSavedWithTheCaseAndReadBack()
         {
-            var session = LogOn();
+            var session = _server.OpenSession();
             ICaseEntity caseEntity = session.CreateNewCase();
             IDevicePatientRecordEntity lp15 = caseEntity.DevicePatientRecords.CreateNew();
             lp15.DeviceModel = DeviceModel.LP15;
@@ -142,7 +130,7 @@ namespace ObroRo.Tests
             session.CaseDataAccessor.SaveCase(caseEntity, true);
             ICVDACResultEntity cvdac = report.CPRData.CVDACResult;
 
-            var reviewer = LogOn();
+            var reviewer = _server.OpenSession();
             ICaseEntity reviewed = reviewer.CaseDataAccessor.LoadCase(caseEntity.Id.Persistent, EntityLoadMode.WritableWithLock);
             ICPRDataEntity cprData = ContinuousReport(reviewed).CPRData;
             Assert.Equal("reviewed", cprData.ByCPRPeriodComment);
@@ -186,7 +174,7 @@ namespace ObroRo.Tests
         public void DataAreStoredInChunksAndReadBackInTheirOrder()
         {
             byte[] large = Enumerable.Range(0, 4180800 + 1048576).Select(i => (byte)(i * 7 % 251)).ToArray();
-            var session = LogOn();
+            var session = _server.OpenSession();
             ICaseEntity caseEntity = session.CreateNewCase();
             caseEntity.Attachments.CreateNew().SetAttachmentFromFile(NewFile(large), true);
             caseEntity.Attachments.CreateNew().SetAttachmentFromFile(NewFile(new byte[0]), true);
@@ -209,7 +197,7 @@ namespace ObroRo.Tests
         [Fact]
         public void DataOfAnAttachmentOrReportThatNoLongerExistsAreRefused()
         {
-            var session = LogOn();
+            var session = _server.OpenSession();
             ICaseEntity caseEntity = session.CreateNewCase();
             IReportEntity report = caseEntity.DevicePatientRecords.CreateNew().Reports.CreateNew(ReportType.REPORT_TYPE_STANDARD);
             report.SetDeviceEpisode(new DeviceEpisodeClass(), true);
@@ -219,7 +207,7 @@ namespace ObroRo.Tests
             ICaseAttachmentEntity heldAttachment = held.Attachments.Single();
             IReportEntity heldReport = held.DevicePatientRecords.Single().Reports.Single();
 
-            var other = LogOn();
+            var other = _server.OpenSession();
             ICaseEntity changed = other.CaseDataAccessor.LoadCase(caseEntity.Id.Persistent, EntityLoadMode.WritableWithLock);
             changed.Attachments.Delete(changed.Attachments.Single());
             other.CaseDataAccessor.SaveCase(changed, true);

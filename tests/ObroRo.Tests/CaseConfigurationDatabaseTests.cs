@@ -9,10 +9,8 @@ using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Utils.Exceptions;
-using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using Xunit;
-using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
 
 namespace ObroRo.Tests
 {
@@ -22,33 +20,18 @@ namespace ObroRo.Tests
     /// CreateSession), against the SQL Server stand-in; and the clearing of a custom field's values.
     /// </summary>
     [Collection("ApplicationWideServices")]
-    public class CaseConfigurationDatabaseTests : IClassFixture<DatabaseServer>, IDisposable
+    public class CaseConfigurationDatabaseTests : DatabaseTests
     {
-        private readonly DatabaseServer _server;
-
-        public CaseConfigurationDatabaseTests(DatabaseServer server)
+        public CaseConfigurationDatabaseTests(DatabaseServer server) : base(server)
         {
-            _server = server;
-            DatabaseServer.Services.RegisterAll();
             // The field definitions and settings are the administrator's to change.
             _server.Sql(_server.MasterDatabase, "UPDATE dbo.userdatabases SET user_role_id = 1");
-        }
-
-        public void Dispose()
-        {
-            _server.LogOffSessions();
-            new DefaultServices().RegisterAll();
-        }
-
-        private IDatabaseRepositorySession OpenSession()
-        {
-            return _server.OpenSession();
         }
 
         [Fact]
         public void ConfigurationWrittenInOneSessionIsReadBackInANewOne()
         {
-            IConfigurationAccessor configuration = OpenSession().ConfigurationAccessor;
+            IConfigurationAccessor configuration = _server.OpenSession().ConfigurationAccessor;
             configuration.SynchronizeAll();
             // A new database starts with the built-in items, every field's definition and its settings.
             Assert.Equal(NonRemovableSelectionItemId.InitialRhythmVentricularFibrillation,
@@ -71,7 +54,7 @@ namespace ObroRo.Tests
             configuration.Settings.Organization = "County EMS";
             configuration.SynchronizeAll();
 
-            IConfigurationAccessor again = OpenSession().ConfigurationAccessor;
+            IConfigurationAccessor again = _server.OpenSession().ConfigurationAccessor;
             IEventProviderEntity readProvider = again.EventProviders.ByProviderId("emt-12");
             Assert.Equal(new[] { "EMT-12", "Paramedic", "Berg" }, new[] { readProvider.ProviderId, readProvider.Type, readProvider.Name.LastName });
             Assert.True(again.GetSelectionItemList(SelectionItemCategory.Vehicle).ByText("Medic 7").IsRemovable);
@@ -90,7 +73,7 @@ namespace ObroRo.Tests
             vehicles.Delete(vehicles.ByText("Medic 7"));
             again.SynchronizeAll();
 
-            IConfigurationAccessor third = OpenSession().ConfigurationAccessor;
+            IConfigurationAccessor third = _server.OpenSession().ConfigurationAccessor;
             Assert.Equal("EMT", third.EventProviders.ByProviderId("EMT-12").Type);
             Assert.Null(third.GetSelectionItemList(SelectionItemCategory.Vehicle).ByText("Medic 7"));
         }
@@ -98,7 +81,7 @@ namespace ObroRo.Tests
         [Fact]
         public void ClearingACustomFieldEmptiesItsValueInEveryCase()
         {
-            IDatabaseRepositorySession session = OpenSession();
+            IDatabaseRepositorySession session = _server.OpenSession();
             ICaseEntity @case = session.CreateNewCase();
             @case.Patient.GetCustomField(CustomPatientField.Field2).Value = "penicillin";
             @case.Patient.GetCustomField(CustomPatientField.Field3).Value = "smoker";
@@ -107,7 +90,7 @@ namespace ObroRo.Tests
 
             session.ClearCustomFieldValues(DataEntryField.CustomPatientField2);
 
-            ICaseEntity loaded = OpenSession().CaseDataAccessor.LoadCase(@case.Id.Persistent, EntityLoadMode.ReadOnlyWithoutLock);
+            ICaseEntity loaded = _server.OpenSession().CaseDataAccessor.LoadCase(@case.Id.Persistent, EntityLoadMode.ReadOnlyWithoutLock);
             Assert.Equal(string.Empty, loaded.Patient.GetCustomField(CustomPatientField.Field2).Value);
             Assert.Equal("smoker", loaded.Patient.GetCustomField(CustomPatientField.Field3).Value);
             Assert.Equal("rehab", loaded.Outcome.GetCustomField(CustomOutcomeField.Field2).Value);
@@ -117,22 +100,22 @@ namespace ObroRo.Tests
         [Fact]
         public void SettingsSavedOverANewerRevisionAreRefused()
         {
-            IConfigurationAccessor first = OpenSession().ConfigurationAccessor;
+            IConfigurationAccessor first = _server.OpenSession().ConfigurationAccessor;
             first.SynchronizeSettings();
-            IConfigurationAccessor second = OpenSession().ConfigurationAccessor;
+            IConfigurationAccessor second = _server.OpenSession().ConfigurationAccessor;
             second.Settings.SiteId = "North";
             second.SynchronizeSettings();
 
             first.Settings.SiteId = "South";
             Assert.Throws<ConcurrencyErrorException>(() => first.SynchronizeSettings());
 
-            Assert.Equal("North", OpenSession().ConfigurationAccessor.Settings.SiteId);
+            Assert.Equal("North", _server.OpenSession().ConfigurationAccessor.Settings.SiteId);
         }
 
         [Fact]
         public void ItemsAndProvidersInUseOrBuiltInAreNotDeleted()
         {
-            IDatabaseRepositorySession session = OpenSession();
+            IDatabaseRepositorySession session = _server.OpenSession();
             IConfigurationAccessor configuration = session.ConfigurationAccessor;
             configuration.EventProviders.CreateNew("EMT-30");
             configuration.GetSelectionItemList(SelectionItemCategory.ResponderType).CreateNew("Fire");
@@ -144,7 +127,7 @@ namespace ObroRo.Tests
             shock.ProviderId = "EMT-30";
             session.CaseDataAccessor.SaveCase(@case, false);
 
-            configuration = OpenSession().ConfigurationAccessor;
+            configuration = _server.OpenSession().ConfigurationAccessor;
             ISelectionItemList responderTypes = configuration.GetSelectionItemList(SelectionItemCategory.ResponderType);
             Assert.False(responderTypes.ByText("Fire").IsRemovable);
             Assert.True(configuration.EventProviders.ByProviderId("EMT-30").IsUsed);
@@ -157,7 +140,7 @@ namespace ObroRo.Tests
             races.Delete(races.ByText("Hispanic"));
             Assert.Throws<BusinessLogicException>(() => configuration.SynchronizeSelectionItemList(SelectionItemCategory.Race, SynchronizationOptions.Default));
 
-            IConfigurationAccessor again = OpenSession().ConfigurationAccessor;
+            IConfigurationAccessor again = _server.OpenSession().ConfigurationAccessor;
             Assert.NotNull(again.EventProviders.ByProviderId("EMT-30"));
             Assert.NotNull(again.GetSelectionItemList(SelectionItemCategory.ResponderType).ByText("Fire"));
             Assert.NotNull(again.GetSelectionItemList(SelectionItemCategory.Race).ByText("Hispanic"));

@@ -14,13 +14,11 @@ using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Utils.Exceptions;
 using ObroRo.Common.Presentation.UISettings;
-using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.ImportingService.Common;
 using ObroRo.Interop.CaseAndDeviceFile;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.ZalleNo;
 using Xunit;
-using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
 
 namespace ObroRo.Tests
 {
@@ -31,25 +29,22 @@ namespace ObroRo.Tests
     /// duplicate detection and merge.
     /// </summary>
     [Collection("ApplicationWideServices")]
-    public class CaseDatabaseTests : IClassFixture<DatabaseServer>, IDisposable
+    public class CaseDatabaseTests : DatabaseTests
     {
         private static readonly DateTime CallReceived = new DateTime(2021, 3, 4, 9, 55, 0);
         private const EventType Drug = (EventType)50070;
 
-        private readonly DatabaseServer _server;
         private readonly string _directory = Path.Combine(Path.GetTempPath(), "CaseDatabaseTests-" + Guid.NewGuid().ToString("N"));
 
-        public CaseDatabaseTests(DatabaseServer server)
+        public CaseDatabaseTests(DatabaseServer server) : base(server)
         {
-            _server = server;
-            DatabaseServer.Services.RegisterAll();
             Directory.CreateDirectory(_directory);
             _server.Sql(_server.CaseDatabase, "DELETE FROM dbo.cases; DELETE FROM dbo.addresses;");
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            new DefaultServices().RegisterAll();
+            base.Dispose();
             Directory.Delete(_directory, true);
         }
 

@@ -9,10 +9,8 @@ using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.CodeStatDataModel.Utils.Exceptions;
-using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using Xunit;
-using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
 
 namespace ObroRo.Tests
 {
@@ -21,30 +19,15 @@ namespace ObroRo.Tests
     /// 043's session as the program joins it, against the SQL Server stand-in.
     /// </summary>
     [Collection("ApplicationWideServices")]
-    public class CaseEventsDatabaseTests : IClassFixture<DatabaseServer>, IDisposable
+    public class CaseEventsDatabaseTests : DatabaseTests
     {
         // A device event with a boolean and an int value; a drug, with string values.
         private const EventType PrearmPeriodElapsed = (EventType)12415;
         private const EventType Drug = (EventType)50070;
         private static readonly DateTime PowerOn = new DateTime(2021, 3, 4, 10, 0, 0);
 
-        private readonly DatabaseServer _server;
-
-        public CaseEventsDatabaseTests(DatabaseServer server)
+        public CaseEventsDatabaseTests(DatabaseServer server) : base(server)
         {
-            _server = server;
-            DatabaseServer.Services.RegisterAll();
-        }
-
-        public void Dispose()
-        {
-            _server.LogOffSessions();
-            new DefaultServices().RegisterAll();
-        }
-
-        private IDatabaseRepositorySession CreateSession()
-        {
-            return _server.OpenSession();
         }
 
         private int Count(string sql, int caseId)
@@ -69,7 +52,7 @@ namespace ObroRo.Tests
         [Fact]
         public void EventsWithValuesVitalsReportsAndBindingsAreSavedChangedReadBackAndDeleted()
         {
-            var session = CreateSession();
+            var session = _server.OpenSession();
             ICaseEntity @case = session.CreateNewCase();
             IDevicePatientRecordEntity monitor = NewRecord(@case, "EVENTS-MONITOR");
             IReportEntity shock = monitor.Reports.CreateNew(ReportType.REPORT_TYPE_SHOCK);
@@ -139,7 +122,7 @@ namespace ObroRo.Tests
             session.CaseDataAccessor.SaveCase(loaded, false);
             session.CaseDataAccessor.UnlockCase(loaded);
 
-            ICaseEntity reloaded = CreateSession().CaseDataAccessor.LoadCase(caseId, EntityLoadMode.ReadOnlyWithoutLock);
+            ICaseEntity reloaded = _server.OpenSession().CaseDataAccessor.LoadCase(caseId, EntityLoadMode.ReadOnlyWithoutLock);
             IReportEntity shock2 = reloaded.DevicePatientRecords.SelectMany(d => d.Reports).Single(r => r.Type == ReportType.REPORT_TYPE_SHOCK);
             IReportEntity twelveLead2 = reloaded.DevicePatientRecords.SelectMany(d => d.Reports).Single(r => r.Type == ReportType.REPORT_TYPE_TWELVE_LEAD);
             ICaseEventEntity prearm2 = reloaded.Events.Single(e => e.Type == PrearmPeriodElapsed);
@@ -165,7 +148,7 @@ namespace ObroRo.Tests
         [Fact]
         public void BindingsAndPrimaryEventsOutsideTheEventsRecordAreRefusedAndNothingIsSaved()
         {
-            var session = CreateSession();
+            var session = _server.OpenSession();
             ICaseEntity @case = session.CreateNewCase();
             IDevicePatientRecordEntity monitor = NewRecord(@case, "RULES-MONITOR");
             IReportEntity shock = monitor.Reports.CreateNew(ReportType.REPORT_TYPE_SHOCK);
@@ -206,7 +189,7 @@ namespace ObroRo.Tests
         [Fact]
         public void EventChangesSavedOverANewerRevisionOfTheCaseAreRefused()
         {
-            var session = CreateSession();
+            var session = _server.OpenSession();
             ICaseEntity @case = session.CreateNewCase();
             ICaseEventEntity drug = @case.Events.CreateNew(Drug);
             drug.Values.CreateNew(EventValue.String2818).ValueString = "1 mg";
@@ -216,7 +199,7 @@ namespace ObroRo.Tests
             // Opened for edit, its lock released by the other session, which then changes and saves the case.
             ICaseEntity stale = session.CaseDataAccessor.LoadCase(caseId, EntityLoadMode.WritableWithLock);
             ICaseEventEntity staleDrug = stale.Events.Single();
-            var other = CreateSession();
+            var other = _server.OpenSession();
             Assert.True(other.ReleaseForeignLock(caseId));
             ICaseEntity newer = other.CaseDataAccessor.LoadCase(caseId, EntityLoadMode.WritableWithLock);
             newer.Events.Single().Values.Single().ValueString = "2 mg";
@@ -234,7 +217,7 @@ namespace ObroRo.Tests
         [Fact]
         public void RecordIdsAreListedAndADeviceRecordStoredBeforeKeepsItsRecordId()
         {
-            var session = CreateSession();
+            var session = _server.OpenSession();
             ICaseEntity @case = session.CreateNewCase();
             IDevicePatientRecordEntity monitor = NewRecord(@case, "RECORD-MONITOR");
             session.GetOrGenerateRecordIds(@case);

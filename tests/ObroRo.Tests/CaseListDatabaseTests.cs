@@ -16,10 +16,8 @@ using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.Common.Presentation.UISettings;
 using ObroRo.CSS.ToolBox.ReferenceCounting;
-using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using Xunit;
-using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
 
 namespace ObroRo.Tests
 {
@@ -28,20 +26,11 @@ namespace ObroRo.Tests
     /// stand-in, as CodeStat's Program joins them), and the case list's filters as the case database applies them.
     /// </summary>
     [Collection("ApplicationWideServices")]
-    public class CaseListDatabaseTests : IClassFixture<DatabaseServer>, IDisposable
+    public class CaseListDatabaseTests : DatabaseTests
     {
-        private readonly DatabaseServer _server;
-
-        public CaseListDatabaseTests(DatabaseServer server)
+        public CaseListDatabaseTests(DatabaseServer server) : base(server)
         {
-            _server = server;
-            DatabaseServer.Services.RegisterAll();
             _server.Sql(_server.CaseDatabase, "DELETE FROM dbo.cases");
-        }
-
-        public void Dispose()
-        {
-            new DefaultServices().RegisterAll();
         }
 
         /// <summary>

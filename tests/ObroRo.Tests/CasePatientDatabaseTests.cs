@@ -8,10 +8,8 @@ using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.CodeStatDataModel.Utils.Exceptions;
-using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using Xunit;
-using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
 
 namespace ObroRo.Tests
 {
@@ -21,25 +19,10 @@ namespace ObroRo.Tests
     /// joins it (DatabaseRepository → LogOn → CreateSession), against the SQL Server stand-in.
     /// </summary>
     [Collection("ApplicationWideServices")]
-    public class CasePatientDatabaseTests : IClassFixture<DatabaseServer>, IDisposable
+    public class CasePatientDatabaseTests : DatabaseTests
     {
-        private readonly DatabaseServer _server;
-
-        public CasePatientDatabaseTests(DatabaseServer server)
+        public CasePatientDatabaseTests(DatabaseServer server) : base(server)
         {
-            _server = server;
-            DatabaseServer.Services.RegisterAll();
-        }
-
-        public void Dispose()
-        {
-            _server.LogOffSessions();
-            new DefaultServices().RegisterAll();
-        }
-
-        private IDatabaseRepositorySession OpenSession()
-        {
-            return _server.OpenSession();
         }
 
         /// <summary>A new case with its patient (and address), incident, one device patient record and its case event, outcome and cardiac data, saved.</summary>
@@ -108,9 +91,9 @@ namespace ObroRo.Tests
         [Fact]
         public void PatientIncidentDevicesOutcomeAndCardiacOfASavedCaseReadBack()
         {
-            int id = SaveNewCase(OpenSession()).Id.Persistent;
+            int id = SaveNewCase(_server.OpenSession()).Id.Persistent;
 
-            ICaseEntity loaded = OpenSession().CaseDataAccessor.LoadCase(id, EntityLoadMode.ReadOnlyWithoutLock);
+            ICaseEntity loaded = _server.OpenSession().CaseDataAccessor.LoadCase(id, EntityLoadMode.ReadOnlyWithoutLock);
 
             IPatientEntity patient = loaded.Patient;
             Assert.Equal("P-17", patient.UserEnteredPatientId);
@@ -158,9 +141,9 @@ namespace ObroRo.Tests
         [Fact]
         public void ASecondSaveWritesWhatChangedClearsWhatWasEmptiedKeepsTheUnloadedAddressAndLinksANewOne()
         {
-            int id = SaveNewCase(OpenSession()).Id.Persistent;
+            int id = SaveNewCase(_server.OpenSession()).Id.Persistent;
 
-            IDatabaseRepositorySession session = OpenSession();
+            IDatabaseRepositorySession session = _server.OpenSession();
             ICaseEntity edited = session.CaseDataAccessor.LoadCase(id, EntityLoadMode.WritableWithLock);
             // The patient's address is not loaded in this session: the save leaves it out, and its link stays.
             edited.Patient.Name.MiddleName = string.Empty;
@@ -185,7 +168,7 @@ namespace ObroRo.Tests
             edited.DevicePatientRecords.Delete(record);
             session.CaseDataAccessor.SaveCase(edited, false);
 
-            ICaseEntity loaded = OpenSession().CaseDataAccessor.LoadCase(id, EntityLoadMode.ReadOnlyWithoutLock);
+            ICaseEntity loaded = _server.OpenSession().CaseDataAccessor.LoadCase(id, EntityLoadMode.ReadOnlyWithoutLock);
             Assert.Equal(new[] { "Ann", "", "Lee", "" }, new[] { loaded.Patient.Name.FirstName, loaded.Patient.Name.MiddleName, loaded.Patient.Name.LastName, loaded.Patient.PhoneNumber });
             Assert.Equal(PatientGender.Unspecified, loaded.Patient.Gender);
             Assert.Equal(string.Empty, loaded.Patient.GetCustomField(CustomPatientField.Field1).Value);
@@ -209,12 +192,12 @@ namespace ObroRo.Tests
         [Fact]
         public void ACaseDeletedMeanwhileLoadsItsRemainingPartsBlankAndItsSaveIsRefused()
         {
-            int id = SaveNewCase(OpenSession()).Id.Persistent;
-            IDatabaseRepositorySession session = OpenSession();
+            int id = SaveNewCase(_server.OpenSession()).Id.Persistent;
+            IDatabaseRepositorySession session = _server.OpenSession();
             ICaseEntity open = session.CaseDataAccessor.LoadCase(id, EntityLoadMode.WritableWithLock);
 
             // The same user deletes it in another session; every row of the case goes with it.
-            OpenSession().DeleteCase(id);
+            _server.OpenSession().DeleteCase(id);
             foreach (string table in new[] { "patients", "incidents", "incidentevents", "incidentresponders", "devicepatientrecords", "outcomes", "cardiacs" })
             {
                 Assert.Equal(0, Count(table, id));

@@ -13,6 +13,7 @@ using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.LifeNetSettings.Abstract;
+using Xunit;
 using ConfigurationManager = ObroRo.LifeNetSettings.ConfigurationManager;
 
 namespace ObroRo.Tests
@@ -216,6 +217,27 @@ namespace ObroRo.Tests
                 }
                 return output;
             }
+        }
+    }
+
+    /// <summary>
+    /// A database test class: the stand-in its fixture, the program's services registered for each test, and the
+    /// sessions a test opened logged off after it.
+    /// </summary>
+    public abstract class DatabaseTests : IClassFixture<DatabaseServer>, IDisposable
+    {
+        protected readonly DatabaseServer _server;
+
+        protected DatabaseTests(DatabaseServer server)
+        {
+            _server = server;
+            DatabaseServer.Services.RegisterAll();
+        }
+
+        public virtual void Dispose()
+        {
+            _server.LogOffSessions();
+            new DefaultServices().RegisterAll();
         }
     }
 }

@@ -4,10 +4,8 @@ using System.Windows.Threading;
 using ObroRo.CodeStatDataAccess;
 using ObroRo.CodeStatDataAccess.Abstract;
 using ObroRo.CodeStatDataAccess.Exceptions;
-using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using Xunit;
-using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
 
 namespace ObroRo.Tests
 {
@@ -16,19 +14,10 @@ namespace ObroRo.Tests
     /// Program does, on the master-database settings), against the SQL Server stand-in.
     /// </summary>
     [Collection("ApplicationWideServices")]
-    public class MasterDatabaseTests : IClassFixture<DatabaseServer>, IDisposable
+    public class MasterDatabaseTests : DatabaseTests
     {
-        private readonly DatabaseServer _server;
-
-        public MasterDatabaseTests(DatabaseServer server)
+        public MasterDatabaseTests(DatabaseServer server) : base(server)
         {
-            _server = server;
-            DatabaseServer.Services.RegisterAll();
-        }
-
-        public void Dispose()
-        {
-            new DefaultServices().RegisterAll();
         }
 
         private int SessionCount()

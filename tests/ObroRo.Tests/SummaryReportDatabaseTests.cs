@@ -13,14 +13,12 @@ using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
-using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.ReportsDataModel.Entities;
 using ObroRo.ReportsDataModel.Enumerations;
 using ObroRo.ReportsDataModel.Helpers;
 using ObroRo.ReportsDataModel.ReportData.Abstract;
 using Xunit;
-using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
 
 namespace ObroRo.Tests
 {
@@ -30,26 +28,12 @@ namespace ObroRo.Tests
     /// 025's reports made of it, against the SQL Server stand-in.
     /// </summary>
     [Collection("ApplicationWideServices")]
-    public class SummaryReportDatabaseTests : IClassFixture<DatabaseServer>, IDisposable
+    public class SummaryReportDatabaseTests : DatabaseTests
     {
-        private readonly DatabaseServer _server;
         private readonly string _prefix = Guid.NewGuid().ToString("N").Substring(0, 6) + "-";
 
-        public SummaryReportDatabaseTests(DatabaseServer server)
+        public SummaryReportDatabaseTests(DatabaseServer server) : base(server)
         {
-            _server = server;
-            DatabaseServer.Services.RegisterAll();
-        }
-
-        public void Dispose()
-        {
-            _server.LogOffSessions();
-            new DefaultServices().RegisterAll();
-        }
-
-        private IDatabaseRepositorySession OpenSession()
-        {
-            return _server.OpenSession();
         }
 
         /// <summary>A new case of this test (its incident and patient ids are the test's own), filled and saved; its summary.</summary>
@@ -80,7 +64,7 @@ namespace ObroRo.Tests
         [Fact]
         public void SummaryReportsAreMadeOfTheSavedCases()
         {
-            IDatabaseRepositorySession session = OpenSession();
+            IDatabaseRepositorySession session = _server.OpenSession();
             ICaseSummaryEntity admitted = Save(session, "1", @case =>
             {
                 @case.Patient.Name.LastName = "Lee";
@@ -153,7 +137,7 @@ namespace ObroRo.Tests
         [Fact]
         public void PatientStatisticsGroupAgesByDecadeAndCountAGenderNotGivenAsUnknown()
         {
-            IDatabaseRepositorySession session = OpenSession();
+            IDatabaseRepositorySession session = _server.OpenSession();
             var cases = new[]
             {
                 // 29 at the call: the birthday of the 30th year is a day later.
@@ -184,7 +168,7 @@ namespace ObroRo.Tests
         [Fact]
         public void CardiacArrestFlowListsACaseAsIncompleteOnlyWhereTheFlowReachesAMissingValue()
         {
-            IDatabaseRepositorySession session = OpenSession();
+            IDatabaseRepositorySession session = _server.OpenSession();
             Action<ICaseEntity> attemptedCardiac = @case =>
             {
                 @case.Cardiac.ResuscitationAttempted = CardiacResuscitationAttempted.Yes;
@@ -213,7 +197,7 @@ namespace ObroRo.Tests
         [Fact]
         public void SurvivalIsMeasuredFromPowerOnToTheFirstShockInTheRecordsAdjustedTime()
         {
-            IDatabaseRepositorySession session = OpenSession();
+            IDatabaseRepositorySession session = _server.OpenSession();
             ICaseSummaryEntity shocked = Save(session, "1", @case =>
             {
                 IDevicePatientRecordEntity record = @case.DevicePatientRecords.CreateNew();
@@ -246,7 +230,7 @@ namespace ObroRo.Tests
         [Fact]
         public void ACaseNeedingAssistanceIsLeftOutOfTheSummariesButListed()
         {
-            IDatabaseRepositorySession session = OpenSession();
+            IDatabaseRepositorySession session = _server.OpenSession();
             ICaseSummaryEntity first = Save(session, "1", @case => @case.Patient.Gender = PatientGender.Male);
             // The same incident and patient: a cognate case, which needs assistance.
             ICaseSummaryEntity again = Save(session, "1", @case => @case.Patient.Gender = PatientGender.Male);
