@@ -1,17 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Threading;
 using ObroRo.CodeStat.CaseMerge;
 using ObroRo.CodeStat.CaseMerge.Actions;
 using ObroRo.CodeStat.CaseMerge.Actions.Abstract;
 using ObroRo.CodeStatDataModel;
-using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
-using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
-using ObroRo.CodeStatDataModel.Entities.EntityTreeManager;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CSS.ToolBox.Exceptions;
 using ObroRo.Interop.LifenetInterfaceDefs;
@@ -21,7 +14,7 @@ namespace ObroRo.Tests
 {
     /// <summary>
     /// Merging two cases (046): CaseMergeManager.MergeCases lists the fields, CaseMergeContext.Merge applies them.
-    /// The cases are 021 entities in memory, held by a repository session made here.
+    /// The cases are 021 entities in memory, held by a repository session of TestData.
     /// </summary>
     [Collection("ApplicationWideServices")]
     public class CaseMergeTests
@@ -29,7 +22,7 @@ namespace ObroRo.Tests
         [Fact]
         public void MergeCases_ListsDiscrepantFields_AndAppliesTheChosenResolutions()
         {
-            var session = new MergeTestSession(CaseStorageType.CaseStorageFile);
+            var session = TestData.NewSession(CaseStorageType.CaseStorageFile);
             var case1 = NewCase(session, "Anna", "Berg", "Notes of the first case");
             var case2 = NewCase(session, "Hanna", "Berg", "Notes of the second case");
             case1.Incident.IncidentLocationName = "Main street";
@@ -61,14 +54,14 @@ namespace ObroRo.Tests
         [Fact]
         public void MergeCases_OfACaseFromADevice_FillsANewTargetCase()
         {
-            var session = new MergeTestSession(CaseStorageType.CaseStorageFile);
+            var session = TestData.NewSession(CaseStorageType.CaseStorageFile);
             var deviceCase = NewCase(session, "Anna", "Berg", "Imported");
             var enteredCase = NewCase(session, "Hanna", "Berg", "Entered");
             enteredCase.Incident.IncidentLocationName = "Harbour";
 
             var context = CaseMergeManager.MergeCases(deviceCase, enteredCase, false);
             context.GetFields().Single(f => !f.IsResolved).Resolution = Resolution.TakeFromFirstCase;
-            var target = new CaseEntity(new GenericEntityTreeManager(session, true));
+            var target = TestData.NewCase(session);
             context.Merge(target);
 
             Assert.Equal("Anna", target.Patient.Name.FirstName);
@@ -82,7 +75,7 @@ namespace ObroRo.Tests
         [Fact]
         public void Merge_IsRefusedWhileAFieldIsUnresolved_AndRunsOnlyOnce()
         {
-            var session = new MergeTestSession(CaseStorageType.CaseStorageFile);
+            var session = TestData.NewSession(CaseStorageType.CaseStorageFile);
             var context = CaseMergeManager.MergeCases(NewCase(session, "Anna", "Berg", null), NewCase(session, "Hanna", "Berg", null));
             var target = context.FirstCase;
 
@@ -98,76 +91,26 @@ namespace ObroRo.Tests
         public void MergeCases_RefusesCasesTheCodeCannotMerge()
         {
             // Cases of two storage types.
-            var fileCase = NewCase(new MergeTestSession(CaseStorageType.CaseStorageFile), "Anna", "Berg", null);
-            var databaseCase = NewCase(new MergeTestSession(CaseStorageType.SqlServer), "Anna", "Berg", null);
+            var fileCase = NewCase(TestData.NewSession(CaseStorageType.CaseStorageFile), "Anna", "Berg", null);
+            var databaseCase = NewCase(TestData.NewSession(CaseStorageType.SqlServer), "Anna", "Berg", null);
             Assert.Throws<NotSupportedException>(() => CaseMergeManager.MergeCases(fileCase, databaseCase));
 
             // A case whose two responders share a vehicle.
-            var session = new MergeTestSession(CaseStorageType.CaseStorageFile);
+            var session = TestData.NewSession(CaseStorageType.CaseStorageFile);
             var case1 = NewCase(session, "Anna", "Berg", null);
             case1.Incident.Responders.CreateNew(ResponderNumber.Responder1).Vehicle = "Medic 7";
             case1.Incident.Responders.CreateNew(ResponderNumber.Responder2).Vehicle = "Medic 7";
             Assert.Throws<ResuscitationSuiteException>(() => CaseMergeManager.MergeCases(case1, NewCase(session, "Anna", "Berg", null)));
         }
 
-        private static ICaseEntity NewCase(MergeTestSession session, string firstName, string lastName, string notes)
+        private static ICaseEntity NewCase(IRepositorySession session, string firstName, string lastName, string notes)
         {
-            var caseEntity = new CaseEntity(new GenericEntityTreeManager(session, true)) { Status = CaseStatus.New };
+            var caseEntity = TestData.NewCase(session);
+            caseEntity.Status = CaseStatus.New;
             caseEntity.Patient.Name.FirstName = firstName;
             caseEntity.Patient.Name.LastName = lastName;
             caseEntity.Notes = notes;
             return caseEntity;
-        }
-
-        /// <summary>
-        /// An in-memory repository session: its field definitions are made on first use; it loads nothing.
-        /// </summary>
-        private sealed class MergeTestSession : IRepositorySession, IConfigurationAccessor
-        {
-            private readonly Dictionary<DataEntryField, IPredefinedFieldDefinitionEntity> _predefined = new Dictionary<DataEntryField, IPredefinedFieldDefinitionEntity>();
-            private readonly Dictionary<DataEntryField, ICustomFieldDefinitionEntity> _custom = new Dictionary<DataEntryField, ICustomFieldDefinitionEntity>();
-            private readonly ICaseDataAccessor _caseDataAccessor = TestData.Refusing<ICaseDataAccessor>();
-
-            public MergeTestSession(CaseStorageType storageType)
-            {
-                StorageType = storageType;
-            }
-
-            public ICaseDataAccessor CaseDataAccessor { get { return _caseDataAccessor; } }
-            public IConfigurationAccessor ConfigurationAccessor { get { return this; } }
-            public bool IsRepositoryWritable() { return true; }
-            public string UserFullName { get { return "Test User"; } }
-            public Dispatcher SessionDispatcher { get { return Dispatcher.CurrentDispatcher; } }
-            public CaseStorageType StorageType { get; private set; }
-
-            public IPredefinedFieldDefinitionEntity GetPredefinedFieldDefinition(DataEntryField fieldId)
-            {
-                IPredefinedFieldDefinitionEntity definition;
-                if (!_predefined.TryGetValue(fieldId, out definition))
-                {
-                    _predefined[fieldId] = definition = new PredefinedFieldDefinitionEntity(new GenericEntityTreeManager(this, true), fieldId, true, true, 100, false, fieldId.ToString());
-                }
-                return definition;
-            }
-
-            public ICustomFieldDefinitionEntity GetCustomFieldDefinition(DataEntryField fieldId)
-            {
-                ICustomFieldDefinitionEntity definition;
-                if (!_custom.TryGetValue(fieldId, out definition))
-                {
-                    _custom[fieldId] = definition = new CustomFieldDefinitionEntity(new GenericEntityTreeManager(this, true), fieldId, false, fieldId.ToString());
-                }
-                return definition;
-            }
-
-            public IEventProviderList EventProviders { get { throw new NotSupportedException(); } }
-            public ISelectionItemList GetSelectionItemList(SelectionItemCategory category) { throw new NotSupportedException(); }
-            public ISettingsEntity Settings { get { throw new NotSupportedException(); } }
-            public void SynchronizeProviders(SynchronizationOptions options) { throw new NotSupportedException(); }
-            public void SynchronizeFieldDefinitions(SynchronizationOptions options) { throw new NotSupportedException(); }
-            public void SynchronizeSelectionItemList(SelectionItemCategory category, SynchronizationOptions options) { throw new NotSupportedException(); }
-            public void SynchronizeSettings(SynchronizationOptions options) { throw new NotSupportedException(); }
-            public void SynchronizeAll(SynchronizationOptions options) { throw new NotSupportedException(); }
         }
     }
 }

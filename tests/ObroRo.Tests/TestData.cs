@@ -76,11 +76,27 @@ namespace ObroRo.Tests
         }
 
         /// <summary>
+        /// A new session of the given storage type, for cases that share one.
+        /// </summary>
+        public static IRepositorySession NewSession(CaseStorageType storageType)
+        {
+            return new Session(storageType);
+        }
+
+        /// <summary>
         /// A new case in a session of the given storage type.
         /// </summary>
         public static CaseEntity NewCase(CaseStorageType storageType = CaseStorageType.Hospital)
         {
-            return new CaseEntity(new GenericEntityTreeManager(new Session(storageType), true));
+            return NewCase(NewSession(storageType));
+        }
+
+        /// <summary>
+        /// A new case in the session.
+        /// </summary>
+        public static CaseEntity NewCase(IRepositorySession session)
+        {
+            return new CaseEntity(new GenericEntityTreeManager(session, true));
         }
 
         /// <summary>
