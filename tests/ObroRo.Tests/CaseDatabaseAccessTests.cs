@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using ObroRo.CodeStatDataAccess.Reporting;
 using ObroRo.CSS.ToolBox.ServiceLocator;
 using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
@@ -31,38 +28,19 @@ namespace ObroRo.Tests
             new DefaultServices().RegisterAll();
         }
 
-        /// <summary>A case's CPR statistics: the named values, every other statistic missing (NaN).</summary>
-        private sealed class Statistics : RealProxy
+        /// <summary>A case's CPR statistics: the compression rate and the CPR ratio (the checker reads no other).</summary>
+        private static ICPRStatisticsEntity Statistics(double compressionRate, double cprRatio)
         {
-            private readonly Dictionary<string, double> _values;
-
-            private Statistics(Dictionary<string, double> values) : base(typeof(ICPRStatisticsEntity))
-            {
-                _values = values;
-            }
-
-            public static ICPRStatisticsEntity Of(double compressionRate, double cprRatio)
-            {
-                var values = new Dictionary<string, double> { { "get_CompressionRate", compressionRate }, { "get_CPRRatio", cprRatio } };
-                return (ICPRStatisticsEntity)new Statistics(values).GetTransparentProxy();
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                double value;
-                object result = _values.TryGetValue(call.MethodName, out value) ? value : double.NaN;
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
+            return Forwarding.Create<ICPRStatisticsEntity>(null, new Dictionary<string, object> { { "get_CompressionRate", compressionRate }, { "get_CPRRatio", cprRatio } });
         }
 
         [Fact]
         public void CprSummaryCriteriaSelectCasesByTheConfiguredRanges()
         {
             var cpr = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.CPRAnalysisSettings.CprConfiguration;
-            var inRange = Statistics.Of(cpr.CompressionRateMax, cpr.CPRRatioMin);
-            var tooFast = Statistics.Of(cpr.CompressionRateMax + 1, cpr.CPRRatioMin);
-            var noRate = Statistics.Of(double.NaN, cpr.CPRRatioMin);
+            var inRange = Statistics(cpr.CompressionRateMax, cpr.CPRRatioMin);
+            var tooFast = Statistics(cpr.CompressionRateMax + 1, cpr.CPRRatioMin);
+            var noRate = Statistics(double.NaN, cpr.CPRRatioMin);
             const StatisticsToEvaluate rateAndRatio = StatisticsToEvaluate.CompressionRate | StatisticsToEvaluate.CPRRatio;
 
             var matching = new CPRSummaryCriteriaChecker(new CPRSummaryCriteria { CaseFilter = CPRSummaryCaseFilter.MatchCriteria, StatisticsToEvaluate = rateAndRatio });
