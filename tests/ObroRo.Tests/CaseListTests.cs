@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Windows.Threading;
 using ObroRo.CodeStat.Presentation.Popups.ViewModels;
 using ObroRo.CodeStat.UI.Controls.CaseList;
 using ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters;
@@ -128,21 +127,8 @@ namespace ObroRo.Tests
             using (var reader = table.CreateDataReader())
             {
                 reader.Read();
-                return new CaseSummaryEntity(new ListSession(), reader);
+                return new CaseSummaryEntity(TestData.NewSession(CaseStorageType.CaseStorageFile), reader);
             }
-        }
-
-        /// <summary>
-        /// The session the listed summaries belong to; the summaries read nothing from it.
-        /// </summary>
-        private sealed class ListSession : IRepositorySession
-        {
-            public ICaseDataAccessor CaseDataAccessor { get { return null; } }
-            public IConfigurationAccessor ConfigurationAccessor { get { return null; } }
-            public bool IsRepositoryWritable() { return false; }
-            public string UserFullName { get { return "Test User"; } }
-            public Dispatcher SessionDispatcher { get { return Dispatcher.CurrentDispatcher; } }
-            public CaseStorageType StorageType { get { return CaseStorageType.CaseStorageFile; } }
         }
     }
 }
