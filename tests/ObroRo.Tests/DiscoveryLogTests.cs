@@ -12,12 +12,13 @@ namespace ObroRo.Tests
     {
         private const ushort RawCompressionEnd = 1024 | 16384; // CompressionEnd with GoodRecoil
 
-        private static byte[] Header(uint start, uint lifetime)
+        /// <summary>A TrueCPR log header: its log id, start time and lifetime compressions.</summary>
+        internal static byte[] Header(uint logId, uint start, uint lifetime)
         {
             var s = new MemoryStream();
             var w = new BinaryWriter(s);
             w.Write((byte)1); w.Write((byte)0); w.Write((ushort)0);
-            w.Write(0u); w.Write(0u); w.Write(0u); w.Write(7u); w.Write(start); w.Write(start);
+            w.Write(0u); w.Write(0u); w.Write(0u); w.Write(logId); w.Write(start); w.Write(start);
             foreach (var text in new[] { "TCPR", "SN-0042", "1.2", "B" })
             {
                 var bytes = new byte[32];
@@ -67,7 +68,7 @@ namespace ObroRo.Tests
         {
             const uint start = 1600000000;
             var stream = Log(
-                Header(start, 1000),
+                Header(7, start, 1000),
                 Summary(10),
                 Compression(0, 0, 10), Compression(4, 0, 35), Compression(8, 0, 42), Compression(12, RawCompressionEnd, 0),
                 Compression(20, 0, 50), Compression(36, RawCompressionEnd, 0),

@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Text;
 using Common.MemoryUtilities;
 using ObroRo.ConverterBase;
 using ObroRo.CSS.ToolBox.Exceptions;
@@ -33,22 +32,6 @@ namespace ObroRo.Tests
         public void Dispose()
         {
             Directory.Delete(_folder, true);
-        }
-
-        private static byte[] Header(uint logId, uint start)
-        {
-            var s = new MemoryStream();
-            var w = new BinaryWriter(s);
-            w.Write((byte)1); w.Write((byte)0); w.Write((ushort)0);
-            w.Write(0u); w.Write(0u); w.Write(0u); w.Write(logId); w.Write(start); w.Write(start);
-            foreach (var text in new[] { "DEV-7", "SN-0042", "1.2", "B" })
-            {
-                var bytes = new byte[32];
-                Encoding.ASCII.GetBytes(text).CopyTo(bytes, 0);
-                w.Write(bytes);
-            }
-            w.Write(0u); w.Write(0u); w.Write(1000u); w.Write(0u);
-            return s.ToArray();
         }
 
         private static byte[] Compression(byte ticks, short depth)
@@ -100,11 +83,11 @@ namespace ObroRo.Tests
         private string WriteSessionLog(string name)
         {
             return WriteLog(name,
-                Header(7, Start),
+                DiscoveryLogTests.Header(7, Start, 1000),
                 Compression(1, 50), Compression(2, 52), Compression(4, 54),
                 Event(UnlistedDeviceEvent, Start + 1, 77),
                 Summary(12),
-                Header(0, Start + 100),
+                DiscoveryLogTests.Header(0, Start + 100, 1000),
                 Event(UnlistedDeviceEvent, Start + 101, 5));
         }
 
