@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using ObroRo.CodeStat.Reports.Reports.SummaryReports.CaseList;
 using ObroRo.CodeStat.Reports.Reports.SummaryReports.PatientSummary;
@@ -14,15 +13,12 @@ using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
-using ObroRo.CodeStatDataModel.Utils;
-using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.ReportsDataModel.Entities;
 using ObroRo.ReportsDataModel.Enumerations;
 using ObroRo.ReportsDataModel.Helpers;
 using ObroRo.ReportsDataModel.ReportData.Abstract;
 using Xunit;
-using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
 
 namespace ObroRo.Tests
 {
@@ -32,26 +28,12 @@ namespace ObroRo.Tests
     /// 025's reports made of it, against the SQL Server stand-in.
     /// </summary>
     [Collection("ApplicationWideServices")]
-    public class SummaryReportDatabaseTests : IClassFixture<DatabaseServer>, IDisposable
+    public class SummaryReportDatabaseTests : DatabaseTests
     {
-        private readonly DatabaseServer _server;
         private readonly string _prefix = Guid.NewGuid().ToString("N").Substring(0, 6) + "-";
 
-        public SummaryReportDatabaseTests(DatabaseServer server)
+        public SummaryReportDatabaseTests(DatabaseServer server) : base(server)
         {
-            _server = server;
-            DatabaseServer.Services.RegisterAll();
-        }
-
-        public void Dispose()
-        {
-            _server.LogOffSessions();
-            new DefaultServices().RegisterAll();
-        }
-
-        private IDatabaseRepositorySession OpenSession()
-        {
-            return _server.OpenSession();
         }
 
         /// <summary>A new case of this test (its incident and patient ids are the test's own), filled and saved; its summary.</summary>
@@ -82,7 +64,7 @@ namespace ObroRo.Tests
         [Fact]
         public void SummaryReportsAreMadeOfTheSavedCases()
         {
-            IDatabaseRepositorySession session = OpenSession();
+            IDatabaseRepositorySession session = _server.OpenSession();
             ICaseSummaryEntity admitted = Save(session, "1", @case =>
             {
                 @case.Patient.Name.LastName = "Lee";
@@ -155,7 +137,7 @@ namespace ObroRo.Tests
         [Fact]
         public void PatientStatisticsGroupAgesByDecadeAndCountAGenderNotGivenAsUnknown()
         {
-            IDatabaseRepositorySession session = OpenSession();
+            IDatabaseRepositorySession session = _server.OpenSession();
             var cases = new[]
             {
                 // 29 at the call: the birthday of the 30th year is a day later.
@@ -186,7 +168,7 @@ namespace ObroRo.Tests
         [Fact]
         public void CardiacArrestFlowListsACaseAsIncompleteOnlyWhereTheFlowReachesAMissingValue()
         {
-            IDatabaseRepositorySession session = OpenSession();
+            IDatabaseRepositorySession session = _server.OpenSession();
             Action<ICaseEntity> attemptedCardiac = @case =>
             {
                 @case.Cardiac.ResuscitationAttempted = CardiacResuscitationAttempted.Yes;
@@ -215,7 +197,7 @@ namespace ObroRo.Tests
         [Fact]
         public void SurvivalIsMeasuredFromPowerOnToTheFirstShockInTheRecordsAdjustedTime()
         {
-            IDatabaseRepositorySession session = OpenSession();
+            IDatabaseRepositorySession session = _server.OpenSession();
             ICaseSummaryEntity shocked = Save(session, "1", @case =>
             {
                 IDevicePatientRecordEntity record = @case.DevicePatientRecords.CreateNew();
@@ -248,7 +230,7 @@ namespace ObroRo.Tests
         [Fact]
         public void ACaseNeedingAssistanceIsLeftOutOfTheSummariesButListed()
         {
-            IDatabaseRepositorySession session = OpenSession();
+            IDatabaseRepositorySession session = _server.OpenSession();
             ICaseSummaryEntity first = Save(session, "1", @case => @case.Patient.Gender = PatientGender.Male);
             // The same incident and patient: a cognate case, which needs assistance.
             ICaseSummaryEntity again = Save(session, "1", @case => @case.Patient.Gender = PatientGender.Male);
@@ -261,27 +243,6 @@ namespace ObroRo.Tests
             Assert.Equal(1, patients.PatientsByGenderDistribution.Single(g => g.Gender == PatientGender.Male).PatientCount);
             Assert.Equal(new[] { CaseStatus.New.ToLocalizedString(true), CaseStatus.New.ToLocalizedString(false) },
                          list.CaseListReportEntities.Select(e => e.Status));
-        }
-
-        private sealed class CaseFilter : ICaseFilter
-        {
-            public CaseFilter(string label)
-            {
-                Label = label;
-            }
-
-            public PrimaryFilterType PrimaryFilterType { get; set; }
-            public SecondaryFilterType SecondaryFilterType { get; set; }
-            public string TextSearchCriteria { get; set; }
-            public CaseStatus CaseStatus { get; set; }
-            public ComNullableDateTime StartedAfter { get; set; }
-            public ComNullableDateTime StartedBefore { get; set; }
-            public ComNullableTimeSpan DprLongerThan { get; set; }
-            public ComNullableTimeSpan DprShorterThan { get; set; }
-            public IList<ReportType> ReportTypes { get; set; }
-            public IList<EventType> EventTypes { get; set; }
-            public int CaseCount { get; set; }
-            public string Label { get; private set; }
         }
     }
 }
