@@ -102,6 +102,15 @@ END $$;
 
 -- Cases -------------------------------------------------------------------------------------------------------
 
+-- Raises CaseDoesNotExist unless the case is stored.
+CREATE FUNCTION dbo.checkcaseexists(caseid integer) RETURNS void
+LANGUAGE plpgsql AS $$
+BEGIN
+    IF NOT EXISTS (SELECT 1 FROM dbo.cases c WHERE c.case_id = checkcaseexists.caseid) THEN
+        RAISE EXCEPTION 'CaseDoesNotExist';
+    END IF;
+END $$;
+
 CREATE FUNCTION dbo.AddCase(sessionid bytea, OUT caseid integer, isfromlnrs boolean, iscpr boolean,
     hascprreport boolean, casestatusid integer, devicemodelid integer DEFAULT NULL, deviceid text DEFAULT NULL,
     site text DEFAULT NULL, notes text DEFAULT NULL, firstpoweronadjustedtime timestamp DEFAULT NULL,
@@ -169,9 +178,7 @@ DECLARE
     lockuserid integer;
     addressids integer[];
 BEGIN
-    IF NOT EXISTS (SELECT 1 FROM dbo.cases c WHERE c.case_id = DeleteCase.caseid) THEN
-        RAISE EXCEPTION 'CaseDoesNotExist';
-    END IF;
+    PERFORM dbo.checkcaseexists(DeleteCase.caseid);
     SELECT l.user_id INTO lockuserid FROM dbo.caselocks l WHERE l.case_id = DeleteCase.caseid;
     IF lockuserid <> dbo.sessionuserid(sessionid) THEN
         RAISE EXCEPTION 'CaseIsLocked';
@@ -368,9 +375,7 @@ END $$;
 CREATE FUNCTION dbo.TryLockCase(sessionid bytea, caseid integer, userid integer, OUT waslocked boolean)
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF NOT EXISTS (SELECT 1 FROM dbo.cases c WHERE c.case_id = TryLockCase.caseid) THEN
-        RAISE EXCEPTION 'CaseDoesNotExist';
-    END IF;
+    PERFORM dbo.checkcaseexists(TryLockCase.caseid);
     INSERT INTO dbo.caselocks (case_id, user_id) VALUES (caseid, userid) ON CONFLICT DO NOTHING;
     waslocked := FOUND;
 END $$;
@@ -392,9 +397,7 @@ CREATE FUNCTION dbo.AddCaseComment(sessionid bytea, OUT casecommentid integer, c
     datetime timestamp, username text DEFAULT NULL, comment text DEFAULT NULL)
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF NOT EXISTS (SELECT 1 FROM dbo.cases c WHERE c.case_id = AddCaseComment.caseid) THEN
-        RAISE EXCEPTION 'CaseDoesNotExist';
-    END IF;
+    PERFORM dbo.checkcaseexists(AddCaseComment.caseid);
     INSERT INTO dbo.casecomments (case_id, date_time, user_name, comment)
     VALUES (caseid, datetime, username, AddCaseComment.comment)
     RETURNING case_comment_id INTO casecommentid;

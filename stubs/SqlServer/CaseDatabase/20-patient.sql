@@ -131,15 +131,6 @@ CREATE TABLE dbo.cardiacs (
     custom_field3 text
 );
 
--- Raises CaseDoesNotExist unless the case is stored.
-CREATE FUNCTION dbo.checkcaseexists(caseid integer) RETURNS void
-LANGUAGE plpgsql AS $$
-BEGIN
-    IF NOT EXISTS (SELECT 1 FROM dbo.cases c WHERE c.case_id = checkcaseexists.caseid) THEN
-        RAISE EXCEPTION 'CaseDoesNotExist';
-    END IF;
-END $$;
-
 -- Raises AddressDoesNotExist unless the address (when one is named) is stored.
 CREATE FUNCTION dbo.checkaddressexists(addressid integer) RETURNS void
 LANGUAGE plpgsql AS $$

@@ -94,9 +94,7 @@ CREATE FUNCTION dbo.AddCaseEvent(sessionid bytea, caseid integer, eventtypeid in
     deviceeventid integer DEFAULT NULL, providerid text DEFAULT NULL, OUT caseeventid integer)
 LANGUAGE plpgsql AS $$
 BEGIN
-    IF NOT EXISTS (SELECT 1 FROM dbo.cases c WHERE c.case_id = caseid) THEN
-        RAISE EXCEPTION 'CaseDoesNotExist';
-    END IF;
+    PERFORM dbo.checkcaseexists(caseid);
     INSERT INTO dbo.caseevents (case_id, event_type_id, note, device_patient_record_id, device_time,
                                 device_event_id, include_waveform, provider_id)
     VALUES (caseid, eventtypeid, note, devicepatientrecordid, devicetime, deviceeventid, includewaveform, providerid)
