@@ -11,6 +11,16 @@ CREATE SEQUENCE dbo.rowversion;
 CREATE FUNCTION dbo.newrevision() RETURNS bytea
 LANGUAGE sql AS $$ SELECT int8send(nextval('dbo.rowversion')) $$;
 
+-- A stale revision (the one sent differs from the stored one) is refused with the key 043 maps to its
+-- ConcurrencyErrorException.
+CREATE FUNCTION dbo.checkrevision(stored bytea, sent bytea) RETURNS void
+LANGUAGE plpgsql AS $$
+BEGIN
+    IF stored IS DISTINCT FROM sent THEN
+        RAISE EXCEPTION 'RecordHasBeenModifiedSinceLastRead';
+    END IF;
+END $$;
+
 -- The user id of a live session of the master database (named by the setting codestat.masterdatabase).
 CREATE FUNCTION dbo.sessionuserid(sessionid bytea) RETURNS integer
 LANGUAGE plpgsql SECURITY DEFINER AS $$

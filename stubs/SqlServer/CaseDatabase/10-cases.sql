@@ -135,9 +135,7 @@ BEGIN
     IF NOT FOUND THEN
         RAISE EXCEPTION 'CaseDoesNotExist';
     END IF;
-    IF stored IS DISTINCT FROM ValidateCaseRevision.revision THEN
-        RAISE EXCEPTION 'RecordHasBeenModifiedSinceLastRead';
-    END IF;
+    PERFORM dbo.checkrevision(stored, ValidateCaseRevision.revision);
 END $$;
 
 CREATE FUNCTION dbo.UpdateCase(sessionid bytea, caseid integer, isfromlnrs boolean, iscpr boolean,

@@ -75,16 +75,6 @@ INSERT INTO dbo.selectionitems (selection_item_category_id, non_removable_item_i
     (14, 8, 'Asystole'), (14, 9, 'Ventricular Fibrillation'), (14, 10, 'Ventricular Tachycardia'), (14, 11, 'Other'),
     (15, 12, 'Bystander'), (15, 16, 'None'), (15, 14, 'EMS Personnel');
 
--- A stale revision (the one sent differs from the stored one) is refused with the key 043 maps to its
--- ConcurrencyErrorException.
-CREATE FUNCTION dbo.checkrevision(stored bytea, sent bytea) RETURNS void
-LANGUAGE plpgsql AS $$
-BEGIN
-    IF stored IS DISTINCT FROM sent THEN
-        RAISE EXCEPTION 'RecordHasBeenModifiedSinceLastRead';
-    END IF;
-END $$;
-
 -- Event providers
 
 -- Whether a case event names the provider (30-events.sql keeps the provider's ProviderID on the event).
