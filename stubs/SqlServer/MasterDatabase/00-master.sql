@@ -39,8 +39,7 @@ CREATE TABLE dbo.userdatabases (
 
 CREATE TABLE dbo.sessions (
     session_id bytea PRIMARY KEY,
-    user_id integer NOT NULL REFERENCES dbo.users ON DELETE CASCADE,
-    logged_on timestamp NOT NULL DEFAULT localtimestamp
+    user_id integer NOT NULL REFERENCES dbo.users ON DELETE CASCADE
 );
 
 CREATE FUNCTION dbo.GetDatabaseInformation()
