@@ -1,7 +1,7 @@
 // Stand-in for SQL Server, which can't be had here: a TDS front on 127.0.0.1 that takes System.Data.SqlClient's
 // log-ins, remote procedure calls, transactions and the one text batch of 043's MasterDatabaseHelper, and hands
 // every call on to the PostgreSQL function of the same name in the PostgreSQL database of the same name (see
-// SQLSERVER-CONTRACT in the README). It knows no procedure by name.
+// the README's section on the case database). It knows no procedure by name.
 // Usage: dotnet SqlServer.dll <port> [<postgresql port>]
 using System;
 using System.Net;
