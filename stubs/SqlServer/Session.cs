@@ -272,15 +272,7 @@ namespace SqlServerStandIn
         {
             var r = new TdsReader(payload);
             SkipAllHeaders(r);
-            int nameLength = r.UShort();
-            if (nameLength == 0xFFFF)
-            {
-                int id = r.UShort();
-                w.Error(2812, 16, "Could not find stored procedure '" + id + "'.");
-                w.Done(0xFE, TdsWriter.DoneError);
-                return;
-            }
-            string procedure = r.Chars(nameLength);
+            string procedure = r.UsVarChar();
             r.UShort(); // option flags
             var parameters = new List<Parameter>();
             while (!r.AtEnd && r.Peek() != 0x80 && r.Peek() != 0xFF)
