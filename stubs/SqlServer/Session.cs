@@ -286,40 +286,19 @@ namespace SqlServerStandIn
             Call(w, procedure, parameters, 0);
         }
 
-        /// <summary>A table-valued parameter of one column: an array of its values (null for a null table).</summary>
-        private static object ReadTableValue(TdsReader r)
+        /// <summary>A table-valued parameter of one int column (043's lists of ids and types): its values (null for a null table).</summary>
+        private static int[] ReadTableValue(TdsReader r)
         {
             r.Byte();
             r.BVarChar(); r.BVarChar(); r.BVarChar();
-            int count = r.UShort();
-            if (count == 0xFFFF) { r.Byte(); return null; }
-            var columns = new List<(TdsType Type, bool Default)>();
-            for (int i = 0; i < count; i++)
-            {
-                r.Int();
-                int flags = r.UShort();
-                columns.Add((TdsType.Read(r), (flags & 0x0200) != 0));
-                r.BVarChar();
-            }
-            for (byte token = r.Byte(); token != 0; token = r.Byte())
-            {
-                int n = r.UShort();
-                r.Position += n * (token == 0x10 ? 3 : 2);
-            }
-            var values = new List<object>();
-            while (r.Byte() == 0x01)
-            {
-                foreach (var column in columns)
-                {
-                    object value = column.Default ? null : column.Type.ReadValue(r);
-                    if (column == columns[0]) values.Add(value);
-                }
-            }
-            Type element = values.FirstOrDefault(v => v != null)?.GetType() ?? typeof(int);
-            if (values.Contains(null) && element.IsValueType) element = typeof(Nullable<>).MakeGenericType(element);
-            var array = Array.CreateInstance(element, values.Count);
-            for (int i = 0; i < values.Count; i++) array.SetValue(values[i], i);
-            return array;
+            if (r.UShort() == 0xFFFF) { r.Byte(); return null; }
+            r.Int(); r.UShort(); // user type, flags
+            TdsType type = TdsType.Read(r);
+            r.BVarChar();
+            r.Byte(); // no order or unique columns
+            var values = new List<int>();
+            while (r.Byte() == 0x01) values.Add((int)type.ReadValue(r));
+            return values.ToArray();
         }
 
         /// <summary>Runs a procedure (a PostgreSQL function) and writes its result sets, output values and DONEPROC.</summary>
