@@ -414,15 +414,8 @@ namespace SqlServerStandIn
                 for (int i = 0; i < row.Length; i++)
                 {
                     if (reader.IsDBNull(i)) continue;
-                    string pgType = reader.GetDataTypeName(i);
-                    row[i] = pgType == "date" || pgType.StartsWith("timestamp") ? reader.GetFieldValue<DateTime>(i)
-                        : set.Columns[i].Type.Type == 0xE7 ? Convert.ToString(reader.GetValue(i), System.Globalization.CultureInfo.InvariantCulture)
+                    row[i] = set.Columns[i].Type.Type == 0xE7 ? Convert.ToString(reader.GetValue(i), System.Globalization.CultureInfo.InvariantCulture)
                         : reader.GetValue(i);
-                    if (row[i] is decimal d)
-                    {
-                        var type = set.Columns[i].Type;
-                        type.Scale = Math.Max(type.Scale, (byte)((decimal.GetBits(d)[3] >> 16) & 0xFF));
-                    }
                 }
                 set.Rows.Add(row);
             }

@@ -3,52 +3,45 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Numerics;
 using System.Text;
 
 namespace SqlServerStandIn
 {
-    /// <summary>A TDS TYPE_INFO: the type byte and what follows it.</summary>
+    /// <summary>
+    /// A TDS TYPE_INFO: the type byte and what follows it. The types are those SqlClient sends for 043's parameters
+    /// and those the PostgreSQL results are sent back as.
+    /// </summary>
     internal sealed class TdsType
     {
         public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 }; // SQL_Latin1_General_CP1_CI_AS
 
         public byte Type;
         public int MaxLength;
-        public byte Precision;
         public byte Scale;
         public byte[] TypeCollation;
 
-        public TdsType(byte type, int maxLength = 0, byte precision = 0, byte scale = 0)
+        public TdsType(byte type, int maxLength = 0, byte scale = 0)
         {
             Type = type;
             MaxLength = maxLength;
-            Precision = precision;
             Scale = scale;
-            if (IsCharacter) TypeCollation = Collation;
+            if (Type == 0xE7) TypeCollation = Collation;
         }
 
-        public bool IsCharacter => Type is 0xA7 or 0xAF or 0xE7 or 0xEF or 0x23 or 0x63;
-        public bool IsUnicode => Type is 0xE7 or 0xEF or 0x63 or 0xF1;
-        public bool IsPlp => Type == 0xF1 || (Type is 0xA5 or 0xAD or 0xA7 or 0xAF or 0xE7 or 0xEF && MaxLength == 0xFFFF);
+        public bool IsPlp => Type == 0xF1 || (Type is 0xA5 or 0xE7 && MaxLength == 0xFFFF);
 
         /// <summary>The type a PostgreSQL column or value is sent back as (by its type name).</summary>
         public static TdsType FromPostgres(string pgType)
         {
-            int paren = pgType.IndexOf('(');
-            switch (paren < 0 ? pgType : pgType.Substring(0, paren))
+            switch (pgType)
             {
                 case "integer": return new TdsType(0x26, 4);
                 case "bigint": return new TdsType(0x26, 8);
                 case "smallint": return new TdsType(0x26, 2);
                 case "boolean": return new TdsType(0x68, 1);
                 case "double precision": return new TdsType(0x6D, 8);
-                case "real": return new TdsType(0x6D, 4);
-                case "numeric": return new TdsType(0x6C, 17, 38, 0);
                 case "bytea": return new TdsType(0xA5, 0xFFFF);
-                case "timestamp without time zone":
-                case "timestamp with time zone": return new TdsType(0x2A, 0, 0, 7);
-                case "date": return new TdsType(0x28);
+                case "timestamp without time zone": return new TdsType(0x2A, 0, 7);
                 case "uuid": return new TdsType(0x24, 16);
                 default: return new TdsType(0xE7, 0xFFFF);
             }
@@ -61,21 +54,11 @@ namespace SqlServerStandIn
             var t = new TdsType(type);
             switch (type)
             {
-                case 0x30: case 0x32: t.MaxLength = 1; break;
-                case 0x34: t.MaxLength = 2; break;
-                case 0x38: case 0x3B: case 0x3A: case 0x7A: t.MaxLength = 4; break;
-                case 0x7F: case 0x3E: case 0x3D: case 0x3C: t.MaxLength = 8; break;
-                case 0x1F: case 0x28: break;
-                case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: case 0x24: t.MaxLength = r.Byte(); break;
-                case 0x6A: case 0x6C: t.MaxLength = r.Byte(); t.Precision = r.Byte(); t.Scale = r.Byte(); break;
-                case 0x29: case 0x2A: case 0x2B: t.Scale = r.Byte(); break;
+                case 0x26: case 0x68: case 0x6D: case 0x6F: case 0x24: t.MaxLength = r.Byte(); break;
+                case 0x2A: t.Scale = r.Byte(); break;
                 case 0xA5: case 0xAD: t.MaxLength = r.UShort(); break;
-                case 0xA7: case 0xAF: case 0xE7: case 0xEF: t.MaxLength = r.UShort(); t.TypeCollation = r.Bytes(5); break;
-                case 0x23: case 0x63: t.MaxLength = r.Int(); t.TypeCollation = r.Bytes(5); break;
-                case 0x22: case 0x62: t.MaxLength = r.Int(); break;
-                case 0xF1:
-                    if (r.Byte() != 0) { r.BVarChar(); r.BVarChar(); r.UsVarChar(); }
-                    break;
+                case 0xE7: t.MaxLength = r.UShort(); t.TypeCollation = r.Bytes(5); break;
+                case 0xF1: r.Byte(); break; // no schema
                 default: throw new NotSupportedException("TDS type 0x" + type.ToString("X2") + " is not supported");
             }
             return t;
@@ -86,14 +69,10 @@ namespace SqlServerStandIn
             w.Byte(Type);
             switch (Type)
             {
-                case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: case 0x24: w.Byte((byte)MaxLength); break;
-                case 0x6A: case 0x6C: w.Byte((byte)MaxLength); w.Byte(Precision); w.Byte(Scale); break;
-                case 0x29: case 0x2A: case 0x2B: w.Byte(Scale); break;
+                case 0x26: case 0x68: case 0x6D: case 0x24: w.Byte((byte)MaxLength); break;
+                case 0x2A: w.Byte(Scale); break;
                 case 0xA5: case 0xAD: w.UShort(MaxLength); break;
-                case 0xA7: case 0xAF: case 0xE7: case 0xEF: w.UShort(MaxLength); w.Bytes(TypeCollation); break;
-                case 0x23: case 0x63: w.Int(MaxLength); w.Bytes(TypeCollation); break;
-                case 0x22: case 0x62: w.Int(MaxLength); break;
-                case 0xF1: w.Byte(0); break;
+                case 0xE7: w.UShort(MaxLength); w.Bytes(TypeCollation); break;
             }
         }
 
@@ -103,21 +82,14 @@ namespace SqlServerStandIn
             if (IsPlp)
             {
                 byte[] data = r.Plp();
-                return data == null ? null : Type == 0xA5 || Type == 0xAD ? data : Text(data);
+                return data == null ? null : Type == 0xA5 ? data : Text(data);
             }
             int length;
             switch (Type)
             {
-                case 0x1F: return null;
-                case 0x30: case 0x32: case 0x34: case 0x38: case 0x7F: case 0x3B: case 0x3E: case 0x3D: case 0x3A: case 0x3C: case 0x7A:
-                    length = MaxLength; break;
-                case 0xA5: case 0xAD: case 0xA7: case 0xAF: case 0xE7: case 0xEF:
+                case 0xA5: case 0xAD: case 0xE7:
                     length = r.UShort();
                     if (length == 0xFFFF) return null;
-                    break;
-                case 0x23: case 0x63: case 0x22: case 0x62:
-                    length = r.Int();
-                    if (length == -1) return null;
                     break;
                 default:
                     length = r.Byte();
@@ -127,39 +99,20 @@ namespace SqlServerStandIn
             byte[] b = r.Bytes(length);
             switch (Type)
             {
-                case 0x30: case 0x32: case 0x34: case 0x38: case 0x7F: case 0x26:
-                    long n = length == 1 ? b[0] : length == 2 ? BitConverter.ToInt16(b) : length == 4 ? BitConverter.ToInt32(b) : BitConverter.ToInt64(b);
-                    return Type == 0x32 ? n != 0 : length == 8 ? n : length == 4 ? (int)n : (object)(short)n;
+                case 0x26: return length == 2 ? (object)BitConverter.ToInt16(b) : length == 4 ? (object)BitConverter.ToInt32(b) : BitConverter.ToInt64(b);
                 case 0x68: return b[0] != 0;
-                case 0x3B: case 0x3E: case 0x6D: return length == 4 ? (double)BitConverter.ToSingle(b) : BitConverter.ToDouble(b);
-                case 0x3C: case 0x7A: case 0x6E:
-                    long money = length == 4 ? BitConverter.ToInt32(b) : ((long)BitConverter.ToInt32(b, 0) << 32) | BitConverter.ToUInt32(b, 4);
-                    return money / 10000m;
-                case 0x3D: case 0x3A: case 0x6F:
-                    return length == 4
-                        ? new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(b, 0)).AddMinutes(BitConverter.ToUInt16(b, 2))
-                        : new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(b, 0)).AddTicks((long)Math.Round(BitConverter.ToUInt32(b, 4) * 100000m / 3m));
+                case 0x6D: return BitConverter.ToDouble(b);
+                case 0x6F: return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(b, 0)).AddTicks((long)Math.Round(BitConverter.ToUInt32(b, 4) * 100000m / 3m));
                 case 0x24: return new Guid(b);
-                case 0x6A: case 0x6C:
-                    var magnitude = new BigInteger(b.AsSpan(1), isUnsigned: true);
-                    decimal d = (decimal)magnitude / (decimal)BigInteger.Pow(10, Scale);
-                    return b[0] == 1 ? d : -d;
-                case 0x28: return Date(b, 0);
-                case 0x29: return TimeSpan.FromTicks(Time(b, 0, length));
                 case 0x2A: return Date(b, length - 3).AddTicks(Time(b, 0, length - 3));
-                case 0x2B:
-                    var utc = Date(b, length - 5).AddTicks(Time(b, 0, length - 5));
-                    var offset = TimeSpan.FromMinutes(BitConverter.ToInt16(b, length - 2));
-                    return new DateTimeOffset(utc + offset, offset);
-                case 0xA5: case 0xAD: case 0x22: return b;
-                case 0x62: throw new NotSupportedException("sql_variant parameters are not supported");
+                case 0xA5: case 0xAD: return b;
                 default: return Text(b);
             }
         }
 
-        private string Text(byte[] data)
+        private static string Text(byte[] data)
         {
-            string s = IsUnicode ? Encoding.Unicode.GetString(data) : Encoding.Latin1.GetString(data);
+            string s = Encoding.Unicode.GetString(data);
             return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
         }
 
@@ -179,102 +132,55 @@ namespace SqlServerStandIn
             if (value is DBNull) value = null;
             if (IsPlp)
             {
-                w.Plp(value == null ? null : Type == 0xA5 || Type == 0xAD ? (byte[])value : Encoding.Unicode.GetBytes(Str(value)));
+                w.Plp(value == null ? null : Type == 0xA5 ? (byte[])value : Encoding.Unicode.GetBytes(Convert.ToString(value, CultureInfo.InvariantCulture)));
                 return;
             }
             var inv = CultureInfo.InvariantCulture;
             switch (Type)
             {
-                case 0x26: case 0x30: case 0x34: case 0x38: case 0x7F:
-                    bool nullable = Type == 0x26;
+                case 0x26:
                     if (value == null) { w.Byte(0); return; }
-                    if (nullable) w.Byte((byte)MaxLength);
+                    w.Byte((byte)MaxLength);
                     switch (MaxLength)
                     {
-                        case 1: w.Byte(Convert.ToByte(value, inv)); break;
                         case 2: w.Bytes(BitConverter.GetBytes(Convert.ToInt16(value, inv))); break;
                         case 4: w.Int(Convert.ToInt32(value, inv)); break;
                         default: w.Long(Convert.ToInt64(value, inv)); break;
                     }
                     return;
-                case 0x68: case 0x32:
+                case 0x68:
                     if (value == null) { w.Byte(0); return; }
-                    if (Type == 0x68) w.Byte(1);
+                    w.Byte(1);
                     w.Byte(Convert.ToBoolean(value, inv) ? (byte)1 : (byte)0);
                     return;
-                case 0x6D: case 0x3B: case 0x3E:
+                case 0x6D:
                     if (value == null) { w.Byte(0); return; }
-                    if (Type == 0x6D) w.Byte((byte)MaxLength);
-                    w.Bytes(MaxLength == 4 ? BitConverter.GetBytes(Convert.ToSingle(value, inv)) : BitConverter.GetBytes(Convert.ToDouble(value, inv)));
-                    return;
-                case 0x6A: case 0x6C:
-                    if (value == null) { w.Byte(0); return; }
-                    decimal d = Convert.ToDecimal(value, inv);
-                    var unscaled = new BigInteger(Math.Round(d * (decimal)Math.Pow(10, Scale), 0));
-                    int size = Precision <= 9 ? 4 : Precision <= 19 ? 8 : Precision <= 28 ? 12 : 16;
-                    byte[] mag = BigInteger.Abs(unscaled).ToByteArray(isUnsigned: true);
-                    w.Byte((byte)(size + 1));
-                    w.Byte(unscaled.Sign < 0 ? (byte)0 : (byte)1);
-                    w.Bytes(mag);
-                    w.Bytes(new byte[size - mag.Length]);
+                    w.Byte((byte)MaxLength);
+                    w.Bytes(BitConverter.GetBytes(Convert.ToDouble(value, inv)));
                     return;
                 case 0x24:
                     if (value == null) { w.Byte(0); return; }
                     w.Byte(16);
-                    w.Bytes((value is Guid g ? g : Guid.Parse(Str(value))).ToByteArray());
+                    w.Bytes(((Guid)value).ToByteArray());
                     return;
-                case 0x6F: case 0x3D: case 0x3A:
+                case 0x2A:
                     if (value == null) { w.Byte(0); return; }
-                    DateTime dt = Convert.ToDateTime(value, inv);
-                    if (Type == 0x6F) w.Byte((byte)MaxLength);
-                    TimeSpan since = dt - new DateTime(1900, 1, 1);
-                    if (MaxLength == 4)
-                    {
-                        w.Bytes(BitConverter.GetBytes((ushort)since.Days));
-                        w.Bytes(BitConverter.GetBytes((ushort)Math.Round(dt.TimeOfDay.TotalMinutes)));
-                    }
-                    else
-                    {
-                        w.Int((int)Math.Floor(since.TotalDays));
-                        w.Int((int)Math.Round(dt.TimeOfDay.Ticks * 3m / 100000m));
-                    }
-                    return;
-                case 0x28: case 0x29: case 0x2A: case 0x2B:
-                    if (value == null) { w.Byte(0); return; }
+                    var dt = (DateTime)value;
                     int timeBytes = Scale <= 2 ? 3 : Scale <= 4 ? 4 : 5;
-                    if (Type == 0x28) { w.Byte(3); WriteDate(w, Convert.ToDateTime(value, inv)); return; }
-                    if (Type == 0x29)
-                    {
-                        TimeSpan ts = value is TimeSpan span ? span : Convert.ToDateTime(value, inv).TimeOfDay;
-                        w.Byte((byte)timeBytes);
-                        WriteTime(w, ts.Ticks, timeBytes);
-                        return;
-                    }
-                    DateTimeOffset dto = value is DateTimeOffset o ? o : new DateTimeOffset(DateTime.SpecifyKind(Convert.ToDateTime(value, inv), DateTimeKind.Unspecified), TimeSpan.Zero);
-                    DateTime local = Type == 0x2B ? dto.UtcDateTime : dto.DateTime;
-                    w.Byte((byte)(timeBytes + 3 + (Type == 0x2B ? 2 : 0)));
-                    WriteTime(w, local.TimeOfDay.Ticks, timeBytes);
-                    WriteDate(w, local);
-                    if (Type == 0x2B) w.Bytes(BitConverter.GetBytes((short)dto.Offset.TotalMinutes));
+                    w.Byte((byte)(timeBytes + 3));
+                    WriteTime(w, dt.TimeOfDay.Ticks, timeBytes);
+                    WriteDate(w, dt);
                     return;
-                case 0xA5: case 0xAD: case 0xA7: case 0xAF: case 0xE7: case 0xEF:
+                case 0xAD:
                     if (value == null) { w.UShort(0xFFFF); return; }
-                    byte[] data = Type == 0xA5 || Type == 0xAD ? (byte[])value : IsUnicode ? Encoding.Unicode.GetBytes(Str(value)) : Encoding.Latin1.GetBytes(Str(value));
-                    if (Type == 0xAD || Type == 0xAF || Type == 0xEF) Array.Resize(ref data, Math.Max(data.Length, MaxLength));
+                    byte[] data = (byte[])value;
+                    Array.Resize(ref data, Math.Max(data.Length, MaxLength));
                     w.UShort(data.Length);
                     w.Bytes(data);
-                    return;
-                case 0x23: case 0x63: case 0x22:
-                    if (value == null) { w.Int(-1); return; }
-                    byte[] longData = Type == 0x22 ? (byte[])value : IsUnicode ? Encoding.Unicode.GetBytes(Str(value)) : Encoding.Latin1.GetBytes(Str(value));
-                    w.Int(longData.Length);
-                    w.Bytes(longData);
                     return;
                 default: throw new NotSupportedException("TDS type 0x" + Type.ToString("X2") + " is not supported");
             }
         }
-
-        private string Str(object value) => Convert.ToString(value, CultureInfo.InvariantCulture);
 
         private void WriteTime(TdsWriter w, long ticks, int bytes)
         {
