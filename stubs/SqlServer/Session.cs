@@ -433,13 +433,9 @@ namespace SqlServerStandIn
             SkipAllHeaders(r);
             string text = r.Chars((payload.Length - r.Position) / 2).Trim();
             var ifExists = Regex.Match(text,
-                @"^IF\s+EXISTS\s*\(\s*SELECT\s+\*\s+FROM\s+sys\.objects\s+WHERE\s+object_id\s*=\s*OBJECT_ID\s*\(\s*N?'([^']*)'\s*\)\s*AND\s+type\s+in\s*\(([^)]*)\)\s*\)\s*(.*?)\s*ELSE\s+(.*)$",
+                @"^IF\s+EXISTS\s*\(\s*SELECT\s+\*\s+FROM\s+sys\.objects\s+WHERE\s+object_id\s*=\s*OBJECT_ID\s*\(\s*N?'([^']*)'\s*\)\s*AND\s+type\s+in\s*\([^)]*\)\s*\)\s*(.*?)\s*ELSE\s+(.*)$",
                 RegexOptions.IgnoreCase | RegexOptions.Singleline);
-            if (ifExists.Success)
-            {
-                bool isProcedure = Regex.IsMatch(ifExists.Groups[2].Value, @"'P'", RegexOptions.IgnoreCase);
-                text = isProcedure && FindFunction(ifExists.Groups[1].Value) != null ? ifExists.Groups[3].Value : ifExists.Groups[4].Value;
-            }
+            if (ifExists.Success) text = FindFunction(ifExists.Groups[1].Value) != null ? ifExists.Groups[2].Value : ifExists.Groups[3].Value;
             text = text.Trim().TrimEnd(';').Trim();
 
             var execute = Regex.Match(text, @"^EXEC(UTE)?\s+([\w.\[\]]+)$", RegexOptions.IgnoreCase);
