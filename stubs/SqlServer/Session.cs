@@ -379,7 +379,7 @@ namespace SqlServerStandIn
             }
             w.Byte(0x79);
             w.Int(0);
-            foreach (Parameter p in parameters.Where(p => p.Output && p.Type != null))
+            foreach (Parameter p in parameters.Where(p => p.Output))
             {
                 object value = outputs.TryGetValue(p.Name, out object v) ? v : p.Value;
                 w.Byte(0xAC);
