@@ -272,15 +272,7 @@ namespace SqlServerStandIn
         {
             var r = new TdsReader(payload);
             SkipAllHeaders(r);
-            int nameLength = r.UShort();
-            if (nameLength == 0xFFFF)
-            {
-                int id = r.UShort();
-                w.Error(2812, 16, "Could not find stored procedure '" + id + "'.");
-                w.Done(0xFE, TdsWriter.DoneError);
-                return;
-            }
-            string procedure = r.Chars(nameLength);
+            string procedure = r.UsVarChar();
             r.UShort(); // option flags
             var parameters = new List<Parameter>();
             while (!r.AtEnd && r.Peek() != 0x80 && r.Peek() != 0xFF)
@@ -294,40 +286,19 @@ namespace SqlServerStandIn
             Call(w, procedure, parameters, 0);
         }
 
-        /// <summary>A table-valued parameter of one column: an array of its values (null for a null table).</summary>
-        private static object ReadTableValue(TdsReader r)
+        /// <summary>A table-valued parameter of one int column (043's lists of ids and types): its values (null for a null table).</summary>
+        private static int[] ReadTableValue(TdsReader r)
         {
             r.Byte();
             r.BVarChar(); r.BVarChar(); r.BVarChar();
-            int count = r.UShort();
-            if (count == 0xFFFF) { r.Byte(); return null; }
-            var columns = new List<(TdsType Type, bool Default)>();
-            for (int i = 0; i < count; i++)
-            {
-                r.Int();
-                int flags = r.UShort();
-                columns.Add((TdsType.Read(r), (flags & 0x0200) != 0));
-                r.BVarChar();
-            }
-            for (byte token = r.Byte(); token != 0; token = r.Byte())
-            {
-                int n = r.UShort();
-                r.Position += n * (token == 0x10 ? 3 : 2);
-            }
-            var values = new List<object>();
-            while (r.Byte() == 0x01)
-            {
-                foreach (var column in columns)
-                {
-                    object value = column.Default ? null : column.Type.ReadValue(r);
-                    if (column == columns[0]) values.Add(value);
-                }
-            }
-            Type element = values.FirstOrDefault(v => v != null)?.GetType() ?? typeof(int);
-            if (values.Contains(null) && element.IsValueType) element = typeof(Nullable<>).MakeGenericType(element);
-            var array = Array.CreateInstance(element, values.Count);
-            for (int i = 0; i < values.Count; i++) array.SetValue(values[i], i);
-            return array;
+            if (r.UShort() == 0xFFFF) { r.Byte(); return null; }
+            r.Int(); r.UShort(); // user type, flags
+            TdsType type = TdsType.Read(r);
+            r.BVarChar();
+            r.Byte(); // no order or unique columns
+            var values = new List<int>();
+            while (r.Byte() == 0x01) values.Add((int)type.ReadValue(r));
+            return values.ToArray();
         }
 
         /// <summary>Runs a procedure (a PostgreSQL function) and writes its result sets, output values and DONEPROC.</summary>
@@ -408,7 +379,7 @@ namespace SqlServerStandIn
             }
             w.Byte(0x79);
             w.Int(0);
-            foreach (Parameter p in parameters.Where(p => p.Output && p.Type != null))
+            foreach (Parameter p in parameters.Where(p => p.Output))
             {
                 object value = outputs.TryGetValue(p.Name, out object v) ? v : p.Value;
                 w.Byte(0xAC);
@@ -443,15 +414,8 @@ namespace SqlServerStandIn
                 for (int i = 0; i < row.Length; i++)
                 {
                     if (reader.IsDBNull(i)) continue;
-                    string pgType = reader.GetDataTypeName(i);
-                    row[i] = pgType == "date" || pgType.StartsWith("timestamp") ? reader.GetFieldValue<DateTime>(i)
-                        : set.Columns[i].Type.Type == 0xE7 ? Convert.ToString(reader.GetValue(i), System.Globalization.CultureInfo.InvariantCulture)
+                    row[i] = set.Columns[i].Type.Type == 0xE7 ? Convert.ToString(reader.GetValue(i), System.Globalization.CultureInfo.InvariantCulture)
                         : reader.GetValue(i);
-                    if (row[i] is decimal d)
-                    {
-                        var type = set.Columns[i].Type;
-                        type.Scale = Math.Max(type.Scale, (byte)((decimal.GetBits(d)[3] >> 16) & 0xFF));
-                    }
                 }
                 set.Rows.Add(row);
             }
@@ -469,13 +433,9 @@ namespace SqlServerStandIn
             SkipAllHeaders(r);
             string text = r.Chars((payload.Length - r.Position) / 2).Trim();
             var ifExists = Regex.Match(text,
-                @"^IF\s+EXISTS\s*\(\s*SELECT\s+\*\s+FROM\s+sys\.objects\s+WHERE\s+object_id\s*=\s*OBJECT_ID\s*\(\s*N?'([^']*)'\s*\)\s*AND\s+type\s+in\s*\(([^)]*)\)\s*\)\s*(.*?)\s*ELSE\s+(.*)$",
+                @"^IF\s+EXISTS\s*\(\s*SELECT\s+\*\s+FROM\s+sys\.objects\s+WHERE\s+object_id\s*=\s*OBJECT_ID\s*\(\s*N?'([^']*)'\s*\)\s*AND\s+type\s+in\s*\([^)]*\)\s*\)\s*(.*?)\s*ELSE\s+(.*)$",
                 RegexOptions.IgnoreCase | RegexOptions.Singleline);
-            if (ifExists.Success)
-            {
-                bool isProcedure = Regex.IsMatch(ifExists.Groups[2].Value, @"'P'", RegexOptions.IgnoreCase);
-                text = isProcedure && FindFunction(ifExists.Groups[1].Value) != null ? ifExists.Groups[3].Value : ifExists.Groups[4].Value;
-            }
+            if (ifExists.Success) text = FindFunction(ifExists.Groups[1].Value) != null ? ifExists.Groups[2].Value : ifExists.Groups[3].Value;
             text = text.Trim().TrimEnd(';').Trim();
 
             var execute = Regex.Match(text, @"^EXEC(UTE)?\s+([\w.\[\]]+)$", RegexOptions.IgnoreCase);
