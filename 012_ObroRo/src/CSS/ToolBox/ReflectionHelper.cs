@@ -47,17 +47,7 @@ namespace ObroRo.CSS.ToolBox
     /// </summary>
     public static string GetPropertyName<TProperty>(Expression<Func<TProperty>> expression)
     {
-      MemberExpression member =
-          expression.Body is UnaryExpression
-              ? (expression.Body as UnaryExpression).Operand as MemberExpression
-              : expression.Body as MemberExpression;
-
-      if (member == null || !(member.Member is PropertyInfo))
-      {
-        throw new ArgumentException();
-      }
-
-      return member.Member.Name;
+      return GetProperty(Expression.Lambda<Func<object, TProperty>>(expression.Body, Expression.Parameter(typeof(object)))).Name;
     }
 
     public static PropertyInfo GetProperty<TSource, TProperty>(this TSource source, Expression<Func<TSource, TProperty>> expression)
