@@ -26,10 +26,5 @@ namespace ObroRo.CodeStat.IncomingDataProcessor
         /// The case was read from a case file.
         /// </summary>
         DeviceFile = 3,
-
-        /// <summary>
-        /// The case was updated by hand and stored again.
-        /// </summary>
-        ManualUpdate = 4,
     }
 }
