@@ -166,8 +166,7 @@ namespace ObroRo.SDK
             {
                 throw new InvalidOperationException(); 
             }
-            // The associated file always exists, so the copy overwrites it.
-            _sysalio.CaseFile.SaveCopyAs(_file.FullName, true);
+            _sysalio.CaseFile.SaveCopyAs(_file.FullName, false);
         }
 
         public void SaveCopy(string filePath, bool overwriteIfExists){
@@ -201,7 +200,8 @@ namespace ObroRo.SDK
                 }
             }
 
-            sysalio.SaveCopyAs(file.FullName, overwriteIfExists);
+            // The flag passed on is the inverse of overwriteIfExists.
+            sysalio.SaveCopyAs(file.FullName, !overwriteIfExists);
         }
         #endregion
     }

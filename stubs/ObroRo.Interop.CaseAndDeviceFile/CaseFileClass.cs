@@ -71,9 +71,9 @@ namespace ObroRo.Interop.CaseAndDeviceFile
             FileName = fileName;
         }
 
-        public void SaveCopyAs(string fileName, bool overwrite)
+        public void SaveCopyAs(string fileName, bool failIfExists)
         {
-            PlainFormat.Save(ToXml(), fileName, overwrite);
+            PlainFormat.Save(ToXml(), fileName, !failIfExists);
         }
 
         private XElement ToXml()

@@ -102,9 +102,9 @@ namespace ObroRo.Interop.CaseAndDeviceFile
             FileName = fileName;
         }
 
-        public void SaveCopyAs(string fileName, bool overwrite)
+        public void SaveCopyAs(string fileName, bool failIfExists)
         {
-            PlainFormat.Save(ToXml(), fileName, overwrite);
+            PlainFormat.Save(ToXml(), fileName, !failIfExists);
         }
 
         /// <summary>0 when both episodes hold the same data, otherwise a nonzero order.</summary>

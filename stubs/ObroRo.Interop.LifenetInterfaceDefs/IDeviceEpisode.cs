@@ -20,7 +20,7 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
         void Load(string fileName);
         void Clear();
         void SaveAs(string fileName, bool overwrite);
-        void SaveCopyAs(string fileName, bool overwrite);
+        void SaveCopyAs(string fileName, bool failIfExists);
         void Compare(IDeviceEpisode other, out int result);
     }
 }

@@ -12,6 +12,6 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
         void Clear();
         void Save();
         void SaveAs(string fileName, bool overwrite);
-        void SaveCopyAs(string fileName, bool overwrite);
+        void SaveCopyAs(string fileName, bool failIfExists);
     }
 }

@@ -231,7 +231,7 @@ namespace ObroRo.Tests
             {
                 _sysalio = SYSALIOFile.CopyAndOpen(path, openReadOnly, true);
                 Session = new CaseFileRepository().OpenCase(null, _sysalio.CaseFile, openReadOnly, true, true);
-                Session.CaseSaved += (s, e) => _sysalio.CaseFile.SaveCopyAs(path, true);
+                Session.CaseSaved += (s, e) => _sysalio.CaseFile.SaveCopyAs(path, false);
                 Case = new CaseProxy(Session.CaseEntity);
                 Session.SetSdkOriginator();
             }
