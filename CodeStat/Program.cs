@@ -1,8 +1,14 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using ObroRo.CodeStat.Presentation.Core;
+using ObroRo.CodeStat.UI.Controls;
+using ObroRo.CodeStat.UI.Controls.CaseView;
+using ObroRo.CodeStat.UI.Controls.CaseView.CPRView.ViewModels;
+using ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels;
 using ObroRo.CodeStat.UI.Controls.CaseView.Host;
+using ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels;
 using ObroRo.CodeStat.UI.Controls.MainWindow;
 using ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels;
 using ObroRo.CodeStat.UI.Controls.MainWindow.Views;
@@ -51,7 +57,11 @@ namespace CodeStat
                         }
                     }
                 };
-                return application.Run(window);
+                int exitCode = application.Run(window);
+
+                // The master database session ends with the program (LogOff does nothing when nobody is logged on).
+                repository.LogOff();
+                return exitCode;
             }
         }
 
@@ -63,6 +73,13 @@ namespace CodeStat
         {
             RefCounted<ICaseEntity> caseEntityRef = e.CaseEntityRef.CopyReference();
             var viewModel = new CaseViewHostViewModel(caseEntityRef.Value, e.CaseTitle, uiSettings);
+
+            // The host opens its workspace on the waveforms; the requested view (CPR, data entry) is selected here.
+            CaseViewWorkspaceViewModel workspace = viewModel.CaseViewWorkspaceViewModel;
+            Type presentationType = e.Mode == CaseViewMode.CPR ? typeof(CPRViewModel)
+                : e.Mode == CaseViewMode.DataEntry ? typeof(DataEntryViewModel) : typeof(WaveformsViewModel);
+            workspace.SelectedCasePresentationViewModel =
+                workspace.CasePresentationViewModels.OfType<CasePresentationViewModel>().FirstOrDefault(presentationType.IsInstanceOfType);
             var view = new CaseViewHostView { DataContext = viewModel };
             view.Closed += (s, a) =>
             {

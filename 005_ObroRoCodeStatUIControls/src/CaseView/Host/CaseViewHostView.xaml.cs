@@ -14,8 +14,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.Host
         {
             var viewModel = rootContext as CaseViewHostViewModel;
 
-            //We don't need to be cancellable if the view model is null, if the close was cancelled, or if we weren't asked to close.
-            if(viewModel == null || rootContext.WindowCloseRequest != ObroRo.Common.Presentation.Behaviors.WindowCloseRequest.CloseWindow)
+            //We don't need to be cancellable if the view model is null, or if the view model itself asked to close.
+            if(viewModel == null || rootContext.WindowCloseRequest != ObroRo.Common.Presentation.Behaviors.WindowCloseRequest.NotRequested)
             {
                 return true;
             }
