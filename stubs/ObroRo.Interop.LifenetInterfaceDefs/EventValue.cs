@@ -185,7 +185,7 @@ namespace ObroRo.Interop.LifenetInterfaceDefs
         ShockEnergy = 0x100B4,
         ShockIndex = 0x100B5,
         ShockWaveform = 0x100B6,
-        ShockWaveformType = 0x100B7,
+        ShockWaveformType = WaveformType,
         Shock_NumberAttempts = 0x100B8,
         ShortSessionTimeoutData = 0x100B9,
         SinusPulse = 0x100BA,

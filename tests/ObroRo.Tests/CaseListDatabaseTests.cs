@@ -127,7 +127,7 @@ namespace ObroRo.Tests
         }
 
         [Fact]
-        public void TheAudioAndLnrsFiltersOfTheCaseListListTheMatchingCases()
+        public void TheAudioLnrsAndShockFiltersOfTheCaseListListTheMatchingCases()
         {
             DatabaseRepository repository = _server.CreateRepository();
             repository.LogOn(_server.UserName, _server.UserPassword);
@@ -141,6 +141,15 @@ namespace ObroRo.Tests
                     record.Reports.CreateNew(ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE).HasAudio = true;
                 });
                 int fromLnrs = SaveCase(session, "Lnrs", c => c.IsFromLNRS = true);
+                // A delivered shock as a case file's Shock element reads (030's XmlEventHelper): eSYSALIOInitialShock.
+                int shocked = SaveCase(session, "Shock", c =>
+                {
+                    IDevicePatientRecordEntity record = c.DevicePatientRecords.CreateNew();
+                    record.DPRId = "DPR-SHOCK";
+                    ICaseEventEntity shock = c.Events.CreateNew(EventType.eSYSALIOInitialShock);
+                    shock.DevicePatientRecordId = record.Id;
+                    shock.DeviceTime = new DateTime(2021, 3, 4, 10, 3, 0);
+                });
                 var filters = new CaseFiltersViewModel(new PopupRootContextViewModel(), UIPropertyBag.CreateRootBag("CaseListDatabaseTests.Filters"));
                 filters.SelectedPrimaryFilterIndex = 0;
                 Func<string, int[]> listed = name =>
@@ -150,8 +159,9 @@ namespace ObroRo.Tests
                 };
 
                 Assert.Equal(new[] { withAudio }, listed(LocalizableCaseListStrings.CaseFilterSecondaryAudioReport));
-                Assert.Equal(new[] { fromLnrs }, listed(LocalizableCaseListStrings.CaseFilterSecondaryNoAudioReport));
+                Assert.Equal(new[] { fromLnrs, shocked }, listed(LocalizableCaseListStrings.CaseFilterSecondaryNoAudioReport));
                 Assert.Equal(new[] { fromLnrs }, listed(LocalizableCaseListStrings.CaseFilterSecondaryLNRS));
+                Assert.Equal(new[] { shocked }, listed(LocalizableCaseListStrings.CaseFilterSecondaryShockEvent));
                 Assert.True(session.LoadCaseSummary(withAudio).HasAudio);
             }
             finally
