@@ -211,7 +211,7 @@ LANGUAGE sql STABLE AS $$
                                     WHEN 2 THEN d.system_time_adjustment_in_days ELSE 0 END))
                      FROM dbo.caseevents e LEFT JOIN dbo.devicepatientrecords d
                           ON d.device_patient_record_id = e.device_patient_record_id
-                     WHERE e.case_id = c.case_id AND e.event_type_id IN (12288, 65695, 65582))
+                     WHERE e.case_id = c.case_id AND e.event_type_id IN (12288, 50154, 65582))
     END
 $$;
 
