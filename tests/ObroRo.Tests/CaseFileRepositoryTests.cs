@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Threading;
@@ -7,10 +8,12 @@ using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
+using ObroRo.CodeStatDataModel.Entities.Templates.Abstract;
 using ObroRo.CSS.ToolBox.Exceptions;
 using ObroRo.Interop.CaseAndDeviceFile;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.ZalleNo;
+using ObroRo.ZalleNo.CaseAccess;
 using ObroRo.ZalleNo.Exceptions;
 using Xunit;
 
@@ -196,6 +199,55 @@ namespace ObroRo.Tests
                 // Asked to expand: the licensed case accessor can't be had (licence checks stay in force).
                 var refused = Assert.Throws<CaseFileException>(() => new CaseFileRepository().OpenCase(Dispatcher.CurrentDispatcher, file.CaseFile, true, true));
                 Assert.IsType<ResuscitationSuiteException>(refused.InnerException);
+            }
+        }
+
+        [Fact]
+        public void EveryCaseEventTypeOfACaseFileIsSavedAndOpenedAgainWithItsValues()
+        {
+            // One event of each type that a case file holds by name (030) and the data model holds as a case event (021).
+            EventType[] types = XmlEventHelper.EventTemplates.Keys.Where(t => t.IsCaseEvent()).OrderBy(t => t).ToArray();
+            Func<ICaseEventEntity, string> valuesOf = e => string.Join(", ", e.Values.OrderBy(v => v.Type).Select(v => ((int)v.Type).ToString("X4") + "=" +
+                (v.Template.DataType == EventValueDataType.Int32 ? v.ValueInt32Raw.ToString() : v.Template.DataType == EventValueDataType.Boolean ? v.ValueBoolean.ToString() : v.ValueString)));
+            var written = new Dictionary<EventType, string>();
+            string path = MakeCaseFile(CaseXml);
+            using (var file = SYSALIOFile.Open(path, false))
+            using (var session = Open(file, false))
+            {
+                ICaseEntity caseEntity = session.CaseDataAccessor.LoadCase(1, EntityLoadMode.TryWritableWithLock);
+                foreach (EventType type in types)
+                {
+                    ICaseEventEntity caseEvent = caseEntity.Events.CreateNew(type);
+                    caseEvent.DeviceTime = new DateTime(2021, 3, 4, 10, 1, 0);
+                    // Each value of the event's template, numbered within the event: 1, 2, 3, ...
+                    int number = 0;
+                    foreach (IEventValueEntityTemplate template in caseEvent.Template.Values)
+                    {
+                        IEventValueEntity value = caseEvent.Values.CreateNew(template.ValueType);
+                        number++;
+                        switch (template.DataType)
+                        {
+                            case EventValueDataType.Int32: value.ValueInt32Raw = number; break;
+                            case EventValueDataType.Boolean: value.ValueBoolean = true; break;
+                            default: value.ValueString = "text " + number; break;
+                        }
+                    }
+                    written.Add(type, valuesOf(caseEvent));
+                }
+                session.CaseSaved += (sender, e) => file.CaseFile.Save();
+                session.CaseDataAccessor.SaveCase(caseEntity, true);
+            }
+
+            using (var file = SYSALIOFile.Open(path, true))
+            using (var session = Open(file, true))
+            {
+                ICaseEventEntity[] events = session.CaseEntity.Events.OrderBy(e => e.Type).ToArray();
+                Assert.Equal(types, events.Select(e => e.Type).ToArray());
+                Assert.All(events, e => Assert.Equal(written[e.Type], valuesOf(e)));
+                // Among them: the shock's energy and waveform, a high alarm's value and an IP alarm's lead.
+                Assert.Equal("0000=2, 0005=3, FF03=1", valuesOf(events.Single(e => e.Type == EventType.Shock)));
+                Assert.Equal("0300=1", valuesOf(events.Single(e => e.Type == EventType.eIEAlarmHRHigh)));
+                Assert.Equal("0300=1, 0302=2", valuesOf(events.Single(e => e.Type == EventType.eIEAlarmIP1High)));
             }
         }
     }

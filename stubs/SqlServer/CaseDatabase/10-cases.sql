@@ -355,7 +355,7 @@ BEGIN
             WHEN 9 THEN EXISTS (SELECT 1 FROM dbo.caseevents e
                                 WHERE e.case_id = c.case_id AND e.event_type_id IN (65601, 65602))
             WHEN 10 THEN EXISTS (SELECT 1 FROM dbo.caseevents e
-                                 WHERE e.case_id = c.case_id AND e.event_type_id IN (12324, 50154))
+                                 WHERE e.case_id = c.case_id AND e.event_type_id IN (12324, 12288))
             ELSE true
           END
       AND (coalesce(textsearchcriteria, '') = ''

@@ -197,8 +197,8 @@ END $$;
 
 -- The time of a case's response time point (034's ResponseTimePoint): 0 the first call receipt, 1 the first
 -- arrival at scene, 2 the first arrival at the patient (incident events), 3 the first power-on, 4 the first shock
--- (the device's shock delivery 0x3000, or a Shock or DefibrillatorShock event, in the adjusted time of its device
--- patient record).
+-- (a Shock event, the device's shock delivery 0x3000, or a DefibrillatorShock event, in the adjusted time of its
+-- device patient record).
 CREATE FUNCTION dbo.responsetimepoint(c dbo.cases, point integer) RETURNS timestamp
 LANGUAGE sql STABLE AS $$
     SELECT CASE point
@@ -211,7 +211,7 @@ LANGUAGE sql STABLE AS $$
                                     WHEN 2 THEN d.system_time_adjustment_in_days ELSE 0 END))
                      FROM dbo.caseevents e LEFT JOIN dbo.devicepatientrecords d
                           ON d.device_patient_record_id = e.device_patient_record_id
-                     WHERE e.case_id = c.case_id AND e.event_type_id IN (12288, 50154, 65582))
+                     WHERE e.case_id = c.case_id AND e.event_type_id IN (12288, 65582))
     END
 $$;
 
