@@ -122,9 +122,9 @@ namespace ObroRo.Common.Presentation.Behaviors
                 return false;
             }
 
-            // When multiple items are not allowed, enumerable data must hold exactly one element.
-            // That element is passed on instead of the sequence.
-            if (!GetAllowMultipleItems(uiElement) && data is IEnumerable)
+            // When multiple items are not allowed, enumerable data other than a string must hold
+            // exactly one element. That element is passed on instead of the sequence.
+            if (!GetAllowMultipleItems(uiElement) && data is IEnumerable && !(data is string))
             {
                 if (((IEnumerable)data).Cast<object>().Count() != 1)
                 {
