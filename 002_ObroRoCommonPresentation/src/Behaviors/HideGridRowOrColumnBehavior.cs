@@ -78,7 +78,8 @@ namespace ObroRo.Common.Presentation.Behaviors
                 SetLastSavedSize(row, new SavedSize { MinSize = row.MinHeight, Size = oldHeight });
                 row.MinHeight = 0d;
                 // Keeps the unit type, so a star row becomes 0* and a pixel row becomes 0 pixels.
-                row.Height = new GridLength(0d, oldHeight.GridUnitType);
+                // An Auto row becomes 0 pixels.
+                row.Height = new GridLength(0d, oldHeight.IsAuto ? GridUnitType.Pixel : oldHeight.GridUnitType);
             }
             else
             {
@@ -99,8 +100,8 @@ namespace ObroRo.Common.Presentation.Behaviors
                 // saved pair.
                 SetLastSavedSize(column, new SavedSize { MinSize = column.MinWidth, Size = oldWidth });
                 column.MinWidth = 0d;
-                // Keeps the unit type, so a star column becomes 0* and an Auto unit is kept.
-                column.Width = new GridLength(0d, oldWidth.GridUnitType);
+                // Keeps the unit type, so a star column becomes 0* and an Auto column becomes 0 pixels.
+                column.Width = new GridLength(0d, oldWidth.IsAuto ? GridUnitType.Pixel : oldWidth.GridUnitType);
             }
             else
             {
