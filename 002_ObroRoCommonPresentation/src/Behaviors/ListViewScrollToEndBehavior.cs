@@ -16,6 +16,12 @@ namespace ObroRo.Common.Presentation.Behaviors
             DependencyProperty.RegisterAttached("AutoScrollToEnd", typeof(bool), typeof(ListViewScrollToEndBehavior), new PropertyMetadata(OnAutoScrollToEndChanged));
 
         /// <summary>
+        /// Holds the collection changed handler attached to a list view's source
+        /// </summary>
+        private static readonly DependencyProperty ScrollToEndHandlerProperty =
+            DependencyProperty.RegisterAttached("ScrollToEndHandler", typeof(NotifyCollectionChangedEventHandler), typeof(ListViewScrollToEndBehavior));
+
+        /// <summary>
         /// Gets the AutoScrollToEnd property
         /// </summary>
         /// <param name="obj"> The dependency object</param>
@@ -73,11 +79,13 @@ namespace ObroRo.Common.Presentation.Behaviors
                     if (notifySource != null)
                     {
                         notifySource.CollectionChanged += scrollToEndHandler;
+                        listView.SetValue(ScrollToEndHandlerProperty, scrollToEndHandler);
                     }
                 }
                 else if (notifySource != null)
                 {
-                    notifySource.CollectionChanged -= scrollToEndHandler;
+                    notifySource.CollectionChanged -= listView.GetValue(ScrollToEndHandlerProperty) as NotifyCollectionChangedEventHandler;
+                    listView.ClearValue(ScrollToEndHandlerProperty);
                 }
             }
         }
