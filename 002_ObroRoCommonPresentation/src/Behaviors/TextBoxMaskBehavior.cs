@@ -93,11 +93,13 @@ namespace ObroRo.Common.Presentation.Behaviors
             TextBox tb = target as TextBox;
             if (tb != null)
             {
-                if (args.NewValue != null)
+                if ((MaskType)args.NewValue != MaskType.Unspecified)
                 {
                     // Typing and pasting are filtered separately. A paste does not raise
                     // PreviewTextInput, so it needs its own handler.
+                    tb.PreviewTextInput -= TextBoxPreviewTextInput;
                     tb.PreviewTextInput += TextBoxPreviewTextInput;
+                    DataObject.RemovePastingHandler(target, TextBoxPasting);
                     DataObject.AddPastingHandler(target, TextBoxPasting);
                 }
                 else
@@ -116,10 +118,10 @@ namespace ObroRo.Common.Presentation.Behaviors
             TextBox textBox = sender as TextBox;
             if (textBox != null)
             {
-                // The candidate is the current text with the new characters added at the end. A
-                // lone "-" typed into an empty integer box therefore fails to parse and is
-                // blocked.
-                string text = textBox.Text + e.Text;
+                // The candidate is the current text with the selection replaced by the new
+                // characters at the caret. A lone "-" typed into an empty integer box therefore
+                // fails to parse and is blocked.
+                string text = textBox.Text.Remove(textBox.SelectionStart, textBox.SelectionLength).Insert(textBox.SelectionStart, e.Text);
 
                 // Setting Handled suppresses the keystroke, so rejected characters never reach the
                 // text.
@@ -161,7 +163,7 @@ namespace ObroRo.Common.Presentation.Behaviors
                                 // With Precision 2, 1.25 round-trips and is kept, while 1.257
                                 // becomes 1.26 and is rejected. Precision 0 admits whole numbers
                                 // only.
-                                string strTemp = result.ToString("F" + GetPrecision(textBox));
+                                string strTemp = result.ToString("F" + Math.Max(0, GetPrecision(textBox)));
                                 double dTemp = double.Parse(strTemp);
                                 return dTemp == result;
                             }
@@ -189,8 +191,9 @@ namespace ObroRo.Common.Presentation.Behaviors
         {
             if (e.DataObject.GetDataPresent(typeof(String)))
             {
-                // Pasted text is validated on its own, not joined with the existing contents.
-                string textToValidate = (String)e.DataObject.GetData(typeof(String));
+                // Pasted text is validated joined with the existing contents, replacing any selection.
+                TextBox pasteTarget = (TextBox)sender;
+                string textToValidate = pasteTarget.Text.Remove(pasteTarget.SelectionStart, pasteTarget.SelectionLength).Insert(pasteTarget.SelectionStart, (String)e.DataObject.GetData(typeof(String)));
                 MaskType mask = GetMask((TextBox)sender);
 
                 if (!IsTextAllowed((TextBox)sender, textToValidate, mask))
