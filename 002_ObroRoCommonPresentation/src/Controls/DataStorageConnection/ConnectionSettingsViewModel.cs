@@ -392,12 +392,12 @@ namespace ObroRo.Common.Presentation.Controls.DataStorageConnection
             {
                 serversEnumerationResult = SqlDataSourceEnumerator.Instance.GetDataSources();
             }
-            //On Failure: Display an empty list
+            //On Failure: pass the error on to the completion handler
             catch (Exception)
             {
-                // An empty table has no rows, so the projection below yields an empty list without
-                // reading any column.
-                serversEnumerationResult = new DataTable { Locale = System.Globalization.CultureInfo.InvariantCulture };
+                // Rethrown so RunWorkerCompleted receives it in e.Error, logs it and leaves the list
+                // and Server as they were.
+                throw;
             }
 
             // Example: ServerName "SRV01" with InstanceName "SQLEXPRESS" gives "SRV01\SQLEXPRESS";
