@@ -41,6 +41,12 @@ namespace ObroRo.Common.Presentation.Controls
 
             DependencyPropertyDescriptor dpDescriptor3 = DependencyPropertyDescriptor.FromProperty(LanguageProperty, typeof(DatePicker));
             dpDescriptor3.AddValueChanged(this, OnLanguageChanged);
+            _descriptorHandlersAttached = true;
+
+            // The descriptors hold the control strongly, so their handlers are removed while the
+            // control is unloaded and added again when it is loaded.
+            Loaded += OnLoaded;
+            Unloaded += OnUnloaded;
 
             // Starts in step with whatever SelectedDate holds at construction.
             ActualSelectedDate = SelectedDate;
@@ -80,6 +86,29 @@ namespace ObroRo.Common.Presentation.Controls
         private bool _suppressActualSelectedDateChangedHandling;
 
         private TextBox _textBox;
+
+        private bool _descriptorHandlersAttached;
+
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            if (_descriptorHandlersAttached)
+                return;
+            DependencyPropertyDescriptor.FromProperty(TextProperty, typeof(DatePicker)).AddValueChanged(this, OnTextChanged);
+            DependencyPropertyDescriptor.FromProperty(SelectedDateProperty, typeof(DatePicker)).AddValueChanged(this, OnSelectedDateChanged);
+            DependencyPropertyDescriptor.FromProperty(LanguageProperty, typeof(DatePicker)).AddValueChanged(this, OnLanguageChanged);
+            _descriptorHandlersAttached = true;
+            SetSelectedDateSilently(SelectedDate);
+        }
+
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            if (!_descriptorHandlersAttached)
+                return;
+            DependencyPropertyDescriptor.FromProperty(TextProperty, typeof(DatePicker)).RemoveValueChanged(this, OnTextChanged);
+            DependencyPropertyDescriptor.FromProperty(SelectedDateProperty, typeof(DatePicker)).RemoveValueChanged(this, OnSelectedDateChanged);
+            DependencyPropertyDescriptor.FromProperty(LanguageProperty, typeof(DatePicker)).RemoveValueChanged(this, OnLanguageChanged);
+            _descriptorHandlersAttached = false;
+        }
 
         private void SetSelectedDateSilently(DateTime? newValue)
         {
