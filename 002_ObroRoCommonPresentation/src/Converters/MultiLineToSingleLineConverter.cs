@@ -17,7 +17,7 @@ namespace ObroRo.Common.Presentation.Converters
                 throw new InvalidOperationException(NonLocalizableStrings.TheTargetMustBeStringError);
             }
 
-            return Convert(value.ToString());
+            return value == null ? string.Empty : Convert(value.ToString());
         }
 
         public static string Convert(string value)
