@@ -179,7 +179,8 @@ namespace ObroRo.Common.Presentation.Converters
         {
             // Such a label sets only Output. Its position in the collection matters, because
             // Convert stops at the first match.
-            Add(new CaseLabel { Output = output });
+            var label = output as ICaseLabel;
+            base.Add(label ?? new CaseLabel { Output = output });
         }
     }
 }
