@@ -133,6 +133,25 @@ namespace ObroRo.Common.Presentation.Core
             base.RemoveItem(index);
         }
 
+        /// <inheritdoc/>
+        protected override void ClearItems()
+        {
+            foreach (var item in this)
+            {
+                item.PropertyChanged -= Item_OnPropertyChanged;
+            }
+
+            base.ClearItems();
+        }
+
+        /// <inheritdoc/>
+        protected override void SetItem(int index, TItem item)
+        {
+            this[index].PropertyChanged -= Item_OnPropertyChanged;
+            item.PropertyChanged += Item_OnPropertyChanged;
+            base.SetItem(index, item);
+        }
+
         private void Item_OnPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // A null property name does not match a listed name, so it does not cause a sort.
