@@ -77,7 +77,7 @@ namespace ObroRo.Common.Presentation.MVVMCore
 
         void ICommand.Execute(object parameter)
         {
-            Execute((T)parameter);
+            Execute(parameter == null ? default(T) : (T)parameter);
         }
     }
 }
