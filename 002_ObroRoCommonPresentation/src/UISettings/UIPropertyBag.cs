@@ -506,15 +506,22 @@ namespace ObroRo.Common.Presentation.UISettings
 
                 lock (this._locker)
                 {
-                    // The storage is replaced as a whole, for all prefixes, not just this bag's.
+                    // The storage contents are replaced as a whole, for all prefixes, not just this bag's.
                     // Entries missing Name or Value are skipped. A duplicate Name makes
                     // ToDictionary throw, which is wrapped below.
-                    this._storage = (from prop in propertyList.Descendants("Property")
+                    var loaded = (from prop in propertyList.Descendants("Property")
                                     select new { prop, name = prop.Attribute("Name") }
                                     into a
                                     select new { a, value = a.prop.Attribute("Value") } into a
                                     where a.a.name != null && a.value != null
                                     select new KeyValuePair<string, string>(a.a.name.Value, a.value.Value)).ToDictionary(pair => pair.Key, pair => pair.Value);
+
+                    this._storage.Clear();
+
+                    foreach (var pair in loaded)
+                    {
+                        this._storage.Add(pair.Key, pair.Value);
+                    }
                 }
             }
             catch (Exception e)
@@ -547,7 +554,7 @@ namespace ObroRo.Common.Presentation.UISettings
                 throw new UIPropertyBagSerializationException(string.Format(CultureInfo.InvariantCulture, NonLocalizableStrings.CannotDeserializeUIPropertiesFromXMLFormatString, xml), e);
             }
 
-            // Parsing is done outside the lock. Only the storage swap in the XDocument overload
+            // Parsing is done outside the lock. Only the storage refill in the XDocument overload
             // takes it.
             this.Deserialize(xmlDocument);
         }
