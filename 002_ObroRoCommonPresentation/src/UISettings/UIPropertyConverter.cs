@@ -39,7 +39,7 @@ namespace ObroRo.Common.Presentation.UISettings
 
             return
                 ConvertFromString(
-                    (string) value, targetType, DependencyProperty.UnsetValue);
+                    value as string, targetType, DependencyProperty.UnsetValue);
         }
 
         /// <summary>
