@@ -176,6 +176,16 @@ namespace ObroRo.Common.Presentation.WaveformViewer
             if (_waveformRefresher == null)
             {
                 _waveformRefresher = new BackgroundRefresher(ThreadPriority.BelowNormal, "WaveformRenderer");
+                var signal = RefreshWaveformSignal;
+                if (signal != null)
+                {
+                    signal.SignalSet -= Signal_OnSignalSet;
+                    signal.SignalSet += Signal_OnSignalSet;
+                    if (signal.IsSet)
+                    {
+                        signal.Reset();
+                    }
+                }
                 Refresh();
             }
         }
@@ -200,9 +210,10 @@ namespace ObroRo.Common.Presentation.WaveformViewer
                 // Values are read here on the UI thread and captured for the worker. The shift is
                 // subtracted, so a 2 s shift renders data from 2 s earlier.
                 var actualInterval = WaveformTimeInterval - WaveformTimeShift;
+                var renderSize = RenderSize;
                 // The finished image is assigned through Dispatcher, and worker errors are
                 // rethrown there.
-                _waveformRefresher.EnqueueWorkItem(() => DrawWaveformToBitmap(waveform, actualInterval),
+                _waveformRefresher.EnqueueWorkItem(() => DrawWaveformToBitmap(waveform, actualInterval, renderSize),
                     img => WaveformImage = img,
                     ex => { throw ex; }, Dispatcher, true);
             }
@@ -212,11 +223,11 @@ namespace ObroRo.Common.Presentation.WaveformViewer
             }
         }
 
-        private BitmapSource DrawWaveformToBitmap(RegionWaveform waveform, TimeInterval renderingInterval)
+        private BitmapSource DrawWaveformToBitmap(RegionWaveform waveform, TimeInterval renderingInterval, System.Windows.Size renderSize)
         {
             // Size is rounded up to whole pixels, e.g. 100.2 by 50.7 becomes 101 by 51.
-            int width = (int)Math.Ceiling(RenderSize.Width);
-            int height = (int)Math.Ceiling(RenderSize.Height);
+            int width = (int)Math.Ceiling(renderSize.Width);
+            int height = (int)Math.Ceiling(renderSize.Height);
             var renderingRect = new RectangleF(0, 0, width, height);
             var colorScheme =
                 ApplicationWideServices.Lookup<IConfigurationService>()
@@ -267,9 +278,12 @@ namespace ObroRo.Common.Presentation.WaveformViewer
             {
                 _waveformRefresher.Dispose();
                 _waveformRefresher = null;
-                // Setting null runs the change callback, which unhooks this viewer from the
-                // current signal.
-                RefreshWaveformSignal = null;
+                // Unhooks this viewer from the current signal; loading again hooks it back.
+                var signal = RefreshWaveformSignal;
+                if (signal != null)
+                {
+                    signal.SignalSet -= Signal_OnSignalSet;
+                }
             }
         }
 
