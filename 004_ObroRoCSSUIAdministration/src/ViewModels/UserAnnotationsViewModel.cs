@@ -19,7 +19,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels {
         private string _userAnnotationToAdd = string.Empty;
         private SelectionItemEntityViewModel _currentUserAnnotationToNotify;
         private List<SelectionItemEntityViewModel> _userAnnotationsToNotify;
-        private static IDatabaseRepositorySession _dbRepositorySession;
+        private IDatabaseRepositorySession _dbRepositorySession;
         private DelegateCommand _addUserAnnotationCommand;
 
         public UserAnnotationsViewModel(IDatabaseRepositorySession dbRepositorySession, bool allowChanges)
