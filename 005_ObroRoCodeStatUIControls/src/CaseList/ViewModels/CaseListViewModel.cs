@@ -1126,8 +1126,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 				lock (_caseListLocker)
 				{
 					CaseViewModelCollection oldCases = _cases;
-					// Every view model in the outgoing collection is disposed when the list is
-					// replaced, and both change handlers move to the new collection.
+					// Every view model in the outgoing collection that the new collection does not
+					// hold is disposed when the list is replaced, and both change handlers move to
+					// the new collection.
 					// ChangeRefProperty returns false for an unchanged reference, so assigning the
 					// same collection again does nothing.
 					if (ChangeRefProperty("Cases", ref _cases, value))
@@ -1138,7 +1139,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 							oldCases.Selected.CollectionChanged -= SelectedCasesCollectionChanged;
 							foreach (CaseViewModel caseVM in oldCases)
 							{
-								caseVM.Dispose();
+								if (_cases == null || !_cases.Contains(caseVM))
+									caseVM.Dispose();
 							}
 						}
 						if (_cases != null)
