@@ -23,6 +23,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
         public CaseViewModelCollection()
         {
             CollectionChanged += OnCollectionChanged;
+            CollectionReset += OnCollectionReset;
         }
 
         public CaseViewModelCollection(IEnumerable<CaseViewModel> collection)
@@ -66,8 +67,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
             // In single mode, marking one case unmarks every other case that is marked for
             // detailed view.
             _detailedViewCasesListIsActual = false;
-            if (!_allowMultiDetailed) {
-                var cases = this.Where(vm => vm.IsDetailedViewSelected && !ReferenceEquals(vm, sender));
+            if (!_allowMultiDetailed && ((CaseViewModel)sender).IsDetailedViewSelected) {
+                var cases = this.Where(vm => vm.IsDetailedViewSelected && !ReferenceEquals(vm, sender)).ToList();
                 foreach (var caseViewModel in cases) {
                     caseViewModel.IsDetailedViewSelected = false;
                 }
