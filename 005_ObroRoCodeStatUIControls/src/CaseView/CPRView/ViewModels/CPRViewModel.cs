@@ -295,8 +295,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.CPRView.ViewModels
             {
                 reportVM = new LifepakCPRReportViewModel(RootContext, CaseAccessor, report, _uiSettings, reportType);
             }
-            // A report added later picks up the current dial setting.
+            // A report added later picks up the current dial and suppression settings.
             reportVM.ShowCPRDials = _showCPRDials;
+            reportVM.SuppressPatientInfo = _suppressPatientInfo;
             _reports.Add(reportVM);
         }
 
