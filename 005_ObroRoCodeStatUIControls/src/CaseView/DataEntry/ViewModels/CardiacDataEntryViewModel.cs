@@ -125,6 +125,12 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
     private void Events_OnChanged(object sender, ChangedEventArgs e)
     {
       UpdateEventTimes();
+      NotifyPropertyChanged("CollapseDate");
+      NotifyPropertyChanged("CollapseTime");
+      NotifyPropertyChanged("InterventionDate");
+      NotifyPropertyChanged("InterventionTime");
+      NotifyPropertyChanged("OnsetOfSymptomsDate");
+      NotifyPropertyChanged("OnsetOfSymptomsTime");
     }
 
     /// <summary>
