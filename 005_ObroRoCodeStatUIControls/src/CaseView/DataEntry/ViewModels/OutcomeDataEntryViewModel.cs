@@ -148,6 +148,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
             // such event. The fields are set directly, not through the setters, so reloading never
             // writes back to the events.
             _deathDate = _deathTime = _incidentEntity.ParentCase.Events.GetEventDateTime(EventType.DeathTime);
+            NotifyPropertyChanged("DeathDate");
+            NotifyPropertyChanged("DeathTime");
         }
 
         /// <summary>
