@@ -103,9 +103,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
 				if (OutcomeEntity.SurvivedToED == value.Value)
 					return;
 
-				// The replacer is not refreshed here. Only the constructor and the Admitted setter
-				// update it.
+				// The replacer is refreshed here as well as in the constructor and the Admitted
+				// setter.
 				OutcomeEntity.SurvivedToED = value.Value;
+				UpdateEffortsCeasedReplacer();
 				NotifyPropertyChanged("EffortsCeased");
 			}
 		}
