@@ -273,6 +273,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
         private void IncidentEventsOnChanged(object sender, ChangedEventArgs e)
         {
             UpdateEventTimes();
+            NotifyPropertyChanged("DispatchTime");
+            NotifyPropertyChanged("ArriveScene");
+            NotifyPropertyChanged("ArrivePatient");
+            SynchronizeResponderEntity();
         }
 
         /// <summary>
