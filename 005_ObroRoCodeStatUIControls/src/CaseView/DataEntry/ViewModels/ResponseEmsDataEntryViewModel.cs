@@ -119,6 +119,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
         private void Events_OnChanged(object sender, ChangedEventArgs e)
         {
             UpdateEventTimes();
+            NotifyPropertyChanged("DepartSceneTime");
+            NotifyPropertyChanged("ArriveDestinationTime");
         }
 
         private void UpdateEventTimes()
