@@ -205,12 +205,12 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
 
 		public bool CanSelectPrevious()
 		{
-			return _scaleOptions.Count() > 0 && SelectedScale != _scaleOptions[0];
+			return _scaleOptions.Count() > 0 && SelectedScale != null && SelectedScale != _scaleOptions[0];
 		}
 
 		public bool CanSelectNext()
 		{
-			return _scaleOptions.Count() > 0 && SelectedScale != _scaleOptions[_scaleOptions.Length - 1];
+			return _scaleOptions.Count() > 0 && SelectedScale != null && SelectedScale != _scaleOptions[_scaleOptions.Length - 1];
 		}
 
 		public bool IsGainScale
