@@ -67,10 +67,10 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.ViewModels
         private readonly BackgroundRefresher _waveformRefresher = new BackgroundRefresher(ThreadPriority.Normal, "TrueCPRWaveformRenderer");
         private Visibility _oldVerticalScrollBarVisibility = Visibility.Collapsed;
         /// <summary>
-        /// Static, so every instance shares one width. The zero check in Activate can see a width
-        /// set by another instance.
+        /// Per instance, so each view keeps its own width. The zero check in Activate sees only
+        /// the width set by this instance's layout.
         /// </summary>
-        private static double _viewerWidth;
+        private double _viewerWidth;
         private double _viewerHeight;
         private readonly EnumLocalizer<CompressionRateScale>[] _rateScaleOptions;
         private EnumLocalizer<CompressionRateScale> _selectedRateScale;
