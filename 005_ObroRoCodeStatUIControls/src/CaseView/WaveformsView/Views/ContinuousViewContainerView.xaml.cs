@@ -102,10 +102,11 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.Views
             {
                 case PointerState.PS_Normal:
                     // The normal pointer state is expected to carry a device time; without one the
-                    // click is rejected.
+                    // menu opens with no clicked time.
                     if (!hitTestInfo.DeviceTime.HasValue)
                     {
-                        throw new InvalidOperationException();
+                        this.ShowWaveformMenu(hitTestInfo.EventId, null);
+                        break;
                     }
                     this.ShowWaveformMenu(hitTestInfo.EventId, hitTestInfo.DeviceTime.Value);
                     break;
