@@ -147,6 +147,7 @@ namespace ObroRo.CodeStat.UI.Controls.DatabaseLogon
 						// If there is only one database, automatically open it.  This improves the user experience.
 						if (_databasesToLogon.Count == 1)
 						{
+							SelectedDatabase = _databasesToLogon[0];
 							RequestOpenDatabase();
 						}
 					}
