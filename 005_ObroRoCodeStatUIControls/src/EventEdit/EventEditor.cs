@@ -156,7 +156,9 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit
             else if (eventToUpdate.Type == Interop.LifenetInterfaceDefs.EventType.NotBiphasic)
             {
                 string compressor = eventToUpdate.GetStringEventValueOrDefault(EventValue.CprCompressorInProgress, string.Empty);
-                if (compressor != ConvertEventValue<string>(_eventValues[EventValue.CprCompressorInProgress]))
+                IConvertible compressorEdit;
+                if (_eventValues.TryGetValue(EventValue.CprCompressorInProgress, out compressorEdit) &&
+                    compressor != ConvertEventValue<string>(compressorEdit))
                 {
                     ClearCprSpecificValues(eventToUpdate);
                 }
