@@ -241,9 +241,9 @@ namespace ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels
                 // The specific value types are checked before the general integer rule, so they
                 // take precedence over ValidateIntegerValue.
                 var eventValue = new EventValueField(_eventEditor, isInteger ? 15 : 255, valueTemplate, !_isReadonlyMode);
-                if (valueTemplate.ValueType == EventValue.Time)
+                if (valueTemplate.ValueType == EventValue.EnergyMeasured)
                     eventValue.ValidationHandler = EventEditValidation.ValidateShockEnergyValue;
-                else if (valueTemplate.ValueType == EventValue.Shock_NumberAttempts)
+                else if (valueTemplate.ValueType == EventValue.CPRProcedureAttemptCount)
                     eventValue.ValidationHandler = EventEditValidation.ValidateNumberOfAttemptsValue;
                 else if (isInteger)
                     eventValue.ValidationHandler = EventEditValidation.ValidateIntegerValue;
