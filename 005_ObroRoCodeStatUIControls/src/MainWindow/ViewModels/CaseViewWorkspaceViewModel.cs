@@ -550,7 +550,11 @@ namespace ObroRo.CodeStat.UI.Controls.MainWindow.ViewModels
 		        // This branch is reached only when the selected view is a CPRViewModel. That
 		        // implies the CPR tab exists, so Single() finds exactly one.
 		        var cprViewModel = CasePresentationViewModels.OfType<CPRViewModel>().Single();
-		        cprViewModel.SelectedReport.SelectedView.OnColorSchemeChanged();
+		        var selectedReport = cprViewModel.SelectedReport;
+		        if (selectedReport != null && selectedReport.SelectedView != null)
+		        {
+		            selectedReport.SelectedView.OnColorSchemeChanged();
+		        }
 		    }
 		}
 
