@@ -142,7 +142,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
         public int SelectedSurvivedToIndex
         {
             get { return SurvivedToList.IndexOf(SelectedSurvivedTo); }
-            set { if (value >= 0) SelectedSurvivedTo = SurvivedToList[value]; }
+            set { if (value >= 0 && value < SurvivedToList.Count) SelectedSurvivedTo = SurvivedToList[value]; }
         }
 
         public List<EnumLocalizer<ResponseTimePoint>> ResponseTimePointList { get; private set; }
@@ -231,7 +231,7 @@ namespace ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels
         public int SelectedInterventionIndex
         {
             get { return InterventionList.IndexOf(SelectedIntervention); }
-            set { if (value >= 0) SelectedIntervention = InterventionList[value]; }
+            set { if (value >= 0 && value < InterventionList.Count) SelectedIntervention = InterventionList[value]; }
         }
 
         public List<EnumLocalizer<CardiacSTElevation>> STElevationList { get; private set; }
