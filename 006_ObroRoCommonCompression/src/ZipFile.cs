@@ -14,7 +14,7 @@ namespace ObroRo.Common.Compression
 	public class ZipFile : IEnumerable<ZipEntry>, IDisposable
 	{
 		/// <summary>
-		/// Null until Open succeeds. If the constructor's Open throws, it stays null.
+		/// Null until Open succeeds, and null again after Close. If the constructor's Open throws, it stays null.
 		/// </summary>
 		private IoCompression.ZipArchive _zipArchive;   // The actual Rebex zip archive
 
@@ -29,7 +29,10 @@ namespace ObroRo.Common.Compression
 
 		public void Dispose()
 		{
-			Close();
+			if ( _zipArchive != null )
+			{
+				Close();
+			}
 		}
 
 		/// <summary>
@@ -66,6 +69,7 @@ namespace ObroRo.Common.Compression
 
 			// The archive is closed with the Save action, so Dispose also goes through this save.
 			_zipArchive.Close( IoCompression.ArchiveSaveAction.Save );
+			_zipArchive = null;
 		}
 
 		/// <summary>
