@@ -72,7 +72,7 @@ namespace ObroRo.CSS.ToolBox
           skey = regkey.OpenSubKey("InprocServer32", true);
           if (skey != null)
           {
-            skey.SetValue("CodeBase", Assembly.GetExecutingAssembly().CodeBase);
+            skey.SetValue("CodeBase", assembly.CodeBase);
             skey.Close();
           }
         }
