@@ -345,9 +345,8 @@ namespace ObroRo.CSS.ToolBox.ColorConfig
                 // Remove from the list.
                 cbSchemas.Items.Remove( schemeToDelete );
 
-                // Blocks the combo handler while the selection moves. SetSelectedScheme has
-                // already set _selectedScheme to nextScheme, so without the flag a dirty form
-                // would save the editors, still showing the deleted scheme, into nextScheme.
+                // Blocks the combo handler while the selection moves, so a dirty form does not
+                // save the editors, still showing the deleted scheme, while the selection changes.
                 _blockListChangeEvent = true;
 
                 _colorSchemas.Remove( schemeToDelete );
@@ -369,10 +368,10 @@ namespace ObroRo.CSS.ToolBox.ColorConfig
         /// <PARAM name="scheme">The color scheme.</PARAM>
         private void SetSelectedScheme( IColorScheme scheme )
         {
-            // The field is set before the combo box, so a selection handler raised by the next
-            // line already sees the new scheme as _selectedScheme.
-            _selectedScheme = scheme;
+            // The combo box is set before the field, so a selection handler raised by the next
+            // line still sees the old scheme as _selectedScheme when it saves the editors.
             cbSchemas.SelectedItem = scheme;
+            _selectedScheme = scheme;
         }
 
         /// <SUMMARY>
@@ -618,6 +617,12 @@ namespace ObroRo.CSS.ToolBox.ColorConfig
             _blockFormClosing = false;
 
             base.OnClosing( e );
+
+            if( !e.Cancel && DialogResult != DialogResult.OK && Dirty )
+            {
+                ( (ISettingsBag)_colorSchemas ).Reload();
+                Dirty = false;
+            }
         }
 
         /// <SUMMARY>
