@@ -53,7 +53,10 @@ namespace ObroRo.CSS.ToolBox.ComHelpers
             int ret = _stream.Read(pv, 0, cb);
             // Reports the count actually read, which can be less than cb near the end of the
             // stream.
-            Marshal.WriteInt32(pcbRead, ret);
+            if (pcbRead != IntPtr.Zero)
+            {
+                Marshal.WriteInt32(pcbRead, ret);
+            }
         }
 
         public void Revert()
@@ -65,7 +68,11 @@ namespace ObroRo.CSS.ToolBox.ComHelpers
         {
             // The cast relies on STREAM_SEEK_SET, CUR and END (0, 1, 2) matching SeekOrigin Begin,
             // Current and End.
-            Marshal.WriteInt64(plibNewPosition, _stream.Seek(dlibMove, (SeekOrigin)dwOrigin));
+            long newPosition = _stream.Seek(dlibMove, (SeekOrigin)dwOrigin);
+            if (plibNewPosition != IntPtr.Zero)
+            {
+                Marshal.WriteInt64(plibNewPosition, newPosition);
+            }
         }
 
         public void SetSize(long libNewSize)
@@ -88,7 +95,10 @@ namespace ObroRo.CSS.ToolBox.ComHelpers
             _stream.Write(pv, 0, cb);
             // Reports all cb bytes as written, because Stream.Write either writes everything or
             // throws.
-            Marshal.WriteInt32(pcbWritten, cb);
+            if (pcbWritten != IntPtr.Zero)
+            {
+                Marshal.WriteInt32(pcbWritten, cb);
+            }
         }
 
         #endregion
