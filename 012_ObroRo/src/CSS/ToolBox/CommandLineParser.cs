@@ -111,13 +111,15 @@ namespace ObroRo.CSS.ToolBox
                 Environment.GetCommandLineArgs().Skip(1).Select(arg => new {Text = arg, Match = extractCommandAndParamsRegex.Match(arg)});
 
             // This pattern always yields four groups, so a bare switch gets one empty-string
-            // parameter. ToDictionary throws ArgumentException if the same code appears twice
-            // after lowercasing.
+            // parameter. If the same code appears twice after lowercasing, the last occurrence
+            // wins.
             _commandCodeToParametersMap = commands
                 .Where(arg => arg.Match.Success)
                 .Select(arg => new {arg, commandCode = arg.Match.Groups.Count >= 2 ? arg.Match.Groups[1].Value.ToLower() : string.Empty})
                 .Select(d => new {d, parameters = d.arg.Match.Groups.Count >= 4 ? d.arg.Match.Groups[3].Value.Split(';') : new string[0]})
                 .Select(d => new {d.d.commandCode, d.parameters})
+                .GroupBy(cmd => cmd.commandCode)
+                .Select(g => g.Last())
                 .ToDictionary(cmd => cmd.commandCode, cmd => cmd.parameters, StringComparer.InvariantCulture);
 
             // Any non-empty argument that does not fit the switch pattern is a file name. This
