@@ -240,42 +240,45 @@ namespace ObroRo.CSS.ToolBox.FileCache
                 currentEntries = _entries.ToArray();
             }
 
-            // false sorts before true, so entries not marked obsolete come first. Within each
-            // group, the least recently used entry comes first.
+            // Descending order puts true before false, so entries marked obsolete come first.
+            // Within each group, the least recently used entry comes first.
             var sortedEntries = currentEntries
-                .OrderBy(e => e.Value.IsObsolete)
+                .OrderByDescending(e => e.Value.IsObsolete)
                 .ThenBy(e => e.Value.LastUsageDateTime);
 
             foreach (var entryPair in sortedEntries)
             {
-                // In-use state is refreshed just before the decision, so it is current for this
-                // entry.
-                entryPair.Value.RefreshIsInUse();
-                // An obsolete entry is deleted even if it is in use, and it does not trigger the
-                // stop check.
-                if (entryPair.Value.IsObsolete)
+                lock (_syncRoot)
                 {
-                    deletedEntriesCount++;
-                    // The length is read before DeleteEntry removes the file.
-                    deletedEntriesSize += entryPair.Value.File.Length;
-                    DeleteEntry(entryPair.Key, entryPair.Value);
-                }
-                else
-                {
-                    // An entry in use is skipped and adds nothing toward the overrun.
-                    if (!entryPair.Value.IsInUse)
+                    // In-use state is refreshed just before the decision, so it is current for this
+                    // entry.
+                    entryPair.Value.RefreshIsInUse();
+                    // An obsolete entry is deleted even if it is in use, and it does not trigger the
+                    // stop check.
+                    if (entryPair.Value.IsObsolete)
                     {
                         deletedEntriesCount++;
+                        // The length is read before DeleteEntry removes the file.
                         deletedEntriesSize += entryPair.Value.File.Length;
                         DeleteEntry(entryPair.Key, entryPair.Value);
                     }
-                    // The pass stops once both overruns are covered. For example, with 30 MB and 2
-                    // files over, deleting three unused 12 MB files (36 MB, 3 files) stops it.
-                    // When both overruns are 0, it stops at the first entry that is not obsolete.
-                    if (deletedEntriesSize >= totalOverrun
-                        && deletedEntriesCount >= entryCountOverrun)
+                    else
                     {
-                        break;
+                        // The pass stops once both overruns are covered. For example, with 30 MB and 2
+                        // files over, deleting three unused 12 MB files (36 MB, 3 files) stops it.
+                        // When both overruns are 0, it stops at the first entry that is not obsolete.
+                        if (deletedEntriesSize >= totalOverrun
+                            && deletedEntriesCount >= entryCountOverrun)
+                        {
+                            break;
+                        }
+                        // An entry in use is skipped and adds nothing toward the overrun.
+                        if (!entryPair.Value.IsInUse)
+                        {
+                            deletedEntriesCount++;
+                            deletedEntriesSize += entryPair.Value.File.Length;
+                            DeleteEntry(entryPair.Key, entryPair.Value);
+                        }
                     }
                 }
             }
@@ -461,11 +464,11 @@ namespace ObroRo.CSS.ToolBox.FileCache
             lock (_syncRoot)
             {
                 isCached = _entries.TryGetValue(fileName, out cachedEntry);
-            }
 
-            if (isCached)
-            {
-                return new CachedFileReference(cachedEntry);
+                if (isCached)
+                {
+                    return new CachedFileReference(cachedEntry);
+                }
             }
 
             // The file is written outside the lock, so two threads may each write a file for the
