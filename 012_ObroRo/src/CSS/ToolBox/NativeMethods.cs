@@ -129,7 +129,7 @@ namespace ObroRo.CSS.ToolBox
             /// <summary>
             /// File will be accessed according to POSIX rules.
             /// </summary>
-            [CLSCompliant(false)] FileFlagPosixSemantics = 0x00100000,
+            [CLSCompliant(false)] FileFlagPosixSemantics = 0x01000000,
 
             /// <summary>
             /// To optimize file caching for applications that need small, randomly placed reads.
