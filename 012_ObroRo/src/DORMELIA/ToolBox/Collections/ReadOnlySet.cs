@@ -71,7 +71,7 @@ namespace ObroRo.CSS.ToolBox.Collections
 
 		public bool IsSubsetOf(IEnumerable<TItem> other)
 		{
-			return CompareInternal(_set.IsSubsetOf, other);
+			return _set.IsSubsetOf(other.OfType<TWrappedSetItem>());
 		}
 
 		public bool IsSupersetOf(IEnumerable<TItem> other)
@@ -86,12 +86,15 @@ namespace ObroRo.CSS.ToolBox.Collections
 
 		public bool IsProperSubsetOf(IEnumerable<TItem> other)
 		{
-			return CompareInternal(_set.IsProperSubsetOf, other);
+			// An item of other that is no TWrappedSetItem is never in the set, so it makes a subset proper.
+			var otherItems = other.ToArray();
+			var otherTWrappedSetItem = otherItems.OfType<TWrappedSetItem>().ToArray();
+			return otherTWrappedSetItem.Length < otherItems.Length ? _set.IsSubsetOf(otherTWrappedSetItem) : _set.IsProperSubsetOf(otherTWrappedSetItem);
 		}
 
 		public bool Overlaps(IEnumerable<TItem> other)
 		{
-			return CompareInternal(_set.Overlaps, other);
+			return _set.Overlaps(other.OfType<TWrappedSetItem>());
 		}
 
 		public bool SetEquals(IEnumerable<TItem> other)
