@@ -46,7 +46,7 @@ namespace ObroRo.CodeStat.CprAnalysis.Algorithm.Compression
                 }
             }
             // last "interval" is not actually an interval, but we need to "include" it as a valid compression point
-            if ((i - startOfGroup + 1) >= _minimumNumberInGroup) // add to the last group
+            if ((i - startOfGroup + 2) >= _minimumNumberInGroup) // add to the last group
             {
                 for (var j = startOfGroup; j <= i + 1; j++)
                 {
