@@ -344,9 +344,9 @@ namespace ObroRo.CodeStat.CprAnalysis.Algorithm.Impedance
 			{
 				if (sample == 0 && samples[sample] == Constants.BadValue)
 				{
-					startSamples[starts++] = sample + 1;
+					startSamples[starts++] = sample;
 				}
-				else if (sample < NumberImpedanceSamples - 1 && ((int)samples[sample] != Constants.BadValue) && (samples[sample + 1] == Constants.BadValue))
+				if (sample < NumberImpedanceSamples - 1 && ((int)samples[sample] != Constants.BadValue) && (samples[sample + 1] == Constants.BadValue))
 				{
 					startSamples[starts++] = sample + 1;
 				}
