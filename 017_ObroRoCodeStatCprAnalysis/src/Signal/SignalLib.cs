@@ -158,7 +158,7 @@ namespace ObroRo.CodeStat.CprAnalysis.Signal {
 			kt /= z.Length;
 			// fq is the element's index in z and serves as the frequency bin. Each bin is computed
 			// independently of the others.
-			var results = z.AsParallel()
+			var results = z.AsParallel().AsOrdered()
 				.Select((v, fq) => CalcDftItem(z, fq, kt))
 				.ToArray();
 			return results;
