@@ -40,14 +40,13 @@ namespace ObroRo.CodeStat.CprAnalysis.Signal
         static double[] MakeLowPassKernel(IList<double> window, double lowFrequencyCutoff)
         {
             var length = window.Count;
-            var halfLength = length / 2.0;
+            var halfLength = length / 2;
             var results = new double[ length ];
 
             for (var i = 1; i <= results.Length; ++i)
             { 
-                // This is a windowed sinc centred at halfLength. For an odd length, i - halfLength
-                // is never zero. For an even length, i = length/2 gives 0/0, and the next line
-                // overwrites it.
+                // This is a windowed sinc centred at halfLength. At i = length/2 it gives 0/0, and
+                // the next line overwrites it.
                 results[ i - 1 ] = Math.Sin(2 * Math.PI * lowFrequencyCutoff * (i - halfLength)) / ( i - halfLength ); 
             }
              
@@ -68,7 +67,7 @@ namespace ObroRo.CodeStat.CprAnalysis.Signal
         static double[] MakeHighPassKernel(IList<double> window, double highFrequencyCutoff)
         {
             var length = window.Count;
-            var halfLength = length / 2.0;
+            var halfLength = length / 2;
             var results = new double[length];
 
             for (var i = 1; i <= results.Length; ++i)
