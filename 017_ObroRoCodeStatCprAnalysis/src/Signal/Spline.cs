@@ -48,7 +48,7 @@ namespace ObroRo.CodeStat.CprAnalysis.Signal {
 			q = deltaX[_n - 2] * deltaX[_n - 2] / deltaX[_n - 3];
 			A[_n - 3][_n - 3] = 2 * deltaX[_n - 2] + deltaX[_n - 3] + q;
 			A[_n - 3][_n - 4] = deltaX[_n - 2] + q;
-			b[_n - 3] = deltaX[_n - 2] * deltaY[_n - 3] + deltaX[_n - 3] * deltaY[_n - 2] + 2 * deltaY[_n - 3] * (deltaX[_n - 2] + 1);
+			b[_n - 3] = deltaX[_n - 2] * deltaY[_n - 3] + deltaX[_n - 3] * deltaY[_n - 2] + 2 * deltaY[_n - 3] * (deltaX[_n - 2] + q);
 			
 			var a = new double[_n - 2];
 			var v = new double[_n - 2];
@@ -130,7 +130,7 @@ namespace ObroRo.CodeStat.CprAnalysis.Signal {
 			}
 			int i;
 			if (z == _x[_n - 1]) {
-				i = _n - 1;
+				i = _n - 2;
 			} else {
 				int saveI = 0;
 				i = _n - 1;
