@@ -32,7 +32,7 @@ namespace ObroRo.LifeNetLpCr2ToDevObj.NodeParsers.EventData
 					_event.AddValue(EventValue.CprVentilationsPerInterval, (byte) xmlReader.ReadElementContentAsInt());
 					return true;
 				case "VentilationPauseDuration":
-					_event.AddValue(EventValue.CprVentilationPauseDuration, (byte) xmlReader.ReadElementContentAsTimeSpan().TotalDays);
+					_event.AddValue(EventValue.CprVentilationPauseDuration, (byte) xmlReader.ReadElementContentAsTimeSpan().TotalSeconds);
 					return true;
 				case "Age":
 					_event.AddValue(EventValue.CprAge, (byte)StringToEnumConverter.ToAdultYouth(xmlReader.ReadElementContentAsString()));
