@@ -175,7 +175,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             }
 
             // Distinct records of the merged and secondary reports, ordered by power-on time. For
-            // every record after the earliest, the gap to its nearest other record is taken, and
+            // every record, the gap to its nearest other record is taken, and
             // the largest of those is the result. The earliest record is still counted as a
             // neighbour.
             var dprs = mergedReport.ToSingleElementEnumerable().Concat(mergedReport.SelectSecondaryReports())
@@ -190,7 +190,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             }
 
             // I'm hoping the average complexity of this is tolerable
-            return dprs.Skip(1)
+            return dprs
                 .Select(dpr1 => new {dpr1, gaps = dprs.Where(dpr2 => !ReferenceEquals(dpr1, dpr2)).Select(dpr2 => GetGapBetweenDprs(dpr1, dpr2)) })
                 .Max(b => b.gaps.Min());
 
