@@ -324,7 +324,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic
             public static short ToRaw(double inputValue, DEPTH_UNITS convertFrom)
             {
                 var valueCm = Convert(inputValue, convertFrom, DEPTH_UNITS.DEPTH_UNITS_CM);
-                return checked((short) (valueCm*CmToRawMultiplier));
+                return checked((short) Math.Round(valueCm*CmToRawMultiplier, MidpointRounding.AwayFromZero));
             }
 
             public static double FromRaw(short rawValueFromDevice, DEPTH_UNITS convertTo)
