@@ -489,7 +489,9 @@ namespace ObroRo.CodeStatDataModel.Entities
         {
             // Handlers are detached so that this entity's own edits to the sensor list or sample
             // points do not discard the merged list it is updating in place. The finally block
-            // reattaches them on every return and on exceptions.
+            // reattaches them on every return and on exceptions. The merged list is built first, so
+            // it does not already hold the compression added below.
+            var compressions = SortedCompressionList;
             try {
                 UnsubscribeUnderlyingCompressions();
             ITrueCPRCompressionEntity trueCprCompression;
@@ -500,9 +502,7 @@ namespace ObroRo.CodeStatDataModel.Entities
                 if (trueCprCompression.DeletedByUser)
                 {
                     trueCprCompression.DeletedByUser = false;
-                    // SortedList.Add throws ArgumentException if this time is already a key in the
-                    // merged list.
-                    SortedCompressionList.Add(trueCprCompression.DeviceTime, new Compression(trueCprCompression));
+                    compressions.Add(trueCprCompression.DeviceTime, new Compression(trueCprCompression));
                     InvokeCompressionsChanged(ChangedEventArgs.Empty);
                     return true;
                 }
@@ -515,7 +515,7 @@ namespace ObroRo.CodeStatDataModel.Entities
             // user-created, so the merge keeps it even next to sensor compressions.
             if (CVDACResult.CPRSamplePoints.AddEventC(CVDACResult.DeviceTimeToSampleNumber(deviceTime, true)))
             {
-                SortedCompressionList.Add(deviceTime, new Compression(deviceTime, CompressionType.UserCreated));
+                compressions.Add(deviceTime, new Compression(deviceTime, CompressionType.UserCreated));
                 InvokeCompressionsChanged(ChangedEventArgs.Empty);
                 return true;
             }
