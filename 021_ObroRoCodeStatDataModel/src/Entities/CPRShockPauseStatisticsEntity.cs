@@ -43,7 +43,7 @@ namespace ObroRo.CodeStatDataModel.Entities
                                 && (b.cprMeaning == EventCPRMeaning.Shock || b.cprMeaning == EventCPRMeaning.UserEnteredShock))
                                 .Select(b => b.e);
 
-                return SelectShocks(shocks, cprIntervals, roscIntervals);
+                return SelectShocks(shocks, cprIntervals, roscIntervals).ToArray();
             }
         }
 
