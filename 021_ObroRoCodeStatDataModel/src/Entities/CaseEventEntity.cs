@@ -380,9 +380,8 @@ namespace ObroRo.CodeStatDataModel.Entities
 
         public IDevicePatientRecordEntity FindOwningDevicePatientRecord()
         {
-            // Returns null without a lookup if there is no device record id or no report binding,
-            // even when the record id is set.
-            if (_devicePatientRecordId.IsEmpty() || ReportBindings.Count == 0)
+            // Returns null without a lookup if there is no device record id.
+            if (_devicePatientRecordId.IsEmpty())
             {
                 return null;
             }
