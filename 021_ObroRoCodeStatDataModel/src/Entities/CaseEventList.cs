@@ -196,7 +196,7 @@ namespace ObroRo.CodeStatDataModel.Entities
         public string GetStringEventValueOrDefault(EventType eventType, EventValue valueType, string defaultValue)
         {
             return GetEventValueOrDefault(
-                eventType, e => e.GetFormattedEventValueOrDefault(valueType, defaultValue), defaultValue);
+                eventType, e => e.GetStringEventValueOrDefault(valueType, defaultValue), defaultValue);
         }
 
         public bool GetBooleanEventValueOrDefault(EventType eventType, EventValue valueType, bool defaultValue)
