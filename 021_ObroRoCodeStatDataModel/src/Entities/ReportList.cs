@@ -125,14 +125,14 @@ namespace ObroRo.CodeStatDataModel.Entities
             // Go see if the report is used as a secondary report in any model.
             foreach (IDevicePatientRecordEntity dpr in item.ParentDevicePatientRecord.ParentCase.DevicePatientRecords)
             {
-                // Local copies keep each lambda tied to this iteration's values. Under C# 4 a
+                // Local copies of this iteration's values. Under C# 4 a
                 // foreach variable is a single variable shared across iterations.
                 var tempDpr = dpr;
                 foreach (IReportEntity report in dpr.Reports)
                 {
                     var tempReport = report;
-                    report.SecondaryReportBindings.Erase(pair => pair.DevicePatientRecordId == tempDpr.Id &&
-                                                                 pair.ReportId == tempReport.Id);
+                    tempReport.SecondaryReportBindings.Erase(pair => pair.DevicePatientRecordId == item.ParentDevicePatientRecord.Id &&
+                                                                 pair.ReportId == item.Id);
                 }
             }
         }
