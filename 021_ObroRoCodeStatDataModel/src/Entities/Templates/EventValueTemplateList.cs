@@ -16,12 +16,11 @@ namespace ObroRo.CodeStatDataModel.Entities.Templates
 		}
 
         /// <summary>
-        /// Yields the dictionary's key/value pairs, while the generic enumerator below yields only
-        /// the templates.
+        /// Yields the templates, as the generic enumerator below does.
         /// </summary>
         IEnumerator IEnumerable.GetEnumerator()
         {
-			return _values.GetEnumerator();
+			return GetEnumerator();
         }
 
 		public IEventValueEntityTemplate this[EventValue valueType]
