@@ -11,7 +11,7 @@ namespace ObroRo.CodeStatDataModel.Events
     {
         public bool Equals(ChangedEventArgs other)
         {
-            return true;
+            return !Object.ReferenceEquals(null, other);
         }
 
         public override int GetHashCode()
@@ -31,12 +31,12 @@ namespace ObroRo.CodeStatDataModel.Events
 
         public static bool operator ==(ChangedEventArgs left, ChangedEventArgs right)
         {
-            return left.Equals(right);
+            return Object.Equals(left, right);
         }
 
         public static bool operator !=(ChangedEventArgs left, ChangedEventArgs right)
         {
-            return !left.Equals(right);
+            return !Object.Equals(left, right);
         }
 
         public static readonly ChangedEventArgs Empty = new ChangedEventArgs();
