@@ -22,6 +22,10 @@ namespace ObroRo.CodeStatDataModel.Events
         /// </summary>
         public bool Equals(ItemAddedEventArgs<TItem> other)
         {
+            if (ReferenceEquals(null, other))
+            {
+                return false;
+            }
             return other.AddedItem.Equals(AddedItem);
         }
 
@@ -46,12 +50,16 @@ namespace ObroRo.CodeStatDataModel.Events
 
         public static bool operator ==(ItemAddedEventArgs<TItem> left, ItemAddedEventArgs<TItem> right)
         {
+            if (ReferenceEquals(null, left))
+            {
+                return ReferenceEquals(null, right);
+            }
             return left.Equals(right);
         }
 
         public static bool operator !=(ItemAddedEventArgs<TItem> left, ItemAddedEventArgs<TItem> right)
         {
-            return !left.Equals(right);
+            return !(left == right);
         }
         #endregion
     }
