@@ -22,6 +22,10 @@ namespace ObroRo.CodeStatDataModel.Events
         /// </summary>
         public bool Equals(ItemDeletedEventArgs<TItem> other)
         {
+            if (ReferenceEquals(null, other))
+            {
+                return false;
+            }
             return other.DeletedItem.Equals(DeletedItem);
         }
 
@@ -44,12 +48,16 @@ namespace ObroRo.CodeStatDataModel.Events
 
         public static bool operator ==(ItemDeletedEventArgs<TItem> left, ItemDeletedEventArgs<TItem> right)
         {
+            if (ReferenceEquals(null, left))
+            {
+                return ReferenceEquals(null, right);
+            }
             return left.Equals(right);
         }
 
         public static bool operator !=(ItemDeletedEventArgs<TItem> left, ItemDeletedEventArgs<TItem> right)
         {
-            return !left.Equals(right);
+            return !(left == right);
         }
         #endregion
     }
