@@ -25,9 +25,9 @@ namespace ObroRo.CodeStatDataModel.Utils.ReferenceManager.Accessors
 
         protected override void OnSaveCopy(Stream value, string newName)
         {
-            // If nothing is captured or nothing is edited, the file is copied from disk with
+            // If nothing is captured, the file is copied from disk with
             // attributes set to Normal. Otherwise the stream's contents are written.
-            if (value == null || !PendingChanges.IsFlagSet(ValuePendingChanges.ValueHasChanges))
+            if (value == null)
             {
                 FileHelper.CopyWithoutAttributes(FilePath, newName, true, FileAttributes.Normal);
                 return;
