@@ -48,6 +48,8 @@ namespace ObroRo.TrueCPRViewCtrl
         /// </summary>
         protected override void BeforeDrawingData(double top, Pen waveformPen)
         {
+            // Each pass smooths from its own first compression.
+            _lastCompression = null;
             if (!Parameters.IsSummary)
             {
                 return;
