@@ -177,6 +177,23 @@ namespace ObroRo.TrueCPRViewCtrl
                     // compression before the closing one.
                     lastIndicationSampleNumber = compression.SampleNumber;
                 }
+
+                // A run still open when the list ends is drawn up to the last compression.
+                if (indicationStart >= 0 && lastIndicationSampleNumber > FirstSampleNumber)
+                {
+                    if (indicationStart < FirstSampleNumber)
+                    {
+                        indicationStart = FirstSampleNumber;
+                    }
+
+                    var width = System.Math.Max((float) ((lastIndicationSampleNumber - indicationStart)*xFactor), 50);
+
+                    var rect = new CSS.Renderer.ComTypes.RectangleF(
+                        (float) (Left + (indicationStart - FirstSampleNumber)*xFactor),
+                                    (float) (top - Height),
+                        width, (float) Height);
+                    Parameters.Graphics.FillRectangleF(brush, rect);
+                }
             }
         }
 
