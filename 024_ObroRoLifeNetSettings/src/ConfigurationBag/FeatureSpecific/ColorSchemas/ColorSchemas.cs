@@ -581,9 +581,9 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas
 
         public IColorScheme CreateNew(string name)
         {
-            // The Id comes from the current count. For example, with five schemes the new subkey
-            // is "Scheme6" and the parsed Id is 6. The result is not added to the collection.
-            var id = SettingsBagCollection.Count;
+            // The Id follows the highest Id in the collection. For example, if the highest is 5
+            // the new subkey is "Scheme6" and the parsed Id is 6. The result is not added to the collection.
+            var id = SettingsBagCollection.Select(it => it.Id).DefaultIfEmpty(0).Max();
             var subKey = BuildSubKeyName(id + 1);
             var branch = RegistryBranchProvider.ComposePath(RegistryBranch, subKey);
             var colorScheme = CreateColorScheme(subKey, RootKey, branch);
