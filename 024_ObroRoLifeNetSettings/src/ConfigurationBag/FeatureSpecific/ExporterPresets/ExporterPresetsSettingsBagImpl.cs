@@ -159,6 +159,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ExporterPreset
         #endregion
 
         private ObroRo.Interop.LifenetInterfaceDefs.ISettingsDictionary1 _storage;
+        private ObroRo.Interop.LifenetInterfaceDefs.ISettingsDictionary1 _encryptedStorage;
 
         /// <summary>
         /// Gets the data set for this preset. See component documentation for keys.
@@ -170,17 +171,19 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ExporterPreset
             // Plain and encrypted data are kept in separate subkeys under the preset branch.
             var subNodeName = isEncrypted ? @"Encrypted" : @"Simple";
 
-            if (_storage == null)
+            var storage = isEncrypted ? _encryptedStorage : _storage;
+            if (storage == null)
             {
-                _storage = (ObroRo.Interop.LifenetInterfaceDefs.ISettingsDictionary1) new SettingsDictionaryImpl(null, null, subNodeName, RootKey, RegistryBranch, isEncrypted);
-                var settingsBag = (_storage as ISettingsBag);
-                // The dictionary is loaded from the registry before first use and is registered
-                // with this bag once, on the first call.
+                storage = (ObroRo.Interop.LifenetInterfaceDefs.ISettingsDictionary1) new SettingsDictionaryImpl(null, null, subNodeName, RootKey, RegistryBranch, isEncrypted);
+                var settingsBag = (storage as ISettingsBag);
+                // Each dictionary is loaded from the registry before first use and is registered
+                // with this bag once, on the first call for its kind.
                 settingsBag.Reload();
                 AddSettingToBag(settingsBag);
+                if (isEncrypted) _encryptedStorage = storage; else _storage = storage;
             }
 
-            return _storage;
+            return storage;
         }
 
         // internal, not visible by service layer object
