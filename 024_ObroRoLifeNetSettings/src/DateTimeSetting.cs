@@ -48,11 +48,11 @@ namespace ObroRo.LifeNetSettings
                 }
                 else
                 {
-                    if (value.GetType() == typeof(DateTime))
+                    if (value != null && value.GetType() == typeof(DateTime))
                     {
                         _settingValue = (DateTime)value;
                     }
-                    else
+                    else if (value != null)
                     {
                         // Any value that is not a DateTime is converted to Int64 with the
                         // invariant culture, then read back as OADate bits.
