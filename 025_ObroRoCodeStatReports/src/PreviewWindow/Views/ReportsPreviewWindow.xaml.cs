@@ -52,7 +52,7 @@ namespace ObroRo.CodeStat.Reports.PreviewWindow.Views
             ViewModel.PrinterSelectionViewModel.PrinterSettingsChanged += OnPrinterSelectionViewModelPrinterSettingsChanged;
 
             // In two-page view, re-fit only when the control width changed since it was last
-            // recorded. Zoom-in records the width so its own layout pass does not undo the zoom.
+            // recorded. Zooming records the width so its own layout pass does not undo the zoom.
             if (_printPreviewControlWrapper.Child.Columns == 2 && _printPreviewControlWrapper.Child.Width != _oldPrintPreviewControlWidth)
             {
                 LayoutTwoPagesForPreview();
@@ -86,6 +86,7 @@ namespace ObroRo.CodeStat.Reports.PreviewWindow.Views
 
         private void ZoomOutButtonClick(object sender, RoutedEventArgs e)
         {
+            _oldPrintPreviewControlWidth = _printPreviewControlWrapper.Child.Width;
             _printPreviewControlWrapper.Child.Zoom *= OneDividedByZoomFactor;
             CheckZoomButtonsAvailability();
         }
@@ -167,8 +168,8 @@ namespace ObroRo.CodeStat.Reports.PreviewWindow.Views
             // Two pages sit side by side, so half the width fit is used, capped by the height fit.
             // E.g. width fit 1.6 and height fit 0.7 give min(0.8, 0.7) = 0.7.
             _printPreviewControlWrapper.Child.Zoom = widthRate / 2 < heightRate ? widthRate / 2 : heightRate;
-            // Resetting to 0 makes the next two-column layout pass re-fit, unless a zoom-in
-            // records the width first.
+            // Resetting to 0 makes the next two-column layout pass re-fit, unless a zoom records
+            // the width first.
             _oldPrintPreviewControlWidth = 0;
         }
     }
