@@ -62,7 +62,10 @@ namespace ObroRo.CodeStat.Reports
                 // Reset before subscribing, so pages raised by the new document are counted from
                 // zero.
                 printPreviewControlWrapper.NumberOfPages = 0;
-                printPreviewControlWrapper.Child.Document.PrintPage += printPreviewControlWrapper.OnPrintPage;
+                if (printPreviewControlWrapper.Child.Document != null)
+                {
+                    printPreviewControlWrapper.Child.Document.PrintPage += printPreviewControlWrapper.OnPrintPage;
+                }
             }
         }
 
