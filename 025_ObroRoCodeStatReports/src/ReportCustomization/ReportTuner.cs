@@ -350,7 +350,10 @@ namespace ObroRo.CodeStat.Reports.ReportCustomization
             {
                 baseReportItemContainer.Items = baseReportItems.ToArray();
                 var itemsToReport = baseReportBody.Items.ToList();
-                itemsToReport.Add(baseReportItemContainer);
+                if (!itemsToReport.Any(it => ReferenceEquals(it, baseReportItemContainer)))
+                {
+                    itemsToReport.Add(baseReportItemContainer);
+                }
                 baseReportBody.Items = itemsToReport.ToArray();
             }
             return SaveConent(_reportContainer);
