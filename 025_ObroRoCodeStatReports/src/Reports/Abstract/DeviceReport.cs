@@ -234,7 +234,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
                 hp.X * dpiX,
                 printArea.Location.Y * dpiY,
                 printArea.Width * dpiX,
-                FooterContent.Location.Y * dpiY);
+                (FooterContent.Location.Y - printArea.Location.Y) * dpiY);
         }
 
         protected void SetConfiguration(IConfigurableViewer configurableViewer)
