@@ -49,7 +49,9 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
             graphics.TranslateTransform(Location.X, Location.Y);
             var oldPageUnit = graphics.PageUnit;
             graphics.PageUnit = GraphicsUnit.Inch;
-            graphics.DrawLine(new Pen(Brushes.Black, 0.001f), StartPoint, EndPoit);
+            graphics.DrawLine(new Pen(Brushes.Black, 0.001f),
+                new PointF(StartPoint.X - Location.X, StartPoint.Y - Location.Y),
+                new PointF(EndPoit.X - Location.X, EndPoit.Y - Location.Y));
             graphics.PageUnit = oldPageUnit;
             graphics.ResetTransform();
         }
