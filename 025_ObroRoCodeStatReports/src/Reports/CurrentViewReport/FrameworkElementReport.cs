@@ -283,8 +283,11 @@ namespace ObroRo.CodeStat.Reports.Reports.CurrentViewReport
             var contentBounds = _containerVisual.ContentBounds;
             contentBounds.Union(_containerVisual.DescendantBounds);
 
-            // The ticket used for writing is always landscape, whatever the content shape.
-            printTicket.PageOrientation = PageOrientation.Landscape;
+            // The ticket used for writing follows the content shape.
+            printTicket.PageOrientation =
+#pragma warning disable HeapAnalyzerImplicitParamsAllocationRule // Avoid implicit params arguments
+                IsLandscape(contentBounds) ? PageOrientation.Landscape : PageOrientation.Portrait;
+#pragma warning restore HeapAnalyzerImplicitParamsAllocationRule // Avoid implicit params arguments
             printTicket.PageMediaSize = GetPageSize();
 
             using (var document = CreateXpsDocument(package, pack,
