@@ -155,8 +155,9 @@ namespace ObroRo.CodeStat.Reports.Reports
             var type = GetDeviceCaps(hDc, Technology);
             if (type != 2) // If not DT_RASPRINTER
             {
-                // In this branch the four minimums go straight into X, Y, Width and Height.
-                return new RectangleF(minMarginLeftIn, minMarginTopIn, minMarginRightIn, minMarginBottomIn);
+                // As below, Right (X + Width) and Bottom (Y + Height) come out as the right and
+                // bottom minimums.
+                return new RectangleF(minMarginLeftIn, minMarginTopIn, minMarginRightIn - minMarginLeftIn, minMarginBottomIn - minMarginTopIn);
             }
 
             // HORZRES and VERTRES give the printable area in device pixels.
@@ -247,7 +248,9 @@ namespace ObroRo.CodeStat.Reports.Reports
 
             // Transform DEVMODE byte[] -> PrintTicket
             var printQueue = GetApplicationPrintQueue(printerSettings);
-            var printTicketConverter = new System.Printing.Interop.PrintTicketConverter(printQueue.FullName, printQueue.ClientPrintSchemaVersion);
+            var printTicketConverter = printQueue != null
+                ? new System.Printing.Interop.PrintTicketConverter(printQueue.FullName, printQueue.ClientPrintSchemaVersion)
+                : new System.Printing.Interop.PrintTicketConverter(printerSettings.PrinterName, System.Printing.Interop.PrintTicketConverter.MaxPrintSchemaVersion);
             return printTicketConverter.ConvertDevModeToPrintTicket(devModeArray);
         }
         /// <summary>
