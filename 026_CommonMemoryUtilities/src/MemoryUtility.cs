@@ -276,7 +276,9 @@ namespace Common.MemoryUtilities
             {
                 var field = structType.GetField(fieldName);
                 if (field != null)
-                    field.SetValue(structure, Convert.ChangeType(structValues[index], field.FieldType));
+                    field.SetValue(structure, field.FieldType.IsEnum
+                        ? Enum.Parse(field.FieldType, structValues[index].Replace(" ", string.Empty))
+                        : Convert.ChangeType(structValues[index], field.FieldType));
                 // The index advances even for unknown names, so values stay aligned with their
                 // header columns.
                 index++;
