@@ -214,16 +214,16 @@ namespace ObroRo.CodeStat.Presentation.Popups.ViewModels
         {
             try
             {
-                // When this check throws, the finally block below still closes the pop-up if it is
-                // not closed yet.
+                // When this check throws, the finally block below repeats it and leaves the pop-up
+                // open.
                 if (!CanClose())
                     throw new InvalidOperationException();
             }
             finally
             {
-                // Skipped when already Closed, so OnClosed runs once and the queue removal is not
-                // repeated, since it throws for a missing item.
-                if (State != OperationState.Closed)
+                // Skipped when already Closed or not finished, so OnClosed runs once and the queue
+                // removal is not repeated, since it throws for a missing item.
+                if (CanClose())
                 {
                     try
                     {
