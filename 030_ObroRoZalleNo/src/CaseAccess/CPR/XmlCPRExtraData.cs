@@ -64,7 +64,7 @@ namespace ObroRo.ZalleNo.CaseAccess.CPR
 
         public override bool IsEmpty
         {
-            get { return (_autoCreatedEventsAltered.IsEmpty && _cprByPeriodComment.IsEmpty); }
+            get { return (_autoCreatedEventsAltered.IsEmpty && _areCPRPeriodsAnnotated.IsEmpty && _cprByPeriodComment.IsEmpty); }
         }
 
         public override XElement ToXmlElement()
