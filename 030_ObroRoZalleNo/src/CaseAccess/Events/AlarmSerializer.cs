@@ -50,8 +50,8 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
             LoadProvider(dataElement);
             // Value is required on load and is written with 0 as the default.
             LoadRequiredIntValue(dataElement, ValueElement, _alarmValue);
-            // LabelID is read, as a required integer, only when a lead value was supplied.
-            if (_leadValue != EventValue.EventValue_End)
+            // LabelID is optional; it is read, when present, only when a lead value was supplied.
+            if (_leadValue != EventValue.EventValue_End && dataElement.Element(LeadIdElement) != null)
             {
                 LoadRequiredIntValue(dataElement, LeadIdElement, _leadValue);
             }
