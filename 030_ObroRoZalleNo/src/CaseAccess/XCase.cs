@@ -384,6 +384,7 @@ namespace ObroRo.ZalleNo.CaseAccess
 
             caseElement.AddOptionalElement(Cardiac);
             caseElement.AddOptionalElement(_notes);
+            caseElement.AddOptionalElement(_caseId);
 
             if (!_inHospitalLocation.IsEmpty)
             {
