@@ -206,7 +206,7 @@ namespace ObroRo.ZalleNo
             // An attachment with no persistent id has nothing in the file yet, so it gets an empty
             // temp file. Otherwise the stored content is written to the temp file.
             if (caseAttachment.Id.IsPersistentIdEmpty())
-                tempFile.Create();
+                tempFile.Create().Dispose();
             else
             {
                 ILNCaseFileAttachment attachment = _caseAccessor.GetAttachment(caseAttachment.Id.Persistent);
@@ -303,6 +303,7 @@ namespace ObroRo.ZalleNo
                     {
                         Case =
                         {
+                            CaseId = _caseAccessor.Case.CaseId,
                             Originator =
                             {
                                 ApplicationName = _caseAccessor.Case.Originator.ApplicationName,
@@ -1374,12 +1375,12 @@ namespace ObroRo.ZalleNo
             if (!_eventProviders.IsChanged())
                 return;
 
-            IEnumerable<IEventProviderEntity> removedItems = _eventProviders.DeletedItems.Where(x => x.Id.IsPersistentIdEmpty());
+            IEnumerable<IEventProviderEntity> removedItems = _eventProviders.DeletedItems.Where(x => !x.Id.IsPersistentIdEmpty());
             foreach (IEventProviderEntity provider in removedItems)
                 _caseAccessor.Case.DeleteEventProvider(provider.ProviderId);
 
 
-            var modifiedProviders = _eventProviders.Where(x => x.Id.IsPersistentIdEmpty() && x.IsEntityDirty(false));
+            var modifiedProviders = _eventProviders.Where(x => !x.Id.IsPersistentIdEmpty() && x.IsChanged());
             foreach (IEventProviderEntity provider in modifiedProviders)
             {
                 // An edited provider that the file no longer knows is logged and skipped, not
@@ -1392,6 +1393,7 @@ namespace ObroRo.ZalleNo
 
                 var oldProvider = _caseAccessor.Case.EventProviders[provider.ProviderId];
                 oldProvider.PersonName.Synchronize(provider.Name);
+                oldProvider.Type = provider.Type;
             }
 
 
@@ -1399,6 +1401,7 @@ namespace ObroRo.ZalleNo
             {
                 XProvider newProvider = _caseAccessor.Case.CreateEventProvider(provider.ProviderId);
                 newProvider.PersonName.Synchronize(provider.Name);
+                newProvider.Type = provider.Type;
             }
 
             // Clears change tracking so the same edits are not applied twice.
