@@ -597,7 +597,7 @@ namespace ObroRo.CSS.CPRControls.CPRPeriodicQuikView.Graphic
           }
 
           var periodNumber = new CPRLabel();
-          periodNumber.Text = period.Number.ToString();
+          periodNumber.Text = (period.Number + _firstPeriodDisplayingNumber - 1).ToString();
           periodNumber.Alignment = ContentAlignment.MiddleCenter;
           // The period number takes only the height of the first row.
           periodNumber.ClientRectangle = new Rectangle(
