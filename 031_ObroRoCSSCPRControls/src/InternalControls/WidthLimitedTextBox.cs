@@ -111,7 +111,7 @@ namespace ObroRo.CSS.CPRControls.InternalControls
                 if (Clipboard.ContainsText())
                 {
                     string txt = Clipboard.GetText();
-                    if (IsTextFit(txt))
+                    if (!_limitTextWidth || IsTextFit(txt))
                     {
                         base.Paste();
                     }
