@@ -42,6 +42,7 @@ namespace ObroRo.CSS.CPRControls.SummaryMeasurements.Controls
 
 		private int _columnCount = 1;
 		private int _itemsClearance = 1;
+		private bool _commentVisible = true;
 
 		public SummaryMeasurementsCtrl()
 		{
@@ -129,13 +130,14 @@ namespace ObroRo.CSS.CPRControls.SummaryMeasurements.Controls
 
 		public bool CommentVisible
 		{
-			get { return commentCtrl.Visible; }
+			get { return _commentVisible; }
 			set
 			{
 				// Relayout only on an actual change; the control height depends on whether the
 				// comment is shown.
-				if (commentCtrl.Visible != value)
+				if (_commentVisible != value)
 				{
+					_commentVisible = value;
 					commentCtrl.Visible = value;
 					ArrangeControls();
 				}
@@ -181,14 +183,20 @@ namespace ObroRo.CSS.CPRControls.SummaryMeasurements.Controls
 			// Search all controls that is SummaryMeasurementsItemCtrl
 			// having a data model item that is matching the passed tag
 			return panelItems.Controls.OfType<SummaryMeasurementsItemCtrl>()
-				.Where(smiItem => smiItem.SummaryMeasurementsItem.Tag.Equals(tag))
+				.Where(smiItem => smiItem.SummaryMeasurementsItem.Tag != null && smiItem.SummaryMeasurementsItem.Tag.Equals(tag))
 				.Select(smiItem => smiItem.SummaryMeasurementsItem)
 				.FirstOrDefault();
 		}
 
 		public void Clear()
 		{
+			Control[] removed = panelItems.Controls.Cast<Control>().ToArray();
 			panelItems.Controls.Clear();
+			foreach (Control control in removed)
+			{
+				control.Dispose();
+			}
+			ArrangeControls();
 		}
 
 		/// <summary>
@@ -296,7 +304,7 @@ namespace ObroRo.CSS.CPRControls.SummaryMeasurements.Controls
 			// detached meanwhile and reattached even if the change throws.
 			try
 			{
-				Height = commentCtrl.Visible ? commentCtrl.Top + commentCtrl.Height : commentCtrl.Top;
+				Height = _commentVisible ? commentCtrl.Top + commentCtrl.Height : commentCtrl.Top;
 			}
 			finally
 			{
