@@ -39,7 +39,7 @@ namespace ObroRo.CSS.CPRControls.SummaryMeasurements.Controls
 
             // A hidden item skips the refresh of colors, text and length limits. They are applied
             // on the next change that finds it visible.
-            if (!Visible)
+            if (!_measurementsItem.Visible)
                 return;
 
             BackColor = ColorTranslator.FromOle(_measurementsItem.BackColor);
