@@ -507,7 +507,7 @@ namespace ObroRo.CSS.CPRControls.Trend.Controls
 			try
 			{
 				_view.ClearCPRPeriods();
-				this.Invalidate();
+				RefreshLayout();
 			}
 			catch (Exception ex)
 			{
