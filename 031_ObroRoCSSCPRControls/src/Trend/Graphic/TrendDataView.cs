@@ -130,14 +130,14 @@ namespace ObroRo.CSS.CPRControls.Trend.Graphic
                     bar.OverrunLow = value.ValueLow < scale.MinValue;
                     bar.OverrunHigh = value.ValueHigh > scale.MaxValue;
 
-                    var y1 = (int)(value.ValueHigh * krValues);
+                    var y1 = (int)((value.ValueHigh - scale.MinValue) * krValues);
                     // y counts up from the bottom; a value at the top maps to Height and is pulled
                     // into the last row.
                     if (y1 == valuesRect.Height)
                     {
                         y1 = valuesRect.Height - 1;
                     }
-                    var y2 = (int)(value.ValueLow * krValues);
+                    var y2 = (int)((value.ValueLow - scale.MinValue) * krValues);
                     if (y2 == valuesRect.Height)
                     {
                         y2 = valuesRect.Height - 1;
