@@ -77,11 +77,11 @@ namespace ObroRo.ReportsDataModel.Helpers
             }
             else if (double.IsNaN(rsValue))
             {
-                return String.Format("(-,{0:0.0})", lsValue);
+                return String.Format("({0:0.0},-)", lsValue);
             }
             else if (double.IsNaN(lsValue))
             {
-                return String.Format("({0:0.0},-)", rsValue);
+                return String.Format("(-,{0:0.0})", rsValue);
             }
             else
             {
