@@ -151,7 +151,7 @@ namespace ObroRo.ReportsDataModel.ReportData
     				// exactly one ECG scale info must be present, because Single throws when there
     				// are none or several.
     				string gainText = scaleInfos == null
-    									  ? ((report.ReportGain / 1000)).ToString("x0.0")
+    									  ? ((report.ReportGain / 1000f)).ToString("x0.0")
     									  : scaleInfos.Where(it => it.LeadType == Lead_Type.LEADTYPE_ECG).Single().GetLabel();
     
     	            sb.AppendFormat(LocalizableStrings.SweepSpeedAndGainFormat, sweepSpeed.ToLocalizedString(), gainText);
