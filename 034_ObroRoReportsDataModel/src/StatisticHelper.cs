@@ -47,7 +47,7 @@ namespace ObroRo.ReportsDataModel
             int rankIndex = (int)rank;
             // Ranks outside 1 to count, including those from percentiles below 0 or above 100,
             // return the smallest or largest value.
-            if (rankIndex <= 1)
+            if (rank <= 1d)
                 return data.ElementAt(0);
             if (rankIndex >= count)
                 return data.ElementAt(count - 1);
