@@ -76,7 +76,7 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
             
             // Samples whose types are already the defaults add nothing to the merge and are
             // skipped.
-            for (int i = samplePoints.Count - 1; i > 0 ; --i)
+            for (int i = samplePoints.Count - 1; i >= 0 ; --i)
             {
                 if (samplePoints[i].ExtractEventCType() == CPREventCType.NoEvent && samplePoints[i].ExtractEventVType() == CPREventVType.NoEvent)
                     continue;
