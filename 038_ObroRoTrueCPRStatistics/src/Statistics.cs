@@ -1244,7 +1244,7 @@ namespace ObroRo.TrueCPRStatistics
 			if ((depthListCount & 2) == 2)
 			{
 				result[0] = rawDepthList[index25];
-				result[2] = rawDepthList[index25 * 3 + 1];
+				result[2] = rawDepthList[index75 - 1];
 			}
 			else
 			{
