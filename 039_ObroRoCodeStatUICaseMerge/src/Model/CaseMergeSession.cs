@@ -18,6 +18,8 @@ namespace ObroRo.CodeStat.UI.CaseMerge.Model
         private readonly IRepositorySession _targetRepositorySession;
         private readonly Func<ICaseEntity> _createNewCase;
         private readonly Action<int> _deleteCase;
+        private string _firstCaseRecordIdsBeforeMerge;
+        private string _secondCaseRecordIdsBeforeMerge;
 
 
         public CaseMergeSession(IRepositorySession targetRepositorySession, Func<ICaseEntity> createNewCase,
@@ -120,6 +122,8 @@ namespace ObroRo.CodeStat.UI.CaseMerge.Model
         public void Merge()
         {
             string newCaseRecordIds;
+            _firstCaseRecordIdsBeforeMerge = _mergeContext.FirstCase.FormatRecordIds();
+            _secondCaseRecordIdsBeforeMerge = _mergeContext.SecondCase.FormatRecordIds();
 
             switch (MergeTarget)
             {
@@ -145,8 +149,8 @@ namespace ObroRo.CodeStat.UI.CaseMerge.Model
         /// </summary>
         private void LogCasesMerged(string newCaseRecordIds)
         {
-            var firstCaseRecordIds = _mergeContext.FirstCase.FormatRecordIds();
-            var secondCaseRecordIds = _mergeContext.SecondCase.FormatRecordIds();
+            var firstCaseRecordIds = _firstCaseRecordIdsBeforeMerge;
+            var secondCaseRecordIds = _secondCaseRecordIdsBeforeMerge;
 
             string logMessageTemplate;
             if (MergeTarget == MergeTarget.CreateNewCase)
