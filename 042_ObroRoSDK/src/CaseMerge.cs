@@ -160,22 +160,26 @@ namespace ObroRo.SDK
             // copies.
             Thread.MemoryBarrier();
 
-            // Pumps Windows Forms messages on the STA thread, one DoEvents per pass. It stops when
-            // the merge ends or a blocking popup has created a wait window.
-            while (caseMergeVM.IsMergeInProgress && wizardContext.WaitWindow == null)
-            {
-                WindowLauncher.RunInStaThread(watcher => System.Windows.Forms.Application.DoEvents());
-            }
+            Window shownWaitWindow = null;
 
-            // The loop left because of a blocking popup, so the prepared wait window is shown and
-            // handed to the watcher.
-            if (wizardContext.WaitWindow != null)
+            // Pumps Windows Forms messages on the STA thread, one DoEvents per pass. It stops when
+            // the merge ends.
+            while (caseMergeVM.IsMergeInProgress)
             {
-                WindowLauncher.RunInStaThread(watcher =>
+                // A blocking popup has prepared a new wait window, so it is shown and handed to
+                // the watcher.
+                var waitWindow = wizardContext.WaitWindow;
+                if (waitWindow != null && waitWindow != shownWaitWindow)
                 {
-                    watcher.SetWindow(wizardContext.WaitWindow);
-                    wizardContext.WaitWindow.Show();
-                });
+                    shownWaitWindow = waitWindow;
+                    WindowLauncher.RunInStaThread(watcher =>
+                    {
+                        watcher.SetWindow(waitWindow);
+                        waitWindow.Show();
+                    });
+                }
+
+                WindowLauncher.RunInStaThread(watcher => System.Windows.Forms.Application.DoEvents());
             }
 
             // Detached so later popup changes no longer touch this call's wizardContext.
