@@ -24,9 +24,9 @@ namespace ObroRo.SDK.Configuration.ConfigurationProxy
         {
             _downloadWizardSettings = productConfiguration.FeatureSpecificSettings.DownloadWizardSettings;
             _devCommSettings = productConfiguration.FeatureSpecificSettings.DeviceCommunicationSettings;
-            // An empty replacement table gets the ReplacementKey entry so the lookup below can
-            // find it. A table that is not empty must already contain that key.
-            if (_downloadWizardSettings.InstructionReplacements.Count == 0)
+            // A replacement table without the ReplacementKey entry gets it so the lookup below can
+            // find it.
+            if (_downloadWizardSettings.InstructionReplacements[ReplacementKey] == null)
             {
                 _downloadWizardSettings.InstructionReplacements.Add(ReplacementKey, string.Empty);
             }
