@@ -238,7 +238,7 @@ namespace ObroRo.SDK.Integration
                 PrepareForEditing();
                 // FileInfo.MoveTo points this FileInfo at the new location, so FileInfo and Exists
                 // follow the file. Equality keeps using the path captured at construction.
-                this._file.MoveTo(targetPath);
+                this._file.MoveTo(Directory.Exists(targetPath) ? Path.Combine(targetPath, this._file.Name) : targetPath);
             }
         }
 
