@@ -29,7 +29,7 @@ namespace ObroRo.SDK.Types
 
         public override bool Equals(object obj)
         {
-            return ToOriginalType().Equals(obj);
+            return obj is SdkPatientAge && Equals((SdkPatientAge)obj);
         }
 
         public bool Equals(SdkPatientAge other)
