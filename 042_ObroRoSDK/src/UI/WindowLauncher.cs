@@ -51,16 +51,17 @@ namespace ObroRo.SDK.UI
                     {
                         using (var dispatcherSetEvent = new ManualResetEvent(false))
                         {
-                            _staThread = new Thread(x => StaThreadStart((ManualResetEvent)x))
+                            var staThread = new Thread(x => StaThreadStart((ManualResetEvent)x))
                             {
                                 IsBackground = true,
                                 Name = "WindowLauncher.StaThread"
                             };
-                            _staThread.SetApartmentState(ApartmentState.STA);
-                            _staThread.Start(dispatcherSetEvent);
+                            staThread.SetApartmentState(ApartmentState.STA);
+                            staThread.Start(dispatcherSetEvent);
                             // Blocks until the STA thread has published its dispatcher, so
                             // _threadDispatcher is never null after this method returns.
                             dispatcherSetEvent.WaitOne();
+                            _staThread = staThread;
                         }
                     }
                 }
