@@ -328,6 +328,7 @@ namespace ObroRo.CodeStatDataAccess
             {
                 foreach (IResponderEntity addedResponder in incident.Responders.AddedItems)
                 {
+                    entityChangeTransaction.PushCommand(new RollbackEntityIdCommand(addedResponder));
                     DatabaseHelper.AddIncidentResponder(transaction, sessionId, addedResponder);
                 }
             }
