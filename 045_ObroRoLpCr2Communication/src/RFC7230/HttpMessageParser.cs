@@ -253,7 +253,7 @@ namespace ObroRo.LpCr2.Communication.RFC7230
                 // RFC: [If any transfer-coding other than "chunked" is applied to a request payload body,]
                 // The server MUST either reject the request with a 400 (Bad Request)
                 // status code or close the connection.
-                if (chunkedExpected &&
+                if (!chunkedExpected ||
                     !string.Equals(transferEncoding.FieldValues.Last(), "chunked", StringComparison.Ordinal))
                 {
                     throw HttpMessageParserExceptionHelper.CreateMessageBodyChunkedTransferCodingException();
