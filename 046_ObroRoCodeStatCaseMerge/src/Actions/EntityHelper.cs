@@ -91,7 +91,7 @@ namespace ObroRo.CodeStat.CaseMerge.Actions
 
         /// <summary>
         /// Only readable, non-indexed properties are taken, and any whose type is an entity or an
-        /// IEnumerable is skipped, so nested entities and collections are not compared here.
+        /// IEnumerable other than string is skipped, so nested entities and collections are not compared here.
         /// </summary>
         private static IEnumerable<PropertyInfo> EnumEntityFields(IEntity entity)
         {
@@ -99,7 +99,7 @@ namespace ObroRo.CodeStat.CaseMerge.Actions
 
             return readableProperties
                 .Where(p => !typeof(IEntity).IsAssignableFrom(p.PropertyType))
-                .Where(p => !typeof(IEnumerable).IsAssignableFrom(p.PropertyType));
+                .Where(p => p.PropertyType == typeof(string) || !typeof(IEnumerable).IsAssignableFrom(p.PropertyType));
         }
     }
 }
