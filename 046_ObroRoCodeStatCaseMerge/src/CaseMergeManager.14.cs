@@ -436,7 +436,7 @@ namespace ObroRo.CodeStat.CaseMerge
                 }
             }
 
-            IEnumerable<IDevicePatientRecordEntity> rest1 = from dpr in dprs1 where !noConflictedDc1.Contains(dpr) select dpr;
+            IEnumerable<IDevicePatientRecordEntity> rest1 = (from dpr in dprs1 where !noConflictedDc1.Contains(dpr) select dpr).ToList();
             IEnumerable<IDevicePatientRecordEntity> rest2 = from dpr in dprs2 where !noConflictedDc2.Contains(dpr) select dpr;
 
             var complementedDc = new List<Tuple<IDevicePatientRecordEntity, IDevicePatientRecordEntity>>();
