@@ -44,9 +44,9 @@ namespace ObroRo.CodeStat.CaseMerge
 			if (!isId2Empty && (isId1Empty || !HasFieldCameFromPdo(case1, id1, pdoPropertyGetter)))
 				return ComparisonResult.SecondCasePrioritized;
 			// Reached only when id1 is non-empty and found in the first case's reports, or when
-			// id2 is empty. Example: id1 "A" found in case1 reports, id2 "B" neither generated nor
+			// id2 is empty. Example: id1 "A" found in case1 reports, id2 "B" not generated but
 			// found in case2 reports: Discrepant.
-			if (isId2Empty || id2 == generatedId2 || HasFieldCameFromPdo(case2, id2, pdoPropertyGetter))
+			if (isId2Empty || id2 == generatedId2 || !HasFieldCameFromPdo(case2, id2, pdoPropertyGetter))
 				return ComparisonResult.FirstCasePrioritized;
 			return ComparisonResult.Discrepant;
 		}

@@ -34,7 +34,7 @@ namespace ObroRo.CodeStat.CaseMerge
         /// <summary>
         /// Compares one field of two entities whose second case came from a device record. When the
         /// values differ and the second value is the one its device record holds, the first case's
-        /// value (entered afterwards) is taken, as ComparePdoIncidentOrPatientId does for the ids.
+        /// value (entered afterwards) is taken.
         /// </summary>
         private static IMergeAction ProcessPdoField<TEntity, TValue, TPdoValue>(string category, TEntity entity1, TEntity entity2,
             Expression<Func<TEntity, TValue>> fieldGetter, Func<IDeviceEpisode, TPdoValue> pdoPropertyGetter,
