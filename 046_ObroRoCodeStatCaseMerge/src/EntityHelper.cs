@@ -83,7 +83,7 @@ namespace ObroRo.CodeStat.CaseMerge
                 .Select(f => String.IsNullOrEmpty(f.GetValue(first, null).ToLocalizedStringAuto()))
                 .Concat(
                     ListEntityProperties(entityType, EntityPropertyCategory.ChildEntity, EntityPropertyCategory.PartialEntity)
-                        .Select(f => IsEntityBlank(f.PropertyType, f.GetValue(first, null), excludedFields))
+                        .Select(f => Object.ReferenceEquals(f.GetValue(first, null), null) || IsEntityBlank(f.PropertyType, f.GetValue(first, null), excludedFields))
                 )
                 .Distinct()
                 .ToArray();
