@@ -73,6 +73,7 @@ namespace Discovery.Communication.Requests
 
         internal void ResetDevice()
         {
+            _deviceMode = null;
             SendInRequest(RequestDeviceReset, 0, 0);
         }
 
