@@ -218,8 +218,10 @@ namespace ObroRo.CSS.Renderer.DeviceContextRenderer
             // The bitmap is copied out of the handle; the handle itself stays owned by the caller.
             // On a 32-bit process, a value outside the IntPtr range throws OverflowException at
             // the cast.
-            var image = System.Drawing.Image.FromHbitmap((IntPtr)hBitmap);
-            DrawImage(image, point);
+            using (var image = System.Drawing.Image.FromHbitmap((IntPtr)hBitmap))
+            {
+                DrawImage(image, point);
+            }
         }
 
         /// <summary>
