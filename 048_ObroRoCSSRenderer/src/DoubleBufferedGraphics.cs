@@ -48,6 +48,8 @@ namespace ObroRo.CSS.Renderer
 			{
 				return;
 			}
+			// The bitmap takes its resolution from graphics; each new buffer starts white.
+			Bitmap bitmap = new Bitmap(size.Width, size.Height, graphics);
 			_size = size;
 			if (_bitmap != null)
 			{
@@ -57,8 +59,7 @@ namespace ObroRo.CSS.Renderer
 			{
 				_graphics.Dispose();
 			}
-			// The bitmap takes its resolution from graphics; each new buffer starts white.
-			_bitmap = new Bitmap(size.Width, size.Height, graphics);
+			_bitmap = bitmap;
 			_graphics = Graphics.FromImage(_bitmap);
 			_graphics.FillRectangle(new SolidBrush(Color.White),
 				0,
