@@ -259,7 +259,7 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
 
             // Going downward lets one delta lookup be reused while the scaled index stays at or
             // above the start of the current interval. int.MaxValue forces the first lookup.
-            for (int index = oldCPRSamplePoints.Count - 1; index > 0; index--)
+            for (int index = oldCPRSamplePoints.Count - 1; index >= 0; index--)
             {
                 if (oldCPRSamplePoints[index].ExtractEventCType() != CPREventCType.NoEvent ||
                     oldCPRSamplePoints[index].ExtractEventVType() != CPREventVType.NoEvent)
