@@ -63,6 +63,23 @@ namespace ObroRo.Tests
         }
 
         [Fact]
+        public void AnOldCdacResultKeepsTheEventOnItsFirstSample()
+        {
+            IReportEntity report = Lp20Report();
+            // A result of CDAC version 3 with a user's compression marked on sample 0.
+            ICVDACResultEntity cvdac = report.CPRData.CVDACResult;
+            var flags = new CPRSamplePointFlags[60 * CprTestData.ImpedanceRateHz];
+            flags[0] = CPRSamplePointFlagsExtensions.ComposeFlags(true, false, CPREventCType.UserCreated, CPREventVType.NoEvent);
+            cvdac.CPRSamplePoints.Load(flags);
+            cvdac.SampleRateHz = CprTestData.ImpedanceRateHz;
+            cvdac.CDACAlgorithmVersion = 3;
+
+            IncomingDataProcessor.ProcessCase(report.ParentDevicePatientRecord.ParentCase, CaseOrigin.External);
+
+            Assert.Equal(CPREventCType.UserCreated, report.CPRData.CVDACResult.CPRSamplePoints[0].ExtractEventCType());
+        }
+
+        [Fact]
         public void ACorrectedCaseIsNotCorrectedAgainAndOtherOriginsAreLeftAsTheyCame()
         {
             IReportEntity report = Lp20Report();

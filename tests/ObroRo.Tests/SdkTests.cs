@@ -201,6 +201,26 @@ namespace ObroRo.Tests
             }
         }
 
+        [Fact]
+        public void AFileMovedToAFolderGoesInsideIt()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "SdkTests " + Guid.NewGuid().ToString("N")));
+            try
+            {
+                var file = Path.Combine(root.FullName, "case.xml");
+                File.WriteAllText(file, "<case/>");
+                var folder = root.CreateSubdirectory("reviewed");
+
+                new SdkFile(new FileInfo(file), root.CreateSubdirectory("out")).Move(folder.FullName);
+
+                Assert.Equal("<case/>", File.ReadAllText(Path.Combine(folder.FullName, "case.xml")));
+            }
+            finally
+            {
+                root.Delete(true);
+            }
+        }
+
         /// <summary>
         /// A case file as the case-file stand-in writes it, with the case XML only.
         /// </summary>

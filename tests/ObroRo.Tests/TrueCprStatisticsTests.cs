@@ -151,6 +151,14 @@ namespace ObroRo.Tests
         }
 
         [Fact]
+        public void TheQuartilesOfSevenDepthsLieAsFarFromTheMedianOnBothSides()
+        {
+            short[] quartiles = Statistics.CalculateDepthStatistics(new System.Collections.Generic.List<short> { 460, 400, 450, 410, 440, 420, 430 });
+
+            Assert.Equal(new short[] { 410, 430, 450 }, quartiles);
+        }
+
+        [Fact]
         public void OnlyTrueCprReportsWithTwoByteStatusRecordsAreAnalysed()
         {
             var peaks = new[] { 10, 32, 54 };
