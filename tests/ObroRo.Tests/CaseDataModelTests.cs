@@ -121,5 +121,53 @@ namespace ObroRo.Tests
             CPRStatisticsEntity statistics;
             Assert.Throws<ResuscitationSuiteException>(() => CPRStatisticsEntity.TryCalculate(report.CPRData, CPRReportType.ByMinute, CPRReportViewMode.Auto, out statistics));
         }
+
+        [Fact]
+        public void ACompressionAddedBeforeTheCompressionsAreReadIsAddedOnce()
+        {
+            var @case = TestData.NewCase();
+            ICPRDataEntity cprData = @case.DevicePatientRecords.CreateNew().Reports.CreateNew(ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY).CPRData;
+            ICVDACResultEntity cvdac = cprData.CVDACResult;
+            var sampleZero = new DateTime(2020, 5, 1, 10, 0, 0);
+            cvdac.SampleZeroDeviceTime = sampleZero;
+            cvdac.SampleRateHz = 10;
+            cvdac.CDACProcessingStatus = CDACStatus.Successfully;
+            cvdac.CPRSamplePoints.Load(Enumerable.Repeat(CPRSamplePointFlags.ValidDataStateFlag, 100).ToArray());
+
+            // A user's C-event on the sample at 5 s, before anything has read the compressions.
+            Assert.True(cprData.AddCompression(sampleZero.AddSeconds(5)));
+            Assert.Equal(new[] { sampleZero.AddSeconds(5) }, cprData.Compressions.Select(c => c.DeviceTime).ToArray());
+        }
+
+        [Fact]
+        public void AMergedReportsLeadingGapIsLongAndADeletedSecondaryReportIsUnbound()
+        {
+            var @case = TestData.NewCase();
+            var start = new DateTime(2020, 5, 1, 10, 0, 0);
+            // Three records of 10 min each: 2 h lie between the first and the second, none between the second and the third.
+            IReportEntity[] reports = new[] { 0, 130, 140 }.Select(minutes =>
+            {
+                IDevicePatientRecordEntity record = @case.DevicePatientRecords.CreateNew();
+                record.PowerOnDeviceTime = start.AddMinutes(minutes);
+                record.DurationInDays = 10 / (24.0 * 60);
+                return record.Reports.CreateNew(ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE);
+            }).ToArray();
+            IReportEntity merged = reports[1];
+            foreach (IReportEntity secondary in new[] { reports[0], reports[2] })
+                merged.SecondaryReportBindings.Add(new ReportDPRIdPair { DevicePatientRecordId = secondary.ParentDevicePatientRecord.Id, ReportId = secondary.Id });
+
+            Assert.Equal(TimeSpan.FromHours(2), merged.GetMaxGapBetweenMergedReports());
+            Assert.True(merged.ContainsLongGaps());
+
+            reports[0].ParentDevicePatientRecord.Reports.Delete(reports[0]);
+            Assert.Same(reports[2], Assert.Single(merged.SelectSecondaryReports()));
+        }
+
+        [Fact]
+        public void ADepthIsStoredInWholeHundredthsOfACentimetre()
+        {
+            // 5.1 * 100 is 509.99999999999994 in floating point.
+            Assert.Equal(510, UnitConverter.DepthConverter.ToRaw(5.1, DEPTH_UNITS.DEPTH_UNITS_CM));
+        }
     }
 }
