@@ -128,5 +128,22 @@ namespace ObroRo.Tests
             Assert.Equal(CDACStatus.InadequateImpedance, report.CPRData.CVDACResult.CDACProcessingStatus);
             Assert.Empty(report.CPRData.Compressions);
         }
+
+        [Fact]
+        public void SplineThroughPointsOfACubicGivesTheCubicUpToTheLastPoint()
+        {
+            Func<double, double> cubic = x => x * x * x - 2 * x * x;
+            var spline = new ObroRo.CodeStat.CprAnalysis.Signal.Spline(
+                Enumerable.Range(0, 6).Select(i => new System.Collections.Generic.KeyValuePair<double, double>(2 * i, cubic(2 * i))).ToArray());
+            var values = new double[11];
+
+            spline.Interpolate((i, v) => values[i] = v, 0, 10);
+            spline.Interpolate((i, v) => values[i] = v, 10, 1);
+
+            for (var i = 0; i <= 10; i++)
+            {
+                Assert.InRange(values[i], cubic(i) - 1e-6, cubic(i) + 1e-6);
+            }
+        }
     }
 }

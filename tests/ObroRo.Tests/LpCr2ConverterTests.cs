@@ -107,6 +107,25 @@ namespace ObroRo.Tests
         }
 
         [Fact]
+        public void MetronomeEventKeepsItsVentilationPauseInSeconds()
+        {
+            var path = WriteRecord("metronome.lpcr2", "http://vendor.example/lifenet", string.Empty, Segment(0, Samples(1, 2, 3, 4)));
+            File.WriteAllText(path, File.ReadAllText(path).Replace("</Events>",
+                "<Event eventid=\"EVTID_MetronomeEvents\"><EventTime><Lead>" + Lead + "</Lead><SampleNumber>250</SampleNumber></EventTime>"
+                + "<MetronomeEvents_Data><Status>On</Status><CompressionsPerCPRInterval>30</CompressionsPerCPRInterval>"
+                + "<VentilationsPerCPRInterval>2</VentilationsPerCPRInterval><VentilationPauseDuration>PT4S</VentilationPauseDuration></MetronomeEvents_Data></Event></Events>"));
+
+            using (var converter = new ObroRo.LifeNetLpCr2ToDevObj.Converter(SchemaFolder, TimeZoneInfo.Utc))
+            {
+                converter.ConvertFile(path);
+                var metronome = converter.Cast<IDeviceEpisode>().Single().Events().Cast<IEvent>().Single(e => e.Type == EventType.MetronomeOn);
+
+                Assert.Equal((byte)30, metronome.GetValue(EventValue.CprCompressionsPerInterval));
+                Assert.Equal((byte)4, metronome.GetValue(EventValue.CprVentilationPauseDuration));
+            }
+        }
+
+        [Fact]
         public void EmptyEventsWithAnEndTagAndSegmentsWithoutWhitespaceConvertCompletely()
         {
             var path = WriteRecord("packed.lpcr2", "http://vendor.example/lifenet", string.Empty,

@@ -139,6 +139,32 @@ namespace ObroRo.Tests
         }
 
         [Fact]
+        public void FileCacheRemovesAnObsoleteFileAndKeepsAnUnusedOneWhileWithinItsLimits()
+        {
+            var settings = new CacheSettings { DesiredFreeDiskSpace = 1, ForcedCleanupTimeout = TimeSpan.FromMilliseconds(50) };
+            using (var cache = new FileCacheManager(settings))
+            {
+                Action<Stream> writer = stream => stream.WriteByte(1);
+                var live = cache.GetFile("live.pdo", writer);
+                var liveFile = live.File.FullName;
+                live.Release();
+                var obsolete = cache.GetFile("obsolete.pdo", writer);
+                var obsoleteFile = obsolete.File.FullName;
+                obsolete.MarkAbsolete();
+                obsolete.Release();
+
+                for (var wait = 0; wait < 200 && File.Exists(obsoleteFile); wait++)
+                {
+                    System.Threading.Thread.Sleep(50);
+                }
+                System.Threading.Thread.Sleep(500);
+
+                Assert.False(File.Exists(obsoleteFile), "obsolete file");
+                Assert.True(File.Exists(liveFile), "unused file within the limits");
+            }
+        }
+
+        [Fact]
         public void GapInASineWaveIsFilledCloseToTheOriginal()
         {
             const int period = 40, gapStart = 300, gapLength = 15, total = 600;
