@@ -33,6 +33,7 @@ namespace ObroRo.Common.Presentation.Behaviors
             {
                 if (args.NewValue != null)
                 {
+                    uiElement.IsVisibleChanged -= ElementIsVisibleChanged;
                     uiElement.IsVisibleChanged += ElementIsVisibleChanged;
                 }
                 else
