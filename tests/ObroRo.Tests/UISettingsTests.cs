@@ -1,7 +1,12 @@
+using System.Globalization;
 using System.Linq;
+using System.Windows;
+using System.Windows.Input;
 using System.Xml.Linq;
 using ObroRo.CodeStatDataModel.BusinessLogic.RegionAllocation;
 using ObroRo.Common.Presentation.Controls.ChannelSelection;
+using ObroRo.Common.Presentation.Converters;
+using ObroRo.Common.Presentation.MVVMCore;
 using ObroRo.Common.Presentation.UISettings;
 using ObroRo.Common.Presentation.UISettings.Exceptions;
 using Xunit;
@@ -87,6 +92,37 @@ namespace ObroRo.Tests
             Assert.Equal("x", bag["A"]);
             Assert.False(bag.ContainsKey("B"));
             Assert.False(bag.ContainsKey("Kept"));
+        }
+
+        // A view keeps its sub-bag while the settings are loaded into the root; the stored values are read as they were saved.
+        [Fact]
+        public void SettingsLoadedIntoTheRootReachSubBagsMadeBefore()
+        {
+            var root = UIPropertyBag.CreateRootBag("SdkCaseView");
+            var timeShift = root.CreateSubBag("TimeShift");
+
+            root.Deserialize("<PropertyList><Property Name='SdkCaseView$TimeShift$Seconds' Value='2'/></PropertyList>");
+            Assert.Equal("2", timeShift["Seconds"]);
+            timeShift["Seconds"] = "3";
+            Assert.Contains("Value=\"3\"", root.Serialize().ToString());
+
+            // A key not yet stored reads as unset, which leaves the typed property at its default.
+            Assert.Same(DependencyProperty.UnsetValue, new UIPropertyConverter().Convert(DependencyProperty.UnsetValue, typeof(int), null, CultureInfo.InvariantCulture));
+        }
+
+        // A label given only its output matches any value; a command without a predicate runs when no parameter is bound.
+        [Fact]
+        public void OutputOnlyLabelsMatchAndParameterlessCommandsRun()
+        {
+            var labels = new CaseLabelCollection();
+            labels.Add("Any");
+            Assert.True(labels.Single().IsMatch(CultureInfo.InvariantCulture, new object[] { 5 }));
+            Assert.Equal("Any", labels.Single().Output);
+
+            bool? shown = null;
+            ICommand show = new DelegateCommand<bool>(s => shown = s);
+            show.Execute(null);
+            Assert.False(shown);
         }
     }
 }
