@@ -203,6 +203,52 @@ namespace ObroRo.Tests
         }
 
         [Fact]
+        public void ProvidersEditedOrDeletedInASessionStaySoAfterSynchronizing()
+        {
+            string path = MakeCaseFile(CaseXml.Replace("</LifeNetCase>",
+                "<Provider ProviderID=\"P1\"><PersonName><First>Ann</First><Last>Lee</Last></PersonName></Provider>" +
+                "<Provider ProviderID=\"P2\"><PersonName><Last>Berg</Last></PersonName></Provider></LifeNetCase>"));
+            using (var file = SYSALIOFile.Open(path, false))
+            using (var session = Open(file, false))
+            {
+                IConfigurationAccessor configuration = session.ConfigurationAccessor;
+                configuration.EventProviders.ByProviderId("P1").Name.LastName = "Leeds";
+                configuration.EventProviders.ByProviderId("P1").Type = "Paramedic";
+                configuration.EventProviders.Delete(configuration.EventProviders.ByProviderId("P2"));
+                configuration.SynchronizeProviders(SynchronizationOptions.Default);
+
+                Assert.Equal("Leeds", configuration.EventProviders.ByProviderId("P1").Name.LastName);
+                Assert.Equal("Paramedic", configuration.EventProviders.ByProviderId("P1").Type);
+                Assert.Null(configuration.EventProviders.ByProviderId("P2"));
+            }
+        }
+
+        [Fact]
+        public void ASavedCaseKeepsItsCaseIdAndOpensAgainWithAnIPAlarmThatNamesNoLead()
+        {
+            string path = MakeCaseFile(CaseXml.Replace("<CaseNotes>", "<CaseSID>C-77</CaseSID><CaseNotes>"));
+            using (var file = SYSALIOFile.Open(path, false))
+            using (var session = Open(file, false))
+            {
+                ICaseEntity caseEntity = session.CaseDataAccessor.LoadCase(1, EntityLoadMode.TryWritableWithLock);
+                ICaseEventEntity alarm = caseEntity.Events.CreateNew(EventType.eIEAlarmIP1High);
+                alarm.DeviceTime = new DateTime(2021, 3, 4, 10, 1, 0);
+                alarm.Values.CreateNew(EventValue.HighAlarmState).ValueInt32Raw = 1;
+                session.CaseSaved += (sender, e) => file.CaseFile.Save();
+                session.CaseDataAccessor.SaveCase(caseEntity, true);
+            }
+
+            using (var file = SYSALIOFile.Open(path, true))
+            {
+                Assert.Equal("C-77", (string)XElement.Parse(file.CaseFile.XML.Data).Element("CaseSID"));
+                using (var session = Open(file, true))
+                {
+                    Assert.Equal(1, session.CaseEntity.Events.Single(e => e.Type == EventType.eIEAlarmIP1High).Values.Single().ValueInt32Raw);
+                }
+            }
+        }
+
+        [Fact]
         public void EveryCaseEventTypeOfACaseFileIsSavedAndOpenedAgainWithItsValues()
         {
             // One event of each type that a case file holds by name (030) and the data model holds as a case event (021).

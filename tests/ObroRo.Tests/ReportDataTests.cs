@@ -166,6 +166,36 @@ namespace ObroRo.Tests
             Assert.Same(report, data.ReportEntity);
         }
 
+        [Fact]
+        public void ReportFigures_ShowQuartileGaugesOpenRangesAndAFractionalGain()
+        {
+            var configuration = ApplicationWideServices.Lookup<IConfigurationService>();
+            var units = Forwarding.Create<IMeasurementUnits>(null, new Dictionary<string, object> { { "get_Depth", DEPTH_UNITS.DEPTH_UNITS_CM } });
+            var settings = Forwarding.Create(configuration.Configuration.FeatureSpecificSettings, new Dictionary<string, object> { { "get_MeasurementUnits", units } });
+            var product = Forwarding.Create(configuration.Configuration, new Dictionary<string, object> { { "get_FeatureSpecificSettings", settings } });
+            ApplicationWideServices.Register(Forwarding.Create(configuration, new Dictionary<string, object> { { "get_Configuration", product } }));
+            var statistics = new[]
+            {
+                new ReportCPRStatisticsEntity("I-1", new DateTime(2020, 1, 1), DeviceModel.LP15, false, new Figures(300, 400, 100)),
+                new ReportCPRStatisticsEntity("I-2", new DateTime(2020, 1, 2), DeviceModel.LP15, false, new Figures(200, 400, 120)),
+                new ReportCPRStatisticsEntity("I-3", new DateTime(2020, 1, 3), DeviceModel.LP15, false, new Figures(100, 400, 110)),
+            };
+
+            // CPR ratios 25, 50, 75: the quartiles lie halfway between neighbours, 37.5 and 62.5.
+            var summary = new CPRSummaryReportData(statistics, null, null, "Organization", "Database", 10, 3, 0);
+            Assert.Equal(OutputFormatHelper.GetRangeString(37.5, 62.5), summary.ByDeviceStatistics.Single().CPRRatioGaugeString);
+            // A missing upper bound is the dash on the right.
+            Assert.Equal(string.Format("({0:0.0},-)", 37.5), OutputFormatHelper.GetRangeString(37.5, double.NaN));
+
+            var record = TestData.NewCase(CaseStorageType.CaseStorageFile).DevicePatientRecords.CreateNew();
+            var report = record.Reports.CreateNew(ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY);
+            var episode = new DeviceEpisodeClass();
+            episode.Report().ReportSweepSpeed = 2500;
+            episode.Report().ReportGain = 1500;
+            report.SetDeviceEpisode(episode, true);
+            Assert.Contains(1.5.ToString("x0.0"), new DeviceReportData(LNPrintedReportType.LN_CODESUMMARY_REPORTS, report).Speed);
+        }
+
         /// <summary>
         /// The figures the CPR analysis gives for one report, made from three of them.
         /// </summary>
