@@ -337,6 +337,8 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
         private void IncidentEvents_OnChanged(object sender, ChangedEventArgs e)
         {
             UpdateEventTimes();
+            NotifyPropertyChanged("CallDate");
+            NotifyPropertyChanged("CallTime");
         }
 
         private void UpdateEventTimes()
