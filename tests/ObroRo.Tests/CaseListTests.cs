@@ -7,6 +7,8 @@ using ObroRo.CodeStat.UI.Controls.CaseList;
 using ObroRo.CodeStat.UI.Controls.CaseList.CaseFilters;
 using ObroRo.CodeStat.UI.Controls.CaseList.Resources;
 using ObroRo.CodeStat.UI.Controls.CaseList.ViewModels;
+using ObroRo.CodeStat.UI.Controls.ReportsPrinting.ViewModels;
+using ObroRo.CodeStatDataAccess.Abstract;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Abstract;
 using ObroRo.CodeStatDataModel.Entities;
@@ -95,6 +97,32 @@ namespace ObroRo.Tests
             // Cases with attachments come first in ascending order.
             Assert.Same(adler, Sorted(cases, new CaseSortDescriptor(CaseField.HasAttachments)).First());
             Assert.Throws<ArgumentOutOfRangeException>(() => new CaseSortDescriptor((CaseField)99));
+        }
+
+        [Fact]
+        public void CardiacReportsDialogOpensInAHospitalDatabaseAfterAnEmsChoiceAndWithoutInterventions()
+        {
+            // One stored choice serves every database; this test's databases hold no intervention types.
+            var settings = UIPropertyBag.CreateRootBag("CaseListTests.CardiacReports");
+            var ems = CardiacReports(settings, CaseStorageType.EMS);
+            Assert.Empty(ems.InterventionList);
+            // The last outcome; hospital databases offer one outcome less ("Discharged from hospital").
+            ems.SelectedSurvivedTo = ems.SurvivedToList.Last();
+
+            var hospital = CardiacReports(settings, CaseStorageType.Hospital);
+
+            Assert.Equal(ems.SurvivedToList.Count - 1, hospital.SurvivedToList.Count);
+            Assert.Null(hospital.SelectedIntervention);
+        }
+
+        private static CardiacReportsSettingsViewModel CardiacReports(UIPropertyBag settings, CaseStorageType storageType)
+        {
+            var session = Forwarding.Create<IDatabaseRepositorySession>(null, new Dictionary<string, object>
+            {
+                { "get_StorageType", storageType },
+                { "get_ConfigurationAccessor", TestData.NewSession(storageType).ConfigurationAccessor },
+            });
+            return new CardiacReportsSettingsViewModel(settings, session, new PopupRootContextViewModel(), vm => { }, (vm, closed) => { });
         }
 
         private static ICaseSummaryEntity[] Sorted(IEnumerable<ICaseSummaryEntity> cases, CaseSortDescriptor descriptor)

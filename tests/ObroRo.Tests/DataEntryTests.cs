@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels;
+using ObroRo.CodeStat.UI.Controls.EventEdit;
+using ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels;
 using ObroRo.CodeStat.UI.Controls.CaseView.Resources;
 using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Entities;
@@ -119,6 +122,49 @@ namespace ObroRo.Tests
             vm.CollapseDate = new DateTime(1800, 1, 1);
             Assert.NotEqual(string.Empty, vm["CollapseDate"]);
             Assert.False(vm.CanSave());
+        }
+
+        [Fact]
+        public void CardiacDateAndTimeShownFollowAnEventChangedElsewhere()
+        {
+            var @case = NewCase();
+            var vm = new CardiacDataEntryViewModel(@case.Cardiac);
+            var notified = new List<string>();
+            vm.PropertyChanged += (s, e) => notified.Add(e.PropertyName);
+
+            // The collapse is entered in another view (the events pane) of the same case.
+            using (@case.EntityTreeManager.StartEditing())
+            {
+                @case.Events.CreateNew(EventType.Collapse).AdjustedTime = new DateTime(2020, 6, 1, 9, 55, 30);
+            }
+
+            Assert.Equal(new DateTime(2020, 6, 1, 9, 55, 30), vm.CollapseTime);
+            Assert.Contains("CollapseDate", notified);
+            Assert.Contains("CollapseTime", notified);
+        }
+
+        [Fact]
+        public void EnteredShockEnergyAndProcedureAttemptsAreCheckedAgainstTheirRanges()
+        {
+            var @case = NewCase();
+            var shock = new EventSubCategorySelectionViewModel(EventCategory.Procedure,
+                new EventEditor(@case.Events.CreateNew(EventType.eIELEnteredShock)), false);
+            var energy = shock.EventValues.Single();
+
+            energy.DisplayValue = "360";
+            Assert.True(energy.IsValid);
+            // A shock of more than 1000 J is refused.
+            energy.DisplayValue = "1500";
+            Assert.False(energy.IsValid);
+
+            var intubation = new EventSubCategorySelectionViewModel(EventCategory.Procedure,
+                new EventEditor(@case.Events.CreateNew(EventType.eIELINTUB)), false);
+            var attempts = intubation.EventValues.Single();
+
+            attempts.DisplayValue = "2";
+            Assert.True(attempts.IsValid);
+            attempts.DisplayValue = "-1";
+            Assert.False(attempts.IsValid);
         }
     }
 }
