@@ -85,6 +85,7 @@ namespace ObroRo.CodeStatDataAccess
                 {
                     foreach (IResponderEntity responderEntity in incidentEntity.Responders)
                     {
+                        entityChangeTransaction.PushCommand(new RollbackEntityIdCommand(responderEntity));
                         DatabaseHelper.AddIncidentResponder(transaction, LoggedUser.SessionId, responderEntity);
                     }
                 }
