@@ -205,8 +205,10 @@ namespace ObroRo.CSS.Renderer.PdfRenderer
         {
             // FromHbitmap builds a new Image from the GDI handle. The handle is not released here,
             // and casting the long to IntPtr must fit the process pointer size.
-            var image = System.Drawing.Image.FromHbitmap((IntPtr)hBitmap);
-            DrawImage(image, point);
+            using (var image = System.Drawing.Image.FromHbitmap((IntPtr)hBitmap))
+            {
+                DrawImage(image, point);
+            }
         }
 
         /// <summary>
