@@ -7,6 +7,7 @@ using ObroRo.CodeStatDataModel;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CSS.ToolBox.Exceptions;
+using ObroRo.Interop.CaseAndDeviceFile;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using Xunit;
 
@@ -70,6 +71,23 @@ namespace ObroRo.Tests
             Assert.StartsWith("Imported" + Environment.NewLine + "Entered", target.Notes);
             // Unchanged sources.
             Assert.Equal("Hanna", enteredCase.Patient.Name.FirstName);
+        }
+
+        [Fact]
+        public void MergeCases_TakesThePatientIdItsDeviceRecordHoldsOverATypedOne()
+        {
+            var session = TestData.NewSession(CaseStorageType.CaseStorageFile);
+            var deviceCase = NewCase(session, "Anna", "Berg", null);
+            var episode = new DeviceEpisodeClass();
+            episode.Patient().PatientID = "P-1";
+            deviceCase.DevicePatientRecords.CreateNew().Reports.CreateNew(ReportType.REPORT_TYPE_CONTINUOUS_SUMMARY).SetDeviceEpisode(episode, true);
+            deviceCase.Patient.UserEnteredPatientId = "P-1";
+            var enteredCase = NewCase(session, "Anna", "Berg", null);
+            enteredCase.Patient.UserEnteredPatientId = "P-2";
+
+            var context = CaseMergeManager.MergeCases(deviceCase, enteredCase, false);
+
+            Assert.Equal(Resolution.TakeFromFirstCase, context.GetFields().Single(f => f.FirstValueString == "P-1").Resolution);
         }
 
         [Fact]

@@ -190,6 +190,25 @@ namespace ObroRo.Tests
         }
 
         [Fact]
+        public void ResponderOfAFailedSaveIsAddedAgainByTheNextSave()
+        {
+            int id = SaveNewCase(_server.OpenSession()).Id.Persistent;
+            IDatabaseRepositorySession session = _server.OpenSession();
+            ICaseEntity edited = session.CaseDataAccessor.LoadCase(id, EntityLoadMode.WritableWithLock);
+            edited.Incident.Responders.CreateNew(ResponderNumber.Responder2).Vehicle = "Engine 2";
+            // Responder 3 is stored meanwhile, so the save fails after responder 2 was written.
+            _server.Sql(_server.CaseDatabase, "INSERT INTO dbo.incidentresponders (case_id, responder_number) VALUES (:'id'::integer, 3)", "id=" + id);
+            IResponderEntity third = edited.Incident.Responders.CreateNew(ResponderNumber.Responder3);
+            Assert.ThrowsAny<Exception>(() => session.CaseDataAccessor.SaveCase(edited, false));
+
+            edited.Incident.Responders.Delete(third);
+            session.CaseDataAccessor.SaveCase(edited, false);
+
+            ICaseEntity loaded = _server.OpenSession().CaseDataAccessor.LoadCase(id, EntityLoadMode.ReadOnlyWithoutLock);
+            Assert.Equal("Engine 2", loaded.Incident.Responders.ByNumber(ResponderNumber.Responder2).Vehicle);
+        }
+
+        [Fact]
         public void ACaseDeletedMeanwhileLoadsItsRemainingPartsBlankAndItsSaveIsRefused()
         {
             int id = SaveNewCase(_server.OpenSession()).Id.Persistent;

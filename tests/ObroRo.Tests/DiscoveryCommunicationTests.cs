@@ -122,6 +122,20 @@ namespace ObroRo.Tests
         }
 
         [Fact]
+        public void Reset_MakesTheNextRequestSetItsModeAgain()
+        {
+            var list = WithCrc(BitConverter.GetBytes((ushort)1).Concat(new byte[12]).ToArray(), 2);
+            var unit = new TestUnit(Summary("TrueCPR", "SN-0042"), Packet(0x3001, 0, 1, list), Packet(0x3002, 0, 1, WithCrc(new byte[] { 1, 2, 3 })));
+            var deviceControl = new DeviceInfo(unit, "unit", null).DeviceControl;
+            var record = deviceControl.GetPatientRecords()[0];
+
+            // After the reset the unit is back in its start mode: reading the log sets data exchange (1) again.
+            ((ITrueCprDeviceControl)deviceControl).Reset();
+            ((ILogDescriptor)record).ReadLog(new MemoryStream());
+            Assert.Equal(new[] { "100:0", "102:3", "102:1", "101:0", "102:1" }, unit.ControlRequests.ToArray());
+        }
+
+        [Fact]
         public void Replies_WithABadCrcOrAnErrorCode_AreRefused()
         {
             // A summary whose CRC does not match leaves the device with the marker id only.

@@ -132,6 +132,7 @@ namespace ObroRo.Tests
         [InlineData("GET /LifeNet/BeginJob2.aspx HTTP/2.0\r\n", HttpStatusCode.BadRequest)]          // unknown HTTP version
         [InlineData("GET /LifeNet/BeginJob2.aspx HTTP/1.1\r\n DataTypes: 16384\r\n", HttpStatusCode.BadRequest)] // obsolete line folding
         [InlineData("POST /LifeNet/UploadData2.aspx HTTP/1.1\r\nContent-Length: x\r\n", HttpStatusCode.InternalServerError)]
+        [InlineData("GET /LifeNet/BeginJob2.aspx HTTP/1.1\r\nDataTypes: 16384\r\nTransfer-Encoding: gzip\r\n", HttpStatusCode.InternalServerError)] // body coding other than chunked
         public void MalformedRequest_IsAnsweredByTheParsersError(string head, HttpStatusCode expected)
         {
             Assert.Equal(expected, Status(Send(head)));
