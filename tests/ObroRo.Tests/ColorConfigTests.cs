@@ -111,5 +111,24 @@ namespace ObroRo.Tests
                 }
             }
         }
+
+        [Fact]
+        public void NewSchemeAfterARemovalTakesAnIdNoOtherSchemeHolds()
+        {
+            new StandardCodeStatServices("Case Review", string.Empty, ApplicationContext.CodeStat).RegisterAll();
+            var colorSchemas = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.ColorSchemas;
+            try
+            {
+                colorSchemas.Remove(colorSchemas.First());
+                var created = colorSchemas.CreateNew("New " + Guid.NewGuid().ToString("N"));
+
+                Assert.DoesNotContain(created.Id, colorSchemas.Select(s => s.Id));
+            }
+            finally
+            {
+                // Nothing was saved: the reload brings the removed scheme back.
+                ((ISettingsBag)colorSchemas).Reload();
+            }
+        }
     }
 }

@@ -96,5 +96,19 @@ namespace ObroRo.Tests
                 DeleteValues(Registry.LocalMachine, databaseBranch, "Password");
             }
         }
+
+        [Fact]
+        public void ExporterPresetKeepsItsEncryptedDataApartFromItsPlainData()
+        {
+            var presets = new ConfigurationManager().GetConfiguration(ApplicationContext.Unknown).FeatureSpecificSettings.ExporterPresetsSettings;
+            var preset = presets.CreateNew("{00000000-0000-0000-0000-000000000001}");
+
+            var plain = preset.GetStorage(false);
+            var encrypted = preset.GetStorage(true);
+            encrypted.PutStringValue("Password", "secret");
+
+            Assert.True(encrypted.IsEncrypted);
+            Assert.Equal("none", plain.GetStringValue("Password", "none"));
+        }
     }
 }

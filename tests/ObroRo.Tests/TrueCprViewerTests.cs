@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ObroRo.CSS.Renderer.LNRendererFactory;
@@ -6,6 +7,10 @@ using ObroRo.CSS.Renderer.PdfRenderer;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using ObroRo.TrueCPRViewCtrl;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.Content;
+using PdfSharp.Pdf.Content.Objects;
+using PdfSharp.Pdf.IO;
 using Xunit;
 using ApplicationContext = ObroRo.LifeNetSettings.Abstract.ApplicationContext;
 
@@ -66,6 +71,62 @@ namespace ObroRo.Tests
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void DrawingTheSameWindowTwiceDrawsTheSameTraces()
+        {
+            // One run of compressions 20 and 26 samples apart in turn (120 and 92 a minute); a 7.2 s window from 6 s on.
+            var peaks = Enumerable.Range(0, 40).Select(i => 10 + 23 * i - (i % 2) * 3).ToArray();
+            var episode = TrueCprStatisticsTests.NewTrueCprEpisode(peaks, peaks.Select(p => (short)550).ToArray(), 960);
+            var viewer = new TrueCPRViewer();
+            viewer.SetChannelVisibility(TrueCPRChannel.PauseIndication, false);
+            viewer.AttachPDO(episode);
+            viewer.SweepSpeed = SweepSpeed.SWEEP_25mmPerSec;
+            var path = TrueCprPerformanceReportTests.NewPdfPath();
+            try
+            {
+                int waveformsHeight, timeScaleHeight;
+                using (IPdfRenderer renderer = new RendererFactory().CreatePdfRenderer(PdfPageSize.A4))
+                {
+                    viewer.LayoutForDrawing(renderer.Graphics, 0, 0, 540, out waveformsHeight, out timeScaleHeight);
+                    viewer.BeginOfInterval = episode.Report().PowerOnDateTime.AddSeconds(6);
+                    viewer.Draw(renderer.Graphics);
+                    renderer.NewPage(false);
+                    viewer.Draw(renderer.Graphics);
+                    renderer.Save(path);
+                }
+
+                // The rate is smoothed from each drawing's own first compression, not from the last one drawn before.
+                using (var document = PdfReader.Open(path, PdfDocumentOpenMode.Import))
+                {
+                    Assert.NotEmpty(Polylines(document.Pages[0]));
+                    Assert.Equal(Polylines(document.Pages[0]), Polylines(document.Pages[1]));
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        /// <summary>The points of each open polyline stroked on the page (m, l..., S).</summary>
+        private static string[] Polylines(PdfPage page)
+        {
+            var lines = new List<string>();
+            var line = string.Empty;
+            foreach (var op in ContentReader.ReadContent(page).OfType<COperator>())
+            {
+                var points = string.Join(" ", op.Operands.Select(operand => operand.ToString()));
+                switch (op.OpCode.Name)
+                {
+                    case "m": line = points; break;
+                    case "l": line = line.Length > 0 ? line + " " + points : string.Empty; break;
+                    case "S": if (line.Length > 0) lines.Add(line); line = string.Empty; break;
+                    default: line = string.Empty; break;
+                }
+            }
+            return lines.ToArray();
         }
     }
 }
