@@ -1,43 +1,18 @@
-using System;
-using System.Resources;
-using ObroRo.CodeStatDataModel.Resources;
+using System.Runtime.InteropServices;
 using ObroRo.CSS.ToolBox.Localization;
 
 namespace ObroRo.CodeStatDataModel.Entities.Enumerations
 {
-	public static class CardiacBystanderCPRExtensions
+    [Guid("D4215979-3F25-4A09-A71F-C85DEF6541CA")]
+    [ComVisible(true)]
+    [Localizable(typeof(CardiacBystanderCPRLocalizer))]
+    public enum CardiacBystanderCPR
     {
-		public static string ToLocalizedString(this CardiacBystanderCPR bystanderCPR)
-        {
-            switch (bystanderCPR)
-            {
-				case CardiacBystanderCPR.Yes:
-                    return LocalizableStrings.ListItemYes;
-
-				case CardiacBystanderCPR.No:
-                    return LocalizableStrings.ListItemNo;
-
-				case CardiacBystanderCPR.Unspecified:
-                    return LocalizableStrings.ListItemUnspecified;
-
-				// Any value outside the three named members, such as a cast integer, throws
-				// instead of producing text.
-				default:
-                    throw new ArgumentException("bystanderCPR");
-            }
-        }
+        /// <summary>
+        /// Unspecified is 0, so an unset answer reads as Unspecified.
+        /// </summary>
+        Unspecified = 0,
+        Yes = 1,
+        No = 2
     }
-
-
-	/// <summary>
-	/// Delegates to the extension method, so both paths give the same text and throw on the same
-	/// values.
-	/// </summary>
-	public sealed class CardiacBystanderCPRLocalizer : Localizer<CardiacBystanderCPR>
-	{
-		public override string ToLocalizedString(CardiacBystanderCPR value)
-		{ 
-			return value.ToLocalizedString();
-		}
-	}
 }

@@ -1,44 +1,18 @@
-using System;
-using ObroRo.CodeStatDataModel.Resources;
+using System.Runtime.InteropServices;
 using ObroRo.CSS.ToolBox.Localization;
 
 namespace ObroRo.CodeStatDataModel.Entities.Enumerations
 {
-    /// <exclude />
-    public sealed class CardiacConfirmedArrestLocalizer : Localizer<CardiacConfirmedArrest>
+    [Guid("B6CBE2D8-97D0-44F5-A8DB-723D4E72DCF9")]
+    [ComVisible(true)]
+    [Localizable(typeof(CardiacConfirmedArrestLocalizer))]
+    public enum CardiacConfirmedArrest
     {
         /// <summary>
-        /// Delegates to the extension method so the localizer and direct calls give the same text.
+        /// Unspecified is 0, so an unset answer reads as Unspecified.
         /// </summary>
-        public override string ToLocalizedString(CardiacConfirmedArrest value)
-        {
-            return value.ToLocalizedString();
-        }
-    }
-
-    /// <exclude />
-    public static class CardiacConfirmedArrestExtensions
-    {
-        /// <summary>
-        /// Only Yes, No and Unspecified are mapped, and there is no Unknown choice. Any other value
-        /// throws ArgumentException.
-        /// </summary>
-        public static string ToLocalizedString(this CardiacConfirmedArrest confirmedArrest)
-        {
-            switch (confirmedArrest)
-            {
-                case CardiacConfirmedArrest.Yes:
-                    return LocalizableStrings.ListItemYes;
-
-                case CardiacConfirmedArrest.No:
-                    return LocalizableStrings.ListItemNo;
-
-                case CardiacConfirmedArrest.Unspecified:
-                    return LocalizableStrings.ListItemUnspecified;
-
-                default:
-                    throw new ArgumentException("confirmedArrest");
-            }
-        }
+        Unspecified = 0,
+        Yes = 1,
+        No = 2
     }
 }

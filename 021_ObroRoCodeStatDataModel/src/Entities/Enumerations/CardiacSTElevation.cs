@@ -1,37 +1,18 @@
-using System;
-using ObroRo.CodeStatDataModel.Resources;
+using System.Runtime.InteropServices;
 using ObroRo.CSS.ToolBox.Localization;
 
 namespace ObroRo.CodeStatDataModel.Entities.Enumerations
 {
-    /// <summary>
-    /// Lets the generic localization code use the extension method below.
-    /// </summary>
-    public sealed class CardiacSTElevationLocalizer : Localizer<CardiacSTElevation>
+    [Guid("1E1DA05D-DD88-4F76-9A84-C3625C4A0620")]
+    [ComVisible(true)]
+    [Localizable(typeof(CardiacSTElevationLocalizer))]
+    public enum CardiacSTElevation
     {
-        public override string ToLocalizedString(CardiacSTElevation value)
-        {
-            return value.ToLocalizedString();
-        }
-    }
-
-    public static class CardiacSTElevationExtensions
-    {
-        public static string ToLocalizedString(this CardiacSTElevation stElevation)
-        {
-            switch (stElevation)
-            {
-                case CardiacSTElevation.Yes:
-                    return LocalizableStrings.ListItemYes;
-                case CardiacSTElevation.No:
-                    return LocalizableStrings.ListItemNo;
-                case CardiacSTElevation.Unspecified:
-                    return LocalizableStrings.ListItemUnspecified;
-                // Only the three listed values are handled. A new enum member needs its own case
-                // here, or localizing it throws.
-                default:
-                    throw new ArgumentException("stElevation");
-            }
-        }
+        /// <summary>
+        /// Unspecified is 0, so an unset answer reads as Unspecified.
+        /// </summary>
+        Unspecified = 0,
+        Yes = 1,
+        No = 2
     }
 }
