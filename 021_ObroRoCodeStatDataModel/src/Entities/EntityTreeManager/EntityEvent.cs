@@ -1,124 +1,88 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace ObroRo.CodeStatDataModel.Entities.EntityTreeManager
 {
     /// <summary>
-    /// One logical event of one sender. It either invokes its subscribers at once or, while editing
-    /// is in progress, queues occurrences numbered in the order they were raised.
+    /// Represents entity manager event.
     /// </summary>
-    public class EntityEvent<TEventArgs> : EntityEvent where TEventArgs : EventArgs
+    public abstract class EntityEvent
     {
-        private readonly object _subscribersLocker;
-        private readonly Func<IEnumerable<EntityEventOccurrence<TEventArgs>>,
-            IEnumerable<EntityEventOccurrence<TEventArgs>>> _eventFilter;
-        private volatile EventHandler<TEventArgs> _subscribers;
+        #region Fields
 
-        private readonly object _postponedEventsLocker;
-        private readonly List<EntityEventOccurrence<TEventArgs>> _postponedEvents;
+        /// <summary>
+        /// Both are set once in the constructor and are never null afterwards.
+        /// </summary>
+        private readonly EntityEventManager _eventManager;
+        private readonly object _sender;
 
-
-        public EntityEvent(EntityEventManager eventManager, object sender,
-            Func<IEnumerable<EntityEventOccurrence<TEventArgs>>,
-                IEnumerable<EntityEventOccurrence<TEventArgs>>> eventFilter)
-            : base(eventManager, sender)
-        {
-            if (eventFilter == null)
-            {
-                throw new ArgumentNullException("eventFilter");
-            }
-
-            _subscribersLocker = new object();
-            _postponedEventsLocker = new object();
-            _eventFilter = eventFilter;
-            _postponedEvents = new List<EntityEventOccurrence<TEventArgs>>();
-        }
-
-        #region Subscription handling
-        public EventHandler<TEventArgs> Subscribers
-        {
-            get { return _subscribers; }
-        }
-
-        public void AddSubscriber(EventHandler<TEventArgs> subscriber)
-        {
-            lock (_subscribersLocker)
-            {
-                _subscribers += subscriber;
-            }
-        }
-
-        public void RemoveSubscriber(EventHandler<TEventArgs> subscriber)
-        {
-            lock (_subscribersLocker)
-            {
-                _subscribers -= subscriber;
-            }
-        }
         #endregion
 
-        #region Event invocation handling
-
-        public void RaiseEvent(TEventArgs args)
+        #region Constructors and Destructors
+        
+        /// <summary>
+        /// Initializes a new instance of the <see cref="EntityEvent"/> class.
+        /// </summary>
+        /// <param name="eventManager">The event manager.</param>
+        /// <param name="sender">The sender.</param>
+        protected EntityEvent(EntityEventManager eventManager, object sender)
         {
-            // With no subscribers nothing is queued, even during a batch. Handlers added later in
-            // the batch do not receive earlier changes.
-            Boolean subscribersExist = _subscribers != null;
-            if (!subscribersExist)
+            // Both arguments are checked before any field is assigned.
+            if (eventManager == null)
             {
-                return;
+                throw new ArgumentNullException("eventManager");
+            }
+            if (sender == null)
+            {
+                throw new ArgumentNullException("sender");
             }
 
-            var newEventOccurrence = new EntityEventOccurrence<TEventArgs>(this, args);
-
-            Boolean eventsAreDelayed;
-            lock (_postponedEventsLocker)
-            {
-                // Suspension is checked under the same lock that guards the queue, so an
-                // occurrence is either queued or invoked, never both.
-                eventsAreDelayed = EventManager.AreEventsSuspended;
-                if (eventsAreDelayed)
-                {
-                    // Only postponed occurrences get an order number; immediate ones keep the
-                    // default.
-                    newEventOccurrence.InvocationOrder = EventManager.AllocateInvocationOrderNumber();
-                    _postponedEvents.Add(newEventOccurrence);
-                }
-            }
-            // Immediate delivery happens outside the lock, so handlers never run while
-            // _postponedEventsLocker is held.
-            if (!eventsAreDelayed)
-            {
-                newEventOccurrence.Invoke();
-            }
+            _eventManager = eventManager;
+            _sender = sender;
         }
 
-        public Boolean RemovePostponedEvents(TEventArgs args)
-        {
-            Boolean eventsFound;
-            lock (_postponedEventsLocker)
-            {
-                // The generic == compares references, so only occurrences carrying this very args
-                // instance are removed, not ones that merely compare equal.
-                eventsFound = _postponedEvents.RemoveAll(e => e.EventArgs == args) > 0;
-            }
-            return eventsFound;
-        }
         #endregion
 
-        public override EntityEventOccurrence[] DequeuePostponedEvents()
-        {
-            lock (_postponedEventsLocker)
-            {
-                // The filter is lazy, so it must be materialized with ToArray before Clear empties
-                // the list it reads.
-                EntityEventOccurrence<TEventArgs>[] eventOccurrencesArray =
-                    _eventFilter(_postponedEvents).ToArray();
-                _postponedEvents.Clear();
+        #region Public Properties
 
-                return eventOccurrencesArray;
+        /// <summary>
+        /// Gets event manager.
+        /// </summary>
+        /// <value>
+        /// The event manager.
+        /// </value>
+        public EntityEventManager EventManager
+        {
+            get
+            {
+                return _eventManager;
             }
         }
+
+        /// <summary>
+        /// Gets sender.
+        /// </summary>
+        /// <value>
+        /// The sender.
+        /// </value>
+        public object Sender
+        {
+            get
+            {
+                return _sender;
+            }
+        }
+
+        #endregion
+
+        #region Public Methods and Operators
+
+        /// <summary>
+        /// Dequeues the list of former sub-events dispatched while this event was being processed.
+        /// </summary>
+        /// <returns>List of the processed sub-events of this event.</returns>
+        public abstract EntityEventOccurrence[] DequeuePostponedEvents();
+
+        #endregion
     }
 }
