@@ -1,169 +1,198 @@
 using System;
-using System.Diagnostics.CodeAnalysis;
-using System.Drawing;
-using System.Drawing.Design;
 using System.Windows.Forms;
-using System.Windows.Forms.Design;
 using ObroRo.CSS.CPRControls.AutoSuggestion;
+using ObroRo.CSS.CPRControls.Resources;
+using ObroRo.CSS.ToolBox;
 
 namespace ObroRo.CSS.CPRControls.CPRPeriodTable.AutoCompleteGridCell
 {
-  /// <summary> Represents an item of predefined AutoComplete shortcuts </summary>
-  internal class AutoCompleteShortcutItem
-  {
-    private string _label = string.Empty;
-    private AutoCompleteShortcut _shortcut;
-
-    /// <summary> Item's label </summary>
-    public string Label
-    {
-      get { return _label; }
-      set { _label = value; }
-    }
-
-    /// <summary> Item's AutoComplete shortcut </summary>
-    public AutoCompleteShortcut Shortcut
-    {
-      get { return _shortcut; }
-      set { _shortcut = value; }
-    }
-
     /// <summary>
-    /// Returns the Label as it's string representation
+    /// ComboBox whose drop-down lists the suggestion list entries followed by two shortcut items,
+    /// Edit and Add. Picking a shortcut acts on the list and puts the user's typed text back in
+    /// place of the shortcut label.
     /// </summary>
-    public override string ToString()
+    public class AutoCompleteComboBox : ComboBox
     {
-      // Lists and combo boxes show an item through ToString, so the label is what appears.
-      return _label;
-    }
-  }
+        private ISuggestionList _autoCompleteList;
 
-  /// <summary> Sample implementation of AutoCompleteComboBox control </summary>
-  internal class AutoCompleteEditingControl : AutoCompleteComboBox, IDataGridViewEditingControl
-  {
-    private bool _valueChanged;
-    private DataGridView _dataGridView = null;
-    /// <summary>
-    /// -1 until the grid assigns the row being edited.
-    /// </summary>
-    private int _rowIndex = -1;
+        /// <summary>
+        /// Text captured when a shortcut item is committed. The next SelectedIndexChanged writes it
+        /// back and resets it to null; null means there is nothing to restore.
+        /// </summary>
+        private string _textBeforeShortcutSelection;
 
-    /// <summary> Represents a default instance of the class </summary>
-    public AutoCompleteEditingControl()
-    {
-      // Every text change marks the cell dirty, so EditingControlDataGridView must be set before
-      // Text changes.
-      TextChanged += AutoCompleteEditingControlTextChanged;
-      FlatStyle = FlatStyle.Flat;
-      DropDownHeight = 300;
-      base.Cursor = Cursors.Default;
-    }
+        public AutoCompleteComboBox()
+        {
+            DropDownStyle = ComboBoxStyle.DropDown;
+            AutoCompleteSource = AutoCompleteSource.CustomSource;
+            ReloadAutoCompleteList();
 
-    private void AutoCompleteEditingControlTextChanged(object sender, EventArgs e)
-    {
-      _valueChanged = true;
-      _dataGridView.NotifyCurrentCellDirty(true);
-    }
+            SelectionChangeCommitted += ComboBoxSelectionChangeCommitted;
+            SelectedIndexChanged += ComboBoxSelectedIndexChanged;
+        }
 
-    #region IDataGridViewEditingControl
-
-    /// <summary> Gets or sets cell's contents </summary>
-    public object EditingControlFormattedValue
-    {
-      // Read back trimmed; a non-string value becomes null text.
-      get { return Text.Trim(); }
-      set { Text = value as string; }
-    }
-
-    /// <summary> Retrieves the formatted value of the cell </summary>
-    public object GetEditingControlFormattedValue(DataGridViewDataErrorContexts context)
-    {
-      return EditingControlFormattedValue;
-    }
-
-    /// <summary> Applies the current cell's style to the editing panel </summary>
-    public void ApplyCellStyleToEditingControl(DataGridViewCellStyle newStyle)
-    {
-      // Only font and colours come from the cell style.
-      Font = newStyle.Font;
-      ForeColor = newStyle.ForeColor;
-      BackColor = newStyle.BackColor;
-    }
-
-    /// <summary> Gets or sets row index of the cell we're editing </summary>
-    public int EditingControlRowIndex
-    {
-      get { return _rowIndex; }
-      set { _rowIndex = value; }
-    }
-
-    /// <summary> Defines if DataGridView should handle cell keys </summary>
-    public bool EditingControlWantsInputKey(Keys key, bool dataGridViewWantsInputKey)
-    {
-      // Left/Right go to the grid only with no selection and the caret at either end, so focus
-      // moves between cells; otherwise the combo box keeps them.
-      switch (key & Keys.KeyCode)
-      {
-        case Keys.Left:
-        case Keys.Right:
-          // If the end of the selection is at the end of the string,
-          // we want DataGridView to have the arrow key,
-          // so that focus will cycle between the cells.
-          if (SelectionLength == 0)
-          {
-            if (SelectionStart == 0 || SelectionStart == Text.Length)
+        public ISuggestionList AutoCompleteList
+        {
+            get
             {
-              return false;
+                return _autoCompleteList;
             }
-          }
-          return true;
-        case Keys.End:
-        case Keys.Home:
-          // Home and End always stay with the combo box.
-          return true;
-        default:
-          // Other keys stay with the combo box only when the grid doesn't want them.
-          return !dataGridViewWantsInputKey;
-      }
-    }
 
-    /// <summary> Prepares the editing panel to be edited </summary>
-    public void PrepareEditingControlForEdit(bool selectAll)
-    {
-      // Without selectAll the current caret and selection are left as they are.
-      if (selectAll)
-      {
-        SelectAll();
-      }
-    }
+            set
+            {
+                // Unhook the old list first so a replaced list no longer triggers reloads of this
+                // control.
+                if (_autoCompleteList != null)
+                {
+                    _autoCompleteList.Changed -= AutoCompleteListChanged;
+                }
 
-    /// <summary> Determines if cell content position is changed after value change </summary>
-    public bool RepositionEditingControlOnValueChange
-    {
-      // The cell keeps its position when the value changes.
-      get { return false; }
-    }
+                _autoCompleteList = value;
 
-    /// <summary> Gets or sets the DataGridView that contains the cell </summary>
-    public DataGridView EditingControlDataGridView
-    {
-      get { return _dataGridView; }
-      set { _dataGridView = value; }
-    }
+                if (_autoCompleteList != null)
+                {
+                    _autoCompleteList.Changed += AutoCompleteListChanged;
+                }
 
-    /// <summary> Gets or sets cell's value state </summary>
-    public bool EditingControlValueChanged
-    {
-      get { return _valueChanged; }
-      set { _valueChanged = value; }
-    }
+                ReloadAutoCompleteList();
+            }
+        }
 
-    /// <summary> Gets the cursor for mouse pointer over the editing panel hosting a cell </summary>
-    public Cursor EditingPanelCursor
-    {
-      get { return Cursor; }
-    }
+        private void AutoCompleteListChanged(object sender, EventArgs e)
+        {
+            ReloadAutoCompleteList();
+        }
 
-    #endregion IDataGridViewEditingControl
-  }
+        private void ReloadAutoCompleteList()
+        {
+            // Text is saved before the items are cleared and restored at the end, so rebuilding
+            // the items does not discard what the user typed.
+            string text = Text;
+            if (_autoCompleteList != null)
+            {
+                AutoCompleteMode = AutoCompleteMode.SuggestAppend;
+                AutoCompleteCustomSource.Clear();
+                Items.Clear();
+                // Each entry goes to both the append source and the drop-down. The two shortcut
+                // items are added after the loop, so they are always the last two items.
+                foreach (string item in _autoCompleteList)
+                {
+                    AutoCompleteCustomSource.Add(item);
+                    Items.Add(item);
+                }
+
+                AutoCompleteShortcutItem editItem = new AutoCompleteShortcutItem
+                {
+                    Label = string.Format("<{0}>", Localization.AutoCompleteShortcut_Edit),
+                    Shortcut = AutoCompleteShortcut.Edit,
+                };
+                Items.Add(editItem);
+
+                AutoCompleteShortcutItem addItem = new AutoCompleteShortcutItem
+                {
+                    Label = string.Format("<{0}>", Localization.AutoCompleteShortcut_Add),
+                    Shortcut = AutoCompleteShortcut.Add,
+                };
+                Items.Add(addItem);
+            }
+            else
+            {
+                AutoCompleteMode = AutoCompleteMode.None;
+                AutoCompleteCustomSource.Clear();
+            }
+
+            Text = text;
+        }
+
+        private void ComboBoxSelectionChangeCommitted(object sender, EventArgs e)
+        {
+            // Reset on every commit so an ordinary selection never restores text left over from an
+            // earlier shortcut.
+            _textBeforeShortcutSelection = null;
+
+            var item = SelectedItem as AutoCompleteShortcutItem;
+            if (item != null)
+            {
+                // Saved before acting. Clearing the selection or reloading the items raises
+                // SelectedIndexChanged, which then shows this text instead of the shortcut label.
+                _textBeforeShortcutSelection = Text;
+                switch (item.Shortcut)
+                {
+                    case AutoCompleteShortcut.None:
+                        {
+                            return;
+                        }
+
+                    case AutoCompleteShortcut.Add:
+                        {
+                            if (_autoCompleteList != null)
+                            {
+                                // Empty text is never added. Clearing the selection instead drops
+                                // the Add label from the box.
+                                if (Text.Length == 0)
+                                {
+                                    SelectedIndex = -1;
+                                }
+                                else
+                                {
+                                    _autoCompleteList.Add(Text);
+                                    _autoCompleteList.SaveChanges();
+                                }
+                            }
+
+                            break;
+                        }
+
+                    case AutoCompleteShortcut.Edit:
+                        {
+                            if (_autoCompleteList != null)
+                            {
+                                using (SuggestionListEditForm editForm = new SuggestionListEditForm(_autoCompleteList, string.Empty))
+                                {
+                                    editForm.ShowDialog();
+                                }
+
+                                // Reload after the modal dialog closes so the edits made there
+                                // appear even if the list raised no Changed event.
+                                ReloadAutoCompleteList();
+                            }
+
+                            break;
+                        }
+                }
+            }
+        }
+
+        private void ComboBoxSelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (_textBeforeShortcutSelection != null)
+            {
+                Text = _textBeforeShortcutSelection;
+                _textBeforeShortcutSelection = null;
+            }
+        }
+
+        /// <summary>
+        /// Copy and paste combinations are treated as input keys, so the edit box receives them
+        /// instead of a container handling them as command keys.
+        /// </summary>
+        protected override bool IsInputKey(Keys keyData)
+        {
+            bool result;
+
+            if (keyData.IsCombinationOf(Keys.Control, Keys.C)
+                || keyData.IsCombinationOf(Keys.Control, Keys.V)
+                || keyData.IsCombinationOf(Keys.Shift, Keys.Insert)
+                || keyData.IsCombinationOf(Keys.Control, Keys.Insert))
+            {
+                result = true;
+            }
+            else
+            {
+                result = base.IsInputKey(keyData);
+            }
+
+            return result;
+        }
+    }
 }
