@@ -305,17 +305,17 @@ namespace ObroRo.CodeStatDataAccess
 
 			if (events != null)
 			{
-				foreach (ICaseEventEntity evdevice in events)
+				foreach (ICaseEventEntity caseEvent in events)
 				{
-					var bindings = evdevice.ReportBindings;
+					var bindings = caseEvent.ReportBindings;
 					if (bindings != null && bindings.IsChanged())
 					{
 						// Foreign keys are often null.
-						if (!evdevice.DevicePatientRecordId.IsEmpty())
+						if (!caseEvent.DevicePatientRecordId.IsEmpty())
 						{
 							// Event-to-report bindings are rewritten only for events linked to a
 							// device patient record.
-							DatabaseHelper.UpdateEvent2ReportBindings(transaction, LoggedUser.SessionId, evdevice);
+							DatabaseHelper.UpdateEvent2ReportBindings(transaction, LoggedUser.SessionId, caseEvent);
 						}
 					}
 				}
