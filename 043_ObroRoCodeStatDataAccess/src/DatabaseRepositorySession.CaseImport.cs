@@ -41,7 +41,7 @@ namespace ObroRo.CodeStatDataAccess
 			try
 			{
 				// This query is deferred; it runs in the loop below, after SynchronizeAll.
-				var pendingMissingEventIds = from e in caseEntity.Events
+				var referencedEventProviders = from e in caseEntity.Events
 											 select new { e, provider = caseEntity.RepositorySession.ConfigurationAccessor.EventProviders.ByProviderId(e.ProviderId) }
 												 into a
 												 where a.provider != null
@@ -69,7 +69,7 @@ namespace ObroRo.CodeStatDataAccess
 				// the synchronized state.
 				SynchronizeAll();
 
-				foreach (IEventProviderEntity x in from p in pendingMissingEventIds where !EventProviders.ContainsProvider(p.ProviderId) select p)
+				foreach (IEventProviderEntity x in from p in referencedEventProviders where !EventProviders.ContainsProvider(p.ProviderId) select p)
 				{
 					EventProviders.AddCopy(x);
 				}
@@ -87,35 +87,35 @@ namespace ObroRo.CodeStatDataAccess
 					AddSelectionListItemIfNotExists(referenced);
 				}
 
-				using (var db = caseEntity.CreateCopy(new GenericEntityTreeManager(this, true)))
+				using (var caseCopy = caseEntity.CreateCopy(new GenericEntityTreeManager(this, true)))
 				{
 					if (markNew)
 					{
-						db.Status = CaseStatus.New;
+						caseCopy.Status = CaseStatus.New;
 					}
-					FillCaseIdentifiers(db);
+					FillCaseIdentifiers(caseCopy);
 					// Items with a non-removable id are matched between databases by that id, not
 					// by text, and the stored text is replaced with this database's text for the
 					// same id. Single throws unless this list holds exactly one item with that id.
 					if (referencedRace != null && referencedRace.NonRemovableItemId != NonRemovableSelectionItemId.None)
 					{
-						db.Patient.Race = GetSelectionItemList(SelectionItemCategory.Race).Single(item => item.NonRemovableItemId == referencedRace.NonRemovableItemId).Text;
+						caseCopy.Patient.Race = GetSelectionItemList(SelectionItemCategory.Race).Single(item => item.NonRemovableItemId == referencedRace.NonRemovableItemId).Text;
 					}
 					if (referencedInitialRhythm != null && referencedInitialRhythm.NonRemovableItemId != NonRemovableSelectionItemId.None)
 					{
-						db.Cardiac.InitialRhythm = GetSelectionItemList(SelectionItemCategory.InitialRhythm).Single(item => item.NonRemovableItemId == referencedInitialRhythm.NonRemovableItemId).Text;
+						caseCopy.Cardiac.InitialRhythm = GetSelectionItemList(SelectionItemCategory.InitialRhythm).Single(item => item.NonRemovableItemId == referencedInitialRhythm.NonRemovableItemId).Text;
 					}
 					if (referencedArrestWitnessedBy != null && referencedArrestWitnessedBy.NonRemovableItemId != NonRemovableSelectionItemId.None)
 					{
-						db.Cardiac.ArrestWitnessedBy = GetSelectionItemList(SelectionItemCategory.ArrestWitnessedBy).Single(item => item.NonRemovableItemId == referencedArrestWitnessedBy.NonRemovableItemId).Text;
+						caseCopy.Cardiac.ArrestWitnessedBy = GetSelectionItemList(SelectionItemCategory.ArrestWitnessedBy).Single(item => item.NonRemovableItemId == referencedArrestWitnessedBy.NonRemovableItemId).Text;
 					}
 					if (referencedTypeOfIntervention != null && referencedTypeOfIntervention.NonRemovableItemId != NonRemovableSelectionItemId.None)
 					{
-						db.Cardiac.TypeOfIntervention = GetSelectionItemList(SelectionItemCategory.TypeOfIntervention).Single(item => item.NonRemovableItemId == referencedTypeOfIntervention.NonRemovableItemId).Text;
+						caseCopy.Cardiac.TypeOfIntervention = GetSelectionItemList(SelectionItemCategory.TypeOfIntervention).Single(item => item.NonRemovableItemId == referencedTypeOfIntervention.NonRemovableItemId).Text;
 					}
 
-					DefaultCaseValuesHelper.FillCase(db);
-					CodeStat.IncomingDataProcessor.IncomingDataProcessor.ProcessCase(db, CaseOrigin.External);
+					DefaultCaseValuesHelper.FillCase(caseCopy);
+					CodeStat.IncomingDataProcessor.IncomingDataProcessor.ProcessCase(caseCopy, CaseOrigin.External);
 
 					SynchronizeAll(SynchronizationOptions.Default);
 
@@ -123,8 +123,8 @@ namespace ObroRo.CodeStatDataAccess
 					bool isDuplicate;
 					// A duplicate saves nothing and returns false. A merge saves the stored case
 					// and raises CaseSaved. Otherwise the copy is saved as a new case.
-					bool isMerged = TryMerge(db, isSysalio, out resultingCase, out isDuplicate);
-					// resultingCase is either db itself or the stored case loaded by TryMerge.
+					bool isMerged = TryMerge(caseCopy, isSysalio, out resultingCase, out isDuplicate);
+					// resultingCase is either caseCopy itself or the stored case loaded by TryMerge.
 					using (resultingCase)
 					{
 						if (isDuplicate)
@@ -292,13 +292,13 @@ namespace ObroRo.CodeStatDataAccess
 				return false;
 			}
 
-			ICognateCaseSummary findMatchingChainResult = null;
+			ICognateCaseSummary chosenCognateCase = null;
 			// With several cognate cases a SYSALIO import picks none and the case is flagged for
 			// review below. A non-SYSALIO import takes the highest CasePersistentId among those
 			// matched by DPR id or record id; for example, with matches 7 and 12 it takes 12.
 			if (!isSysalio || cognateCasesSummaries.Length == 1)
 			{
-				findMatchingChainResult = cognateCasesSummaries.OrderByDescending(c => c.CasePersistentId).FirstOrDefault(c =>
+				chosenCognateCase = cognateCasesSummaries.OrderByDescending(c => c.CasePersistentId).FirstOrDefault(c =>
 					{
 						if (isSysalio)
 						{
@@ -312,12 +312,12 @@ namespace ObroRo.CodeStatDataAccess
 
 			try
 			{
-				if (findMatchingChainResult != null)
+				if (chosenCognateCase != null)
 				{
 					ICaseEntity cognateCase;
 					try
 					{
-						cognateCase = LoadCase(findMatchingChainResult.CasePersistentId, EntityLoadMode.WritableWithLock);
+						cognateCase = LoadCase(chosenCognateCase.CasePersistentId, EntityLoadMode.WritableWithLock);
 					}
 					catch (EntityDoesNotExistException)
 					{
