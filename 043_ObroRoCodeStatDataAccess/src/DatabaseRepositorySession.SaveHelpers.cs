@@ -49,22 +49,22 @@ namespace ObroRo.CodeStatDataAccess
 
             // A flag is true when the ID is still empty; only those IDs are generated and assigned
             // below, so values the user entered are never overwritten.
-            bool isIncidentPredefined = string.IsNullOrEmpty(@case.Incident.UserEnteredIncidentId);
-            bool isPatientPredefined = string.IsNullOrEmpty(@case.Patient.UserEnteredPatientId);
+            bool generateIncidentId = string.IsNullOrEmpty(@case.Incident.UserEnteredIncidentId);
+            bool generatePatientId = string.IsNullOrEmpty(@case.Patient.UserEnteredPatientId);
 
-            if (isIncidentPredefined || isPatientPredefined)
+            if (generateIncidentId || generatePatientId)
             {
                 string incidentId = null;
                 string patientId = null;
-                EntityIdGenerator.GenerateIncidentAndPatientIds(@case, isIncidentPredefined, isPatientPredefined,
+                EntityIdGenerator.GenerateIncidentAndPatientIds(@case, generateIncidentId, generatePatientId,
                     ref incidentId, ref patientId);
 
-                if (isIncidentPredefined)
+                if (generateIncidentId)
                 {
                     @case.Incident.UserEnteredIncidentId = incidentId;
                 }
 
-                if (isPatientPredefined)
+                if (generatePatientId)
                 {
                     @case.Patient.UserEnteredPatientId = patientId;
                 }
