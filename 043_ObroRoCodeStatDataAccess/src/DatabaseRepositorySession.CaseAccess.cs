@@ -293,13 +293,13 @@ namespace ObroRo.CodeStatDataAccess
 
                 try
                 {
-                    bool saveCase = InternalSaveCase(@case);
+                    bool caseSaved = InternalSaveCase(@case);
                     // The case is marked saved even when InternalSaveCase returns false. Only the
                     // events depend on that result.
                     @case.MarkAsSaved();
 
                     // If the case has been saved - send the appropriate event.
-                    if (saveCase)
+                    if (caseSaved)
                     {
                         if (isNewCase)
                         {
