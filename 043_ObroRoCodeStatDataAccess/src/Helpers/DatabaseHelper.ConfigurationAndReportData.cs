@@ -269,11 +269,11 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                                  IList<ICaseSummaryEntity> selectedCases, ICaseFilter caseFilter, string organizationName,
                                  int totalDatabaseCaseCount, int needsAssistanceCaseCount)
         {
-            // describePatient holds the IsHidden flag of the Patient field definition, and it also
+            // isRaceHidden holds the IsHidden flag of the Race field definition, and it also
             // decides below whether race data is queried.
-            bool describePatient = repositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.Race).IsHidden;
+            bool isRaceHidden = repositorySession.ConfigurationAccessor.GetPredefinedFieldDefinition(DataEntryField.Race).IsHidden;
             string database = repositorySession.DatabaseName;
-            PatientsSummaryReportData reportData = new PatientsSummaryReportData(describePatient, false, false, caseFilter,
+            PatientsSummaryReportData reportData = new PatientsSummaryReportData(isRaceHidden, false, false, caseFilter,
                                                                     organizationName, database, totalDatabaseCaseCount,
                                                                     selectedCases.Count, needsAssistanceCaseCount);
 
@@ -308,9 +308,9 @@ namespace ObroRo.CodeStatDataAccess.Helpers
                     }
                 }
 
-                // Race rows are fetched only when describePatient is false, which is when the
-                // Patient field definition is not hidden.
-                if (!describePatient)
+                // Race rows are fetched only when isRaceHidden is false, which is when the
+                // Race field definition is not hidden.
+                if (!isRaceHidden)
                 {
                     // Get race distribution
                     command.CommandText = "dbo.GetRaceStatistics";
