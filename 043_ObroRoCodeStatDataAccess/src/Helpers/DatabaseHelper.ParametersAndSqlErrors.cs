@@ -332,10 +332,10 @@ namespace ObroRo.CodeStatDataAccess.Helpers
             // Error numbers are checked first. The split at 2812 only divides the lookup into two
             // ranges and changes no result. Any number not listed falls through to matching the
             // message text.
-            int num = exception.Number;
-            if (num <= 2812)
+            int errorNumber = exception.Number;
+            if (errorNumber <= 2812)
             {
-                switch (num)
+                switch (errorNumber)
                 {
                     // -2 is the number SqlClient reports when a command times out, so it maps to
                     // the timeout message.
@@ -358,7 +358,7 @@ namespace ObroRo.CodeStatDataAccess.Helpers
             }
             else
             {
-                switch (num)
+                switch (errorNumber)
                 {
                     case 18456:
                     case 4060:
