@@ -225,11 +225,11 @@ namespace ObroRo.CodeStatDataAccess
                 // from OnCurrentDatabaseChanged.
                 LogDatabaseSelection(loggedUser);
             }
-            catch (SqlException sn)
+            catch (SqlException sqlException)
             {
                 // The SQL error is translated first. The invalid-credentials audit entry is
                 // written only when the translation is an AuthenticationErrorException.
-                DataModelException exception = Helpers.DatabaseHelper.ProcessSqlException(sn);
+                DataModelException exception = Helpers.DatabaseHelper.ProcessSqlException(sqlException);
                 if (exception is AuthenticationErrorException)
                 {
                     LogAuditEvent(EventLoggingPolicy.LogInvalidCredentials, AppEventLoggerTypes.ET_AUDIT_FAILURE, LocalizableStrings.LoginFailedDueToInvalidCredentialsEventLogMessage);
@@ -274,9 +274,9 @@ namespace ObroRo.CodeStatDataAccess
                     Helpers.MasterDatabaseHelper.LogOff(connection, LoggedUser.UserId, LoggedUser.SessionId);
                 }
             }
-            catch (SqlException sn)
+            catch (SqlException sqlException)
             {
-                throw Helpers.DatabaseHelper.ProcessSqlException(sn);
+                throw Helpers.DatabaseHelper.ProcessSqlException(sqlException);
             }
             catch (Exception e)
             {
