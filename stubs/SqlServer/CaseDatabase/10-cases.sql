@@ -1,6 +1,6 @@
 -- Part of the stand-in for SQL Server (stubs/SqlServer): the cases of a case database, as PostgreSQL.
 -- The case rows with their revisions, the addresses of patients and incidents, the case comments and the case
--- locks, and the procedures of 043's Helpers/DatabaseHelper.cs and DatabaseHelper.2.cs that write and read them
+-- locks, and the procedures of 043's Helpers/DatabaseHelper.cs and DatabaseHelper.CaseAttachmentsAndComments.cs that write and read them
 -- (case summaries, the case list with its filters, cognate cases, counts, locks, revisions).
 -- The other case tables hang on dbo.cases with ON DELETE CASCADE; the summaries, the filters and the cognate
 -- cases read them (20-patient.sql, 30-events.sql, 40-binary.sql), so the functions that do are PL/pgSQL.

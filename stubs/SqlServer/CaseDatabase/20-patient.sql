@@ -1,7 +1,8 @@
 -- Part of the stand-in for SQL Server (stubs/SqlServer): a case's patient and incident, loaded after 10-cases.sql.
 -- The patient, the incident with its events and responders, the device patient records with their location and
 -- associated device, the outcome and the cardiac data of a case, and the procedures of 043 that write and read them
--- (Helpers/DatabaseHelper.3.cs, and AddOrUpdateCardiac, AddOrUpdateOutcome, GetOutcome of DatabaseHelper.2.cs).
+-- (Helpers/DatabaseHelper.PatientIncidentAndDevices.cs, and AddOrUpdateCardiac, AddOrUpdateOutcome, GetOutcome of
+-- DatabaseHelper.CaseAttachmentsAndComments.cs).
 -- Every row hangs on dbo.cases and goes with it; the addresses are 10-cases.sql's, named by their key.
 -- A parameter the caller leaves out stands for an empty value: an update writes it as NULL (the patient's and the
 -- incident's address excepted: the caller leaves it out when it has not loaded it, and the link stays).

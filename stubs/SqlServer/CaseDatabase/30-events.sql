@@ -1,6 +1,6 @@
 -- Part of the stand-in for SQL Server (stubs/SqlServer): the case events of a case database, as PostgreSQL.
 -- Case events with their values and vitals, the reports of the device patient records, and the bindings of
--- events to reports and of reports to reports; the procedures 043's DatabaseHelper.4.cs and .5.cs call on them.
+-- events to reports and of reports to reports; the procedures 043's DatabaseHelper.CaseEvents.cs and .ReportsAndCPRData.cs call on them.
 -- Rows hang on dbo.cases (10-cases.sql) and dbo.devicepatientrecords (20-patient.sql). The references from an event
 -- to its device patient record and from a report to its primary event are checked at commit, so that deleting a
 -- case, which cascades along both, passes.

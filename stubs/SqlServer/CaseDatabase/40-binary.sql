@@ -1,7 +1,7 @@
 -- Part of the stand-in for SQL Server (stubs/SqlServer): the binary data and the CPR data of a case database, as
 -- PostgreSQL. Device episodes (in chunks, one episode a report), case attachments and their data (in chunks), the
 -- CPR data of a report, its CDAC/VDAC result with the sample points, and its TrueCPR compressions; the procedures
--- 043's DatabaseHelper.2.cs, .4.cs and .5.cs call on them, read by 043's DataChunkInfo and ReadBinaryData and by
+-- 043's DatabaseHelper.CaseAttachmentsAndComments.cs, .CaseEvents.cs and .ReportsAndCPRData.cs call on them, read by 043's DataChunkInfo and ReadBinaryData and by
 -- 021's CaseAttachmentEntity, CPRDataEntity, CVDACResultEntity and TrueCPRCompressionEntity.
 -- Rows hang on dbo.cases (10-cases.sql) and dbo.reports (30-events.sql).
 

@@ -1,5 +1,5 @@
 -- Part of the stand-in for SQL Server (stubs/SqlServer): the configuration of a case database, what 043's
--- DatabaseHelper.5/.6/.7 call on it: event providers, selection items, custom and predefined field
+-- DatabaseHelper.ReportsAndCPRData/.ConfigurationAndReportData/.ParametersAndSqlErrors call on it: event providers, selection items, custom and predefined field
 -- definitions, the settings, and ClearCustomFieldValues (the custom values live on 20-patient.sql's tables).
 -- A new database starts with what the code expects: one settings row, a definition for every predefined and
 -- every custom field (DataEntryField), and the built-in (non-removable) selection items of an EMS database.

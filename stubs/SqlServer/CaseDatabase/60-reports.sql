@@ -1,5 +1,5 @@
 -- Part of the stand-in for SQL Server (stubs/SqlServer): the data of the summary reports, what 043's
--- DatabaseHelper.6/.7 read into 034's report data for the cases a report is made of (the table-valued CaseList).
+-- DatabaseHelper.ConfigurationAndReportData/.ParametersAndSqlErrors read into 034's report data for the cases a report is made of (the table-valued CaseList).
 -- It reads the cases (10-cases.sql), their patient, incident, cardiac and outcome data (20-patient.sql), their
 -- case events (30-events.sql) and the selection items of 50-configuration.sql: the cardiac data keeps the text of
 -- an item, the reports take the item's built-in id (NonRemovableSelectionItemId; 0 for an item of the user's own,
