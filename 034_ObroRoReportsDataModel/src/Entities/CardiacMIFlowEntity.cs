@@ -76,24 +76,24 @@ namespace ObroRo.ReportsDataModel.Entities
 
             // A missing ST elevation stops the record after it is counted as treated, so the Yes
             // and No counts together can be less than _treatedAsMI.
-            var stEMtpl = DataFieldHelper.GetNullableDataField( dataRecord["STElevation"], CardiacSTElevation.Unspecified );
-            if( stEMtpl == CardiacSTElevation.Unspecified )
+            var recordStElevation = DataFieldHelper.GetNullableDataField( dataRecord["STElevation"], CardiacSTElevation.Unspecified );
+            if( recordStElevation == CardiacSTElevation.Unspecified )
             {
                 return;
             }
 
-            if( stEMtpl == CardiacSTElevation.Yes )
+            if( recordStElevation == CardiacSTElevation.Yes )
             {
                 ++_stElevation;
             }
 
-            if( stEMtpl == CardiacSTElevation.No )
+            if( recordStElevation == CardiacSTElevation.No )
             {
                 ++_noStElevation;
             }
             // Both ST counters see every record, but only records of this entity's class go on, so
             // admission and outcome counts belong to that class alone.
-            if( stEMtpl != _cardiacStElevation )
+            if( recordStElevation != _cardiacStElevation )
             {
                 return;
             }

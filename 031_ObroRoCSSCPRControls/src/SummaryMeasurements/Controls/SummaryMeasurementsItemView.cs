@@ -61,8 +61,8 @@ namespace ObroRo.CSS.CPRControls.SummaryMeasurements.Controls
             const int labelWidth = 121;
             const int eqWidth = 15;
             const int valueWidth = 102;
-            const int firstx1 = 3;
-            const int ybr = 3;
+            const int gap = 3;
+            const int valueInset = 3;
 
             _label.Y = 0;
             _label.Height = newSize.Height;
@@ -74,24 +74,24 @@ namespace ObroRo.CSS.CPRControls.SummaryMeasurements.Controls
             // Lays out from right to left with 3 px gaps. At width 220: value at X=114 with width
             // 102, sign at X=96 with width 15, label at X=3 with width 90.
             var currX = newSize.Width - 1;
-            currX -= firstx1;
+            currX -= gap;
             currX -= valueWidth;
             _value.X = currX;
             _value.Width = valueWidth;
             // The value frame is inset 3 px at top and bottom. At height 26 it spans Y 3 to 23
             // (height 20).
             _valueRect = _value.ClientRectangle;
-            _valueRect.Y = ybr;
-            _valueRect.Height = newSize.Height - ybr - ybr;
+            _valueRect.Y = valueInset;
+            _valueRect.Height = newSize.Height - valueInset - valueInset;
 
-            currX -= firstx1;
+            currX -= gap;
             currX -= eqWidth;
             _equalitySign.X = currX;
             _equalitySign.Width = eqWidth;
 
-            currX -= firstx1;
-            currX -= firstx1;
-            _label.X = firstx1;
+            currX -= gap;
+            currX -= gap;
+            _label.X = gap;
             _label.Width = currX;
         }
 
