@@ -379,7 +379,7 @@ namespace LifeNetTrueCPRToDevObj
         /// </summary>
         private static EventType GetEventType(ushort deviceEventType)
         {
-            return (EventType) (EventType.ManufacturerRangeFirst + deviceEventType);
+            return EventType.ManufacturerRangeFirst + deviceEventType;
         }
 
         /// <summary>

@@ -289,7 +289,7 @@ namespace Discovery.Communication
         /// </summary>
         public ICalibration Calibration
         {
-            get { return (ICalibration)this; }
+            get { return this; }
         }
 
         /// <summary>
@@ -297,7 +297,7 @@ namespace Discovery.Communication
         /// </summary>
         public IConfiguration Configuration
         {
-            get { return (IConfiguration)this; }
+            get { return this; }
         }
         #endregion
         #region ICalibration

@@ -21,7 +21,7 @@ namespace ObroRo.LifeNetWaveformXmlToDevObj.Xml
             }
             Model = (string)element.GetRequiredElement("Model");
             SerialNumber = (string)element.GetRequiredElement("SerialNumber");
-            SoftwareRevision = (string)element.GetRequiredElement("Software").Descendants("Module").Where((item) => (string)item.Attribute("id") == "APP").Select((item) => String.Format(CultureInfo.InvariantCulture, "{0} {1}", (string)item.Element("PartNumber"), (string)item.Element("Version"))).FirstOrDefault();
+            SoftwareRevision = element.GetRequiredElement("Software").Descendants("Module").Where((item) => (string)item.Attribute("id") == "APP").Select((item) => String.Format(CultureInfo.InvariantCulture, "{0} {1}", (string)item.Element("PartNumber"), (string)item.Element("Version"))).FirstOrDefault();
         }
 
         public string Model { get; private set; }

@@ -99,7 +99,7 @@ namespace ObroRo.ZalleNo.CaseAccess
         {
             // The enum member name is written, so reading the output back depends on those names
             // matching the four strings accepted above.
-            return new XAttribute(AttributeName, ((object) Value).ToString());
+            return new XAttribute(AttributeName, Value.ToString());
         }
     }
 }

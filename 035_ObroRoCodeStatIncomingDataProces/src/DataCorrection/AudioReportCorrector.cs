@@ -22,7 +22,7 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
             if (report.PrimaryEventId != ReferencingEntityId.Empty)
             {
                 var pe = report.GetPrimaryEvent();
-                if ((EventType) pe.Type == EventType.AudioStart)
+                if (pe.Type == EventType.AudioStart)
                 {
                     return;
                 }
@@ -43,7 +43,7 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
                 audioStartEvent.Values.CreateNew(EventValue.EventOrdinal).ValueInt32Raw = eventOrdinal;
                 report.PrimaryEventId = audioStartEvent.Id;
 
-                ICaseEventEntity powerOnEvent = reportBoundEvents.FirstOrDefault(e => (EventType) e.Type == EventType.DeviceConfiguration);
+                ICaseEventEntity powerOnEvent = reportBoundEvents.FirstOrDefault(e => e.Type == EventType.DeviceConfiguration);
                 // Without a power-on event that has a device time, the new event is kept and the
                 // times stay unchanged.
                 if (powerOnEvent == null || !powerOnEvent.DeviceTime.HasValue)

@@ -38,7 +38,7 @@ namespace ObroRo.CodeStat.IncomingDataProcessor.DataCorrection
             foreach (IEvent evt in pdoRef.Value.Events())
             {
                 // Device-configuration (power-on) events on the compression depth lead are moved to sample 0.
-                if ((EventType) evt.Type == EventType.DeviceConfiguration && evt.LeadID == (int) LeadId.TrueCPRCompressionDepth)
+                if (evt.Type == EventType.DeviceConfiguration && evt.LeadID == (int) LeadId.TrueCPRCompressionDepth)
                 {
                     evt.SampleNumber = 0;
                 }

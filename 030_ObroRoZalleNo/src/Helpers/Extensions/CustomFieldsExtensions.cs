@@ -9,7 +9,7 @@ namespace ObroRo.ZalleNo.Helpers.Extensions
     {
         public static string FindValue(this IList<XCustomField> fields, string xmlDynaFieldName)
         {
-            XCustomField field = fields.Cast<XCustomField>().Where(field1 => field1.Name == xmlDynaFieldName).FirstOrDefault();
+            XCustomField field = fields.Where(field1 => field1.Name == xmlDynaFieldName).FirstOrDefault();
             if (field != null)
             {
                 return field.Value;
@@ -30,7 +30,7 @@ namespace ObroRo.ZalleNo.Helpers.Extensions
         /// <returns></returns>
         public static XCustomField FindField(this IList<XCustomField> fields, string xmlDynaFieldName)
         {
-            return fields.Cast<XCustomField>().Where(field1 => field1.Name == xmlDynaFieldName).FirstOrDefault();
+            return fields.Where(field1 => field1.Name == xmlDynaFieldName).FirstOrDefault();
         }
 
         public static string FindValue(this IList<XCustomField> fields, ObroRo.CodeStatDataModel.Entities.Enumerations.CustomCardiacField fieldId)

@@ -40,7 +40,7 @@ namespace ObroRo.CSS.CPRControls.CPRPeriodTable.AutoCompleteGridCell
             DataGridViewCellStyle dataGridViewCellStyle)
         {
             base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
-            var ctl = (Control)DataGridView.EditingControl;
+            var ctl = DataGridView.EditingControl;
             // A value that is not a string gives the editor no text.
             ctl.Text = Value as string;
             // The list and the length are passed only to an AutoCompleteEditingControl. Any other
