@@ -104,8 +104,7 @@ namespace ObroRo.LpCr2.Communication.RFC7230
         private static StatusLine ParseStatusLine(OctetStreamWrapper stream)
         {
             var rawLine = stream.ReadLine(MaxLineLength);
-            var statusLine = StatusLine.Parse(rawLine);
-            return statusLine;
+            return StatusLine.Parse(rawLine);
         }
 
         /// <summary>
@@ -128,8 +127,7 @@ namespace ObroRo.LpCr2.Communication.RFC7230
                 rawLine = stream.ReadLine(MaxLineLength);
             }
             
-            var requestLine = RequestLine.Parse(rawLine);
-            return requestLine;
+            return RequestLine.Parse(rawLine);
         }
 
         /// <summary>

@@ -278,8 +278,7 @@ namespace ObroRo.LpCr2.Communication.RFC7230
             if(builder.Length == 0)
                 throw HttpMessageParserExceptionHelper.CreateTransferChunkSizeException();
 
-            var integerSize = builder.ToString();
-            return integerSize;
+            return builder.ToString();
         }
 
         /// <summary>

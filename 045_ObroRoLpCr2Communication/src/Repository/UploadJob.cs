@@ -124,8 +124,7 @@ namespace ObroRo.LpCr2.Communication.Repository
             if (tempFileManager == null)
                 throw new ArgumentNullException("tempFileManager");
             
-            var result = new UploadJob(tempFileManager, GenerateId(), dataType);
-             return result;
+            return new UploadJob(tempFileManager, GenerateId(), dataType);
         }
 
         /// <summary>

@@ -38,8 +38,7 @@ namespace ObroRo.LpCr2.Communication.Service
 
             // Every context starts with a 200 (OK) HTTP/1.1 response that has no headers and an
             // empty body. Any other outcome has to be set on this response afterwards.
-            var result = new HttpContext { Request = request, Response = HttpResponse.CreateSucceededResponse() };
-            return result;
+            return new HttpContext { Request = request, Response = HttpResponse.CreateSucceededResponse() };
         }
         
         #endregion

@@ -533,8 +533,7 @@ namespace ObroRo.LpCr2.Communication.Service
 
         private bool CompleteDataUpload(int jobId)
         {
-            bool isDataValid = _repository.CompleteJob(jobId);
-            return isDataValid;
+            return _repository.CompleteJob(jobId);
         }
 
         /// <summary>

@@ -17,8 +17,7 @@ namespace ObroRo.CSS.Renderer.ComTypes
         {
             // Only the size is made absolute, and the origin stays at Left and Top. Left 10 with
             // Right 4 gives X 10 and width 6, not X 4.
-            var rectOut = new Rectangle(rect.Left, rect.Top, Math.Abs(rect.Right - rect.Left), Math.Abs(rect.Bottom - rect.Top));
-            return rectOut;
+            return new Rectangle(rect.Left, rect.Top, Math.Abs(rect.Right - rect.Left), Math.Abs(rect.Bottom - rect.Top));
         }
     }
 }

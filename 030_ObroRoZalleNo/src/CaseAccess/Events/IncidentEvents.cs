@@ -112,8 +112,7 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
         /// <returns>The XML element containing the serialized incident event.</returns>
         internal override XElement Serialize()
         {
-            XElement dataElement = new XElement(ElementName);
-            return dataElement;
+            return new XElement(ElementName);
         }
     }
 }
