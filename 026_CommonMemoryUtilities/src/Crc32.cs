@@ -36,7 +36,7 @@ namespace Common.MemoryUtilities
 
         private static void MakeCrcTable()
         {
-            for (uint n = 0; n <= 255; n++)
+            for (uint n = 0; n <= ByteMax; n++)
             {
                 var temp = n;
                 for (uint k = ByteBit; k > 0; k--) //8-bit counter
