@@ -150,13 +150,13 @@ namespace ObroRo.TrueCPRViewCtrl
 					{
 						if (!lastPrePauseCompression.Value.IsLastBeforeCompressionPause)
 						{
-							var point = ValueAndIndexToPointF(GetCompressionValue(lastPrePauseCompression.Value), (int)lastPrePauseCompression.Value.SampleNumber - FirstSampleNumber, xFactor, yFactor, zeroLevelY);
+							var point = ValueAndIndexToPointF(GetCompressionValue(lastPrePauseCompression.Value), lastPrePauseCompression.Value.SampleNumber - FirstSampleNumber, xFactor, yFactor, zeroLevelY);
 							points.Add(point);
 						}
 						lastPrePauseCompression = null;
 					}
 
-					var point2 = ValueAndIndexToPointF(GetCompressionValue(compression), (int)compression.SampleNumber - FirstSampleNumber, xFactor, yFactor, zeroLevelY);
+					var point2 = ValueAndIndexToPointF(GetCompressionValue(compression), compression.SampleNumber - FirstSampleNumber, xFactor, yFactor, zeroLevelY);
 					ProcessPoint(ref point2);
 					points.Add(point2);
 

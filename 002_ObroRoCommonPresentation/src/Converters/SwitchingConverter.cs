@@ -35,7 +35,7 @@ namespace ObroRo.Common.Presentation.Converters
         {
             // Default is a dependency property, which is why the converter derives from
             // DependencyObject; it can therefore be the target of a binding.
-            get { return (object)GetValue(DefaultProperty); }
+            get { return GetValue(DefaultProperty); }
             set { SetValue(DefaultProperty, value); }
         }
         #endregion

@@ -51,7 +51,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
             // configuration. Without a session these pages are left out.
             if (dbRepositorySession != null)
             {
-                ((IRepositorySession) dbRepositorySession).ConfigurationAccessor.SynchronizeAll();
+                dbRepositorySession.ConfigurationAccessor.SynchronizeAll();
                 _pages.Add(new ProviderViewModel(dbRepositorySession, allowDbChanges));
                 _pages.Add(new DataEntryFieldsViewModel(dbRepositorySession, allowDbChanges));
                 _pages.Add(new UserAnnotationsViewModel(dbRepositorySession, allowDbChanges));

@@ -164,7 +164,7 @@ namespace ObroRo.CodeStatDataModel.Entities
 					return;
 				}
 				IPersonNameEntity previousName = _name;
-				_name = (IPersonNameEntity) value.CreateCopy(this);
+				_name = value.CreateCopy(this);
 				ReplaceChild(previousName, _name);
 				MarkAsDirty();
 			}

@@ -538,24 +538,24 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 							{
 								try
 								{
-									((IDisposable) topCase).Dispose();
+									topCase.Dispose();
 								}
 								finally
 								{
-									((IDisposable) bottomCase).Dispose();
+									bottomCase.Dispose();
 								}
 							};
 							return mergeVM;
 						}
 						catch
 						{
-							((IDisposable) bottomCase).Dispose();
+							bottomCase.Dispose();
 							throw;
 						}
 					}
 					catch
 					{
-						((IDisposable) topCase).Dispose();
+						topCase.Dispose();
 						throw;
 					}
 				},

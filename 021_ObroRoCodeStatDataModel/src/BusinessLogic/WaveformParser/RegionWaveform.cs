@@ -31,7 +31,7 @@ namespace ObroRo.CodeStatDataModel.BusinessLogic.WaveformParser
             var regionScheme = new RegionAllocationScheme( deviceModel );
 		    // The region number depends on the device model, and the cast matches the short
 		    // RegionNumber of the mappings compared in LoadLeads.
-		    var regionNumber = (short) regionScheme.RegionIdToDeviceRegionNumber( _regionId );
+		    var regionNumber = regionScheme.RegionIdToDeviceRegionNumber( _regionId );
             // ToArray runs the deferred query once, so each full lead waveform is loaded only
             // once.
             _leads = new ReadOnlyCollection<LeadWaveform>( LoadLeads( deviceEpisode, regionNumber ).ToArray() );

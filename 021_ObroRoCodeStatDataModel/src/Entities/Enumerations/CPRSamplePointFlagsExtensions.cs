@@ -69,7 +69,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         {
             // Bits outside EventCMask are kept as they were, and any bits of eventType outside the
             // mask are dropped, so a new c-type cannot disturb the v-type or the other flags.
-            return (CPRSamplePointFlags)((flags & ~CPRSamplePointFlags.EventCTypeMask) | ((CPRSamplePointFlags)eventType & CPRSamplePointFlags.EventCTypeMask));
+            return (flags & ~CPRSamplePointFlags.EventCTypeMask) | ((CPRSamplePointFlags)eventType & CPRSamplePointFlags.EventCTypeMask);
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
         /// <returns>The copy of the given flags with changed event v-type.</returns>
         public static CPRSamplePointFlags GetCopyWithChangedVType(this CPRSamplePointFlags flags, CPREventVType eventType)
         {
-            return (CPRSamplePointFlags)((flags & ~CPRSamplePointFlags.EventVTypeMask) | ((CPRSamplePointFlags)eventType & CPRSamplePointFlags.EventVTypeMask));
+            return (flags & ~CPRSamplePointFlags.EventVTypeMask) | ((CPRSamplePointFlags)eventType & CPRSamplePointFlags.EventVTypeMask);
         }
 
         /// <summary>

@@ -134,8 +134,8 @@ namespace ObroRo.CodeStat.Reports.Reports.CurrentViewReport
             printableStartPageX = printableStartPageX * WpfUnitsPerInch;
             printableStartPageY = printableStartPageY * WpfUnitsPerInch;
             // Only the leading hard offset is subtracted from the printable size.
-            var printableWidth = (_printableArea.Width * (float) WpfUnitsPerInch) - printableStartPageX;
-            var printableHeight = (_printableArea.Height * (float) WpfUnitsPerInch) - printableStartPageY;
+            var printableWidth = (_printableArea.Width * WpfUnitsPerInch) - printableStartPageX;
+            var printableHeight = (_printableArea.Height * WpfUnitsPerInch) - printableStartPageY;
 
             var percentScaleX = printableWidth/visualWidth;
             var percentScaleY = printableHeight/visualHeight;

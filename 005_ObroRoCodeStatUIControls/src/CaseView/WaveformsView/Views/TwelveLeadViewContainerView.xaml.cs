@@ -43,7 +43,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.Views
             if (e.NewValue != null)
             {
                 _viewerAxControl.Format =
-                    (TwelveLeadFormat) ((EnumLocalizer<TwelveLeadFormat>) e.NewValue).Value;
+                    ((EnumLocalizer<TwelveLeadFormat>) e.NewValue).Value;
             }
         }
 
@@ -51,7 +51,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.WaveformsView.Views
         {
             if (e.NewValue != null)
             {
-                _viewerAxControl.Type = (TwelveLeadType) ((EnumLocalizer<TwelveLeadType>) e.NewValue).Value;
+                _viewerAxControl.Type = ((EnumLocalizer<TwelveLeadType>) e.NewValue).Value;
             }
         }
 

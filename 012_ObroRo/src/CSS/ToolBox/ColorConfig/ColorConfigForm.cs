@@ -485,7 +485,7 @@ namespace ObroRo.CSS.ToolBox.ColorConfig
                 // Edits live in the editors until saved, so they are written into the selected
                 // scheme before the bag is saved.
                 _leadsManager.SaveData( _selectedScheme );
-                ( (ISettingsBag)_colorSchemas ).Save();
+                _colorSchemas.Save();
 
                 Dirty = false;
                 // Set only when something was actually saved. A clean OK leaves it false.
@@ -507,7 +507,7 @@ namespace ObroRo.CSS.ToolBox.ColorConfig
             // what discards them.
             if( Dirty )
             {
-                ( (ISettingsBag)_colorSchemas ).Reload();
+                _colorSchemas.Reload();
             }
         }
 
@@ -620,7 +620,7 @@ namespace ObroRo.CSS.ToolBox.ColorConfig
 
             if( !e.Cancel && DialogResult != DialogResult.OK && Dirty )
             {
-                ( (ISettingsBag)_colorSchemas ).Reload();
+                _colorSchemas.Reload();
                 Dirty = false;
             }
         }

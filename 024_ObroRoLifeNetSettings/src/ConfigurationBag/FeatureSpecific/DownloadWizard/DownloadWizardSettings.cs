@@ -84,7 +84,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DownloadWizard
         }
         public bool SkipDeviceSelection
         {
-            get { return (bool)_skipDeviceSelection.BooleanValue; }
+            get { return _skipDeviceSelection.BooleanValue; }
             set { _skipDeviceSelection.Value = value; }
         }
 
@@ -96,7 +96,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DownloadWizard
         }
         public bool SkipLpPatientSelection
         {
-            get { return (bool)_skipLpPatientSelection.BooleanValue; }
+            get { return _skipLpPatientSelection.BooleanValue; }
             set { _skipLpPatientSelection.Value = value; }
         }
 
@@ -107,7 +107,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DownloadWizard
         }
         public bool SkipTrueCPRPatientSelection
         {
-            get { return (bool)_skipTrueCPRPatientSelection.BooleanValue; }
+            get { return _skipTrueCPRPatientSelection.BooleanValue; }
             set { _skipTrueCPRPatientSelection.Value = value; }
         }
 
@@ -177,7 +177,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DownloadWizard
 
         public bool DeleteTrueCPRLogsAfterDownload
         {
-            get { return (bool)_deleteTrueCPRLogsAfterDownload.BooleanValue; }
+            get { return _deleteTrueCPRLogsAfterDownload.BooleanValue; }
             set { _deleteTrueCPRLogsAfterDownload.Value = value; }
         }
         /// <summary>
@@ -192,7 +192,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DownloadWizard
 
         public bool EnableAudioDownload
         {
-            get { return (bool)_enableAudioDownload.BooleanValue; }
+            get { return _enableAudioDownload.BooleanValue; }
             set { _enableAudioDownload.Value = value; }
         }
 
@@ -204,19 +204,19 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DownloadWizard
 
         public bool IsUIEnabledLpCr2TransmitPatientDataMode
         {
-            get { return (bool)_isUIEnabledLpCr2TransmitPatientDataMode.BooleanValue; }
+            get { return _isUIEnabledLpCr2TransmitPatientDataMode.BooleanValue; }
             set { _isUIEnabledLpCr2TransmitPatientDataMode.Value = value; }
         }
 
         public bool LpCr2DisplayPadsOnEventOnly
         {
-            get { return (bool)_lpCr2DisplayPadsOnEventOnly.BooleanValue; }
+            get { return _lpCr2DisplayPadsOnEventOnly.BooleanValue; }
             set { _lpCr2DisplayPadsOnEventOnly.Value = value; }
         }
 
         public bool IsUIEnabledLpCr2DisplayPadsOnEventOnly
         {
-            get { return (bool)_isUIEnabledLpCr2DisplayPadsOnEventOnly.BooleanValue; }
+            get { return _isUIEnabledLpCr2DisplayPadsOnEventOnly.BooleanValue; }
             set { _isUIEnabledLpCr2DisplayPadsOnEventOnly.Value = value; }
         }
 

@@ -174,7 +174,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ExporterPreset
             var storage = isEncrypted ? _encryptedStorage : _storage;
             if (storage == null)
             {
-                storage = (ObroRo.Interop.LifenetInterfaceDefs.ISettingsDictionary1) new SettingsDictionaryImpl(null, null, subNodeName, RootKey, RegistryBranch, isEncrypted);
+                storage = new SettingsDictionaryImpl(null, null, subNodeName, RootKey, RegistryBranch, isEncrypted);
                 var settingsBag = (storage as ISettingsBag);
                 // Each dictionary is loaded from the registry before first use and is registered
                 // with this bag once, on the first call for its kind.

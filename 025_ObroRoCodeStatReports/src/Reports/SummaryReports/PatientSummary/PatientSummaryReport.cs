@@ -109,11 +109,11 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.PatientSummary
         private static void PrepeareSubReports(LocalReport localReport)
         {
             localReport.LoadSubreportDefinition(AgeSummarySub,
-                ReportsConfigurationHelper.GetResourceStream(AgeSummarySubPath) as Stream);
+                ReportsConfigurationHelper.GetResourceStream(AgeSummarySubPath));
             localReport.LoadSubreportDefinition(RaceSummarySub,
-                ReportsConfigurationHelper.GetResourceStream(RaceSummarySubPath) as Stream);
+                ReportsConfigurationHelper.GetResourceStream(RaceSummarySubPath));
             localReport.LoadSubreportDefinition(GenderSummarySub,
-                ReportsConfigurationHelper.GetResourceStream(GenderSummarySubPath) as Stream);
+                ReportsConfigurationHelper.GetResourceStream(GenderSummarySubPath));
         }
 
         private static void PrepareContainerDataSet(LocalReport report,
