@@ -13,10 +13,9 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.CPRAnalysis
     internal class TrueCprConfigurationSettings : SettingsBag, ITrueCprConfigurationSettings
     {
         /// <summary>
-        /// Only CompressionDepthMin and CompressionDepthMax are read from here, by their getters
-        /// when device goals are on. The constructor passes its own literals that equal these
-        /// values, so both places must change together or the stored default and the device-goal
-        /// value will differ.
+        /// The constructor takes its numeric defaults from here, and the CompressionDepthMin and
+        /// CompressionDepthMax getters return these values when device goals are on, so the stored
+        /// default and the device-goal value stay the same.
         /// </summary>
         private static class TrueCprConfigurationDefaults
         {
@@ -114,26 +113,26 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.CPRAnalysis
             AddSettingToBag(_isCompressionDepthGaugeVisible = new BooleanSetting(this, RegKeyValueNames.CompressionDepthGaugeVisible, true));
             AddSettingToBag(_isCompressionDepthGoalVisible = new BooleanSetting(this, RegKeyValueNames.CompressionDepthGoal, true));
             // Depth goal range, 500 to 600 by default. The getters narrow it to short.
-            AddSettingToBag(_compressionDepthMin = new DWordSetting(this, RegKeyValueNames.CompressionDepthMin, 500));
-            AddSettingToBag(_compressionDepthMax = new DWordSetting(this, RegKeyValueNames.CompressionDepthMax, 600));
+            AddSettingToBag(_compressionDepthMin = new DWordSetting(this, RegKeyValueNames.CompressionDepthMin, TrueCprConfigurationDefaults.CompressionDepthMin));
+            AddSettingToBag(_compressionDepthMax = new DWordSetting(this, RegKeyValueNames.CompressionDepthMax, TrueCprConfigurationDefaults.CompressionDepthMax));
             // When true, the depth goal getters ignore the stored Min/Max and return the fixed
             // defaults.
             AddSettingToBag(_isCompressionDepthUsesDeviceConfigurationGoals = new BooleanSetting(this, RegKeyValueNames.CompressionDepthUsesDeviceConfigurationGoals, false));
             AddSettingToBag(_isCompressionDepthPercentageInTargetVisible = new BooleanSetting(this, RegKeyValueNames.CompressionDepthPercentageInTarget, true));
             AddSettingToBag(_isCompressionDepthPercentageInTargetGaugeVisible = new BooleanSetting(this, RegKeyValueNames.CompressionDepthPercentageInTargetGaugeVisible, true));
             AddSettingToBag(_isCompressionDepthPercentageInTargetGoalVisible = new BooleanSetting(this, RegKeyValueNames.CompressionDepthPercentageInTargetGoal, false));
-            AddSettingToBag(_compressionDepthPercentageInTargetMin = new DWordSetting(this, RegKeyValueNames.CompressionDepthPercentageInTargetMin, 90));
-            AddSettingToBag(_compressionDepthPercentageInTargetMax = new DWordSetting(this, RegKeyValueNames.CompressionDepthPercentageInTargetMax, 100));
+            AddSettingToBag(_compressionDepthPercentageInTargetMin = new DWordSetting(this, RegKeyValueNames.CompressionDepthPercentageInTargetMin, TrueCprConfigurationDefaults.CompressionDepthPercentageInTargetMin));
+            AddSettingToBag(_compressionDepthPercentageInTargetMax = new DWordSetting(this, RegKeyValueNames.CompressionDepthPercentageInTargetMax, TrueCprConfigurationDefaults.CompressionDepthPercentageInTargetMax));
             AddSettingToBag(_isCompressionsWithFullRecoilVisible = new BooleanSetting(this, RegKeyValueNames.CompressionsWithFullRecoil, true));
             AddSettingToBag(_isCompressionsWithFullRecoilGaugeVisible = new BooleanSetting(this, RegKeyValueNames.CompressionsWithFullRecoilGaugeVisible, true));
             AddSettingToBag(_isCompressionsWithFullRecoilGoalVisible = new BooleanSetting(this, RegKeyValueNames.CompressionsWithFullRecoilGoal, false));
-            AddSettingToBag(_compressionsWithFullRecoilMin = new DWordSetting(this, RegKeyValueNames.CompressionsWithFullRecoilMin, 90));
-            AddSettingToBag(_compressionsWithFullRecoilMax = new DWordSetting(this, RegKeyValueNames.CompressionsWithFullRecoilMax, 100));
+            AddSettingToBag(_compressionsWithFullRecoilMin = new DWordSetting(this, RegKeyValueNames.CompressionsWithFullRecoilMin, TrueCprConfigurationDefaults.CompressionsWithFullRecoilMin));
+            AddSettingToBag(_compressionsWithFullRecoilMax = new DWordSetting(this, RegKeyValueNames.CompressionsWithFullRecoilMax, TrueCprConfigurationDefaults.CompressionsWithFullRecoilMax));
             AddSettingToBag(_isGoodCompressionsVisible = new BooleanSetting(this, RegKeyValueNames.GoodCompressions, false));
             AddSettingToBag(_isGoodCompressionsGaugeVisible = new BooleanSetting(this, RegKeyValueNames.GoodCompressionsGaugeVisible, false));
             AddSettingToBag(_isGoodCompressionsGoalVisible = new BooleanSetting(this, RegKeyValueNames.GoodCompressionsGoal, false));
-            AddSettingToBag(_goodCompressionsMin = new DWordSetting(this, RegKeyValueNames.GoodCompressionsMin, 80));
-            AddSettingToBag(_goodCompressionsMax = new DWordSetting(this, RegKeyValueNames.GoodCompressionsMax, 100));
+            AddSettingToBag(_goodCompressionsMin = new DWordSetting(this, RegKeyValueNames.GoodCompressionsMin, TrueCprConfigurationDefaults.GoodCompressionsMin));
+            AddSettingToBag(_goodCompressionsMax = new DWordSetting(this, RegKeyValueNames.GoodCompressionsMax, TrueCprConfigurationDefaults.GoodCompressionsMax));
             AddSettingToBag(_isAverageSternumHeightAtMaxRecoilHMethodVisible = new BooleanSetting(this, RegKeyValueNames.AverageSternumHeightAtMaxRecoilHMethod, false));
             AddSettingToBag(_isAverageSternumHeightAtMaxRecoilHMethodGaugeVisible = new BooleanSetting(this, RegKeyValueNames.AverageSternumHeightAtMaxRecoilHMethodGaugeVisible, false));
             AddSettingToBag(_isAverageSternumHeightAtMaxRecoilXDimensionVisible = new BooleanSetting(this, RegKeyValueNames.AverageSternumHeightAtMaxRecoilXDimension, false));
