@@ -623,7 +623,7 @@ namespace ObroRo.TrueCPRViewCtrl
                 _recoilIndicationGrid.DrawBackgroundData(compressions, left, pageVerticalOffset, borderPen, gridPen);
                 // The pause label is positioned after the recoil label when recoil is shown.
                 // Otherwise it takes the full label column.
-                double lbaelWidth = _recoilIndicationGrid.Visible ? _recoilIndicationGrid.LabelWidth : LeftLabelsWidthHm;
+                double labelWidth = _recoilIndicationGrid.Visible ? _recoilIndicationGrid.LabelWidth : LeftLabelsWidthHm;
                 _pauseIndicationGrid.DrawBackgroundData(compressions, left, pageVerticalOffset, borderPen, gridPen);
                 _depthGrid.DrawBackgroundData(compressions, left, pageVerticalOffset, borderPen, gridPen);
                 _rateGrid.DrawBackgroundData(compressions, left, pageVerticalOffset, borderPen, gridPen);
@@ -645,7 +645,7 @@ namespace ObroRo.TrueCPRViewCtrl
                     1f, borderPen, _parameters.IsSummary ? SmallLabelFont : labelFont, LeftLabelsWidthHm);
 
                 _pauseIndicationGrid.DrawForegroundData(compressions, left, pageVerticalOffset, Color.Empty,
-                    1f, borderPen, _recoilIndicationGrid.Visible ? SmallLabelFont : labelFont, lbaelWidth);
+                    1f, borderPen, _recoilIndicationGrid.Visible ? SmallLabelFont : labelFont, labelWidth);
 
                 _depthGrid.DrawForegroundData(compressions, left, pageVerticalOffset, _parameters.DepthWaveformColor,
                     _parameters.DepthWaveformWidth, borderPen, labelFont, LeftLabelsWidthHm);

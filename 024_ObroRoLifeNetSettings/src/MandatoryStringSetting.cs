@@ -9,8 +9,8 @@ namespace ObroRo.LifeNetSettings
     /// </summary>
     internal class MandatoryStringSetting : StringSetting
     {
-        public MandatoryStringSetting(SettingsBag ownerEnity, string key, string defaultValue, bool isEncrypted = false)
-            : base(ownerEnity, key, defaultValue, isEncrypted)
+        public MandatoryStringSetting(SettingsBag ownerEntity, string key, string defaultValue, bool isEncrypted = false)
+            : base(ownerEntity, key, defaultValue, isEncrypted)
         {
         }
 

@@ -56,8 +56,8 @@ namespace ObroRo.Common.Presentation.Behaviors
                 // the type that carry another name are skipped, along with their subtrees.
                 if (!string.IsNullOrEmpty(childName))
                 {
-                    var chilFrameworkElement = child as FrameworkElement;
-                    if (chilFrameworkElement != null && chilFrameworkElement.Name == childName)
+                    var childFrameworkElement = child as FrameworkElement;
+                    if (childFrameworkElement != null && childFrameworkElement.Name == childName)
                     {
                         return child;
                     }

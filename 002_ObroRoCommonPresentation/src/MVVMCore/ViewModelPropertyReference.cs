@@ -31,11 +31,11 @@ namespace ObroRo.Common.Presentation.MVVMCore
         {
             // The delegate is copied first, so a handler removed between the null check and the
             // call cannot cause a NullReferenceException.
-            var hanlder = ValueChanged;
+            var handler = ValueChanged;
 
-            if (hanlder != null)
+            if (handler != null)
             {
-                hanlder(this, e);
+                handler(this, e);
             }
         }
 

@@ -244,11 +244,11 @@ namespace ObroRo.Common.Presentation.UISettings
         /// </summary>
         private static Func<object> CreatePropertyGetter(object instance, PropertyInfo propertyInfo)
         {
-            var instaceExpression = Expression.Constant(instance);
-            var propertyExpression = Expression.Property(instaceExpression, propertyInfo);
+            var instanceExpression = Expression.Constant(instance);
+            var propertyExpression = Expression.Property(instanceExpression, propertyInfo);
             var converted = Expression.Convert(propertyExpression, typeof(object));
-            var labmda = Expression.Lambda<Func<object>>(converted);
-            return labmda.Compile();
+            var lambda = Expression.Lambda<Func<object>>(converted);
+            return lambda.Compile();
         }
 
         /// <summary>

@@ -143,7 +143,7 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
         /// This locker is used when <see cref="ValidateItemText"/> operation is called to avoid reenterance.
         /// By its nature it must throw exception when it is locked twice. This is to be able to provide indication the reenterance of the same code fragment happens.
         /// </summary>
-        private readonly LockCounter _validationReenterancyLocker = new LockCounter();
+        private readonly LockCounter _validationReentrancyLocker = new LockCounter();
 
         #endregion
 
@@ -160,11 +160,11 @@ namespace ObroRo.CSS.UI.Administration.ViewModels
         {
             // if this function is called from a notification of property changed of one of the collection items,
             // it must call NotifyEditedNameChanged on the other items to clear up the the validation error.
-            if (!_validationReenterancyLocker.IsLocked)
+            if (!_validationReentrancyLocker.IsLocked)
             {
                 // NotifyEditedNameChanged re-enters this method for each item. While locked, those
                 // nested calls skip the loop and only compute their own error.
-                using (_validationReenterancyLocker.Lock())
+                using (_validationReentrancyLocker.Lock())
                 {
                     foreach (var item in Items)
                     {

@@ -732,9 +732,9 @@ namespace ObroRo.CodeStat.UI.Controls.BusinessLogic
 
       using (eventEntity.EntityTreeManager.StartEditing())
       {
-        foreach (var inaciveEvent in inactiveEvents)
+        foreach (var inactiveEvent in inactiveEvents)
         {
-          DeleteEventInternal(inaciveEvent);
+          DeleteEventInternal(inactiveEvent);
         }
       }
     }

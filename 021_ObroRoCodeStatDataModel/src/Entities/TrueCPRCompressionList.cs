@@ -79,7 +79,7 @@ namespace ObroRo.CodeStatDataModel.Entities
         /// </summary>
         public bool IsEditedByUser()
         {
-            return this.Any(compresion => compresion.DeletedByUser);
+            return this.Any(compression => compression.DeletedByUser);
         }
 
         //compression frame size in +/- seconds.  (0.1 means 0.1 before and after given time so 0.2s total).

@@ -9,8 +9,8 @@ namespace ObroRo.CodeStat.Reports.Headers
     /// </summary>
     internal class CardiacEpisodeReportHeader : CardiacReportHeader
     {
-        public CardiacEpisodeReportHeader(string reportCaption, string cardiacEpisodeLabel, int numberOfCardiacEpisodes, int numberOfIncopleteEpisodes, ISummaryReportData reportData)
-            : base(reportCaption, numberOfIncopleteEpisodes, reportData)
+        public CardiacEpisodeReportHeader(string reportCaption, string cardiacEpisodeLabel, int numberOfCardiacEpisodes, int numberOfIncompleteEpisodes, ISummaryReportData reportData)
+            : base(reportCaption, numberOfIncompleteEpisodes, reportData)
         {
             CardiacEpisodeNameLabel = cardiacEpisodeLabel;
             CardiacEpisodeCount = numberOfCardiacEpisodes;

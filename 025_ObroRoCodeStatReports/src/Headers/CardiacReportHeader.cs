@@ -9,11 +9,11 @@ namespace ObroRo.CodeStat.Reports.Headers
         /// The count is supplied by the caller rather than computed here, and it is shown beside
         /// the localized incomplete-data label.
         /// </summary>
-        public CardiacReportHeader(string reportCaption, int numberOfIncopleteEpisodes, ISummaryReportData reportData)
+        public CardiacReportHeader(string reportCaption, int numberOfIncompleteEpisodes, ISummaryReportData reportData)
             : base(reportCaption, reportData)
         {
             IncompleteDataLabel = LocalizableStrings.IncompleteData;
-            IncompleteDataCount = numberOfIncopleteEpisodes;
+            IncompleteDataCount = numberOfIncompleteEpisodes;
         }
 
         public string IncompleteDataLabel { get; private set; }

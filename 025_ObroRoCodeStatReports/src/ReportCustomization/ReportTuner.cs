@@ -360,11 +360,11 @@ namespace ObroRo.CodeStat.Reports.ReportCustomization
         }
 
         public Stream CorrectTableWidth(Stream widthCorrector, int visibleColumnCount, double? minColumnWidth,
-                                        IEnumerable<double> columnWidhts)
+                                        IEnumerable<double> columnWidths)
         {
             // The corrector report's Width is the total width the table's columns should fill.
-            global::CodeStat.Reports.ReportDefinition.Report widhtHolder = LoadContent(widthCorrector);
-            string correctorWth = GetElement<ItemsChoiceType80, string>(widhtHolder.ItemsElementName, widhtHolder.Items, ItemsChoiceType80.Width);
+            global::CodeStat.Reports.ReportDefinition.Report widthHolder = LoadContent(widthCorrector);
+            string correctorWth = GetElement<ItemsChoiceType80, string>(widthHolder.ItemsElementName, widthHolder.Items, ItemsChoiceType80.Width);
             BodyType reportBody = GetReportBody(_reportContainer);
             ReportItemsType reportItems = GetReportItems(reportBody.Items);
             TablixType tablix = reportItems.Items.Where(it => it.GetType() == typeof(TablixType)).Cast<TablixType>().Single();
@@ -378,14 +378,14 @@ namespace ObroRo.CodeStat.Reports.ReportCustomization
             CellContentsType data = firstCell.Items.Where(it => it is CellContentsType).Cast<CellContentsType>().Single();
             TablixType innerTablix = GetElement<ItemsChoiceType71, TablixType>(data.ItemsElementName, data.Items, ItemsChoiceType71.Tablix);
             TablixBodyType innerTableBody = innerTablix.Items.Where(it => it is TablixBodyType).Cast<TablixBodyType>().Single();
-            TablixColumnsType innerTablColumns = innerTableBody.Items.Where(it => it is TablixColumnsType).Cast<TablixColumnsType>().Single();
+            TablixColumnsType innerTableColumns = innerTableBody.Items.Where(it => it is TablixColumnsType).Cast<TablixColumnsType>().Single();
             double tableCorrectorWidth = Double.Parse(correctorWth.Substring(0, correctorWth.IndexOf("in")), CultureInfo.InvariantCulture);
 
-            int newColumnsWidthOffset = visibleColumnCount - columnWidhts.Count();
+            int newColumnsWidthOffset = visibleColumnCount - columnWidths.Count();
             // The given widths go to the leading columns, and the remaining columns share the
             // leftover. Example: 10in total, 5 visible, widths {2, 2} gives (10 - 4) / 3 = 2in
             // each.
-            double childSpacing = (tableCorrectorWidth - columnWidhts.Sum()) / newColumnsWidthOffset;
+            double childSpacing = (tableCorrectorWidth - columnWidths.Sum()) / newColumnsWidthOffset;
 
             if (minColumnWidth.HasValue)
             {
@@ -399,13 +399,13 @@ namespace ObroRo.CodeStat.Reports.ReportCustomization
 
             // Every column of the inner table is rewritten, not only visibleColumnCount of them.
             // Each item must be a TablixColumnType, or the cast throws.
-            for (int i = 0; i != innerTablColumns.Items.Length; i++)
+            for (int i = 0; i != innerTableColumns.Items.Length; i++)
             {
-                TablixColumnType columnToModify = (TablixColumnType)innerTablColumns.Items[i];
+                TablixColumnType columnToModify = (TablixColumnType)innerTableColumns.Items[i];
                 double tableMemberWidth = childSpacing;
-                if (columnWidhts.Count() > i)
+                if (columnWidths.Count() > i)
                 {
-                    tableMemberWidth = columnWidhts.ElementAt(i);
+                    tableMemberWidth = columnWidths.ElementAt(i);
                 }
                 // Replaces the column's content with a single width string such as "2.5in".
                 columnToModify.Items = new String[] { tableMemberWidth.ToString(NumberFormatInfo.InvariantInfo) + "in" };

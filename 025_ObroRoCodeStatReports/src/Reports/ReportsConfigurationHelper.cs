@@ -175,16 +175,16 @@ namespace ObroRo.CodeStat.Reports.Reports
             // device units.
             var rtMargin1Y = GetDeviceCaps(hDc, PhysicalOffsetY);
 
-            var physhialW = GetDeviceCaps(hDc, PhysicalWidth);
-            var physhialH = GetDeviceCaps(hDc, PhysicalHeight);
+            var physicalW = GetDeviceCaps(hDc, PhysicalWidth);
+            var physicalH = GetDeviceCaps(hDc, PhysicalHeight);
 
             var rtMargin2X = (rtMargin1X);
             var rtMargin2Y = (rtMargin1Y);
             // Right and bottom unprintable edges are the physical size minus the printable size
             // minus the left or top offset. Using the sample values above: 1777 - 1704 - 73 = 0
             // and 2369 - 2200 - 84 = 85.
-            var rtMargin3X = (physhialW - horRes - rtMargin2X);
-            var rtMargin3Y = (physhialH - vertRes - rtMargin2Y);
+            var rtMargin3X = (physicalW - horRes - rtMargin2X);
+            var rtMargin3Y = (physicalH - vertRes - rtMargin2Y);
 
             var marginLeftIn  = minMarginLeftIn;
             var marginRightIn = minMarginRightIn;

@@ -330,11 +330,11 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific
             {
                 if (_displayColorSchemasConfig == null)
                 {
-                    lock (_displayColorSchemasConfiguLocker)
+                    lock (_displayColorSchemasConfigLocker)
                     {
                         if (_displayColorSchemasConfig == null)
                         {
-                            // ColorSchemas is read while _displayColorSchemasConfiguLocker is
+                            // ColorSchemas is read while _displayColorSchemasConfigLocker is
                             // held, so _colorSchemasLocker is taken inside it. The ColorSchemas
                             // getter must never touch the display or print config properties, or
                             // the nested locks could deadlock.
@@ -648,7 +648,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific
         private readonly object _measurementSettingsLocker = new object();
         private readonly object _dirCaseListSettingsLocker = new object();
         private readonly object _printColorSchemasConfigLocker = new object();
-        private readonly object _displayColorSchemasConfiguLocker = new object();
+        private readonly object _displayColorSchemasConfigLocker = new object();
         private readonly object _caseAndDeviceFileSettingsLocker = new object();
         private readonly object _featureConfigLocker = new object();
         private readonly object _calibrationSettingsLocker = new object();

@@ -253,14 +253,14 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 				IsBold = true
 			};
 
-			var organzizationSting = new RenderText(reportFooter.OrganizationLabel, new PointF(date.Location.X + date.Size.Width, 0), new SizeF(footerArea.Width * .6f, 0))
+			var organizationString = new RenderText(reportFooter.OrganizationLabel, new PointF(date.Location.X + date.Size.Width, 0), new SizeF(footerArea.Width * .6f, 0))
 			{
 				HorizontalAlgnment = RenderHorizontalTextAlignment.Center,
 				FontSize = 9,
 				IsBold = true
 			};
 
-			var pageNumbers = new RenderText (new PointF (organzizationSting.Location.X + organzizationSting.Size.Width, 0), new SizeF (footerArea.Width * .2f, 0))
+			var pageNumbers = new RenderText (new PointF (organizationString.Location.X + organizationString.Size.Width, 0), new SizeF (footerArea.Width * .2f, 0))
 			{
 				Name = "PageNumbers",
 				HorizontalAlgnment = RenderHorizontalTextAlignment.Right,
@@ -268,7 +268,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 				IsBold = true,
 				Content = LocalizableStrings.PageXofY
 			};
-			var copyRigths = new RenderText(reportFooter.CopyRightsLabel, footerPointZero, footerSection.Size.Width)
+			var copyRights = new RenderText(reportFooter.CopyRightsLabel, footerPointZero, footerSection.Size.Width)
 			{
 				FontSize = 7
 			};
@@ -280,14 +280,14 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 
 			footerSection.Add(footerLine);
 
-			footerSection.Add(organzizationSting);
+			footerSection.Add(organizationString);
 			footerSection.Add(date);
 			footerSection.Add (pageNumbers);
 
 			footerSection.AddLine();
 
 			footerSection.Add(assemblyName);
-			footerSection.Add(copyRigths);
+			footerSection.Add(copyRights);
 
 			return footerSection;
 		}

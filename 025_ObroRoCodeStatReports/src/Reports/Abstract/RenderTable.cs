@@ -36,17 +36,17 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
             // leaves one empty line after the last row.
             for (int i = 0; i < rowCount; i++)
             {
-                float currentWidthPositon = 0;
+                float currentWidthPosition = 0;
 
                 for (int j = 0; j < colCount; j++)
                 {
-                    var currentPoint = new PointF(currentWidthPositon, currentHeightPosition);
+                    var currentPoint = new PointF(currentWidthPosition, currentHeightPosition);
                     var cutSize = new SizeF(cellWidth, cellHeight);
                     tableContent[i, j] = new RenderText(currentPoint, cutSize) {HorizontalAlgnment = RenderHorizontalTextAlignment.Left, Content = string.Empty};
 
                     Add(tableContent[i, j]);
                         
-                    currentWidthPositon += cellWidth;
+                    currentWidthPosition += cellWidth;
                 }
 
                 currentHeightPosition += cellHeight;

@@ -12,7 +12,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 		/// to inches, so 9 pt is stored as 0.125.
 		/// </summary>
 		private const float OneFontPoint = .013888889f;
-		private float _fontSizeIntenal;
+		private float _fontSizeInternal;
 
 		public RenderText(string content)
 			: this(content, PointF.Empty, SizeF.Empty)
@@ -90,7 +90,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			}
 
 
-			using (var font = new Font(FontName, _fontSizeIntenal, IsBold ? FontStyle.Bold : FontStyle.Regular, graphics.PageUnit))
+			using (var font = new Font(FontName, _fontSizeInternal, IsBold ? FontStyle.Bold : FontStyle.Regular, graphics.PageUnit))
 			{
 				graphics.DrawString(Content, font, Brushes.Black, new RectangleF(Location, Size), stringFormat);
 			}
@@ -106,12 +106,12 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			get
 			{
 				// Converts back to whole points, dropping any fraction.
-				return (int) (_fontSizeIntenal/OneFontPoint);
+				return (int) (_fontSizeInternal/OneFontPoint);
 			}
 			
 			set
 			{
-				_fontSizeIntenal = value*OneFontPoint;
+				_fontSizeInternal = value*OneFontPoint;
 			}
 		}
 
@@ -137,7 +137,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			GraphicsUnit original = graphics.PageUnit;
 			graphics.PageUnit = System.Drawing.GraphicsUnit.Inch;
 
-			using (var font = new Font(FontName, _fontSizeIntenal, IsBold ? FontStyle.Bold : FontStyle.Regular, graphics.PageUnit))
+			using (var font = new Font(FontName, _fontSizeInternal, IsBold ? FontStyle.Bold : FontStyle.Regular, graphics.PageUnit))
 			{
 				var measured = graphics.MeasureString(Content, font);
 				Size = new SizeF (Size.Width, Math.Max (measured.Height, Size.Height));

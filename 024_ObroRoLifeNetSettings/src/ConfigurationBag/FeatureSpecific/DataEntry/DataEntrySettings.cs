@@ -54,7 +54,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DataEntry
             {
                 if (_customFieldList == null)
                 {
-                    lock (_customFildListLocker)
+                    lock (_customFieldListLocker)
                     {
                         if (_customFieldList == null)
                             AddSettingToBag(_customFieldList = new CustomFieldList(this, RootKey, RegistryBranchProvider.ComposePath(RegistryBranch, RegKeys.CustomFields)));
@@ -64,7 +64,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DataEntry
                 return _customFieldList;
             }
         }
-        private readonly object _customFildListLocker = new object();
+        private readonly object _customFieldListLocker = new object();
 
 
         /// <summary>

@@ -45,7 +45,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.Download
 
         #region Fields
 
-        private readonly DWordSetting _ln3ProgressTemeoutSeconds;
+        private readonly DWordSetting _ln3ProgressTimeoutSeconds;
         private readonly DWordSetting _ln3TimeSyncMaxLag;
         private readonly DWordSetting _stopSerialBaudUpshift;
         private readonly DWordSetting _extendedTimeout;
@@ -65,7 +65,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.Download
         internal DownloadSettings(SettingsBag owner, RootKeys rootKey, string location)
             : base(owner, rootKey, location)
         {
-            AddSettingToBag(_ln3ProgressTemeoutSeconds = new DWordSetting(this, RegKeyValueNames.LN3ProgressTimeoutSeconds, DownloadSettingsDefaults.LN3ProgressTimeoutSeconds));
+            AddSettingToBag(_ln3ProgressTimeoutSeconds = new DWordSetting(this, RegKeyValueNames.LN3ProgressTimeoutSeconds, DownloadSettingsDefaults.LN3ProgressTimeoutSeconds));
             AddSettingToBag(_ln3TimeSyncMaxLag = new DWordSetting(this, RegKeyValueNames.LN3TimeSyncMaxLag, DownloadSettingsDefaults.LN3TimeSyncMaxLag));
             AddSettingToBag(_stopSerialBaudUpshift = new DWordSetting(this, RegKeyValueNames.StopSerialBaudUpshift, DownloadSettingsDefaults.StopSerialBaudUpshift));
             AddSettingToBag(_extendedTimeout = new DWordSetting(this, RegKeyValueNames.ExtendedTimeout, DownloadSettingsDefaults.ExtendedTimeout));
@@ -87,11 +87,11 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.Download
         {
             get
             {
-                return _ln3ProgressTemeoutSeconds.DWordValue;
+                return _ln3ProgressTimeoutSeconds.DWordValue;
             }
             set
             {
-                _ln3ProgressTemeoutSeconds.Value = value;
+                _ln3ProgressTimeoutSeconds.Value = value;
             }
         }
 

@@ -374,13 +374,13 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DownloadWizard
         /// A pattern that already exists is ignored, and so is its new replacement text. The
         /// pattern itself becomes the subkey name.
         /// </summary>
-        public void Add(string newPattern, string newReplcement)
+        public void Add(string newPattern, string newReplacement)
         {
             IDownloadInstructionReplacement existing = FindReplacement(newPattern);
             if ( existing == null )
             {
                 IDownloadInstructionReplacement newSetting = CreateReplacement(newPattern, RootKey, RegistryBranchProvider.ComposePath(RegistryBranch, newPattern));
-                newSetting.Replacement = newReplcement;
+                newSetting.Replacement = newReplacement;
                 SettingsBagCollection.Add(newSetting);
             }
         }

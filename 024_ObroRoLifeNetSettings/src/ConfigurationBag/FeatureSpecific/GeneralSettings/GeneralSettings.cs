@@ -52,9 +52,9 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.GeneralSetting
             var m_ProtocolGenerationNumber = m_Feature.Version.Major;
             // Builds the default site identifier from the product name and major version. For
             // example, name "Name" with version 4.2 gives "Name 4".
-            var m_DifaultSiteId = string.Format ( "{0} {1}", m_Feature.ProductName, m_ProtocolGenerationNumber); 
+            var m_DefaultSiteId = string.Format ( "{0} {1}", m_Feature.ProductName, m_ProtocolGenerationNumber); 
             
-            AddSettingToBag(_siteId = new StringSetting(this, RegKeyValueNames.LocationId, m_DifaultSiteId, false));
+            AddSettingToBag(_siteId = new StringSetting(this, RegKeyValueNames.LocationId, m_DefaultSiteId, false));
             AddSettingToBag(_populationServed = new DWordSetting(this, RegKeyValueNames.PopulationServed, GeneralSettingsDefaults.PopulationServedDefault, false));
             AddSettingToBag(_organization = new StringSetting(this, RegKeyValueNames.Organization, GeneralSettingsDefaults.Organization, false));
         }
