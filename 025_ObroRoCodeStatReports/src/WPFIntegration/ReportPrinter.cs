@@ -145,8 +145,8 @@ namespace ObroRo.CodeStat.Reports.WPFIntegration
                 return;
             }
 
-            var captionWariChaneButtonPrinter = (ReportPrinter)d;
-            captionWariChaneButtonPrinter.SignalChanged((Signal<bool>)e.OldValue, (Signal<bool>)e.NewValue);
+            var reportPrinter = (ReportPrinter)d;
+            reportPrinter.SignalChanged((Signal<bool>)e.OldValue, (Signal<bool>)e.NewValue);
         }
 
         /// <summary>

@@ -19,8 +19,8 @@ namespace ObroRo.CodeStat.CprAnalysis.Algorithm.Compression
             // The gap is 38 samples at 125 Hz and scales with rate, so 250 Hz gives 76. Each
             // location is compared to the last kept one, not the previous input. At 125 Hz, 0, 30,
             // 50 keeps 0 and 50.
-            var arguments = sampleRate / 125.0;
-            var doubleSat = MathTool.Round(38.0 * arguments);
+            var rateFactor = sampleRate / 125.0;
+            var minimumGap = MathTool.Round(38.0 * rateFactor);
 
             List<int> newCompressionList = new List<int>();
 
@@ -30,7 +30,7 @@ namespace ObroRo.CodeStat.CprAnalysis.Algorithm.Compression
             for(int  i = 1 ; i < compressionLocations.Count() ; ++i)
             {
                 var offset = compressionLocations.ElementAt(i) - newCompressionList.Last();
-                if (offset > doubleSat)               //near [minfs 以下] の圧迫を削除する
+                if (offset > minimumGap)              //near [minfs 以下] の圧迫を削除する
                 {
                     newCompressionList.Add(compressionLocations.ElementAt(i));
                 }

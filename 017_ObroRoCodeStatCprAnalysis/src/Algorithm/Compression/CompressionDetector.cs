@@ -76,10 +76,10 @@ namespace ObroRo.CodeStat.CprAnalysis.Algorithm.Compression
 
             //cpr1 の処理後
             //#圧迫の回数を求める
-            var tripKadan = new CloseCompressionRemover();
+            var closeCompressionRemover = new CloseCompressionRemover();
             // Pruning order matters: close, then small, then isolated groups. Each step works on
             // the previous step's output.
-            compressionsFound = tripKadan.RemoveCloseCompressions(compressionsFound, sampleRate);
+            compressionsFound = closeCompressionRemover.RemoveCloseCompressions(compressionsFound, sampleRate);
 
 
             // #小さい圧迫を削除する

@@ -146,9 +146,9 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels
         {
             // Every entry is validated, with no early exit, so each one refreshes its own
             // LastValidationResult.
-            foreach (var biew in DataEntries)
+            foreach (var dataEntry in DataEntries)
             {
-                   biew.CanSave();
+                   dataEntry.CanSave();
             }
 
             // True only if every entry passed.
