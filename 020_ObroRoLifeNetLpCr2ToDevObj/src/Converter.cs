@@ -150,7 +150,7 @@ namespace ObroRo.LifeNetLpCr2ToDevObj
                                 switch (xmlReader.Name)
                                 {
                                     case "CompletePatientRecord":
-                                        var deviceEpisode = CreatDeviceEpisode();
+                                        var deviceEpisode = CreateDeviceEpisode();
                                         var deviceEpisodeParser = new CompletePatientRecord(deviceEpisode, _timeZone);
                                         deviceEpisodeParser.Parse(xmlReader);
                                         // The episode is added only after Parse returns, so a
@@ -190,7 +190,7 @@ namespace ObroRo.LifeNetLpCr2ToDevObj
 
         /// <summary>Create and populate the new deviceEpisode</summary>
         /// <returns>the DeviceEpisode initialized with the set of attributes</returns>
-        private IDeviceEpisode CreatDeviceEpisode()
+        private IDeviceEpisode CreateDeviceEpisode()
         {            
             IDeviceEpisode deviceEpisode = new DeviceEpisodeClass();
             deviceEpisode.ConverterID = ConverterName;

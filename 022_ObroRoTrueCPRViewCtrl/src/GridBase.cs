@@ -9,10 +9,10 @@ namespace ObroRo.TrueCPRViewCtrl
 	internal abstract class GridBase
 	{
 		private readonly SizeF _gridLabelSizeEmpty = SizeF.Empty;
-		private readonly PointF _gridLabelPozitionEmpty = PointF.Empty;
+		private readonly PointF _gridLabelPositionEmpty = PointF.Empty;
 
 		private SizeF _gridLabelSize;
-		private PointF _gridLabelPozition;
+		private PointF _gridLabelPosition;
 
 		internal int VerticalBoxCount {get; set;}
 
@@ -38,11 +38,11 @@ namespace ObroRo.TrueCPRViewCtrl
 	        }
 	    }
 
-	    internal PointF GridLabelPozition
+	    internal PointF GridLabelPosition
 	    {
 	        get
 	        {
-	            return !Visible ? _gridLabelPozitionEmpty : _gridLabelPozition;
+	            return !Visible ? _gridLabelPositionEmpty : _gridLabelPosition;
 	        }
 	    }
 		
@@ -178,9 +178,9 @@ namespace ObroRo.TrueCPRViewCtrl
 				using (var brush = new SolidBrush(pen.Color))
 				{
 					_gridLabelSize = Parameters.Graphics.GetTextExtent(GridLabel, font);
-					_gridLabelPozition.X = (float)(Left + 100);
-					_gridLabelPozition.Y = (float)top + _gridLabelSize.Height;
-					Parameters.Graphics.DrawString2F(GridLabel, font, brush, _gridLabelPozition.X, _gridLabelPozition.Y);
+					_gridLabelPosition.X = (float)(Left + 100);
+					_gridLabelPosition.Y = (float)top + _gridLabelSize.Height;
+					Parameters.Graphics.DrawString2F(GridLabel, font, brush, _gridLabelPosition.X, _gridLabelPosition.Y);
 				}
 			}
 		}

@@ -41,7 +41,7 @@ namespace ObroRo.TrueCPRViewCtrl
         /// <summary>
         /// Box durations of 2.4 s or less turn on DrawDots.
         /// </summary>
-        private const double DrawDotsScaligThreshold = 2.4;
+        private const double DrawDotsScalingThreshold = 2.4;
         private const int MillisecondsInSecond = 1000;
         private const string LabelFontFamily = "MS Shell Dlg";
         private const FontStyle LabelFontStyle = FontStyle.Regular;
@@ -155,7 +155,7 @@ namespace ObroRo.TrueCPRViewCtrl
         }
 
         internal double TotalHeightHm { get; set; }
-        internal int WevaformsHeightInDeviceUnits { get; set; }
+        internal int WaveformsHeightInDeviceUnits { get; set; }
         internal int TimescaleHeightInDeviceUnits { get; set; }
         public double TimeScaleMarkStep { get; set; }
         public int TimeScaleLabelStep { get; set; }
@@ -433,7 +433,7 @@ namespace ObroRo.TrueCPRViewCtrl
             var currentTop = _top;
             // Summaries use the configured gap; other layouts use two box heights, which also
             // leaves room for each grid's label row.
-            var gapHm = _parameters.IsSummary ? _parameters.GapBetweenGreedsHm : _parameters.BoxHeightCalibratedHm * 2;
+            var gapHm = _parameters.IsSummary ? _parameters.GapBetweenGridsHm : _parameters.BoxHeightCalibratedHm * 2;
             TotalHeightHm = (_parameters.IsPrinting || _parameters.IsSummary) ? TopLabelsHeightHm : 0;
             if (_parameters.IsSummary == false)
             {
@@ -538,7 +538,7 @@ namespace ObroRo.TrueCPRViewCtrl
                 _parameters.Graphics.LogicPtsToDevicePtsPtf(ref p);
                 // Absolute value because logical heights run negative. One extra unit plus
                 // rounding up keeps the bottom row. Example: 412.3 gives 414.
-                WevaformsHeightInDeviceUnits = (int) Math.Ceiling(Math.Abs(p.Y) + 1);
+                WaveformsHeightInDeviceUnits = (int) Math.Ceiling(Math.Abs(p.Y) + 1);
 
                 p = new PointF(0, (float)(TopLabelsHeightHm));
                 _parameters.Graphics.LogicPtsToDevicePtsPtf(ref p);
@@ -577,7 +577,7 @@ namespace ObroRo.TrueCPRViewCtrl
 
         internal void Draw(int indexOnPage)
         {
-            _parameters.DrawDots = BoxDuration <= DrawDotsScaligThreshold;
+            _parameters.DrawDots = BoxDuration <= DrawDotsScalingThreshold;
             // Each chart set on a page sits one full TotalHeightHm below the previous one.
             double pageVerticalOffset = indexOnPage * TotalHeightHm;
 
@@ -726,7 +726,7 @@ namespace ObroRo.TrueCPRViewCtrl
             // order, and the two lists stay parallel.
             foreach (var grid in channels.Select(channel => _waveforms[channel]).Where(grid => grid.Visible))
             {
-                positions.Add(grid.GridLabelPozition);
+                positions.Add(grid.GridLabelPosition);
                 sizes.Add(grid.GridLabelSize);
             }
         }
@@ -988,7 +988,7 @@ namespace ObroRo.TrueCPRViewCtrl
             _depthGrid.LastSampleNumber = lastSampleNumber0;
             _depthGrid.DepthFactor = _depthFactor;
 
-            _parameters.DrawDots = BoxDuration <= DrawDotsScaligThreshold;
+            _parameters.DrawDots = BoxDuration <= DrawDotsScalingThreshold;
             using (var depthPen = new Pen(_parameters.DepthWaveformColor, _parameters.DepthWaveformWidth))
             {
                 _depthGrid.DrawData(compressions, left0, top, depthPen);

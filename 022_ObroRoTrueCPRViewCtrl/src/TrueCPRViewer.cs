@@ -167,7 +167,7 @@ namespace ObroRo.TrueCPRViewCtrl
                 var rectangle = new Rect(left, top, left + width, top);
                 graphics.DevicePtsToLogicPtsRect(ref rectangle);
                 _grids.LayoutForPrinting(rectangle);
-                waveformsHeight = _grids.WevaformsHeightInDeviceUnits;
+                waveformsHeight = _grids.WaveformsHeightInDeviceUnits;
                 timeScaleHeight = _grids.TimescaleHeightInDeviceUnits;
             }
             finally

@@ -23,7 +23,7 @@ namespace ObroRo.TrueCPRViewCtrl
 	{
 		private const int LongLugLength = 200;
 		private const int ShortLugLength = 75;
-		private const int GapBetweenGreeds = 250;
+		private const int GapBetweenGrids = 250;
 		private const float BasePenWidth = 25;
 
 		/// <summary>
@@ -49,7 +49,7 @@ namespace ObroRo.TrueCPRViewCtrl
 		private double _calibrationFactor;
 		private double _longLugLengthHm;
 		private double _shortLugLengthHm;
-		private double _gapBetweenGreedsHm;
+		private double _gapBetweenGridsHm;
 		private double _boxWidthCalibratedHm;
 		private double _boxHeightCalibratedHm;
 
@@ -265,11 +265,11 @@ namespace ObroRo.TrueCPRViewCtrl
 			}
 		}
 
-		internal double GapBetweenGreedsHm
+		internal double GapBetweenGridsHm
 		{
 			get
 			{
-				return _gapBetweenGreedsHm == 0 ? _gapBetweenGreedsHm = GapBetweenGreeds * CalibrationFactor : _gapBetweenGreedsHm;
+				return _gapBetweenGridsHm == 0 ? _gapBetweenGridsHm = GapBetweenGrids * CalibrationFactor : _gapBetweenGridsHm;
 			}
 		}
 
@@ -344,7 +344,7 @@ namespace ObroRo.TrueCPRViewCtrl
 			_calibrationFactor = 0;
 			_longLugLengthHm = 0;
 			_shortLugLengthHm = 0;
-			_gapBetweenGreedsHm = 0;
+			_gapBetweenGridsHm = 0;
 			_boxWidthCalibratedHm = 0;
 			_boxHeightCalibratedHm = 0;
 		}

@@ -21,14 +21,14 @@ namespace ObroRo.CodeStatDataModel.Entities
         {
             ParentCPRData = parentCprData;
             
-            this.StatisticsItems = new CPRShockPauseStatisticsItemsList(parentCprData, CalulateStatistics(parentCprData.ParentReport).ToArray());
+            this.StatisticsItems = new CPRShockPauseStatisticsItemsList(parentCprData, CalculateStatistics(parentCprData.ParentReport).ToArray());
         }
         
         public ICPRDataEntity ParentCPRData { get; private set; }
 
         public ICPRShockPauseStatisticsItemsList StatisticsItems { get; private set; }
         
-        private IEnumerable<ICPRShockPauseStatisticsItemEntity> CalulateStatistics(IReportEntity report)
+        private IEnumerable<ICPRShockPauseStatisticsItemEntity> CalculateStatistics(IReportEntity report)
         {
             using (var events = new ReportEventSetEx(report))
             {

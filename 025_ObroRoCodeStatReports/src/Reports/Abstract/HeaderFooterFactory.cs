@@ -24,7 +24,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			{
 				FontSize = 13,
 				IsBold = true,
-				HorizontalAlgnment = RenderHorizontalTextAlignment.Center
+				HorizontalAlignment = RenderHorizontalTextAlignment.Center
 			};
 
 			section.Add(title1);
@@ -65,7 +65,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 
 			var timeAdjustmentLabel = new RenderText(deviceReportHeader.TimeAdjustmentLabel)
 			{
-				HorizontalAlgnment = RenderHorizontalTextAlignment.Left,
+				HorizontalAlignment = RenderHorizontalTextAlignment.Left,
 				Hidden = !deviceReportHeader.IsTimeAdjustmentLabelVisible
 			};
 
@@ -84,7 +84,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			else
 			{
 				timeAdjustmentLabel.Size = new SizeF(headerSection.Size.Width, .2f);
-				timeAdjustmentLabel.VerticalAlgnment = RenderVerticalTextAlignment.Middle;
+				timeAdjustmentLabel.VerticalAlignment = RenderVerticalTextAlignment.Middle;
 				
 				headerSection.AddLine();
 				headerSection.Add(timeAdjustmentLabel);
@@ -248,14 +248,14 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			// formatted by the current culture.
 			var date = new RenderText(DateTime.Now.ToString(), footerPointZero, new SizeF(footerArea.Width * .2f, 0))
 			{
-				HorizontalAlgnment = RenderHorizontalTextAlignment.Left,
+				HorizontalAlignment = RenderHorizontalTextAlignment.Left,
 				FontSize = 9,
 				IsBold = true
 			};
 
 			var organizationString = new RenderText(reportFooter.OrganizationLabel, new PointF(date.Location.X + date.Size.Width, 0), new SizeF(footerArea.Width * .6f, 0))
 			{
-				HorizontalAlgnment = RenderHorizontalTextAlignment.Center,
+				HorizontalAlignment = RenderHorizontalTextAlignment.Center,
 				FontSize = 9,
 				IsBold = true
 			};
@@ -263,7 +263,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			var pageNumbers = new RenderText (new PointF (organizationString.Location.X + organizationString.Size.Width, 0), new SizeF (footerArea.Width * .2f, 0))
 			{
 				Name = "PageNumbers",
-				HorizontalAlgnment = RenderHorizontalTextAlignment.Right,
+				HorizontalAlignment = RenderHorizontalTextAlignment.Right,
 				FontSize = 9,
 				IsBold = true,
 				Content = LocalizableStrings.PageXofY
@@ -274,7 +274,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			};
 				var assemblyName = new RenderText(reportFooter.AssemblyNameLabel, footerPointZero, footerSection.Size.Width)
 								   				{
-													   				HorizontalAlgnment = RenderHorizontalTextAlignment.Right,
+													   				HorizontalAlignment = RenderHorizontalTextAlignment.Right,
 																				FontSize = 7
 													   };
 

@@ -18,14 +18,14 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
             // The base location takes the start X and the larger of the two Y values; the size is
             // the absolute difference. E.g. start (1, 2) and end (3, 5) give location (1, 5) and
             // size 2 by 3.
-            EndPoit = endPoint;
+            EndPoint = endPoint;
             StartPoint = startPoint;
         }
 
         /// <summary>
         /// Position des Linie-Endpunktes
         /// </summary>
-        public PointF EndPoit { get; private set; }
+        public PointF EndPoint { get; private set; }
 
         /// <summary>
         /// Position des Linie-Startpunktes
@@ -51,7 +51,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
             graphics.PageUnit = GraphicsUnit.Inch;
             graphics.DrawLine(new Pen(Brushes.Black, 0.001f),
                 new PointF(StartPoint.X - Location.X, StartPoint.Y - Location.Y),
-                new PointF(EndPoit.X - Location.X, EndPoit.Y - Location.Y));
+                new PointF(EndPoint.X - Location.X, EndPoint.Y - Location.Y));
             graphics.PageUnit = oldPageUnit;
             graphics.ResetTransform();
         }

@@ -42,7 +42,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
                 {
                     var currentPoint = new PointF(currentWidthPosition, currentHeightPosition);
                     var cutSize = new SizeF(cellWidth, cellHeight);
-                    tableContent[i, j] = new RenderText(currentPoint, cutSize) {HorizontalAlgnment = RenderHorizontalTextAlignment.Left, Content = string.Empty};
+                    tableContent[i, j] = new RenderText(currentPoint, cutSize) {HorizontalAlignment = RenderHorizontalTextAlignment.Left, Content = string.Empty};
 
                     Add(tableContent[i, j]);
                         

@@ -35,12 +35,12 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			FontSize = DefaultFontSize;
 			IsBold = false;
 			Content = content;
-			HorizontalAlgnment = RenderHorizontalTextAlignment.None;
+			HorizontalAlignment = RenderHorizontalTextAlignment.None;
 		}
 
-		public RenderHorizontalTextAlignment HorizontalAlgnment { get; set; }
+		public RenderHorizontalTextAlignment HorizontalAlignment { get; set; }
 
-		public RenderVerticalTextAlignment VerticalAlgnment { get; set; }
+		public RenderVerticalTextAlignment VerticalAlignment { get; set; }
 
 		/// <summary>
 		/// Hidden or empty text draws nothing. The page unit is switched to inches so Location and
@@ -63,28 +63,28 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 
 			var stringFormat = new StringFormat();
 			// With alignment None, the StringFormat default (near) applies.
-			if (HorizontalAlgnment == RenderHorizontalTextAlignment.Center)
+			if (HorizontalAlignment == RenderHorizontalTextAlignment.Center)
 			{
 				stringFormat.Alignment = StringAlignment.Center;
 			}
-			else if (HorizontalAlgnment == RenderHorizontalTextAlignment.Left)
+			else if (HorizontalAlignment == RenderHorizontalTextAlignment.Left)
 			{
 				stringFormat.Alignment = StringAlignment.Near;
 			}
-			else if (HorizontalAlgnment == RenderHorizontalTextAlignment.Right)
+			else if (HorizontalAlignment == RenderHorizontalTextAlignment.Right)
 			{
 				stringFormat.Alignment = StringAlignment.Far;
 			}
 
-			if (VerticalAlgnment == RenderVerticalTextAlignment.Middle)
+			if (VerticalAlignment == RenderVerticalTextAlignment.Middle)
 			{
 				stringFormat.LineAlignment = StringAlignment.Center;
 			}
-			else if (VerticalAlgnment == RenderVerticalTextAlignment.Bottom)
+			else if (VerticalAlignment == RenderVerticalTextAlignment.Bottom)
 			{
 				stringFormat.LineAlignment = StringAlignment.Far;
 			}
-			else if (VerticalAlgnment == RenderVerticalTextAlignment.Top)
+			else if (VerticalAlignment == RenderVerticalTextAlignment.Top)
 			{
 				stringFormat.LineAlignment = StringAlignment.Near;
 			}

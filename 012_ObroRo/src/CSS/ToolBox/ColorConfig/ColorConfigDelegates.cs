@@ -14,7 +14,7 @@ namespace ObroRo.CSS.ToolBox.ColorConfig
     public delegate void SettingChangeHandler();
 
     /// <summary>Decides whether the editor of the lead type is shown.</summary>
-    public delegate bool FiterEventHandler(Lead_Type leadType);
+    public delegate bool FilterEventHandler(Lead_Type leadType);
 
     /// <summary>Enables or disables the controls around the editors.</summary>
     public delegate void EnableControlsHandler(bool enable);

@@ -72,7 +72,7 @@ namespace ObroRo.CSS.ToolBox.ColorConfig
         /// Invoked before control with given lead type is added. 
         /// When delegate returns false, then control with given lead type is not added
         /// </summary>
-        public event FiterEventHandler OnFilterControl;
+        public event FilterEventHandler OnFilterControl;
         /// <summary>
         /// Called when we have to disable certain controls
         /// </summary>

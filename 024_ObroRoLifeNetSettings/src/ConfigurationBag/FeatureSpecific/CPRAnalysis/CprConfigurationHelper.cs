@@ -36,7 +36,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.CPRAnalysis
             public const int VentilationsMinuteLower = 0;
         }
 
-        private readonly DWordSetting _cprRatioUppper;
+        private readonly DWordSetting _cprRatioUpper;
         private readonly DWordSetting _cprRatioLower;
         private readonly DWordSetting _promptedCPRRatioUpper;
         private readonly DWordSetting _promptedCPRRatioLower;
@@ -58,7 +58,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.CPRAnalysis
         {
             // Each limit is registered on its own. Nothing here checks that a lower limit stays at
             // or below its upper.
-            AddSettingToBag(_cprRatioUppper = new DWordSetting(this, RegKeyValueNames.CPRRatioUpper, CprConfigurationRangeSettingsDefaults.CPRRatioUpper, false));
+            AddSettingToBag(_cprRatioUpper = new DWordSetting(this, RegKeyValueNames.CPRRatioUpper, CprConfigurationRangeSettingsDefaults.CPRRatioUpper, false));
             AddSettingToBag(_cprRatioLower = new DWordSetting(this, RegKeyValueNames.CPRRatioLower, CprConfigurationRangeSettingsDefaults.CPRRatioLower, false));
             AddSettingToBag(_promptedCPRRatioUpper = new DWordSetting(this, RegKeyValueNames.PromptedCPRRatioUpper, CprConfigurationRangeSettingsDefaults.PromptedCPRRatioUpper, false));
             AddSettingToBag(_promptedCPRRatioLower = new DWordSetting(this, RegKeyValueNames.PromptedCPRRatioLower, CprConfigurationRangeSettingsDefaults.PromptedCPRRatioLower, false));
@@ -82,8 +82,8 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.CPRAnalysis
         public int CPRRatioUpper
         {
             // Values pass straight through; no clamping against the paired limit is done here.
-            get { return _cprRatioUppper.DWordValue; }
-            set { _cprRatioUppper.Value = value; }
+            get { return _cprRatioUpper.DWordValue; }
+            set { _cprRatioUpper.Value = value; }
         }
 
         public int CPRRatioLower

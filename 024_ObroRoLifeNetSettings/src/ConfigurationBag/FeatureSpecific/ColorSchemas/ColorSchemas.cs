@@ -29,7 +29,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas
         /// These bounds, 1 to 5, are exposed to callers through MaxTraceWidth and MinTraceWidth.
         /// </summary>
         private const int MaximumTraceWidth = 5;
-        private const int ManimumTraceWidth = 1;
+        private const int MinimumTraceWidth = 1;
         /// <summary>
         /// Only the first two defaults become standard schemes: index 0 is DefaultLp15Scheme and
         /// index 1 is DefaultPrintScheme.
@@ -721,7 +721,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.ColorSchemas
         }
         public int MinTraceWidth
         {
-            get { return ManimumTraceWidth; }
+            get { return MinimumTraceWidth; }
         }
     }
 }

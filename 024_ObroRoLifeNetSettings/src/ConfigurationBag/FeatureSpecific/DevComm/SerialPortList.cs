@@ -29,7 +29,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DevComm
             AddRange(GetSystemPorts());
 
             // Overrides come from the local machine hive only.
-            IEnumerable<IPortInfo> overridenPorts = GetOverriededPorts(RootKeys.LocalMachine);
+            IEnumerable<IPortInfo> overridenPorts = GetOverriddenPorts(RootKeys.LocalMachine);
 
             foreach (IPortInfo port in overridenPorts)
             {
@@ -55,7 +55,7 @@ namespace ObroRo.LifeNetSettings.ConfigurationBag.FeatureSpecific.DevComm
             return string.Compare(lhs.PortName, rhs.PortName);
         }
 
-        private static IEnumerable<IPortInfo> GetOverriededPorts(RootKeys rootKey)
+        private static IEnumerable<IPortInfo> GetOverriddenPorts(RootKeys rootKey)
         {
             string path = RegistryBranchProvider.ComposePath(
                 RegistryBranchProvider.ComposePath(SettingLocation.DTExpress, RegKeys.DevComm),

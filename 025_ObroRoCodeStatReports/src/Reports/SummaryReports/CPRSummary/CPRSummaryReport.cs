@@ -32,7 +32,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
         /// template compiled into this assembly. Orientation picks one of each portrait/landscape
         /// pair.
         /// </summary>
-        private const string CPRSummaryReportPortait = "ObroRo.CodeStat.Reports.Templates.CPRSummaryPortrait.rdlc";
+        private const string CPRSummaryReportPortrait = "ObroRo.CodeStat.Reports.Templates.CPRSummaryPortrait.rdlc";
         private const string CPRSummaryReportLandscape = "ObroRo.CodeStat.Reports.Templates.CPRSummaryLandscape.rdlc";
         private const string CPRSummaryIncidentsSubPath = "ObroRo.CodeStat.Reports.Templates.CPRSummaryIncidents.rdlc";
         private const string CPRSummaryByDevicesSubPath = "ObroRo.CodeStat.Reports.Templates.CPRSummaryByDevicesSub.rdlc";
@@ -59,14 +59,14 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
         private readonly ICPRSummaryReportConfiguration _reportConfiguration;
 
         /// <summary>
-        /// Orientation is read here to choose the main template. PrepeareSubReports reads the same
+        /// Orientation is read here to choose the main template. PrepareSubReports reads the same
         /// flag again to choose the matching container and width-corrector templates.
         /// </summary>
         public CPRSummaryReport(ICPRSummaryReportData reportData)
             : base(
                 reportData.ReportConfiguration.IsReportLandscaped
                     ? CPRSummaryReportLandscape
-                    : CPRSummaryReportPortait,
+                    : CPRSummaryReportPortrait,
                 new CPRSummaryHeader(LocalizableStrings.CPRSummaryReport, reportData),
                 new ReportFooter(reportData),
                 reportData.ReportConfiguration.IsReportLandscaped)
@@ -82,7 +82,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
         /// before rendering, because LocalReport resolves each subreport only by the name given
         /// here.
         /// </summary>
-        protected void PrepeareSubReports(LocalReport localReport)
+        protected void PrepareSubReports(LocalReport localReport)
         {
             var isLandscape = _reportConfiguration.IsReportLandscaped;
             var tablePath = isLandscape ? GaugePanelContainerLandscape : GaugePanelContainerPortrait;
@@ -133,10 +133,10 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
             switch (e.ReportPath)
             {
                 case CPRSummaryIncidentsSub:
-                    PrepeareCPRSummaryIncidents(_incidentData, e.DataSources);
+                    PrepareCPRSummaryIncidents(_incidentData, e.DataSources);
                     break;
                 case CPRSummaryByDevicesSub:
-                    PrepeareCPRSummaryDevicesSub(_deviceData, e.DataSources);
+                    PrepareCPRSummaryDevicesSub(_deviceData, e.DataSources);
                     break;
                 case GaugePanel:
                     // Only the first value of each parameter is used. It is converted to int and
@@ -263,18 +263,18 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
             }
         }
 
-        private static void PrepeareConfiguration(ReportDataSourceCollection dataSources, ICPRSummaryReportConfiguration reportConfiguration)
+        private static void PrepareConfiguration(ReportDataSourceCollection dataSources, ICPRSummaryReportConfiguration reportConfiguration)
         {
             // Single-row data source exposing the table configuration to the main template.
             dataSources.Add(new ReportDataSource("ConfigurationSet", new[] { reportConfiguration.TablesConfiguration }));
         }
 
-        private static void PrepeareCPRNote(ICPRSummaryCriteria criteria, ReportDataSourceCollection dataSources)
+        private static void PrepareCPRNote(ICPRSummaryCriteria criteria, ReportDataSourceCollection dataSources)
         {
             dataSources.Add(new ReportDataSource("CPRSummaryNote", new[] { new CPRSummaryNote(criteria) }));
         }
 
-        private static void PrepeareCPRSummaryDevicesSub(IEnumerable<IDeviceCPRStatisticsEntity> deviceData, ReportDataSourceCollection dataSources)
+        private static void PrepareCPRSummaryDevicesSub(IEnumerable<IDeviceCPRStatisticsEntity> deviceData, ReportDataSourceCollection dataSources)
         {
             // The anonymous property names become the field names the template binds to, so
             // renaming one breaks that binding. The query is deferred and runs over deviceData
@@ -311,7 +311,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
             dataSources.Add(new ReportDataSource("Strings", new[] { new CPRSummaryByDevicesStrings() }));
         }
 
-        private static void PrepeareCPRSummaryIncidents(IEnumerable<IReportCPRStatisticsEntity> reportData, ReportDataSourceCollection dataSources)
+        private static void PrepareCPRSummaryIncidents(IEnumerable<IReportCPRStatisticsEntity> reportData, ReportDataSourceCollection dataSources)
         {
             // http://msdn.microsoft.com/en-us/library/bb882641.aspx
             var data = reportData.Select(it => new
@@ -361,13 +361,13 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.CPRSummary
         /// </summary>
         protected override void PrepareReportDetails(LocalReport report)
         {
-            PrepeareSubReports(report);
+            PrepareSubReports(report);
 
             // The handler is added on each call. Calling this twice on the same LocalReport would
             // run it twice per subreport and add duplicate data sources.
             report.SubreportProcessing += ReportSubreportProcessing;
-            PrepeareConfiguration(report.DataSources, _reportData.ReportConfiguration);
-            PrepeareCPRNote(_reportData.ReportConfiguration.Criteria, report.DataSources);
+            PrepareConfiguration(report.DataSources, _reportData.ReportConfiguration);
+            PrepareCPRNote(_reportData.ReportConfiguration.Criteria, report.DataSources);
         }
 
         #endregion

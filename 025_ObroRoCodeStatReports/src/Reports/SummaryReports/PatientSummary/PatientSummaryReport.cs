@@ -49,7 +49,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.PatientSummary
             _reportData = reportData;
         }
 
-        private static void PrepeareRaceSubReport(IPatientsSummaryReportData reportData,
+        private static void PrepareRaceSubReport(IPatientsSummaryReportData reportData,
             ReportDataSourceCollection dataSources)
         {
             dataSources.Add(new ReportDataSource(@"RaceSummaryDataSet", reportData.PatientsByRaceDistribution));
@@ -70,23 +70,23 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.PatientSummary
             {
                 case RaceSummarySub:
 #pragma warning disable HeapAnalyzerImplicitParamsAllocationRule // Avoid implicit params arguments
-                    PrepeareRaceSubReport(_reportData, e.DataSources);
+                    PrepareRaceSubReport(_reportData, e.DataSources);
 #pragma warning restore HeapAnalyzerImplicitParamsAllocationRule // Avoid implicit params arguments
                     break;
                 case AgeSummarySub:
 #pragma warning disable HeapAnalyzerImplicitParamsAllocationRule // Avoid implicit params arguments
-                    PrepeareAgeSubReport(_reportData, e.DataSources);
+                    PrepareAgeSubReport(_reportData, e.DataSources);
 #pragma warning restore HeapAnalyzerImplicitParamsAllocationRule // Avoid implicit params arguments
                     break;
                 case GenderSummarySub:
 #pragma warning disable HeapAnalyzerImplicitParamsAllocationRule // Avoid implicit params arguments
-                    PrepeareGenderSubReport(_reportData, e.DataSources);
+                    PrepareGenderSubReport(_reportData, e.DataSources);
 #pragma warning restore HeapAnalyzerImplicitParamsAllocationRule // Avoid implicit params arguments
                     break;
             }
         }
 
-        private static void PrepeareGenderSubReport(IPatientsSummaryReportData reportData,
+        private static void PrepareGenderSubReport(IPatientsSummaryReportData reportData,
             ReportDataSourceCollection dataSources)
         {
             dataSources.Add(new ReportDataSource(@"GenderSummaryDataSet",
@@ -94,7 +94,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.PatientSummary
             dataSources.Add(new ReportDataSource(@"Strings", new[] {new GenderSummarySubStrings()}));
         }
 
-        private static void PrepeareAgeSubReport(IPatientsSummaryReportData reportData,
+        private static void PrepareAgeSubReport(IPatientsSummaryReportData reportData,
             ReportDataSourceCollection dataSources)
         {
             dataSources.Add(new ReportDataSource(@"AgeSummaryDataSet", reportData.PatientsByAgeDistribution));
@@ -106,7 +106,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.PatientSummary
         /// <summary>
         /// `as Stream` yields null if the resource object is not a Stream.
         /// </summary>
-        private static void PrepeareSubReports(LocalReport localReport)
+        private static void PrepareSubReports(LocalReport localReport)
         {
             localReport.LoadSubreportDefinition(AgeSummarySub,
                 ReportsConfigurationHelper.GetResourceStream(AgeSummarySubPath));
@@ -129,7 +129,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.PatientSummary
         /// </summary>
         protected override void PrepareReportDetails(LocalReport report)
         {
-            PrepeareSubReports(report);
+            PrepareSubReports(report);
             PrepareContainerDataSet(report, _reportData.ReportConfiguration);
             report.SubreportProcessing += LocalReportSubreportProcessing;
         }

@@ -79,17 +79,17 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.ResponseSummary
                 case ResponseSummarySub:
                     // Every data set name passed from here on must match a data set declared in
                     // ResponseSummarySub.rdlc.
-                    PrepeareEventToEventData("CallToArriveScene", "CallToArriveIncomplete",
+                    PrepareEventToEventData("CallToArriveScene", "CallToArriveIncomplete",
                                             _callReceiptToArriveSceneEntities,
                                             _callReceiptToArriveSceneInCompleteCases,
                                             _callReceiptToArriveSceneStingsItem, e.DataSources);
-                    PrepeareEventToEventData("DispatchToArriveScene", "DispatchToArriveIncomplete", _vehicleDispatchToArriveSceneEntities,
+                    PrepareEventToEventData("DispatchToArriveScene", "DispatchToArriveIncomplete", _vehicleDispatchToArriveSceneEntities,
                                             _vehicleDispatchToArriveSceneInCompleteCases,
                                             _vehicleDispatchToArriveSceneStringsItem, e.DataSources);
-                    PrepeareEventToEventPerIncidentData("CallToArriveScenePerIncident",
+                    PrepareEventToEventPerIncidentData("CallToArriveScenePerIncident",
                                                         _callReceiptToArriveSceneEntitiesPerIncident,
                                                         _callReceiptToArriveScenePerIncidentStingsItem, e.DataSources);
-                    PrepeareEventToEventPerIncidentData("DispatchToArriveScenePerIncident",
+                    PrepareEventToEventPerIncidentData("DispatchToArriveScenePerIncident",
                                                         _vehicleDispatchToArriveSceneEntitiesPerIncident,
                                                         _vehicleDispatchToArriveScenePerIncidentStringsItem,
                                                         e.DataSources);
@@ -101,7 +101,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.ResponseSummary
         /// Adds the per-incident rows plus a one-row strings data set. A ReportDataSource needs an
         /// enumerable of rows, so the single strings item is wrapped in an array.
         /// </summary>
-        private static void PrepeareEventToEventPerIncidentData(string dataSetName,
+        private static void PrepareEventToEventPerIncidentData(string dataSetName,
                                                                 IEnumerable<IResponseEntityPerIncident>
                                                                     responseEntityPerIncidents, IEventToEventPerIncidentResponseStrings stringsItem, ReportDataSourceCollection dataSources)
         {
@@ -114,7 +114,7 @@ namespace ObroRo.CodeStat.Reports.Reports.SummaryReports.ResponseSummary
         /// Adds the response rows, the incomplete cases and a one-row strings data set, in the same
         /// way as the per-incident helper.
         /// </summary>
-        private static void PrepeareEventToEventData(string dataSetName, string incompleteDataSet, IEnumerable<IResponseEntity> responseEntities,
+        private static void PrepareEventToEventData(string dataSetName, string incompleteDataSet, IEnumerable<IResponseEntity> responseEntities,
             IEnumerable<IIncompleteEntity> inCompleteEntities,  IEventToEventResponseSummaryStrings stringsItem, ReportDataSourceCollection dataSources)
         {
             dataSources.Add(new ReportDataSource(dataSetName,
