@@ -12,7 +12,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 		/// to inches, so 9 pt is stored as 0.125.
 		/// </summary>
 		private const float OneFontPoint = .013888889f;
-		private float _fontSizeIntenal;
+		private float _fontSizeInternal;
 
 		public RenderText(string content)
 			: this(content, PointF.Empty, SizeF.Empty)
@@ -35,12 +35,12 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			FontSize = DefaultFontSize;
 			IsBold = false;
 			Content = content;
-			HorizontalAlgnment = RenderHorizontalTextAlignment.None;
+			HorizontalAlignment = RenderHorizontalTextAlignment.None;
 		}
 
-		public RenderHorizontalTextAlignment HorizontalAlgnment { get; set; }
+		public RenderHorizontalTextAlignment HorizontalAlignment { get; set; }
 
-		public RenderVerticalTextAlignment VerticalAlgnment { get; set; }
+		public RenderVerticalTextAlignment VerticalAlignment { get; set; }
 
 		/// <summary>
 		/// Hidden or empty text draws nothing. The page unit is switched to inches so Location and
@@ -63,34 +63,34 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 
 			var stringFormat = new StringFormat();
 			// With alignment None, the StringFormat default (near) applies.
-			if (HorizontalAlgnment == RenderHorizontalTextAlignment.Center)
+			if (HorizontalAlignment == RenderHorizontalTextAlignment.Center)
 			{
 				stringFormat.Alignment = StringAlignment.Center;
 			}
-			else if (HorizontalAlgnment == RenderHorizontalTextAlignment.Left)
+			else if (HorizontalAlignment == RenderHorizontalTextAlignment.Left)
 			{
 				stringFormat.Alignment = StringAlignment.Near;
 			}
-			else if (HorizontalAlgnment == RenderHorizontalTextAlignment.Right)
+			else if (HorizontalAlignment == RenderHorizontalTextAlignment.Right)
 			{
 				stringFormat.Alignment = StringAlignment.Far;
 			}
 
-			if (VerticalAlgnment == RenderVerticalTextAlignment.Middle)
+			if (VerticalAlignment == RenderVerticalTextAlignment.Middle)
 			{
 				stringFormat.LineAlignment = StringAlignment.Center;
 			}
-			else if (VerticalAlgnment == RenderVerticalTextAlignment.Bottom)
+			else if (VerticalAlignment == RenderVerticalTextAlignment.Bottom)
 			{
 				stringFormat.LineAlignment = StringAlignment.Far;
 			}
-			else if (VerticalAlgnment == RenderVerticalTextAlignment.Top)
+			else if (VerticalAlignment == RenderVerticalTextAlignment.Top)
 			{
 				stringFormat.LineAlignment = StringAlignment.Near;
 			}
 
 
-			using (var font = new Font(FontName, _fontSizeIntenal, IsBold ? FontStyle.Bold : FontStyle.Regular, graphics.PageUnit))
+			using (var font = new Font(FontName, _fontSizeInternal, IsBold ? FontStyle.Bold : FontStyle.Regular, graphics.PageUnit))
 			{
 				graphics.DrawString(Content, font, Brushes.Black, new RectangleF(Location, Size), stringFormat);
 			}
@@ -106,12 +106,12 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			get
 			{
 				// Converts back to whole points, dropping any fraction.
-				return (int) (_fontSizeIntenal/OneFontPoint);
+				return (int) (_fontSizeInternal/OneFontPoint);
 			}
 			
 			set
 			{
-				_fontSizeIntenal = value*OneFontPoint;
+				_fontSizeInternal = value*OneFontPoint;
 			}
 		}
 
@@ -137,7 +137,7 @@ namespace ObroRo.CodeStat.Reports.Reports.Abstract
 			GraphicsUnit original = graphics.PageUnit;
 			graphics.PageUnit = System.Drawing.GraphicsUnit.Inch;
 
-			using (var font = new Font(FontName, _fontSizeIntenal, IsBold ? FontStyle.Bold : FontStyle.Regular, graphics.PageUnit))
+			using (var font = new Font(FontName, _fontSizeInternal, IsBold ? FontStyle.Bold : FontStyle.Regular, graphics.PageUnit))
 			{
 				var measured = graphics.MeasureString(Content, font);
 				Size = new SizeF (Size.Width, Math.Max (measured.Height, Size.Height));
