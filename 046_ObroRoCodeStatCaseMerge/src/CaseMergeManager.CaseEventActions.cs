@@ -42,20 +42,20 @@ namespace ObroRo.CodeStat.CaseMerge
                      (from e in events1.Except(pairedEvents.Select(p => p.Item1)).Concat(events2.Except(pairedEvents.Select(p => p.Item2)))
                       select new { Event = e, IsSingleton = SingletonEventTypes.Contains(e.Type) }).ToArray();
 
-            var nonSingletonEvents = from e in partitionedEvents
-                                     where e.IsSingleton
-                                     group e.Event by new {e.Event.Type, e.Event.DeviceEventId};
+            var singletonEventGroups = from e in partitionedEvents
+                                       where e.IsSingleton
+                                       group e.Event by new {e.Event.Type, e.Event.DeviceEventId};
 
-            var singletonEvents = from e in partitionedEvents
-                                  where !e.IsSingleton
-                                  select e.Event;
+            var nonSingletonEvents = from e in partitionedEvents
+                                     where !e.IsSingleton
+                                     select e.Event;
             #endregion
 
             // Null when events1 is empty, so the ReferenceEquals flags below then test against
             // null.
             var targetCase = events1.Any() ? events1.First().ParentCase : null;
                        
-            foreach(var sourceEvent in singletonEvents)
+            foreach(var sourceEvent in nonSingletonEvents)
             {
                 // In C# 4 the foreach variable is shared across iterations, so the lambda needs
                 // its own copy.
@@ -70,7 +70,7 @@ namespace ObroRo.CodeStat.CaseMerge
             }
                         
             // Thrown during enumeration, after earlier actions have already been yielded.
-            foreach(var eventGroup in nonSingletonEvents)
+            foreach(var eventGroup in singletonEventGroups)
             {
                 // One event is added; two are reconciled as a pair; more throws.
                 var group1 = eventGroup.ToArray();//capture in  closure

@@ -45,15 +45,15 @@ namespace ObroRo.CodeStat.CaseMerge
         {
             // These start as null because ref arguments must be definitely assigned before the
             // call. The generator fills them from case2.
-            string patientEntityIdToAssign = null;
             string incidentEntityIdToAssign = null;
+            string patientEntityIdToAssign = null;
 
             EntityIdGenerator.GenerateIncidentAndPatientIds(
                 case2,
                 true,
                 true,
-                ref patientEntityIdToAssign,
-                ref incidentEntityIdToAssign);
+                ref incidentEntityIdToAssign,
+                ref patientEntityIdToAssign);
 
             var comparisonResult1 = ComparePdoIncidentOrPatientId(
                 case1,
@@ -61,7 +61,7 @@ namespace ObroRo.CodeStat.CaseMerge
                 case1.Patient.UserEnteredPatientId,
                 case2.Patient.UserEnteredPatientId,
                 pdo => pdo.Patient().PatientID,
-                incidentEntityIdToAssign);
+                patientEntityIdToAssign);
 
             // The label is resolved from case1's session. The setter expects a string or null.
             yield return
@@ -79,7 +79,7 @@ namespace ObroRo.CodeStat.CaseMerge
                 case1.Incident.UserEnteredIncidentId,
                 case2.Incident.UserEnteredIncidentId,
                 pdo => pdo.Report().IncidentID,
-                patientEntityIdToAssign);
+                incidentEntityIdToAssign);
 
             yield return
                 new FieldMergeAction(

@@ -328,12 +328,12 @@ namespace ObroRo.CodeStat.CaseMerge
 		private static void MergeEntityCollections<TEntity>(IEnumerable<TEntity> coll1, IEnumerable<TEntity> coll2, IEntityCollection<TEntity> targetColl) where TEntity : IWritableEntity
 		{
 			// Pairs every entity of coll1 with every equal entity of coll2, which is n*m equality
-			// checks. uniqueFirstEntities and uniqueSecondEntities hold the entities that have an
+			// checks. commonFirstEntities and commonSecondEntities hold the entities that have an
 			// equal on the other side. The sets use the entities' own equality, not
 			// AreEntitiesEqual.
 			var commonEntitiesPairs = (from e1 in coll1 from e2 in coll2 where EntityHelper.AreEntitiesEqual(e1, e2) select new {Entity1 = e1, Entity2 = e2}).ToArray();
-			var uniqueFirstEntities = new HashSet<TEntity>(commonEntitiesPairs.Select(p => p.Entity1).Distinct());
-			var uniqueSecondEntities = new HashSet<TEntity>(commonEntitiesPairs.Select(p => p.Entity2).Distinct());
+			var commonFirstEntities = new HashSet<TEntity>(commonEntitiesPairs.Select(p => p.Entity1).Distinct());
+			var commonSecondEntities = new HashSet<TEntity>(commonEntitiesPairs.Select(p => p.Entity2).Distinct());
 			// When the target is one of the sources, that source is already in place and is not
 			// re-added while it is being enumerated. Example: coll1 {A, B}, coll2 {B', C} with B
 			// equal to B', and a separate target, gives A, B, C. With coll2 as the target, only A
@@ -344,7 +344,7 @@ namespace ObroRo.CodeStat.CaseMerge
 			{
 				foreach (var e in coll1)
 				{
-					if (!doesColl2EqualsTargetColl || !uniqueFirstEntities.Contains(e))
+					if (!doesColl2EqualsTargetColl || !commonFirstEntities.Contains(e))
 						targetColl.AddCopy(e);
 				}
 			}
@@ -352,7 +352,7 @@ namespace ObroRo.CodeStat.CaseMerge
 			{
 				foreach (var e in coll2)
 				{
-					if (!uniqueSecondEntities.Contains(e))
+					if (!commonSecondEntities.Contains(e))
 						targetColl.AddCopy(e);
 				}
 			}

@@ -44,7 +44,7 @@ namespace ObroRo.CodeStat.CaseMerge
 
             fieldMergeActions.Add(
                 new InternalMergeAction(
-                    c => ProcessPairedIncidentEvents(c, event1, event2, pairedReports, entityIdMap),
+                    c => MapPairedCaseEventIds(c, event1, event2, pairedReports, entityIdMap),
                     false));
 
             fieldMergeActions.Add(
@@ -58,8 +58,8 @@ namespace ObroRo.CodeStat.CaseMerge
                 new InternalMergeAction(
                     c => MergeEventReports(c, event1, event2, pairedReports, entityIdMap),
                     event1.ReportBindings.Any(
-                        rebbi1 => pairedReports.Any(
-                            pr => pr.Item1.Id == rebbi1))));
+                        boundReportId => pairedReports.Any(
+                            pr => pr.Item1.Id == boundReportId))));
 
             // One action per value type found in either event. Each side contributes only its
             // first value of that type. If both sides hold one, the result is Discrepant whether

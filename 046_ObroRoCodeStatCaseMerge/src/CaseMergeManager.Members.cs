@@ -184,7 +184,7 @@ namespace ObroRo.CodeStat.CaseMerge
         /// <summary>
         /// References to either of two paired events point, after the merge, at the target's event.
         /// </summary>
-        private static void ProcessPairedIncidentEvents(ICaseEntity targetCase, ICaseEventEntity event1, ICaseEventEntity event2,
+        private static void MapPairedCaseEventIds(ICaseEntity targetCase, ICaseEventEntity event1, ICaseEventEntity event2,
             IEnumerable<Tuple<IReportEntity, IReportEntity>> pairedReports,
             Dictionary<ReferencingEntityId, ReferencingEntityId> entityIdMap)
         {
