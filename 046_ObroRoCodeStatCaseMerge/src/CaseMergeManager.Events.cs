@@ -23,7 +23,7 @@ namespace ObroRo.CodeStat.CaseMerge
             IEnumerable<Tuple<IReportEntity, IReportEntity>> pairedReports,
             Dictionary<ReferencingEntityId, ReferencingEntityId> entityIdMap)
         {
-            var targetEvent = (ICaseEventEntity)null;
+            ICaseEventEntity targetEvent = null;
 
             // The getter caches the first event it finds, so later calls ignore the case passed
             // in. Every action built here must run against the same target case. That case must
@@ -68,7 +68,7 @@ namespace ObroRo.CodeStat.CaseMerge
             fieldMergeActions.AddRange(
                 from mev in event1.Values.Concat(event2.Values).Select(v => v.Type).Distinct().Select(
                     t => new { valueType = t, event1Value = event1.Values.FirstOrDefault(v => v.Type == t), event2Value = event2.Values.FirstOrDefault(v => v.Type == t) })
-                let mergeKind = ((object)mev.valueType).ToString()
+                let mergeKind = mev.valueType.ToString()
                 select new FieldMergeAction(
                     category,
                     mergeKind,
@@ -94,7 +94,7 @@ namespace ObroRo.CodeStat.CaseMerge
             fieldMergeActions.AddRange(
                 from mev in event1.Vitals.Concat(event2.Vitals).Select(v => v.Type).Distinct().Select(
                     t => new { vitalType = t, event1Value = event1.Vitals.FirstOrDefault(v => v.Type == t), event2Value = event2.Vitals.FirstOrDefault(v => v.Type == t) })
-                let mergeKind = ((object)mev.vitalType).ToString()
+                let mergeKind = mev.vitalType.ToString()
                 select new FieldMergeAction(
                     category,
                     mergeKind,
