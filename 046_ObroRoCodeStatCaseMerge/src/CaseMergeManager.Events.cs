@@ -112,14 +112,12 @@ namespace ObroRo.CodeStat.CaseMerge
                         targetEventGetter(c).Vitals.AddCopy(event2CopyVital ?? mev.event1Value);
                     }));
 
-            var result = new CompositeMergeAction(
+            return new CompositeMergeAction(
                 category,
                 LocalizableStrings.FieldLabelEvent,
                 ResolveCaseEventLabel(event1),
                 ResolveCaseEventLabel(event2),
                 fieldMergeActions);
-
-            return result;
         }
 
         private static void ReplaceEventValue(ICaseEventEntity targetEvent, IEventValueEntity valueToDelete, IEventValueEntity valueToAdd)
@@ -229,9 +227,7 @@ namespace ObroRo.CodeStat.CaseMerge
                 new DelegateComparer<IIncidentEventEntity>(
                     EntityHelper.AreEntitiesEqual, ie => ie.Type.GetHashCode()));
 
-            var allowSingletons = ExcludeDuplicatedSingletons(mergeableEvents, x => x.Type);
-
-            return allowSingletons;
+            return ExcludeDuplicatedSingletons(mergeableEvents, x => x.Type);
         }
 
         private static void AddIncidentEvent(ICaseEntity targetCase, IIncidentEventEntity incidentEvent)

@@ -24,8 +24,7 @@ namespace ObroRo.CodeStat.CaseMerge
 
             // The flag passes to field enumeration to mark which case has the Sysalio origin; by
             // default it is the first case.
-            var mergingContext = new CaseMergeContext(firstCase, secondCase, EnumerateCaseFields(firstCase, secondCase, isFirstCaseOriginSysalio));
-            return mergingContext;
+            return new CaseMergeContext(firstCase, secondCase, EnumerateCaseFields(firstCase, secondCase, isFirstCaseOriginSysalio));
         }
         #endregion Méthodes publiques
     }
