@@ -23,7 +23,7 @@ namespace ObroRo.CodeStat.CaseMerge
             IEnumerable<Tuple<IReportEntity, IReportEntity>> pairedReports,
             Dictionary<ReferencingEntityId, ReferencingEntityId> entityIdMap)
         {
-            var targetEvent = (ICaseEventEntity)null;
+            ICaseEventEntity targetEvent = null;
 
             // The getter caches the first event it finds, so later calls ignore the case passed
             // in. Every action built here must run against the same target case. That case must
@@ -44,7 +44,7 @@ namespace ObroRo.CodeStat.CaseMerge
 
             fieldMergeActions.Add(
                 new InternalMergeAction(
-                    c => ProcessPairedIncidentEvents(c, event1, event2, pairedReports, entityIdMap),
+                    c => MapPairedCaseEventIds(c, event1, event2, pairedReports, entityIdMap),
                     false));
 
             fieldMergeActions.Add(
@@ -58,8 +58,8 @@ namespace ObroRo.CodeStat.CaseMerge
                 new InternalMergeAction(
                     c => MergeEventReports(c, event1, event2, pairedReports, entityIdMap),
                     event1.ReportBindings.Any(
-                        rebbi1 => pairedReports.Any(
-                            pr => pr.Item1.Id == rebbi1))));
+                        boundReportId => pairedReports.Any(
+                            pr => pr.Item1.Id == boundReportId))));
 
             // One action per value type found in either event. Each side contributes only its
             // first value of that type. If both sides hold one, the result is Discrepant whether
@@ -68,7 +68,7 @@ namespace ObroRo.CodeStat.CaseMerge
             fieldMergeActions.AddRange(
                 from mev in event1.Values.Concat(event2.Values).Select(v => v.Type).Distinct().Select(
                     t => new { valueType = t, event1Value = event1.Values.FirstOrDefault(v => v.Type == t), event2Value = event2.Values.FirstOrDefault(v => v.Type == t) })
-                let mergeKind = ((object)mev.valueType).ToString()
+                let mergeKind = mev.valueType.ToString()
                 select new FieldMergeAction(
                     category,
                     mergeKind,
@@ -94,7 +94,7 @@ namespace ObroRo.CodeStat.CaseMerge
             fieldMergeActions.AddRange(
                 from mev in event1.Vitals.Concat(event2.Vitals).Select(v => v.Type).Distinct().Select(
                     t => new { vitalType = t, event1Value = event1.Vitals.FirstOrDefault(v => v.Type == t), event2Value = event2.Vitals.FirstOrDefault(v => v.Type == t) })
-                let mergeKind = ((object)mev.vitalType).ToString()
+                let mergeKind = mev.vitalType.ToString()
                 select new FieldMergeAction(
                     category,
                     mergeKind,
@@ -112,14 +112,12 @@ namespace ObroRo.CodeStat.CaseMerge
                         targetEventGetter(c).Vitals.AddCopy(event2CopyVital ?? mev.event1Value);
                     }));
 
-            var result = new CompositeMergeAction(
+            return new CompositeMergeAction(
                 category,
                 LocalizableStrings.FieldLabelEvent,
                 ResolveCaseEventLabel(event1),
                 ResolveCaseEventLabel(event2),
                 fieldMergeActions);
-
-            return result;
         }
 
         private static void ReplaceEventValue(ICaseEventEntity targetEvent, IEventValueEntity valueToDelete, IEventValueEntity valueToAdd)
@@ -229,9 +227,7 @@ namespace ObroRo.CodeStat.CaseMerge
                 new DelegateComparer<IIncidentEventEntity>(
                     EntityHelper.AreEntitiesEqual, ie => ie.Type.GetHashCode()));
 
-            var allowSingletons = ExcludeDuplicatedSingletons(mergeableEvents, x => x.Type);
-
-            return allowSingletons;
+            return ExcludeDuplicatedSingletons(mergeableEvents, x => x.Type);
         }
 
         private static void AddIncidentEvent(ICaseEntity targetCase, IIncidentEventEntity incidentEvent)
