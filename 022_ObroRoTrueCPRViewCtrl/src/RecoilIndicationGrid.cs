@@ -155,16 +155,7 @@ namespace ObroRo.TrueCPRViewCtrl
                                    lastIndicationSampleNumber = LastSampleNumber;
                                 }
 
-                               // Bars are at least 50 units wide so short runs stay visible.
-                               // Example: a run from 1000 to 1020 with xFactor 0.5 gives 10,
-                               // widened to 50.
-                               var width = System.Math.Max((float) ((lastIndicationSampleNumber - indicationStart)*xFactor), 50);
-                              
-                                var rect = new CSS.Renderer.ComTypes.RectangleF(
-                                    (float) (Left + (indicationStart - FirstSampleNumber)*xFactor), 
-                                                (float) (top - Height), 
-                                    width, (float) Height);
-                                Parameters.Graphics.FillRectangleF(brush, rect);
+                               FillIndication(brush, indicationStart, lastIndicationSampleNumber, xFactor, top);
                             }
 
                             // Clearing the start lets the next poor-recoil compression open a new
@@ -186,15 +177,23 @@ namespace ObroRo.TrueCPRViewCtrl
                         indicationStart = FirstSampleNumber;
                     }
 
-                    var width = System.Math.Max((float) ((lastIndicationSampleNumber - indicationStart)*xFactor), 50);
-
-                    var rect = new CSS.Renderer.ComTypes.RectangleF(
-                        (float) (Left + (indicationStart - FirstSampleNumber)*xFactor),
-                                    (float) (top - Height),
-                        width, (float) Height);
-                    Parameters.Graphics.FillRectangleF(brush, rect);
+                    FillIndication(brush, indicationStart, lastIndicationSampleNumber, xFactor, top);
                 }
             }
+        }
+
+        private void FillIndication(Brush brush, long indicationStart, long lastIndicationSampleNumber, double xFactor, double top)
+        {
+            // Bars are at least 50 units wide so short runs stay visible.
+            // Example: a run from 1000 to 1020 with xFactor 0.5 gives 10,
+            // widened to 50.
+            var width = System.Math.Max((float) ((lastIndicationSampleNumber - indicationStart)*xFactor), 50);
+
+            var rect = new CSS.Renderer.ComTypes.RectangleF(
+                (float) (Left + (indicationStart - FirstSampleNumber)*xFactor),
+                (float) (top - Height),
+                width, (float) Height);
+            Parameters.Graphics.FillRectangleF(brush, rect);
         }
 
         protected override void DrawLeftLabels(double top, double bottom, Pen gridPen, Font font, double leftLabelsWidthHm)
