@@ -101,16 +101,23 @@ namespace ObroRo.Tests
             Assert.False(reportData.IncompleteCases.Single().CardiacEtiologyIsAvailable);
         }
 
-        [Fact]
-        public void CprSummary_TakesTheMedianOfEachDevicesReports()
+        /// <summary>
+        /// Under Mono the measurement settings can't be read (their default comes from kernel32's
+        /// GetLocaleInfo): the configuration is the standard one with metric units put in.
+        /// </summary>
+        private static void RegisterMetricConfiguration()
         {
-            // Under Mono the measurement settings can't be read (their default comes from kernel32's
-            // GetLocaleInfo): the configuration is the standard one with metric units put in.
             var configuration = ApplicationWideServices.Lookup<IConfigurationService>();
             var units = Forwarding.Create<IMeasurementUnits>(null, new Dictionary<string, object> { { "get_Depth", DEPTH_UNITS.DEPTH_UNITS_CM } });
             var settings = Forwarding.Create(configuration.Configuration.FeatureSpecificSettings, new Dictionary<string, object> { { "get_MeasurementUnits", units } });
             var product = Forwarding.Create(configuration.Configuration, new Dictionary<string, object> { { "get_FeatureSpecificSettings", settings } });
             ApplicationWideServices.Register(Forwarding.Create(configuration, new Dictionary<string, object> { { "get_Configuration", product } }));
+        }
+
+        [Fact]
+        public void CprSummary_TakesTheMedianOfEachDevicesReports()
+        {
+            RegisterMetricConfiguration();
 
             var statistics = new[]
             {
@@ -169,11 +176,7 @@ namespace ObroRo.Tests
         [Fact]
         public void ReportFigures_ShowQuartileGaugesOpenRangesAndAFractionalGain()
         {
-            var configuration = ApplicationWideServices.Lookup<IConfigurationService>();
-            var units = Forwarding.Create<IMeasurementUnits>(null, new Dictionary<string, object> { { "get_Depth", DEPTH_UNITS.DEPTH_UNITS_CM } });
-            var settings = Forwarding.Create(configuration.Configuration.FeatureSpecificSettings, new Dictionary<string, object> { { "get_MeasurementUnits", units } });
-            var product = Forwarding.Create(configuration.Configuration, new Dictionary<string, object> { { "get_FeatureSpecificSettings", settings } });
-            ApplicationWideServices.Register(Forwarding.Create(configuration, new Dictionary<string, object> { { "get_Configuration", product } }));
+            RegisterMetricConfiguration();
             var statistics = new[]
             {
                 new ReportCPRStatisticsEntity("I-1", new DateTime(2020, 1, 1), DeviceModel.LP15, false, new Figures(300, 400, 100)),
