@@ -256,7 +256,7 @@ namespace ObroRo.CodeStat.CaseMerge
             // culture.
             IEnumerable<String> labelStrings =
                 from property in ListEntityProperties(typeof(TEntity), EntityPropertyCategory.Primary).Except(excludedFields)
-                let label = ResolveFieldLabel(null, property)
+                let label = ResolveFieldLabel(entity.RepositorySession, property)
                 where label != null
                 let valueString = property.GetValue(entity, null).ToLocalizedStringAuto()
                 where !String.IsNullOrEmpty(valueString)

@@ -91,6 +91,22 @@ namespace ObroRo.Tests
         }
 
         [Fact]
+        public void MergeCases_PairsTheRespondersOfOneVehicle_AndMergesThemIntoOne()
+        {
+            var session = TestData.NewSession(CaseStorageType.CaseStorageFile);
+            var case1 = NewCase(session, "Anna", "Berg", null);
+            var case2 = NewCase(session, "Anna", "Berg", null);
+            case1.Incident.Responders.CreateNew(ResponderNumber.Responder1).Vehicle = "Medic 7";
+            case2.Incident.Responders.CreateNew(ResponderNumber.Responder1).Vehicle = "Medic 7";
+
+            var context = CaseMergeManager.MergeCases(case1, case2);
+            Assert.True(context.CanMerge());
+            context.Merge(case1);
+
+            Assert.Equal("Medic 7", case1.Incident.Responders.Single().Vehicle);
+        }
+
+        [Fact]
         public void Merge_IsRefusedWhileAFieldIsUnresolved_AndRunsOnlyOnce()
         {
             var session = TestData.NewSession(CaseStorageType.CaseStorageFile);
