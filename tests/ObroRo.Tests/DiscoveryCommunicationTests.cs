@@ -161,7 +161,7 @@ namespace ObroRo.Tests
             unit = new TestUnit(Summary("TrueCPR", "SN-0042"), Packet(0x3001, 0, 1, list), Packet(0x3002, 0, 1, new byte[0], error: 9));
             record = new DeviceInfo(unit, "unit", null).DeviceControl.GetPatientRecords()[0];
             var ex = Assert.Throws<LowBatteryException>(() => ((ILogDescriptor)record).ReadLog(new MemoryStream()));
-            Assert.Equal(unchecked((int)0xA0050009), ex.HResult);
+            Assert.Equal((int)CommunicationErrorHResult.LowBattery, ex.HResult);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Discovery.Communication.Exceptions
         /// The high bit of an HRESULT marks failure, so COM callers see every one of these as an
         /// error.
         /// </summary>
-        internal const int HResultPart = unchecked((int)0xA0050000);
+        internal const int HResultPart = unchecked((int)0xA0040000);
 
         public ushort ErrorCode { get; private set; }
 
@@ -38,7 +38,7 @@ namespace Discovery.Communication.Exceptions
             : base(message)
         {
             ErrorCode = errorCode;
-            // Example: low battery (9) gives HResult 0xA0050009.
+            // Example: low battery (9) gives HResult 0xA0040009.
             HResult = HResultPart | errorCode;
         }
 
