@@ -20,8 +20,8 @@ namespace LifeNetTrueCPRToDevObj
         /// Raw start time as digits, then "00", then the device serial number. The displayed form
         /// below drops the serial.
         /// </summary>
-        private const string PatientRecordIdFormat = "{0:yyyyMMddhhmmss}00{1}";
-        private const string DisplayedPatientRecordIdFormat = "{0:yyyyMMddhhmmss}00";
+        private const string PatientRecordIdFormat = "{0:yyyyMMddHHmmss}00{1}";
+        private const string DisplayedPatientRecordIdFormat = "{0:yyyyMMddHHmmss}00";
 
         private const short TemplateIndex = -1;
         /// <summary>

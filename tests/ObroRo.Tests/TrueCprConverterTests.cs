@@ -186,6 +186,21 @@ namespace ObroRo.Tests
         }
 
         [Fact]
+        public void AfternoonSessionGivesRecordIdsOnTheTwentyFourHourClock()
+        {
+            // One hour after Start: 2020-09-13 13:26:40.
+            var path = WriteLog("afternoon.tcr", DiscoveryLogTests.Header(7, Start + 3600, 1000), Compression(1, 50), Summary(1));
+
+            using (var converter = new LifeNetTrueCPRToDevObj.Converter())
+            {
+                converter.ConvertFile(path);
+                var report = converter.Cast<IDeviceEpisode>().First().Report();
+                Assert.Equal("2020091313264000SN-0042", report.PatientRecordID);
+                Assert.Equal("2020091313264000", report.DisplayedPatientRecordID);
+            }
+        }
+
+        [Fact]
         public void LogWithWrongCrcIsRefused()
         {
             var path = WriteSessionLog("broken.tcr");
