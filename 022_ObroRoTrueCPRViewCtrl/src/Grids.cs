@@ -656,22 +656,22 @@ namespace ObroRo.TrueCPRViewCtrl
                 // Lead streams are read only for visible grids.
                 if (_forceGrid.Visible)
                 {
-                    var forceArray = GetLeadData(TrueCPRLeadId.TrueCPR_FORCE, ForceFactorLb, out left);
-                    _forceGrid.DrawForegroundData(forceArray, left, pageVerticalOffset, _parameters.ForceWaveformColor,
+                    var forceArray = GetLeadData(TrueCPRLeadId.TrueCPR_FORCE, ForceFactorLb, out double leadLeft);
+                    _forceGrid.DrawForegroundData(forceArray, leadLeft, pageVerticalOffset, _parameters.ForceWaveformColor,
                     _parameters.ForceWaveformWidth, borderPen, labelFont, LeftLabelsWidthHm);
                 }
 
                 if (_chestHeightHMethodGrid.Visible)
                 {
-                    var leadData = GetLeadData(TrueCPRLeadId.TrueCPR_CHEST_HEIGHT_H_METHOD, _depthFactor, out left);
-                    _chestHeightHMethodGrid.DrawForegroundData(leadData, left, pageVerticalOffset, _parameters.ChestHeightHMethodWaveformColor,
+                    var leadData = GetLeadData(TrueCPRLeadId.TrueCPR_CHEST_HEIGHT_H_METHOD, _depthFactor, out double leadLeft);
+                    _chestHeightHMethodGrid.DrawForegroundData(leadData, leadLeft, pageVerticalOffset, _parameters.ChestHeightHMethodWaveformColor,
                     _parameters.ChestHeightHMethodWaveformWidth, borderPen, labelFont, LeftLabelsWidthHm);
                 }
 
                 if (_chestHeightXDimensionGrid.Visible)
                 {
-                    var leadData = GetLeadData(TrueCPRLeadId.TrueCPR_CHEST_HEIGHT_X_DIMENSION, _depthFactor, out left);
-                    _chestHeightXDimensionGrid.DrawForegroundData(leadData, left, pageVerticalOffset, _parameters.ChestHeightXDimensionWaveformColor,
+                    var leadData = GetLeadData(TrueCPRLeadId.TrueCPR_CHEST_HEIGHT_X_DIMENSION, _depthFactor, out double leadLeft);
+                    _chestHeightXDimensionGrid.DrawForegroundData(leadData, leadLeft, pageVerticalOffset, _parameters.ChestHeightXDimensionWaveformColor,
                     _parameters.ChestHeightXDimensionWaveformWidth, borderPen, labelFont, LeftLabelsWidthHm);
                 }
 

@@ -4,8 +4,11 @@ using System.IO;
 using System.Linq;
 using ObroRo.CSS.Renderer.LNRendererFactory;
 using ObroRo.CSS.Renderer.PdfRenderer;
+using ObroRo.CSS.ToolBox.ServiceLocator;
+using ObroRo.CSS.ToolBox.ServiceLocator.Abstract;
 using ObroRo.CSS.ToolBox.ServiceLocator.Implementation;
 using ObroRo.Interop.LifenetInterfaceDefs;
+using ObroRo.TrueCPRStatistics;
 using ObroRo.TrueCPRViewCtrl;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.Content;
@@ -106,6 +109,50 @@ namespace ObroRo.Tests
             }
             finally
             {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ChestHeightPeaksKeepTheCompressionsTimesBesideAForceLeadOfAnotherSampleRate()
+        {
+            var episode = TrueCprStatisticsTests.TwoRunsOfCompressions();
+            IWaveform force;
+            episode.Report().Waveforms().FindLead((short)TrueCPRLeadId.TrueCPR_FORCE, out force);
+            force.SampleRate = 80000;
+            var featureInfo = ApplicationWideServices.Lookup<IConfigurationService>().Configuration.FeatureSpecificSettings.FeatureInfo;
+            featureInfo.TrueCPRPhysioOnlyViewEnabled = true;
+            var path = TrueCprPerformanceReportTests.NewPdfPath();
+            try
+            {
+                var viewer = new TrueCPRViewer();
+                viewer.SetChannelVisibility(TrueCPRChannel.PauseIndication, false);
+                viewer.SetChannelVisibility(TrueCPRChannel.Force, true);
+                viewer.SetChannelVisibility(TrueCPRChannel.ChestHeightPeaks_Hmethod, true);
+                viewer.AttachPDO(episode);
+                viewer.SweepSpeed = SweepSpeed.SweepSpeed3000;
+                int waveformsHeight, timeScaleHeight;
+                using (IPdfRenderer renderer = new RendererFactory().CreatePdfRenderer(PdfPageSize.A4))
+                {
+                    viewer.LayoutForDrawing(renderer.Graphics, 0, 0, 540, out waveformsHeight, out timeScaleHeight);
+                    viewer.BeginOfInterval = episode.Report().PowerOnDateTime;
+                    viewer.Draw(renderer.Graphics);
+                    renderer.Save(path);
+                }
+
+                // Depth, rate and chest height peaks: one line of ten points for each run, the three lines of a run
+                // at the same times.
+                using (var document = PdfReader.Open(path, PdfDocumentOpenMode.Import))
+                {
+                    var runs = Polylines(document.Pages[0]).Select(line => line.Split(' ')).Where(points => points.Length == 20)
+                        .Select(points => string.Join(" ", points.Where((point, i) => i % 2 == 0))).ToArray();
+                    Assert.Equal(6, runs.Length);
+                    Assert.Equal(2, runs.Distinct().Count());
+                }
+            }
+            finally
+            {
+                featureInfo.TrueCPRPhysioOnlyViewEnabled = false;
                 File.Delete(path);
             }
         }
