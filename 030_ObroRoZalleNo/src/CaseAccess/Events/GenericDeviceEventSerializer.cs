@@ -34,6 +34,7 @@ namespace ObroRo.ZalleNo.CaseAccess.Events
             XElement dataElement = XmlHelper.GetRequiredElement(eventElement, ElementName);
             LoadDeviceData(dataElement);
             LoadProvider(dataElement);
+            LoadValues(dataElement);
         }
 
 
