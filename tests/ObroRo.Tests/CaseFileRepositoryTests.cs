@@ -249,6 +249,32 @@ namespace ObroRo.Tests
         }
 
         [Fact]
+        public void ADeviceRecordOfMoreThanADayIsSavedAndOpensAgainWithItsDays()
+        {
+            string path = MakeCaseFile(CaseXml);
+            using (var file = SYSALIOFile.Open(path, false))
+            using (var session = Open(file, false))
+            {
+                ICaseEntity caseEntity = session.CaseDataAccessor.LoadCase(1, EntityLoadMode.TryWritableWithLock);
+                // 30 hours of recording, 90 minutes of pacing.
+                caseEntity.DevicePatientRecords.Single().DurationInDays = 1.25;
+                caseEntity.DevicePatientRecords.Single().PacingDurationInDays = 0.0625;
+                session.CaseSaved += (sender, e) => file.CaseFile.Save();
+                session.CaseDataAccessor.SaveCase(caseEntity, true);
+            }
+
+            using (var file = SYSALIOFile.Open(path, true))
+            using (var session = Open(file, true))
+            {
+                XElement record = XElement.Parse(file.CaseFile.XML.Data).Element("Device").Element("DPR");
+                Assert.Equal("1.6:0:0", (string)record.Element("ElapseTime"));
+                Assert.Equal("1:30:0", (string)record.Element("PacingTime"));
+                Assert.Equal(1.25, session.CaseEntity.DevicePatientRecords.Single().DurationInDays, 9);
+                Assert.Equal(0.0625, session.CaseEntity.DevicePatientRecords.Single().PacingDurationInDays, 9);
+            }
+        }
+
+        [Fact]
         public void EveryCaseEventTypeOfACaseFileIsSavedAndOpenedAgainWithItsValues()
         {
             // One event of each type that a case file holds by name (030) and the data model holds as a case event (021).

@@ -10,12 +10,13 @@ namespace ObroRo.ZalleNo.CaseAccess
 {
     /// <summary>
     /// Elapsed time stored as a real number that represents a number of days
-    /// It is serialized into a string that represents that value in the format "h:m:s"
+    /// It is serialized into a string that represents that value in the format "h:m:s", from one day on "d.h:m:s"
     /// </summary>
     [SuppressMessage("Microsoft.Interoperability", "CA1409:ComVisibleTypesShouldBeCreatable")]
     internal class XElapsedTimeEntity : XElementEntity
     {
         private const string TimeSpanFormat = @"h\:m\:s";
+        private const string DaysTimeSpanFormat = @"d\.h\:m\:s";
 
         #region ctor's
 
@@ -29,7 +30,7 @@ namespace ObroRo.ZalleNo.CaseAccess
             : base(element)
         {
             TimeSpan ts;
-            bool parsed = TimeSpan.TryParseExact(element.Value, TimeSpanFormat, CultureInfo.InvariantCulture, out ts);
+            bool parsed = TimeSpan.TryParseExact(element.Value, new[] { TimeSpanFormat, DaysTimeSpanFormat }, CultureInfo.InvariantCulture, out ts);
 
             if (!parsed)
             {
@@ -55,7 +56,7 @@ namespace ObroRo.ZalleNo.CaseAccess
         public override XElement ToXmlElement()
         {
             TimeSpan ts = TimeSpan.FromDays(Value);
-            return new XElement(ElementName, ts.ToString(TimeSpanFormat, CultureInfo.InvariantCulture));
+            return new XElement(ElementName, ts.ToString(ts.Days > 0 ? DaysTimeSpanFormat : TimeSpanFormat, CultureInfo.InvariantCulture));
         }
     }
 }
