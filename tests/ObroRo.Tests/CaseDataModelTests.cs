@@ -18,7 +18,8 @@ namespace ObroRo.Tests
 {
     /// <summary>
     /// The case data model (021): a case made in memory, as a repository session makes it, formatted for
-    /// display; CPR periods found in a report's CPR data, and the licensed statistics engine refused.
+    /// display; CPR periods found in a report's CPR data, and the licensed statistics engine refused; the
+    /// active CPR events of a report.
     /// </summary>
     [Collection("ApplicationWideServices")]
     public class CaseDataModelTests
@@ -168,6 +169,26 @@ namespace ObroRo.Tests
         {
             // 5.1 * 100 is 509.99999999999994 in floating point.
             Assert.Equal(510, UnitConverter.DepthConverter.ToRaw(5.1, DEPTH_UNITS.DEPTH_UNITS_CM));
+        }
+
+        [Fact]
+        public void OfTwoRoscAnnotationsInARowOnlyTheFirstIsActive()
+        {
+            var @case = TestData.NewCase();
+            IReportEntity report = @case.DevicePatientRecords.CreateNew().Reports.CreateNew(ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE);
+            var start = new DateTime(2020, 1, 2, 3, 0, 0);
+            // 0x3058: the device's annotation, whose text gives its CPR meaning.
+            ICaseEventEntity[] annotations = new[] { "ROSC", "ROSC", "END ROSC" }.Select((text, i) =>
+            {
+                ICaseEventEntity annotation = @case.Events.CreateNewReportBound((EventType)0x3058, report, start.AddMinutes(i));
+                annotation.Values.GetByTypeOrCreateNew(EventValue.String0500).ValueString = text;
+                return annotation;
+            }).ToArray();
+
+            using (var events = new ReportEventSetEx(report))
+            {
+                Assert.Equal(new[] { true, false, true }, annotations.Select(events.IsActive).ToArray());
+            }
         }
     }
 }

@@ -99,7 +99,13 @@ namespace ObroRo.CodeStatDataModel.Entities.Enumerations
                 case EventCPRMeaning.PowerOn:
                 case EventCPRMeaning.InitialRhythm:
                 case EventCPRMeaning.Shock:
-                case EventCPRMeaning.UserEnteredShock: return EventCPRMeaning.None;
+                case EventCPRMeaning.UserEnteredShock:
+                case EventCPRMeaning.CompressionsAdjustPadPosition:
+                case EventCPRMeaning.ShockRemovePadsFromVictim:
+                case EventCPRMeaning.ShockContinueCPRWhilePlacingPads:
+                case EventCPRMeaning.CompressionsPushHarderFaster:
+                case EventCPRMeaning.CompressionsPositionNotOptimal:
+                case EventCPRMeaning.CompressionsRateOptimal: return EventCPRMeaning.None;
                 case EventCPRMeaning.ROSC: return EventCPRMeaning.EndROSC;
                 case EventCPRMeaning.EndROSC: return EventCPRMeaning.ROSC;
                 case EventCPRMeaning.Start: return EventCPRMeaning.Stop;
