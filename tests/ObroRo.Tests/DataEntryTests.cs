@@ -2,15 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ObroRo.CodeStat.UI.Controls.CaseView.DataEntry.ViewModels;
+using ObroRo.CodeStat.UI.Controls.CaseView.EventTimeline;
+using ObroRo.CodeStat.UI.Controls.CaseView.EventTimeline.Periods;
 using ObroRo.CodeStat.UI.Controls.EventEdit;
 using ObroRo.CodeStat.UI.Controls.EventEdit.ViewModels;
 using ObroRo.CodeStat.UI.Controls.CaseView.Resources;
 using ObroRo.CodeStatDataModel;
+using ObroRo.CodeStatDataModel.BusinessLogic;
 using ObroRo.CodeStatDataModel.Entities;
 using ObroRo.CodeStatDataModel.Entities.Abstract;
 using ObroRo.CodeStatDataModel.Entities.Enumerations;
 using ObroRo.CodeStatDataModel.Entities.Structures;
 using ObroRo.Common.Presentation.Core;
+using ObroRo.Common.Presentation.Timeline;
 using ObroRo.Interop.LifenetInterfaceDefs;
 using Xunit;
 
@@ -18,7 +22,8 @@ namespace ObroRo.Tests
 {
     /// <summary>
     /// Data entry of the case view (005): the patient's age and birth date, and a cardiac date/time pair,
-    /// checked as the bound view asks for errors and written to the case made in memory.
+    /// checked as the bound view asks for errors and written to the case made in memory; and the periods
+    /// that the case view's event timeline draws from the events.
     /// </summary>
     [Collection("ApplicationWideServices")]
     public class DataEntryTests
@@ -165,6 +170,43 @@ namespace ObroRo.Tests
             Assert.True(attempts.IsValid);
             attempts.DisplayValue = "-1";
             Assert.False(attempts.IsValid);
+        }
+
+        /// <summary>
+        /// The timeline of the case view: ten minutes from CallReceived.
+        /// </summary>
+        private sealed class Timeline : ITimelineProvider
+        {
+            public event EventHandler TimelineBoundsChanged { add { } remove { } }
+            public event EventHandler ViewportBoundsChanged { add { } remove { } }
+            public event EventHandler MarkerChanged { add { } remove { } }
+            public TimeInterval TimelineBounds { get; } = new TimeInterval(CallReceived, TimeSpan.FromMinutes(10));
+            public TimeInterval ViewportBounds { get { return TimelineBounds; } }
+            public DateTime MarkerPosition { get { return CallReceived; } }
+            public TimelineMarkerType MarkerType { get { return TimelineMarkerType.None; } }
+        }
+
+        [Fact]
+        public void ADeviceAnnotationWhoseRoscMeaningIsEnabledAgainOpensItsRoscPeriodOnTheTimeline()
+        {
+            var @case = NewCase();
+            IReportEntity report = @case.DevicePatientRecords.CreateNew().Reports.CreateNew(ReportType.REPORT_TYPE_CONTINUOUS_COMPLETE);
+            // 0x3058: the device's annotation, here "ROSC" with its CPR meaning disabled.
+            ICaseEventEntity rosc = @case.Events.CreateNewReportBound((EventType)0x3058, report, CallReceived.AddMinutes(4));
+            rosc.Values.GetByTypeOrCreateNew(EventValue.String0500).ValueString = "ROSC";
+            rosc.DisableCPRMeaning(true);
+
+            using (var events = new ReportEventSetEx(report))
+            using (var timeline = new EventTimelineViewModel(new Timeline(), events))
+            {
+                Assert.Empty(timeline.Periods);
+
+                rosc.DisableCPRMeaning(false);
+
+                TimelinePeriodViewModel period = Assert.IsType<ROSCPeriodViewModel>(timeline.Periods.Single());
+                Assert.Same(rosc, period.StartEvent);
+                Assert.Null(period.StopEvent);
+            }
         }
     }
 }

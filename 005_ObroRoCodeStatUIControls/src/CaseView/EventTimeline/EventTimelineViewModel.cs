@@ -189,7 +189,7 @@ namespace ObroRo.CodeStat.UI.Controls.CaseView.EventTimeline
             DeleteElement(e.EventEntity);
             AddElement(e.EventEntity);
 
-            if (e.OldMeaning == EventCPRMeaning.None)
+            if (e.OldMeaning.GetComplementaryMeaning() == EventCPRMeaning.None)
             {
                 RefreshPeriods(e.NewMeaning);
             }
