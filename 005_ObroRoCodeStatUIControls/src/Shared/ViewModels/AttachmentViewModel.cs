@@ -134,7 +134,7 @@ namespace ObroRo.CodeStat.UI.Controls.Shared.ViewModels
                     {
                         // replace original reference by a new one (it'll be updated correctly)
 
-                        using (var refCountedCase = _caseProvider.ReloadCase(dispatcher, EntityLoadMode.ReadOnlyWithoutLock))
+                        using (var refCountedCase = _caseProvider.ReloadCase(dispatcher, EntityLoadMode.WritableWithLock))
                         {
                             ICaseDataAccessor accessor = refCountedCase.Value.RepositorySession.CaseDataAccessor;
 
