@@ -101,6 +101,38 @@ namespace ObroRo.Tests
             Assert.False(reportData.IncompleteCases.Single().CardiacEtiologyIsAvailable);
         }
 
+        [Fact]
+        public void CardiacArrestFlow_CountsANotTransportedCaseWhereItsStorageTypePutsIt()
+        {
+            // A case with ROSC whose outcome is "not admitted, not transported": outside an incident it is one whose
+            // efforts ceased, in an incident it is the admitted not-transported disposition.
+            var rows = new DataTable();
+            foreach (var column in new[] { "ResuscitationAttempted", "EtiologyFlag", "ArrestWitnessedByID", "InitialRhythmID", "BystanderCPR", "ROSC", "SurvivedToED", "SurvivedToAdmission", "SurvivedToDischarge", "SurvivedToOneYear" })
+            {
+                rows.Columns.Add(column, typeof(int));
+            }
+            const int yes = 1, cardiac = 1;
+            rows.Rows.Add(yes, cardiac, (int)NonRemovableSelectionItemId.ArrestWitnessedByBystander, (int)NonRemovableSelectionItemId.InitialRhythmVentricularFibrillation,
+                          yes, yes, (int)OutcomeSurvivedToED.NotTransported, (int)OutcomeSurvivedToAdmission.No, null, null);
+
+            var flows = new[] { CaseStorageType.CaseStorageFile, CaseStorageType.CaseStorageType_Incident }.Select(storageType =>
+            {
+                var reportData = new CardiacArrestFlowReportData(null, "Organization", "Database", 1, 1, 0, 1000,
+                                                                 InitialRhythmType.VF, CardiacBystanderCPR.Yes, storageType);
+                using (var reader = rows.CreateDataReader())
+                {
+                    reader.Read();
+                    reportData.AddCompleteDataRecord(reader);
+                }
+                return reportData.CardiacArrestFlowEntity;
+            }).ToArray();
+
+            Assert.Equal(OutputFormatHelper.GetPercentString(1u, 1u), flows[0].EffortsCeasedNotTransported);
+            Assert.Equal(OutputFormatHelper.GetPercentString(0u, 1u), flows[0].AdmittedNotTransported);
+            Assert.Equal(OutputFormatHelper.GetPercentString(0u, 1u), flows[1].EffortsCeasedNotTransported);
+            Assert.Equal(OutputFormatHelper.GetPercentString(1u, 1u), flows[1].AdmittedNotTransported);
+        }
+
         /// <summary>
         /// Under Mono the measurement settings can't be read (their default comes from kernel32's
         /// GetLocaleInfo): the configuration is the standard one with metric units put in.

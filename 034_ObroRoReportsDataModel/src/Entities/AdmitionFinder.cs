@@ -80,7 +80,7 @@ namespace ObroRo.ReportsDataModel.Entities
 				// incidents it was already counted above and returned true.
 				if (outcomeSurvivedToED == OutcomeSurvivedToED.NotTransported)
 				{
-					AdmittedNotTransportedCount++;
+					EffortsCeasedNotTransportedCount++;
 					return false;
 				}
 				return false;
@@ -119,5 +119,10 @@ namespace ObroRo.ReportsDataModel.Entities
 		/// Gets the number of efforts ceased expired in field cases
 		/// </summary>
 		public uint EffortsCeasedExpiredInFieldCount { get; private set; }
+
+		/// <summary>
+		/// Gets the number of efforts ceased not transported cases
+		/// </summary>
+		public uint EffortsCeasedNotTransportedCount { get; private set; }
 	}
 }

@@ -171,7 +171,7 @@ namespace ObroRo.ReportsDataModel.Entities
 
     public string EffortsCeasedNotTransported
     {
-      get { return GetPercentString(_admitFinder.AdmittedNotTransportedCount, _roscCount); }
+      get { return GetPercentString(_admitFinder.EffortsCeasedNotTransportedCount, _roscCount); }
     }
 
     public string Admitted
