@@ -133,6 +133,37 @@ namespace ObroRo.Tests
             Assert.Equal(OutputFormatHelper.GetPercentString(1u, 1u), flows[1].AdmittedNotTransported);
         }
 
+        [Fact]
+        public void CardiacMIFlow_CountsANotTransportedCaseWhereItsStorageTypePutsIt()
+        {
+            // As in the cardiac arrest flow: a treated MI case not admitted and not transported is one whose efforts ceased
+            // outside an incident, and the admitted not-transported disposition in one.
+            var rows = new DataTable();
+            foreach (var column in new[] { "PossibleMI", "STElevation", "SurvivedToED", "SurvivedToAdmission", "ConfirmedMI" })
+            {
+                rows.Columns.Add(column, typeof(int));
+            }
+            rows.Rows.Add((int)CardiacPossibleMI.Yes, (int)CardiacSTElevation.Yes, (int)OutcomeSurvivedToED.NotTransported, (int)OutcomeSurvivedToAdmission.No, null);
+            var intervention = Forwarding.Create<ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract.ISelectionItemEntity>(null, new Dictionary<string, object>());
+
+            var flows = new[] { CaseStorageType.CaseStorageFile, CaseStorageType.CaseStorageType_Incident }.Select(storageType =>
+            {
+                var reportData = new CardiacMyocardialInfarctionReportData(null, "Organization", "Database", 1000, 1, 1, 0,
+                                                                           storageType, intervention, CardiacSTElevation.Yes);
+                using (var reader = rows.CreateDataReader())
+                {
+                    reader.Read();
+                    reportData.AddCompleteEntity(reader);
+                }
+                return reportData.DataFlowDetails;
+            }).ToArray();
+
+            Assert.Equal(OutputFormatHelper.GetPercentString(1u, 1u), flows[0].EffortsCeasedNotTransported);
+            Assert.Equal(OutputFormatHelper.GetPercentString(0u, 1u), flows[0].AdmittedNotTransported);
+            Assert.Equal(OutputFormatHelper.GetPercentString(0u, 1u), flows[1].EffortsCeasedNotTransported);
+            Assert.Equal(OutputFormatHelper.GetPercentString(1u, 1u), flows[1].AdmittedNotTransported);
+        }
+
         /// <summary>
         /// Under Mono the measurement settings can't be read (their default comes from kernel32's
         /// GetLocaleInfo): the configuration is the standard one with metric units put in.

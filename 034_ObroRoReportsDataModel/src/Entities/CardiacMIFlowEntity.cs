@@ -253,7 +253,7 @@ namespace ObroRo.ReportsDataModel.Entities
         }
         public string EffortsCeasedNotTransported
         {
-            get { return OutputFormatHelper.GetPercentString( _admitFinder.AdmittedNotTransportedCount, _cardiacStElevation == CardiacSTElevation.Yes ? _stElevation : _noStElevation); }
+            get { return OutputFormatHelper.GetPercentString( _admitFinder.EffortsCeasedNotTransportedCount, _cardiacStElevation == CardiacSTElevation.Yes ? _stElevation : _noStElevation); }
         }
         public string AdmittedTransportedToICU
         {
