@@ -111,7 +111,7 @@ namespace ObroRo.CodeStat.UI.CaseMerge.ViewModels
             }
             set
             {
-                // This stays null until Next on the last page or Cancel sets it.
+                // This stays null until a merge started by Next on the last page succeeds, or Cancel sets it.
                 ChangeNullableProperty<bool>("MergeResult", ref _mergeResult, value);
             }
         }
@@ -236,7 +236,7 @@ namespace ObroRo.CodeStat.UI.CaseMerge.ViewModels
                                 _session.Merge();
                                 // This is raised only if Merge returned without throwing.
                                 InvokeCasesMerged();
-                            }, null);
+                            }, () => this.MergeResult = true);
 
                     try
                     {
@@ -245,9 +245,6 @@ namespace ObroRo.CodeStat.UI.CaseMerge.ViewModels
                         mergeCasesOperationViewModel.Finished += (s, e) => IsMergeInProgress = false;
 
                         this.IsMergeInProgress = true;
-                        // This is set before the operation starts, so it already reads true while
-                        // the merge is still running.
-                        this.MergeResult = true;
                         mergeCasesOperationViewModel.StartOperation();
                     }
                     // Make sure to set IsMergeInProgress = false if the initial StartOperation call resulted in an exception being thrown.
