@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using ObroRo.CSS.ToolBox;
+using ObroRo.CSS.ToolBox.Collections;
 using ObroRo.CSS.ToolBox.FileCache;
 using ObroRo.CSS.ToolBox.Resources;
 using ObroRo.CSS.ToolBox.ServiceLocator;
@@ -195,6 +196,18 @@ namespace ObroRo.Tests
             Assert.Equal(new[] { 1.0, 2, 3, 4, 5, 5 }, result.Take(6));
             Assert.Equal(new[] { 9.0, 9, 9, 9 }, result.Skip(8));
             Assert.True(result[5] < result[6] && result[6] < result[7] && result[7] < result[8]);
+        }
+
+        [Fact]
+        public void AKeyedItemRenamedToATakenKeyIsRefusedAndKept()
+        {
+            var list = new KeyedList<string, string>(item => item) { "red", "blue" };
+
+            Assert.Throws<ArgumentException>(() => list.UpdateItemKey("red", "blue", "red"));
+
+            Assert.Equal(2, list.Count);
+            Assert.Equal("red", list["red"]);
+            Assert.Equal("blue", list["blue"]);
         }
     }
 }

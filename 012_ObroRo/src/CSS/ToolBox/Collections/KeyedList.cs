@@ -108,12 +108,13 @@ namespace ObroRo.CSS.ToolBox.Collections
 		#endregion
 
 		/// <summary>
-		/// If newKey already exists, Add throws after oldKey was removed, leaving the item out of
-		/// the list.
+		/// If another entry already has newKey, ArgumentException is thrown before oldKey is
+		/// removed, so the list is left as it was.
 		/// </summary>
 		public void UpdateItemKey(TKey oldKey, TKey newKey, TValue item)
 		{
 			// NOTE: following method calls will throw exceptions, if the related keys don't exists
+            if (!_items.Comparer.Equals(oldKey, newKey) && _items.ContainsKey(newKey)) throw new ArgumentException("An item with the same key has already been added.", "newKey");
             if (!RemoveByKey(oldKey)) throw new ArgumentOutOfRangeException("oldKey");
             _items.Add(newKey, item);
 		}
