@@ -137,9 +137,9 @@ namespace ObroRo.CSS.ToolBox
 			lock (_locker)
 			{
 				_currentTask = workItem;
+				// The worker thread starts lazily on the first enqueue.
+				if (!_workerThread.IsAlive) _workerThread.Start();
 			}
-			// The worker thread starts lazily on the first enqueue.
-			if (!_workerThread.IsAlive) _workerThread.Start();
 			_wakeUpWorkerEvent.Set();
 		}
 	}
