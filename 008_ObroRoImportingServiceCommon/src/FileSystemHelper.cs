@@ -145,7 +145,7 @@ namespace ObroRo.ImportingService.Common
                 NativeMethods.FileShareMode.FileShareRead | NativeMethods.FileShareMode.FileShareWrite | NativeMethods.FileShareMode.FileShareDelete,
                 IntPtr.Zero,
                 NativeMethods.FileCreationDisposition.OpenExisting,
-                NativeMethods.FileAttributes.FileFlagOverlapped | NativeMethods.FileAttributes.FileAttributeEncrypted,
+                NativeMethods.FileAttributes.FileFlagBackupSemantics | NativeMethods.FileAttributes.FileFlagOverlapped | NativeMethods.FileAttributes.FileAttributeEncrypted,
                 IntPtr.Zero))
             {
                 return handle.IsInvalid;
