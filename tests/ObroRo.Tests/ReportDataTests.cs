@@ -106,22 +106,17 @@ namespace ObroRo.Tests
         {
             // A case with ROSC whose outcome is "not admitted, not transported": outside an incident it is one whose
             // efforts ceased, in an incident it is the admitted not-transported disposition.
-            var rows = new DataTable();
-            foreach (var column in new[] { "ResuscitationAttempted", "EtiologyFlag", "ArrestWitnessedByID", "InitialRhythmID", "BystanderCPR", "ROSC", "SurvivedToED", "SurvivedToAdmission", "SurvivedToDischarge", "SurvivedToOneYear" })
-            {
-                rows.Columns.Add(column, typeof(int));
-            }
+            var columns = new[] { "ResuscitationAttempted", "EtiologyFlag", "ArrestWitnessedByID", "InitialRhythmID", "BystanderCPR", "ROSC", "SurvivedToED", "SurvivedToAdmission", "SurvivedToDischarge", "SurvivedToOneYear" };
             const int yes = 1, cardiac = 1;
-            rows.Rows.Add(yes, cardiac, (int)NonRemovableSelectionItemId.ArrestWitnessedByBystander, (int)NonRemovableSelectionItemId.InitialRhythmVentricularFibrillation,
-                          yes, yes, (int)OutcomeSurvivedToED.NotTransported, (int)OutcomeSurvivedToAdmission.No, null, null);
+            var values = new object[] { yes, cardiac, (int)NonRemovableSelectionItemId.ArrestWitnessedByBystander, (int)NonRemovableSelectionItemId.InitialRhythmVentricularFibrillation,
+                          yes, yes, (int)OutcomeSurvivedToED.NotTransported, (int)OutcomeSurvivedToAdmission.No, null, null };
 
             var flows = new[] { CaseStorageType.CaseStorageFile, CaseStorageType.CaseStorageType_Incident }.Select(storageType =>
             {
                 var reportData = new CardiacArrestFlowReportData(null, "Organization", "Database", 1, 1, 0, 1000,
                                                                  InitialRhythmType.VF, CardiacBystanderCPR.Yes, storageType);
-                using (var reader = rows.CreateDataReader())
+                using (var reader = ReadOneRow(columns, values))
                 {
-                    reader.Read();
                     reportData.AddCompleteDataRecord(reader);
                 }
                 return reportData.CardiacArrestFlowEntity;
@@ -138,21 +133,16 @@ namespace ObroRo.Tests
         {
             // As in the cardiac arrest flow: a treated MI case not admitted and not transported is one whose efforts ceased
             // outside an incident, and the admitted not-transported disposition in one.
-            var rows = new DataTable();
-            foreach (var column in new[] { "PossibleMI", "STElevation", "SurvivedToED", "SurvivedToAdmission", "ConfirmedMI" })
-            {
-                rows.Columns.Add(column, typeof(int));
-            }
-            rows.Rows.Add((int)CardiacPossibleMI.Yes, (int)CardiacSTElevation.Yes, (int)OutcomeSurvivedToED.NotTransported, (int)OutcomeSurvivedToAdmission.No, null);
+            var columns = new[] { "PossibleMI", "STElevation", "SurvivedToED", "SurvivedToAdmission", "ConfirmedMI" };
+            var values = new object[] { (int)CardiacPossibleMI.Yes, (int)CardiacSTElevation.Yes, (int)OutcomeSurvivedToED.NotTransported, (int)OutcomeSurvivedToAdmission.No, null };
             var intervention = Forwarding.Create<ObroRo.CodeStatDataModel.Entities.ConfigurationEntities.Abstract.ISelectionItemEntity>(null, new Dictionary<string, object>());
 
             var flows = new[] { CaseStorageType.CaseStorageFile, CaseStorageType.CaseStorageType_Incident }.Select(storageType =>
             {
                 var reportData = new CardiacMyocardialInfarctionReportData(null, "Organization", "Database", 1000, 1, 1, 0,
                                                                            storageType, intervention, CardiacSTElevation.Yes);
-                using (var reader = rows.CreateDataReader())
+                using (var reader = ReadOneRow(columns, values))
                 {
-                    reader.Read();
                     reportData.AddCompleteEntity(reader);
                 }
                 return reportData.DataFlowDetails;
@@ -162,6 +152,22 @@ namespace ObroRo.Tests
             Assert.Equal(OutputFormatHelper.GetPercentString(0u, 1u), flows[0].AdmittedNotTransported);
             Assert.Equal(OutputFormatHelper.GetPercentString(0u, 1u), flows[1].EffortsCeasedNotTransported);
             Assert.Equal(OutputFormatHelper.GetPercentString(1u, 1u), flows[1].AdmittedNotTransported);
+        }
+
+        /// <summary>
+        /// A reader standing on the one row of whole-number columns that a report's query would give.
+        /// </summary>
+        private static DataTableReader ReadOneRow(string[] columns, object[] values)
+        {
+            var rows = new DataTable();
+            foreach (var column in columns)
+            {
+                rows.Columns.Add(column, typeof(int));
+            }
+            rows.Rows.Add(values);
+            DataTableReader reader = rows.CreateDataReader();
+            reader.Read();
+            return reader;
         }
 
         /// <summary>
