@@ -278,11 +278,12 @@ namespace ObroRo.ConverterBase
       catch (ConverterException ex)
       {
         // A ConverterException from the existence check or from ProcessFile is wrapped once more,
-        // prefixed with the converter name, with the original kept as inner exception.
-        throw new ConverterException(
-          string.Format(
+        // prefixed with the converter name, with the original kept as inner exception. A CRC
+        // failure stays an InvalidCrcException, so its own code reaches the caller.
+        string message = string.Format(
             CultureInfo.InvariantCulture,
-            NonLocalizableStrings.ConverterMessage, ConverterName, ex.Message), ex);
+            NonLocalizableStrings.ConverterMessage, ConverterName, ex.Message);
+        throw ex is InvalidCrcException ? new InvalidCrcException(message, ex) : new ConverterException(message, ex);
 
       }
       catch (Exception ex)

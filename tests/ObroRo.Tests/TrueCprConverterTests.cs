@@ -210,7 +210,9 @@ namespace ObroRo.Tests
 
             using (var converter = new LifeNetTrueCPRToDevObj.Converter())
             {
-                var error = Assert.Throws<ConverterException>(() => converter.ConvertFile(path));
+                // The CRC failure keeps its type and code through ConvertFile's wrapping.
+                var error = Assert.Throws<InvalidCrcException>(() => converter.ConvertFile(path));
+                Assert.Equal(unchecked((int)0xA000000D), error.HResult);
                 Assert.IsType<InvalidCrcException>(error.InnerException);
                 Assert.Contains("incorrect crc for broken.tcr", error.Message);
                 Assert.Equal(0, converter.Count);
