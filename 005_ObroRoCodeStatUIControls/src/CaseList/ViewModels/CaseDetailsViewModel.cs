@@ -457,8 +457,11 @@ namespace ObroRo.CodeStat.UI.Controls.CaseList.ViewModels
 
             try
             {
-                // SetCase keeps its own copy of this new wrapper.
-                SetCase(new DisposableRefCounted<ICaseEntity>(caseData.CaseEntity));
+                // SetCase keeps its own copy of this new wrapper, which is released here.
+                using (var caseEntityRef = new DisposableRefCounted<ICaseEntity>(caseData.CaseEntity))
+                {
+                    SetCase(caseEntityRef);
+                }
 
                 // After the first load the panes are assigned; on a reload the existing panes
                 // receive the new case data.
